@@ -1,0 +1,9 @@
+/// <summary>
+/// Count of attacks won against the boss.
+/// </summary>
+public class BossProgressData
+{
+    public BossProgressData() { }
+
+    public int AttacksWonCounter { get; set; }
+}

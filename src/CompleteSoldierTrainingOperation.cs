@@ -1,0 +1,20 @@
+using Dranera.Unity.Common.Networking.Rest;
+using static Dranera.Unity.Common.Networking.Rest.RequestType;
+
+/// <summary>
+/// Implements the complete soldier training operation.
+/// </summary>
+public class CompleteSoldierTrainingOperation : SoldierOperation {
+  /// <summary>
+  /// Inits a new instance of the <see cref="CompleteSoldierTrainingOperation"/> class.
+  /// </summary>
+  /// <param name="webClient">The Web client.</param>
+  /// <param name="operationsFailureHandler">The operations failure handler.</param>
+  /// <param name="url">The Web client url.</param>
+  public CompleteSoldierTrainingOperation(IRestClient webClient, IPocketTroopsOperationsFailureHandler operationsFailureHandler, string url)
+    : base(webClient, operationsFailureHandler, url) {
+    // Sent as a PUT. The base class maps the reply into the updated soldier, balance and skill
+    // points.
+    RestRequestType = Put;
+  }
+}

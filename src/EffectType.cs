@@ -1,0 +1,40 @@
+/// <summary>
+/// Values are implicit, so inserting a member shifts every later one.
+/// </summary>
+public enum EffectType
+{
+	None,
+	Regeneration,
+	Burning,
+	Deafen,
+	Fart,
+	Weakness,
+	Defenseless,
+	Blindness,
+	Sadist,
+	HeavyGuy,
+	KeenEye,
+	Teleportation,
+	Resistance,
+	Shocker,
+	Invisibility,
+	Veteran,
+	Reloading,
+	LevelUp,
+	RegenerationPlus,
+	Poison,
+	Bleeding,
+	Panic,
+	HolyFire,
+	AfghanSyndrome,
+	Provocation,
+	AnEyeForAnEye,
+	ReflectDamage,
+	Disarm,
+	InstantKarma,
+	Radioactive,
+	MoleHoles,
+	ProvocationExclamation,
+	CheGuevara,
+    Ricochet
+}

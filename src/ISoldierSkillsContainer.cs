@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Dranera.PocketTroopers.Common.Simulation;
+
+/// <summary>
+/// Weapon and skill state for a soldier; WeaponEquipped is raised with the new EquippedWeapon.
+/// </summary>
+public interface ISoldierSkillsContainer
+{
+    event Action<WeaponName> WeaponEquipped;
+
+    WeaponName EquippedWeapon { get; }
+    IList<ActiveSkillSlot> ActiveSkillSlots { get; }
+    /// <summary>
+    /// Holds the active skills, separate from the slot list above.
+    /// </summary>
+    Skill[] ActiveSkills { get; }
+}

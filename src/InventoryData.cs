@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Player inventory; SlotItems stays null until assigned.
+/// </summary>
+public class InventoryData
+{
+	public InventoryData()
+	{
+	}
+
+	public IEnumerable<InventorySlotItemData> SlotItems { get; set; }
+}

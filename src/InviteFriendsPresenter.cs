@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using Dranera.PocketTroopers.Common;
+using Dranera.Unity.Common.Core;
+using UnityEngine;
+
+/// <summary>
+/// Lists friends not yet in the app and limits invitations to one per friend every seven days,
+/// keeping the sent dates in PlayerPrefs per player id.
+/// </summary>
+public sealed class InviteFriendsPresenter : MonoBehaviour
+{
+	[SerializeField]
+	private InviteFriendsView view;
+
+	private List<FriendInvitationData> sentInvitationsData;
+
+	private SocialConnection socialConnection;
+
+	private static readonly TimeSpan MinIntervalBetweenInvites = TimeSpan.FromDays(7.0);
+
+	/// <summary>
+	/// Keyed by player id so two accounts on one device keep separate invitation histories.
+	/// </summary>
+	private string InviteFriendsPrefsKey
+	{
+		get
+		{
+			return string.Format("InvitedFriendsKey_{0}", GameContext.Game.Player.Id);
+		}
+	}
+
+	private void Start()
+	{
+		view.InviteButtonClicked += View_InviteButtonClicked;
+	}
+
+	public void UpdateContent(SocialConnection socialConnection)
+	{
+		this.socialConnection = socialConnection;
+		sentInvitationsData = GetSentInvitations();
+		IEnumerable<SocialNetworkUser> users = CheckUsers(socialConnection.GetFriendsNotInApp());
+		view.UpdateView(users);
+	}
+
+	private List<FriendInvitationData> GetSentInvitations()
+	{
+		if (PlayerPrefs.HasKey(InviteFriendsPrefsKey))
+		{
+			string data = PlayerPrefs.GetString(InviteFriendsPrefsKey);
+			JSONSerializer jSONSerializer = new JSONSerializer();
+			return jSONSerializer.Deserialize<List<FriendInvitationData>>(data);
+		}
+		// With nothing saved yet, every friend counts as never invited.
+		return new List<FriendInvitationData>();
+	}
+
+	/// <summary>
+	/// Keeps friends never invited, or last invited more than seven days ago; for example one
+	/// invited 8 days ago is shown and one invited 6 days ago is hidden.
+	/// </summary>
+	private IEnumerable<SocialNetworkUser> CheckUsers(IEnumerable<SocialNetworkUser> users)
+	{
+		DateTime utcNow = ServerTime.UtcNow;
+		List<SocialNetworkUser> list = new List<SocialNetworkUser>();
+		foreach (SocialNetworkUser user2 in users)
+		{
+			// Copied into a local so the lambda below captures this iteration's user.
+			SocialNetworkUser user = user2;
+			// Find returns the first match, so only the earliest saved invite for a friend is
+			// checked.
+			FriendInvitationData friendInvitationData = sentInvitationsData.Find((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
+			if (friendInvitationData != null)
+			{
+				// Ticks were stored from server UTC time, so they are rebuilt as UTC to compare
+				// with ServerTime.
+				TimeSpan value = utcNow - new DateTime(friendInvitationData.InviteDateTicks, DateTimeKind.Utc);
+				if (value > MinIntervalBetweenInvites)
+				{
+					list.Add(user);
+				}
+			}
+			else
+			{
+				list.Add(user);
+			}
+		}
+		return list;
+	}
+
+	private void SendInvite(SocialNetworkUser user)
+	{
+		string text = Loc.GetTranslation("Social", "InviteFriendsTextMessage");
+		socialConnection.Invite(user.Id, text);
+	}
+
+	private void UpdateUsers(SocialNetworkUser user)
+	{
+		DateTime utcNow = ServerTime.UtcNow;
+		// Each invite appends a new entry rather than replacing an older one for the same friend.
+		sentInvitationsData.Add(new FriendInvitationData(user.Id, utcNow.Ticks));
+		JSONSerializer jSONSerializer = new JSONSerializer();
+		string value = jSONSerializer.Serialize(sentInvitationsData);
+		PlayerPrefs.SetString(InviteFriendsPrefsKey, value);
+	}
+
+	private void View_InviteButtonClicked(SocialNetworkUser user)
+	{
+		SendInvite(user);
+		// The invite is recorded and the row removed right after sending, whatever the invite's
+		// result.
+		UpdateUsers(user);
+		view.RemoveItem(user);
+	}
+}

@@ -1,0 +1,37 @@
+using Dranera.PocketTroopers.Common;
+
+public sealed class StarterPackProduct : InAppPurchaseProduct
+{
+    public override Price Price => GetPrice();
+    public override string Name => GetName();
+    public override string Description => GetDescription();
+
+    /// <summary>
+    /// Real-money chest pack shown with the Silver chest icon; its description comes from a fixed
+    /// PopupShop key.
+    /// </summary>
+    public string PictureName => ProductIdToProductIconNameMapper.GetChestIconName(ChestQuality.Silver);
+
+    public StarterPackProduct(AuthorizationController authController, IPurchaseManager purchaseManager,
+        IShopComponent shopComponent, Player player, PurchaseRepresentationData purchaseData, InAppPurchase inAppPurchase)
+        : base(authController, purchaseManager, shopComponent, player, inAppPurchase, purchaseData, ShopProductType.Chest)
+    {
+    }
+
+    private Price GetPrice()
+    {
+        // Keeps the USD amount alongside the store's formatted price string.
+        return new Price(PriceType.RealCurrency, InAppPurchase.PriceUSD, PurchaseData.FormatedPrice);
+    }
+
+    private string GetName()
+    {
+        return Loc.GetTranslation("ProductInfo", PurchaseData.Title);
+    }
+
+    private string GetDescription()
+    {
+        var description = Loc.GetTranslation("PopupShop", "StarterPackDescription");
+        return description;
+    }
+}

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers.Common.Simulation;
+using Dranera.PocketTroopers.Common.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Lists the weapon skills of one soldier class and raises WeaponSelected for the chosen one. Views
+/// are pooled by skill name and reused across classes.
+/// </summary>
+public class WeaponsListView : MonoBehaviour
+{
+	private const int NUMBER_OF_VIEWS_IN_A_ROW = 1;
+
+	private const int CELL_WIDTH = 160;
+
+	private const int CELL_HEIGHT = 160;
+
+	[SerializeField]
+	protected GameObject skillTemplate;
+
+	[SerializeField]
+	protected GameObject scrollList;
+
+	[SerializeField]
+	protected UISprite highlight;
+
+	[SerializeField]
+	protected Transform poolPivot;
+
+	private WeaponName selectedWeapon;
+
+	private List<SkillView> currentlyVisibleSkillViews;
+
+	private Dictionary<SkillName, SkillView> skillViewsPool;
+
+	private UIGrid lastUsedGroupingGrid;
+
+	private GameConfigProvider configProvider;
+
+	/// <summary>
+	/// The setter raises WeaponSelected on every assignment, even if the value is unchanged.
+	/// </summary>
+	public WeaponName SelectedWeapon
+	{
+		get
+		{
+			return selectedWeapon;
+		}
+		private set
+		{
+			selectedWeapon = value;
+			OnSkillSelected(selectedWeapon);
+		}
+	}
+
+	public event Action<WeaponName> WeaponSelected;
+
+	protected void Awake()
+	{
+		configProvider = new GameConfigProvider();
+		poolPivot.gameObject.SetActive(value: false);
+		// At most one view exists per skill name, so the number of SkillName values is the largest
+		// size either collection needs.
+		int length = Enum.GetValues(typeof(SkillName)).Length;
+		skillViewsPool = new Dictionary<SkillName, SkillView>(length);
+		currentlyVisibleSkillViews = new List<SkillView>(length);
+	}
+
+	public void UpdateList(SoldierClass soldierClass)
+	{
+		Logger.Log("Initialize skills list view with soldier class " + soldierClass.ToString());
+		ClearViewsList();
+		SoldierClassConfig soldierClassConfig = configProvider.GetSoldierClassConfig(soldierClass);
+		foreach (SkillDropConfig availableSkill in soldierClassConfig.AvailableSkills)
+		{
+			if (SkillUtils.IsWeapon(availableSkill.Skill))
+			{
+				AddSkillView(availableSkill.Skill, 2);
+			}
+		}
+		// The class config must list at least one weapon skill, otherwise this index throws. The
+		// first weapon is preselected.
+		SetSelectedSkillView(currentlyVisibleSkillViews[0]);
+	}
+
+	private void AddSkillView(SkillName skillName, int skillWeight)
+	{
+		// A pooled view stays in the pool dictionary while visible, so it is reused next time
+		// without being re-added.
+		if (!skillViewsPool.TryGetValue(skillName, out var value))
+		{
+			Skill skill = new Skill(skillName, skillWeight, false);
+			value = CreateSkillView(skill);
+			value.IsDraggable = false;
+			value.gameObject.AddComponent<UIDragScrollView>();
+		}
+		SetupSkillViewTransformAndParent(value);
+		currentlyVisibleSkillViews.Add(value);
+		// Unsubscribed again in ClearViewsList, so each visible view holds exactly one handler.
+		value.Tapped += SkillView_Tapped;
+	}
+
+	private SkillView CreateSkillView(Skill skill)
+	{
+		GameObject gameObject = NGUITools.AddChild(scrollList.gameObject, skillTemplate);
+		SkillView component = gameObject.GetComponent<SkillView>();
+		component.Initialize(skill);
+		return component;
+	}
+
+	private void SkillView_Tapped(Skill obj)
+	{
+		foreach (SkillView currentlyVisibleSkillView in currentlyVisibleSkillViews)
+		{
+			if (currentlyVisibleSkillView.Skill.Name == obj.Name)
+			{
+				SetSelectedSkillView(currentlyVisibleSkillView);
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// If the skill has no matching weapon, the selection falls back to WeaponName.None and the
+	/// event is still raised.
+	/// </summary>
+	private void SetSelectedSkillView(SkillView selected)
+	{
+		HighlightSkill(selected);
+		WeaponName selectedWeapon;
+		try
+		{
+			selectedWeapon = SkillUtils.GetSkillWeapon(selected.Skill.Name);
+		}
+		catch (Exception ex)
+		{
+			selectedWeapon = WeaponName.None;
+			Debug.LogWarning(ex.Message);
+		}
+		SelectedWeapon = selectedWeapon;
+	}
+
+	/// <summary>
+	/// Reparents the highlight onto the view and centres it, keeping its local z.
+	/// </summary>
+	private void HighlightSkill(Component skillView)
+	{
+		highlight.transform.parent = skillView.transform;
+		Vector3 localPosition = highlight.transform.localPosition;
+		localPosition.x = (localPosition.y = 0f);
+		highlight.transform.localPosition = localPosition;
+	}
+
+	/// <summary>
+	/// Views are parked under the inactive poolPivot rather than destroyed, and their tap handlers
+	/// are removed.
+	/// </summary>
+	private void ClearViewsList()
+	{
+		if (currentlyVisibleSkillViews == null || currentlyVisibleSkillViews.Count == 0)
+		{
+			return;
+		}
+		foreach (SkillView currentlyVisibleSkillView in currentlyVisibleSkillViews)
+		{
+			if (!skillViewsPool.ContainsKey(currentlyVisibleSkillView.Skill.Name))
+			{
+				skillViewsPool.Add(currentlyVisibleSkillView.Skill.Name, currentlyVisibleSkillView);
+			}
+			currentlyVisibleSkillView.Tapped -= SkillView_Tapped;
+			currentlyVisibleSkillView.transform.parent = poolPivot;
+		}
+		currentlyVisibleSkillViews.Clear();
+		lastUsedGroupingGrid = null;
+	}
+
+	private void SetupSkillViewTransformAndParent(Component newSkillView)
+	{
+		UIGrid grouppingParent = GetGrouppingParent();
+		newSkillView.transform.parent = grouppingParent.transform;
+		// A z of -1 places the view in front of its grid. Reposition then lays out the grid's
+		// children.
+		newSkillView.transform.localPosition = new Vector3(0f, 0f, -1f);
+		grouppingParent.Reposition();
+	}
+
+	private UIGrid GetGrouppingParent()
+	{
+		// Any integer modulo one is zero, so every added view gets its own new Group and Grid.
+		if (currentlyVisibleSkillViews.Count % 1 != 0)
+		{
+			return lastUsedGroupingGrid;
+		}
+		GameObject obj = new GameObject("Group");
+		Transform transform = obj.transform;
+		transform.parent = scrollList.transform;
+		transform.localPosition = Vector3.zero;
+		transform.localScale = Vector3.one;
+		transform.localRotation = Quaternion.identity;
+		int layer = LayerMask.NameToLayer("NGUI_UI");
+		obj.layer = layer;
+		GameObject gameObject = new GameObject("Grid");
+		UIGrid uIGrid = gameObject.AddComponent<UIGrid>();
+		Transform transform2 = gameObject.transform;
+		transform2.parent = obj.transform;
+		transform2.localScale = Vector3.one;
+		transform2.localPosition = new Vector3(0f, 0f, 0f);
+		uIGrid.cellHeight = 160f;
+		uIGrid.cellWidth = 160f;
+		lastUsedGroupingGrid = uIGrid;
+		return uIGrid;
+	}
+
+	private void OnSkillSelected(WeaponName weaponName)
+	{
+		this.WeaponSelected?.Invoke(weaponName);
+	}
+}
