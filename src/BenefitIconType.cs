@@ -1,8 +1,0 @@
-public enum BenefitIconType
-{
-	/// <summary>
-	/// Skill is implicitly 2; the default 0 matches no member.
-	/// </summary>
-	Sprite = 1,
-	Skill
-}
