@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using Dranera.PocketTroopers.Common;
-using Game.Configs;
 
-using Types = Dranera.PocketTroopers.Common.Types;
 
 /// <summary>
 /// Shows one bonus reward: adds an icon, sets a localized title and delegates the amount display to

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Types = Dranera.PocketTroopers.Common.Types;
 
 /// <summary>
 /// Fills a fixed set of mission type icon slots; extra mission types beyond the slot count are not

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
-using Types = Dranera.PocketTroopers.Common.Types;
 
 /// <summary>
 /// Fills a fixed set of soldier class icon slots in order and hides unused slots; classes beyond

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using Dranera.PocketTroopers.ShopSystem.Information;
 using Dranera.PocketTroopers.Common;
-using Game.Logs;
 using Utils;
 using Component = UnityEngine.Component;
 using Debug = UnityEngine.Debug;

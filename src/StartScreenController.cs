@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dranera.PocketTroopers.Arena;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Gui.Logbook;
 using Dranera.PocketTroopers.Common.Simulation;

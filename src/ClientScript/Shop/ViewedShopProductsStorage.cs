@@ -5,6 +5,7 @@ namespace ClientScript.Shop
    using System.Diagnostics.CodeAnalysis;
    using Dranera.PocketTroopers.Common;
    using UnityEngine;
+   using Logger = global::Logger;
    using SerializationException = System.Runtime.Serialization.SerializationException;
 
    /// <summary>Provides information about the new arrivals in the shop.

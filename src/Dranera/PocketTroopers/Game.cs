@@ -10,6 +10,7 @@ namespace Dranera.PocketTroopers
     using Dranera.Unity.Common.Networking.Rest;
 
     using UnityEngine;
+    using Logger = global::Logger;
 
     /// <summary>
     /// Provides root of game object domain instances.
