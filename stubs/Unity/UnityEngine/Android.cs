@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A Java object on the device (none here): calls do nothing and return default values.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+        }
+
+        internal AndroidJavaObject()
+        {
+        }
+
+        internal string className { get; set; }
+
+        public void Call(string methodName, params object[] args)
+        {
+        }
+
+        public T Call<T>(string methodName, params object[] args) => default;
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args) => default;
+
+        public T Get<T>(string fieldName) => default;
+
+        public void Set<T>(string fieldName, T val)
+        {
+        }
+
+        public T GetStatic<T>(string fieldName) => default;
+
+        public void SetStatic<T>(string fieldName, T val)
+        {
+        }
+
+        public IntPtr GetRawObject() => IntPtr.Zero;
+
+        public IntPtr GetRawClass() => IntPtr.Zero;
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>A Java class on the device (none here).</summary>
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+        {
+            this.className = className;
+        }
+    }
+
+    /// <summary>A Java interface implemented in C#, for callbacks from Java (never called here).</summary>
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterfaceName;
+
+        public AndroidJavaProxy(string javaInterface) => javaInterfaceName = javaInterface;
+    }
+
+    /// <summary>JNI helpers (no Java side: arrays convert to empty ones).</summary>
+    public static class AndroidJNIHelper
+    {
+        public static bool debug { get; set; }
+
+        public static ArrayType ConvertFromJNIArray<ArrayType>(IntPtr array) =>
+            typeof(ArrayType).IsArray ? (ArrayType)(object)Array.CreateInstance(typeof(ArrayType).GetElementType(), 0) : default;
+    }
+}

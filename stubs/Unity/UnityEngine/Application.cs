@@ -1,0 +1,169 @@
+// Stand-in for the Unity engine: Application, SystemInfo and their enums (a fixed editor platform).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>The platform the game runs on.</summary>
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+    }
+
+    /// <summary>How the device reaches the internet.</summary>
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2,
+    }
+
+    /// <summary>The language of the device.</summary>
+    public enum SystemLanguage
+    {
+        English = 10,
+        French = 14,
+        German = 15,
+        Italian = 21,
+        Japanese = 22,
+        Portuguese = 28,
+        Russian = 30,
+        Spanish = 34,
+        Unknown = 42,
+    }
+
+    /// <summary>
+    /// The running application: it runs as in the editor (isEditor true, platform WindowsEditor), with the network reachable.
+    /// </summary>
+    public static class Application
+    {
+        private static readonly List<string> openedUrls = new List<string>();
+        private static string persistentPath;
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Raised by every Debug.Log* call.</summary>
+        public static event LogCallback logMessageReceived;
+
+        public static event LogCallback logMessageReceivedThreaded;
+
+        public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
+
+        public static bool isEditor => true;
+
+        public static bool isPlaying => true;
+
+        public static bool isMobilePlatform => false;
+
+        public static bool isFocused => true;
+
+        public static string version => "1.0.0";
+
+        public static string unityVersion => "2017.4.0f1";
+
+        public static string productName => "Pocket Troopers";
+
+        public static string companyName => "Dranera";
+
+        public static string identifier => "com.dranera.pockettroopers";
+
+        public static string bundleIdentifier => identifier;
+
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static bool runInBackground { get; set; }
+
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>A folder under the system's temp folder, made on first use.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (persistentPath == null)
+                {
+                    persistentPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
+                    Directory.CreateDirectory(persistentPath);
+                }
+
+                return persistentPath;
+            }
+        }
+
+        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
+
+        public static string dataPath => AppContext.BaseDirectory;
+
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+
+        /// <summary>Whether Quit was called.</summary>
+        public static bool isQuitting { get; private set; }
+
+        /// <summary>The urls that OpenURL was asked to open, oldest first (stand-in only; nothing opens).</summary>
+        public static IReadOnlyList<string> openedURLs => openedUrls.ToArray();
+
+        /// <summary>Records the url; no browser opens.</summary>
+        public static void OpenURL(string url)
+        {
+            openedUrls.Add(url);
+            Debug.Log("Application.OpenURL: " + url);
+        }
+
+        /// <summary>Sends OnApplicationQuit to the active scripts and marks the application as quitting.</summary>
+        public static void Quit()
+        {
+            if (isQuitting)
+            {
+                return;
+            }
+
+            isQuitting = true;
+            EngineLoop.Broadcast("OnApplicationQuit", null);
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+        }
+
+        internal static void ResetApplication()
+        {
+            isQuitting = false;
+            openedUrls.Clear();
+        }
+    }
+
+    /// <summary>Facts about the device (a desktop with no gyroscope).</summary>
+    public static class SystemInfo
+    {
+        public static string deviceModel => "Stand-in PC";
+
+        public static string deviceName => Environment.MachineName;
+
+        public static string deviceUniqueIdentifier => "standin-device";
+
+        public static string operatingSystem => Environment.OSVersion.ToString();
+
+        public static bool supportsGyroscope => false;
+
+        public static bool supportsAccelerometer => false;
+
+        public static int systemMemorySize => 4096;
+
+        public static int graphicsMemorySize => 1024;
+
+        public static string graphicsDeviceName => "Stand-in";
+    }
+}

@@ -1,0 +1,438 @@
+// Stand-in for the Unity engine: the frame loop that drives the stand-in (not Unity API; the start and the tests call it).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Runs frames of the stand-in engine: each frame advances Time, runs FixedUpdate, Start, Update, coroutines,
+    /// Invoke calls, LateUpdate and end-of-frame coroutines, then destroys what Destroy asked for and loads a scene
+    /// that LoadScene asked for.
+    /// </summary>
+    public static class EngineLoop
+    {
+        /// <summary>The simulated length of a frame when none is given.</summary>
+        public const float DefaultDeltaTime = 1f / 30f;
+
+        private static readonly List<GameObject> gameObjects = new List<GameObject>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+        private static readonly List<(Object target, float time)> destroys = new List<(Object, float)>();
+        private static readonly List<Action> endOfFrameActions = new List<Action>();
+        private static int inFrame;
+
+        internal static IReadOnlyList<GameObject> GameObjects => gameObjects.ToArray();
+
+        internal static bool InFrame => inFrame > 0;
+
+        /// <summary>Runs one frame of the default length.</summary>
+        public static void RunFrame() => RunFrame(DefaultDeltaTime);
+
+        /// <summary>Runs one frame that advances the simulated time by deltaSeconds.</summary>
+        public static void RunFrame(float deltaSeconds)
+        {
+            inFrame++;
+            try
+            {
+                Time.Advance(deltaSeconds);
+                WWW.PollAll();
+
+                Dispatch("FixedUpdate");
+                ResumeCoroutines(c => c.waitingOn is WaitForFixedUpdate);
+
+                foreach (MonoBehaviour behaviour in Behaviours())
+                {
+                    if (!behaviour.started && behaviour.enableSent && !behaviour.isDestroyed)
+                    {
+                        behaviour.started = true;
+                        Messages.Call(behaviour, "Start");
+                    }
+                }
+
+                Dispatch("Update");
+                ResumeCoroutines(IsDueInUpdate);
+                RunInvokes();
+                Dispatch("LateUpdate");
+                ResumeCoroutines(c => c.waitingOn is WaitForEndOfFrame);
+
+                foreach (Action action in endOfFrameActions.ToArray())
+                {
+                    endOfFrameActions.Remove(action);
+                    action();
+                }
+
+                RunDestroys();
+                SceneManagement.SceneManager.ProcessPendingLoads();
+            }
+            finally
+            {
+                inFrame--;
+            }
+        }
+
+        /// <summary>Runs that many frames of the default length.</summary>
+        public static void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                RunFrame();
+            }
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds (true) or timeoutSeconds of simulated or real time pass (false).
+        /// While a web request is in flight and no coroutine wait is due, each frame waits a few real milliseconds.
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition, float timeoutSeconds)
+        {
+            var watch = Stopwatch.StartNew();
+            float start = Time.unscaledTime;
+            while (!condition())
+            {
+                if (Time.unscaledTime - start > timeoutSeconds || watch.Elapsed.TotalSeconds > timeoutSeconds)
+                {
+                    return condition();
+                }
+
+                if (WWW.AnyPending)
+                {
+                    Thread.Sleep(5);
+                }
+
+                RunFrame();
+            }
+
+            return true;
+        }
+
+        /// <summary>Destroys every object and clears PlayerPrefs, the scene, time, coroutines and pending work.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in gameObjects.ToArray())
+            {
+                if (!go.isDestroyed && go.transform.parent == null)
+                {
+                    try
+                    {
+                        go.DestroyHierarchy();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+
+            gameObjects.Clear();
+            coroutines.Clear();
+            invokes.Clear();
+            destroys.Clear();
+            endOfFrameActions.Clear();
+            PlayerPrefs.DeleteAll();
+            SceneManagement.SceneManager.ResetScenes();
+            Resources.ClearCache();
+            Camera.ResetMain();
+            WWW.AbandonAll();
+            Application.ResetApplication();
+            Time.ResetClock();
+        }
+
+        #region Objects
+
+        internal static void Register(GameObject go) => gameObjects.Add(go);
+
+        internal static void Unregister(GameObject go) => gameObjects.Remove(go);
+
+        internal static void ScheduleDestroy(Object target, float delay) => destroys.Add((target, Time.time + Math.Max(0f, delay)));
+
+        /// <summary>Runs the action at the end of the current frame (or of the next one when no frame is running).</summary>
+        internal static void AtEndOfFrame(Action action) => endOfFrameActions.Add(action);
+
+        private static void RunDestroys()
+        {
+            foreach (var entry in destroys.ToArray())
+            {
+                if (entry.time <= Time.time)
+                {
+                    destroys.Remove(entry);
+                    Object.DestroyNow(entry.target);
+                }
+            }
+        }
+
+        private static List<MonoBehaviour> Behaviours()
+        {
+            var result = new List<MonoBehaviour>();
+            foreach (GameObject go in gameObjects.ToArray())
+            {
+                if (go.isDestroyed || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+
+                foreach (Component component in go.components)
+                {
+                    if (component is MonoBehaviour behaviour)
+                    {
+                        result.Add(behaviour);
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        private static void Dispatch(string message)
+        {
+            foreach (MonoBehaviour behaviour in Behaviours())
+            {
+                if (behaviour.enableSent && !behaviour.isDestroyed && behaviour.isActiveAndEnabled && Messages.Has(behaviour, message))
+                {
+                    if (!behaviour.started)
+                    {
+                        behaviour.started = true;
+                        Messages.Call(behaviour, "Start");
+                        if (!behaviour.isActiveAndEnabled)
+                        {
+                            continue;
+                        }
+                    }
+
+                    Messages.Call(behaviour, message);
+                }
+            }
+        }
+
+        /// <summary>Sends OnApplicationPause, OnApplicationFocus or OnApplicationQuit to every active script.</summary>
+        internal static void Broadcast(string message, object argument)
+        {
+            foreach (MonoBehaviour behaviour in Behaviours())
+            {
+                if (!behaviour.isDestroyed)
+                {
+                    if (argument == null)
+                    {
+                        Messages.Call(behaviour, message);
+                    }
+                    else
+                    {
+                        Messages.Call(behaviour, message, argument);
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            var coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            coroutine.stack.Push(routine);
+            coroutines.Add(coroutine);
+            Step(coroutine);
+            return coroutine;
+        }
+
+        internal static void StopCoroutine(Coroutine coroutine)
+        {
+            coroutine.done = true;
+            coroutines.Remove(coroutine);
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> match)
+        {
+            foreach (Coroutine coroutine in coroutines.ToArray())
+            {
+                if (coroutine.owner == (object)owner && (match == null || match(coroutine)))
+                {
+                    StopCoroutine(coroutine);
+                }
+            }
+        }
+
+        private static bool IsDueInUpdate(Coroutine c)
+        {
+            switch (c.waitingOn)
+            {
+                case null:
+                    return c.yieldedFrame < Time.frameCount;
+                case WaitForSeconds _:
+                    return Time.time >= c.resumeAt;
+                case WaitForEndOfFrame _:
+                case WaitForFixedUpdate _:
+                    return false;
+                case Coroutine other:
+                    return other.done;
+                case AsyncOperation operation:
+                    return operation.isDone;
+                case CustomYieldInstruction custom:
+                    return !custom.keepWaiting;
+                default:
+                    return c.yieldedFrame < Time.frameCount;
+            }
+        }
+
+        private static void ResumeCoroutines(Func<Coroutine, bool> isDue)
+        {
+            foreach (Coroutine coroutine in coroutines.ToArray())
+            {
+                if (coroutine.done)
+                {
+                    continue;
+                }
+
+                if (Object.IsNull(coroutine.owner) || !coroutine.owner.gameObject.activeInHierarchy)
+                {
+                    StopCoroutine(coroutine);
+                    continue;
+                }
+
+                bool due;
+                try
+                {
+                    due = isDue(coroutine);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, coroutine.owner);
+                    StopCoroutine(coroutine);
+                    continue;
+                }
+
+                if (due)
+                {
+                    Step(coroutine);
+                }
+            }
+        }
+
+        /// <summary>Runs the coroutine until it yields something to wait for, or ends.</summary>
+        private static void Step(Coroutine coroutine)
+        {
+            while (!coroutine.done)
+            {
+                IEnumerator top = coroutine.stack.Peek();
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, coroutine.owner);
+                    StopCoroutine(coroutine);
+                    return;
+                }
+
+                if (coroutine.done)
+                {
+                    return;
+                }
+
+                if (!more)
+                {
+                    coroutine.stack.Pop();
+                    if (coroutine.stack.Count == 0)
+                    {
+                        StopCoroutine(coroutine);
+                        return;
+                    }
+
+                    continue;
+                }
+
+                object current = top.Current;
+                coroutine.waitingOn = current;
+                coroutine.yieldedFrame = Time.frameCount;
+                switch (current)
+                {
+                    case WaitForSeconds wait:
+                        coroutine.resumeAt = Time.time + wait.seconds;
+                        return;
+                    case Coroutine other:
+                        if (other.done)
+                        {
+                            continue;
+                        }
+
+                        return;
+                    case CustomYieldInstruction custom:
+                        if (!custom.keepWaiting)
+                        {
+                            continue;
+                        }
+
+                        return;
+                    case IEnumerator nested:
+                        coroutine.stack.Push(nested);
+                        continue;
+                    default:
+                        return;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Invoke
+
+        private sealed class InvokeEntry
+        {
+            public MonoBehaviour Owner;
+            public string Method;
+            public float Time;
+            public float Repeat;
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
+            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + delay, Repeat = repeat });
+
+        internal static void CancelInvokes(MonoBehaviour owner, string method) =>
+            invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
+            invokes.Any(i => i.Owner == (object)owner && (method == null || i.Method == method));
+
+        private static void RunInvokes()
+        {
+            foreach (InvokeEntry entry in invokes.ToArray())
+            {
+                if (!invokes.Contains(entry) || entry.Time > Time.time)
+                {
+                    continue;
+                }
+
+                if (Object.IsNull(entry.Owner))
+                {
+                    invokes.Remove(entry);
+                    continue;
+                }
+
+                if (entry.Repeat > 0f)
+                {
+                    entry.Time += entry.Repeat;
+                }
+                else
+                {
+                    invokes.Remove(entry);
+                }
+
+                if (entry.Owner.isActiveAndEnabled || entry.Repeat <= 0f)
+                {
+                    if (!Messages.Send(entry.Owner, entry.Method, null))
+                    {
+                        Debug.LogError($"Trying to Invoke method: {entry.Owner.GetType().Name}.{entry.Method} couldn't be called.");
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,236 @@
+// Stand-in for the Unity engine: Resources, TextAsset, ScriptableObject, AssetBundle and Caching.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.&lt;any extension&gt;
+    /// loads as a TextAsset. Asked for a GameObject, it gives a blank, inactive prefab named after the path's last part;
+    /// asked for another asset type that can be made (Texture2D, Material, Sprite, AudioClip, a ScriptableObject...),
+    /// a blank object of that type; otherwise (and for a TextAsset with no file) null.
+    /// </summary>
+    public static class Resources
+    {
+        private static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+        /// <summary>The folder that the resources are read from.</summary>
+        internal static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        /// <summary>The text asset at the path, or null.</summary>
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            path = (path ?? string.Empty).Replace('\\', '/').Trim('/');
+            lock (cache)
+            {
+                if (cache.TryGetValue((path, systemTypeInstance), out Object cached) && cached)
+                {
+                    return cached;
+                }
+
+                Object loaded = LoadUncached(path, systemTypeInstance);
+                if (loaded != null)
+                {
+                    cache[(path, systemTypeInstance)] = loaded;
+                }
+
+                return loaded;
+            }
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+
+        /// <summary>Loads at once; the request reports done from the next frame on.</summary>
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var request = new ResourceRequest { loaded = Load(path, type) };
+            EngineLoop.AtEndOfFrame(request.Complete);
+            return request;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string folder = Path.Combine(Folder, (path ?? string.Empty).Trim('/'));
+            if (!Directory.Exists(folder) || !typeof(T).IsAssignableFrom(typeof(TextAsset)))
+            {
+                return new T[0];
+            }
+
+            return Directory.GetFiles(folder).Select(f => (T)(Object)ReadText(f)).ToArray();
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var operation = new AsyncOperation();
+            operation.Complete();
+            return operation;
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+        }
+
+        internal static void ClearCache()
+        {
+            lock (cache)
+            {
+                cache.Clear();
+            }
+        }
+
+        private static Object LoadUncached(string path, Type type)
+        {
+            string file = FindFile(path);
+            if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                return ReadText(file);
+            }
+
+            string assetName = path.Contains('/') ? path.Substring(path.LastIndexOf('/') + 1) : path;
+            if (type == typeof(GameObject))
+            {
+                var prefab = new GameObject(assetName, false) { isAsset = true };
+                return prefab;
+            }
+
+            if (type == typeof(Object) || type == typeof(TextAsset) || type.IsAbstract || typeof(Component).IsAssignableFrom(type))
+            {
+                return null;
+            }
+
+            Object blank = typeof(ScriptableObject).IsAssignableFrom(type)
+                ? ScriptableObject.CreateInstance(type)
+                : type.GetConstructor(Type.EmptyTypes) != null ? (Object)Activator.CreateInstance(type) : null;
+            if (blank != null)
+            {
+                blank.name = assetName;
+            }
+
+            return blank;
+        }
+
+        private static string FindFile(string path)
+        {
+            string full = Path.Combine(Folder, path);
+            string directory = Path.GetDirectoryName(full);
+            if (!Directory.Exists(directory))
+            {
+                return null;
+            }
+
+            string fileName = Path.GetFileName(full);
+            return Directory.GetFiles(directory)
+                .Where(f => Path.GetFileNameWithoutExtension(f) == fileName && !f.EndsWith(".meta", StringComparison.Ordinal))
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .FirstOrDefault();
+        }
+
+        private static TextAsset ReadText(string file) =>
+            new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+    }
+
+    /// <summary>A text or binary file loaded as an asset.</summary>
+    public class TextAsset : Object
+    {
+        private readonly byte[] content;
+
+        public TextAsset() : this(string.Empty)
+        {
+        }
+
+        public TextAsset(string text) => content = Encoding.UTF8.GetBytes(text ?? string.Empty);
+
+        internal TextAsset(byte[] bytes) => content = bytes;
+
+        /// <summary>The content as UTF-8 text (a byte order mark is dropped).</summary>
+        public string text
+        {
+            get
+            {
+                string s = Encoding.UTF8.GetString(content);
+                return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
+            }
+        }
+
+        public byte[] bytes => (byte[])content.Clone();
+
+        public override string ToString() => text;
+    }
+
+    /// <summary>The base of data assets.</summary>
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        /// <summary>Makes the object and sends it Awake and OnEnable, as the engine does.</summary>
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            CallMessage(instance, "Awake");
+            CallMessage(instance, "OnEnable");
+            return instance;
+        }
+
+        public static ScriptableObject CreateInstance(string className)
+        {
+            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
+            return type != null ? CreateInstance(type) : null;
+        }
+
+        private static void CallMessage(ScriptableObject instance, string name)
+        {
+            for (Type t = instance.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
+            {
+                var method = t.GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (method != null)
+                {
+                    try
+                    {
+                        method.Invoke(instance, null);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException ?? e);
+                    }
+
+                    return;
+                }
+            }
+        }
+    }
+
+    /// <summary>A bundle of assets downloaded at run time (none are: a bundle here holds nothing).</summary>
+    public class AssetBundle : Object
+    {
+        public bool Contains(string name) => false;
+
+        public Object LoadAsset(string name) => null;
+
+        public Object LoadAsset(string name, Type type) => null;
+
+        public T LoadAsset<T>(string name) where T : Object => null;
+
+        public string[] GetAllAssetNames() => new string[0];
+
+        public void Unload(bool unloadAllLoadedObjects) => isDestroyed = true;
+    }
+
+    /// <summary>The cache of downloaded asset bundles (always empty and ready).</summary>
+    public static class Caching
+    {
+        public static bool ready => true;
+
+        public static bool IsVersionCached(string url, int version) => false;
+
+        public static bool ClearCache() => true;
+    }
+}

@@ -1,0 +1,268 @@
+// Stand-in for the Unity engine: UnityEngine.SceneManagement (scenes are names; loading one destroys the old scene's objects).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>How a scene is loaded.</summary>
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1,
+    }
+
+    /// <summary>A loaded scene: its name and build index.</summary>
+    public struct Scene : IEquatable<Scene>
+    {
+        internal int handle;
+
+        public string name => SceneManager.NameOf(handle);
+
+        public int buildIndex => SceneManager.BuildIndexOf(handle);
+
+        public string path => "Assets/Scenes/" + name + ".unity";
+
+        public bool isLoaded => SceneManager.IsLoaded(handle);
+
+        public int rootCount => GetRootGameObjects().Length;
+
+        public bool IsValid() => handle != 0;
+
+        /// <summary>The live root objects of the scene.</summary>
+        public GameObject[] GetRootGameObjects()
+        {
+            var roots = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.GameObjects)
+            {
+                if (!go.isDestroyed && go.transform.parent == null && go.sceneHandle == handle)
+                {
+                    roots.Add(go);
+                }
+            }
+
+            return roots.ToArray();
+        }
+
+        public static bool operator ==(Scene lhs, Scene rhs) => lhs.handle == rhs.handle;
+
+        public static bool operator !=(Scene lhs, Scene rhs) => lhs.handle != rhs.handle;
+
+        public override bool Equals(object other) => other is Scene s && s.handle == handle;
+
+        public bool Equals(Scene other) => other.handle == handle;
+
+        public override int GetHashCode() => handle;
+    }
+
+    /// <summary>
+    /// Loads scenes by name or build index. A scene is only a name here (nothing is read): loading one in Single mode
+    /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad, makes it the active scene and
+    /// raises sceneUnloaded, activeSceneChanged and sceneLoaded. A load asked for during a frame happens at its end;
+    /// outside a frame, at once. Build indexes are given to scene names in the order they are first loaded.
+    /// </summary>
+    public static class SceneManager
+    {
+        internal const int DontDestroyOnLoadHandle = -1;
+        private const string InitialSceneName = "Initialization";
+
+        private static readonly List<string> buildNames = new List<string> { InitialSceneName };
+        private static readonly Dictionary<int, string> loaded = new Dictionary<int, string>();
+        private static readonly List<(string name, LoadSceneMode mode, AsyncOperation operation)> pending =
+            new List<(string, LoadSceneMode, AsyncOperation)>();
+
+        private static int lastHandle;
+        private static int activeHandle;
+
+        static SceneManager() => ResetScenes();
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static event UnityAction<Scene> sceneUnloaded;
+
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        public static int sceneCount => loaded.Count;
+
+        public static int sceneCountInBuildSettings => buildNames.Count;
+
+        internal static int ActiveHandle => activeHandle;
+
+        public static Scene GetActiveScene() => new Scene { handle = activeHandle };
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!loaded.ContainsKey(scene.handle))
+            {
+                return false;
+            }
+
+            Scene old = GetActiveScene();
+            activeHandle = scene.handle;
+            activeSceneChanged?.Invoke(old, scene);
+            return true;
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (KeyValuePair<int, string> entry in loaded)
+            {
+                if (entry.Value == name)
+                {
+                    return new Scene { handle = entry.Key };
+                }
+            }
+
+            return default;
+        }
+
+        public static Scene GetSceneAt(int index)
+        {
+            int i = 0;
+            foreach (int handle in loaded.Keys)
+            {
+                if (i++ == index)
+                {
+                    return new Scene { handle = handle };
+                }
+            }
+
+            return default;
+        }
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOfIndex(sceneBuildIndex), LoadSceneMode.Single);
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOfIndex(sceneBuildIndex), mode);
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (EngineLoop.InFrame)
+            {
+                pending.Add((sceneName, mode, null));
+            }
+            else
+            {
+                Load(sceneName, mode);
+            }
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOfIndex(sceneBuildIndex), LoadSceneMode.Single);
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOfIndex(sceneBuildIndex), mode);
+
+        /// <summary>Loads the scene at the end of a frame once allowSceneActivation is true.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            var operation = new AsyncOperation();
+            pending.Add((sceneName, mode, operation));
+            return operation;
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            Scene scene = GetSceneByName(sceneName);
+            var operation = new AsyncOperation();
+            if (scene.IsValid())
+            {
+                Unload(scene.handle);
+            }
+
+            operation.Complete();
+            return operation;
+        }
+
+        internal static Scene GetSceneByHandle(int handle) => new Scene { handle = handle };
+
+        internal static string NameOf(int handle)
+        {
+            if (handle == DontDestroyOnLoadHandle)
+            {
+                return "DontDestroyOnLoad";
+            }
+
+            return loaded.TryGetValue(handle, out string name) ? name : null;
+        }
+
+        internal static int BuildIndexOf(int handle)
+        {
+            string name = NameOf(handle);
+            return handle == DontDestroyOnLoadHandle || name == null ? -1 : buildNames.IndexOf(name);
+        }
+
+        internal static bool IsLoaded(int handle) => handle == DontDestroyOnLoadHandle || loaded.ContainsKey(handle);
+
+        internal static void ProcessPendingLoads()
+        {
+            foreach (var load in pending.ToArray())
+            {
+                if (load.operation != null && !load.operation.allowSceneActivation)
+                {
+                    continue;
+                }
+
+                pending.Remove(load);
+                Load(load.name, load.mode);
+                load.operation?.Complete();
+            }
+        }
+
+        internal static void ResetScenes()
+        {
+            pending.Clear();
+            loaded.Clear();
+            lastHandle = 1;
+            activeHandle = lastHandle;
+            loaded[activeHandle] = InitialSceneName;
+        }
+
+        private static string NameOfIndex(int index) => index >= 0 && index < buildNames.Count ? buildNames[index] : "Scene" + index;
+
+        private static void Load(string sceneName, LoadSceneMode mode)
+        {
+            if (!buildNames.Contains(sceneName))
+            {
+                buildNames.Add(sceneName);
+            }
+
+            Scene old = GetActiveScene();
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (int handle in new List<int>(loaded.Keys))
+                {
+                    Unload(handle);
+                }
+            }
+
+            int newHandle = ++lastHandle;
+            loaded[newHandle] = sceneName;
+            Scene scene = new Scene { handle = newHandle };
+            if (mode == LoadSceneMode.Single)
+            {
+                activeHandle = newHandle;
+                Time.MarkLevelLoad();
+                activeSceneChanged?.Invoke(old, scene);
+            }
+
+            sceneLoaded?.Invoke(scene, mode);
+        }
+
+        private static void Unload(int handle)
+        {
+            foreach (GameObject go in EngineLoop.GameObjects)
+            {
+                if (!go.isDestroyed && go.transform.parent == null && go.sceneHandle == handle)
+                {
+                    go.DestroyHierarchy();
+                }
+            }
+
+            Scene scene = new Scene { handle = handle };
+            sceneUnloaded?.Invoke(scene);
+            loaded.Remove(handle);
+        }
+    }
+}
