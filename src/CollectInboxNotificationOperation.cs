@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Dranera.Unity.Common.Networking.Rest;

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Dranera.Unity.Common.Networking.Rest;
