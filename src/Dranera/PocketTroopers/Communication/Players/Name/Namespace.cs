@@ -1,4 +1,4 @@
-// Named by using lines of the game's files; it holds no types of its own.
+// The client names this namespace in using lines; nothing of it is used.
 namespace Dranera.PocketTroopers.Communication.Players.Name
 {
 }
