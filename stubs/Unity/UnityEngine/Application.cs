@@ -64,7 +64,7 @@ namespace UnityEngine
 
         public static bool isMobilePlatform => false;
 
-        public static bool isFocused => true;
+        public static bool isFocused { get; internal set; } = true;
 
         public static string version => "1.0.0";
 
@@ -141,6 +141,7 @@ namespace UnityEngine
         internal static void ResetApplication()
         {
             isQuitting = false;
+            isFocused = true;
             openedUrls.Clear();
         }
     }

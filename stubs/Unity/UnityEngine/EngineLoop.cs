@@ -109,6 +109,31 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// Sends the application's focus change to the active scripts as a device does: losing focus sends
+        /// OnApplicationFocus(false) then OnApplicationPause(true); regaining it, OnApplicationPause(false) then
+        /// OnApplicationFocus(true).
+        /// </summary>
+        public static void SetApplicationFocus(bool focused)
+        {
+            if (Application.isFocused == focused)
+            {
+                return;
+            }
+
+            Application.isFocused = focused;
+            if (focused)
+            {
+                Broadcast("OnApplicationPause", false);
+                Broadcast("OnApplicationFocus", true);
+            }
+            else
+            {
+                Broadcast("OnApplicationFocus", false);
+                Broadcast("OnApplicationPause", true);
+            }
+        }
+
         /// <summary>Destroys every object and clears PlayerPrefs, the scene, time, coroutines and pending work.</summary>
         public static void Reset()
         {

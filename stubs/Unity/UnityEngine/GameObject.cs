@@ -335,9 +335,14 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
-        /// <summary>Calls the method of that name on every MonoBehaviour of this object.</summary>
+        /// <summary>Calls the method of that name on every MonoBehaviour of this object (none when it is inactive).</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy)
+            {
+                return;
+            }
+
             bool received = false;
             foreach (Component component in components.ToArray())
             {

@@ -224,7 +224,7 @@ namespace UnityEngine
         {
             angle %= 360f;
             if (angle < 0f) angle += 360f;
-            if (angle >= 359.9999f) angle = 0f;
+            if (angle >= 359.9999f || angle == 0f) angle = 0f;
             return angle;
         }
     }
