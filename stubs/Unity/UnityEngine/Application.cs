@@ -132,6 +132,8 @@ namespace UnityEngine
             EngineLoop.Broadcast("OnApplicationQuit", null);
         }
 
+        internal static bool HasLogListeners => logMessageReceived != null || logMessageReceivedThreaded != null;
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);

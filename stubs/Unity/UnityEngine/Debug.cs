@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         private static void Write(LogType type, object message, Object context) =>
-            Write(type, message, context, StackTraceUtility.ExtractStackTrace(), null);
+            Write(type, message, context, Application.HasLogListeners ? StackTraceUtility.ExtractStackTrace() : string.Empty, null);
 
         private static void Write(LogType type, object message, Object context, string stackTrace, string printed)
         {

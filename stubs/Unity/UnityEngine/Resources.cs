@@ -8,10 +8,12 @@ using System.Text;
 namespace UnityEngine
 {
     /// <summary>
-    /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.&lt;any extension&gt;
-    /// loads as a TextAsset. Asked for a GameObject, it gives a blank, inactive prefab named after the path's last part;
-    /// asked for another asset type that can be made (Texture2D, Material, Sprite, AudioClip, a ScriptableObject...),
-    /// a blank object of that type; otherwise (and for a TextAsset with no file) null.
+    /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.asset is a
+    /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
+    /// the serialized fields of that name. Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
+    /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
+    /// a texture, sprite, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
+    /// ScriptableObject, a component or any Object, null.
     /// </summary>
     public static class Resources
     {
@@ -30,15 +32,20 @@ namespace UnityEngine
             path = (path ?? string.Empty).Replace('\\', '/').Trim('/');
             lock (cache)
             {
+                if (cache.TryGetValue((path, null), out Object asset) && asset && systemTypeInstance.IsInstanceOfType(asset))
+                {
+                    return asset;
+                }
+
                 if (cache.TryGetValue((path, systemTypeInstance), out Object cached) && cached)
                 {
                     return cached;
                 }
 
-                Object loaded = LoadUncached(path, systemTypeInstance);
+                Object loaded = LoadUncached(path, systemTypeInstance, out bool fromFile);
                 if (loaded != null)
                 {
-                    cache[(path, systemTypeInstance)] = loaded;
+                    cache[(path, fromFile ? null : systemTypeInstance)] = loaded;
                 }
 
                 return loaded;
@@ -87,14 +94,24 @@ namespace UnityEngine
             }
         }
 
-        private static Object LoadUncached(string path, Type type)
+        private static Object LoadUncached(string path, Type type, out bool fromFile)
         {
+            fromFile = true;
             string file = FindFile(path);
-            if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+            if (file != null && file.EndsWith(".asset", StringComparison.Ordinal))
+            {
+                Object asset = ScriptableAsset.Read(file, type);
+                if (asset != null && type.IsInstanceOfType(asset))
+                {
+                    return asset;
+                }
+            }
+            else if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return ReadText(file);
             }
 
+            fromFile = false;
             string assetName = path.Contains('/') ? path.Substring(path.LastIndexOf('/') + 1) : path;
             if (type == typeof(GameObject))
             {
@@ -102,14 +119,30 @@ namespace UnityEngine
                 return prefab;
             }
 
-            if (type == typeof(Object) || type == typeof(TextAsset) || type.IsAbstract || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(Object) || type == typeof(TextAsset) || type.IsAbstract || typeof(Component).IsAssignableFrom(type)
+                || typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 return null;
             }
 
-            Object blank = typeof(ScriptableObject).IsAssignableFrom(type)
-                ? ScriptableObject.CreateInstance(type)
-                : type.GetConstructor(Type.EmptyTypes) != null ? (Object)Activator.CreateInstance(type) : null;
+            Object blank;
+            if (type == typeof(Texture2D) || type == typeof(Texture))
+            {
+                blank = new Texture2D(2, 2);
+            }
+            else if (type == typeof(Material))
+            {
+                blank = new Material(Shader.Find("Standard"));
+            }
+            else if (type == typeof(Sprite))
+            {
+                blank = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
+            }
+            else
+            {
+                blank = type.GetConstructor(Type.EmptyTypes) != null ? (Object)Activator.CreateInstance(type) : null;
+            }
+
             if (blank != null)
             {
                 blank.name = assetName;
@@ -136,6 +169,68 @@ namespace UnityEngine
 
         private static TextAsset ReadText(string file) =>
             new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
+    }
+
+    /// <summary>Reads a ScriptableObject from a .asset file of JSON (see Resources).</summary>
+    internal static class ScriptableAsset
+    {
+        private static readonly System.Text.Json.JsonSerializerOptions Options = new System.Text.Json.JsonSerializerOptions
+        {
+            IncludeFields = true,
+            PropertyNameCaseInsensitive = true,
+            Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() },
+        };
+
+        public static Object Read(string file, Type asked)
+        {
+            using (var document = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                System.Text.Json.JsonElement root = document.RootElement;
+                Type type = asked;
+                if (root.TryGetProperty("m_Script", out System.Text.Json.JsonElement script))
+                {
+                    string className = script.GetString();
+                    type = AppDomain.CurrentDomain.GetAssemblies()
+                        .Select(a => a.GetType(className, false))
+                        .FirstOrDefault(t => t != null) ?? asked;
+                }
+
+                if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
+                {
+                    Debug.LogError($"The asset {file} names no ScriptableObject class.");
+                    return null;
+                }
+
+                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                asset.name = Path.GetFileNameWithoutExtension(file);
+                foreach (System.Text.Json.JsonProperty property in root.EnumerateObject())
+                {
+                    System.Reflection.FieldInfo field = FindField(type, property.Name);
+                    if (field != null)
+                    {
+                        field.SetValue(asset, System.Text.Json.JsonSerializer.Deserialize(property.Value.GetRawText(), field.FieldType, Options));
+                    }
+                }
+
+                return asset;
+            }
+        }
+
+        private static System.Reflection.FieldInfo FindField(Type type, string name)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+            {
+                System.Reflection.FieldInfo field = t.GetField(name, flags);
+                if (field != null && (field.IsPublic || field.GetCustomAttributes(typeof(SerializeField), false).Length > 0) && !field.IsInitOnly)
+                {
+                    return field;
+                }
+            }
+
+            return null;
+        }
     }
 
     /// <summary>A text or binary file loaded as an asset.</summary>
