@@ -7,16 +7,18 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// Copies objects for Instantiate. A game object is copied with its children and components: a script is made
-    /// afresh and gets the fields that the engine serializes (public or [SerializeField], not [NonSerialized]), with
-    /// references to objects inside the copied hierarchy pointing at their copies; arrays, lists and [Serializable]
-    /// classes are copied too. Engine components are copied member-wise. The copy then gets Awake and OnEnable as
-    /// any object becoming active does.
+    /// Copies objects for Instantiate. A game object is copied with its children and components. Each component is made
+    /// afresh and gets the fields that the engine serializes: for the game's scripts, the public or [SerializeField]
+    /// ones that are not [NonSerialized] or readonly; for the stand-ins' own components (engine and plugins, which keep
+    /// their state in plain fields), every field but events. References to objects inside the copied hierarchy point at
+    /// their copies; arrays, lists, dictionaries and serializable classes are copied, not shared. The copy then gets
+    /// Awake and OnEnable as any object that becomes active does.
     /// </summary>
     internal static class Instantiator
     {
         private const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly Assembly StandIns = typeof(Object).Assembly;
 
         public static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
@@ -25,21 +27,22 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
 
-            if (original is ScriptableObject || !(original is GameObject || original is Component))
+            if (!(original is GameObject || original is Component))
             {
                 Object copy = original.ShallowCopy();
+                CopyFields(original, copy, original.GetType(), typeof(Object), new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
 
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CopyTree(source, map);
-            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+            foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
             {
-                if (pair.Key is MonoBehaviour)
+                if (pair.Key is Component && !(pair.Key is Transform))
                 {
-                    CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
+                    CopyFields(pair.Key, pair.Value, pair.Key.GetType(), null, map);
                 }
             }
 
@@ -63,10 +66,10 @@ namespace UnityEngine
             }
 
             clone.RefreshActivation();
-            return original is GameObject ? clone : map[original];
+            return original is GameObject ? clone : (Object)map[original];
         }
 
-        private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        private static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
         {
             var copy = new GameObject(source.name)
             {
@@ -86,19 +89,10 @@ namespace UnityEngine
                     continue;
                 }
 
-                Component componentCopy;
-                if (component is MonoBehaviour behaviour)
+                var componentCopy = (Component)Activator.CreateInstance(component.GetType(), true);
+                if (componentCopy is Behaviour behaviourCopy)
                 {
-                    componentCopy = (Component)Activator.CreateInstance(component.GetType(), true);
-                    ((Behaviour)componentCopy).ResetState(behaviour.enabled);
-                }
-                else
-                {
-                    componentCopy = (Component)component.ShallowCopy();
-                    if (componentCopy is Behaviour copiedBehaviour)
-                    {
-                        copiedBehaviour.ResetState(((Behaviour)component).enabled);
-                    }
+                    behaviourCopy.ResetState(((Behaviour)component).enabled);
                 }
 
                 copy.AddClonedComponent(componentCopy);
@@ -115,30 +109,28 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(object source, object target, Type type, Dictionary<Object, Object> map)
+        /// <summary>Copies the fields declared from type down to (not including) the engine's own base classes.</summary>
+        private static void CopyFields(object source, object target, Type type, Type stopAt, Dictionary<object, object> map)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; t != null && t != stopAt && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component)
+                && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
+                bool standIn = t.Assembly == StandIns;
                 foreach (FieldInfo field in t.GetFields(FieldFlags))
                 {
+                    if (field.IsLiteral || typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    {
+                        continue;
+                    }
+
 #pragma warning disable SYSLIB0050 // [NonSerialized] is what the engine reads too.
-                    if (field.IsInitOnly || field.IsLiteral || (field.Attributes & FieldAttributes.NotSerialized) != 0)
+                    bool serialized = (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null)
+                        && !field.IsInitOnly && (field.Attributes & FieldAttributes.NotSerialized) == 0 && IsSerializable(field.FieldType);
 #pragma warning restore SYSLIB0050
+                    if (standIn || serialized)
                     {
-                        continue;
+                        field.SetValue(target, CopyValue(field.GetValue(source), map, 0));
                     }
-
-                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
-                    {
-                        continue;
-                    }
-
-                    if (!IsSerializable(field.FieldType))
-                    {
-                        continue;
-                    }
-
-                    field.SetValue(target, CopyValue(field.GetValue(source), map, 0));
                 }
             }
         }
@@ -160,18 +152,37 @@ namespace UnityEngine
                 return IsSerializable(type.GetGenericArguments()[0]);
             }
 
-            return type.IsClass && !typeof(Delegate).IsAssignableFrom(type) && type.GetCustomAttribute<SerializableAttribute>() != null
-                && !type.IsGenericType;
+            return IsCopyableClass(type) && !type.IsGenericType;
         }
 
-        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        private static bool IsCopyableClass(Type type) =>
+            type.IsClass && !typeof(Delegate).IsAssignableFrom(type) && !typeof(Object).IsAssignableFrom(type)
+            && (type.GetCustomAttribute<SerializableAttribute>() != null && type.Assembly != typeof(object).Assembly || type.Assembly == StandIns);
+
+        private static object CopyValue(object value, Dictionary<object, object> map, int depth)
+        {
+            if (value != null && !(value is string) && !value.GetType().IsValueType && map.TryGetValue(value, out object done))
+            {
+                return done;
+            }
+
+            object result = CopyValueOnce(value, map, depth);
+            if (value != null && !ReferenceEquals(result, value) && !(value is Object))
+            {
+                map[value] = result;
+            }
+
+            return result;
+        }
+
+        private static object CopyValueOnce(object value, Dictionary<object, object> map, int depth)
         {
             switch (value)
             {
                 case null:
                     return null;
                 case Object o:
-                    return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                    return o;
                 case string _:
                     return value;
                 case Array array:
@@ -184,21 +195,32 @@ namespace UnityEngine
 
                         return copy;
                     }
-
-                case IList list when value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
-                    {
-                        var copy = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (object item in list)
-                        {
-                            copy.Add(CopyValue(item, map, depth + 1));
-                        }
-
-                        return copy;
-                    }
             }
 
             Type type = value.GetType();
-            if (type.IsValueType || depth > 8 || !IsSerializable(type))
+            if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>) || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+            {
+                if (value is IDictionary dictionary)
+                {
+                    var copy = (IDictionary)Activator.CreateInstance(type);
+                    foreach (DictionaryEntry entry in dictionary)
+                    {
+                        copy[entry.Key] = CopyValue(entry.Value, map, depth + 1);
+                    }
+
+                    return copy;
+                }
+
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (object item in (IList)value)
+                {
+                    list.Add(CopyValue(item, map, depth + 1));
+                }
+
+                return list;
+            }
+
+            if (type.IsValueType || depth > 8 || !IsCopyableClass(type))
             {
                 return value;
             }
@@ -208,7 +230,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(FieldFlags))
                 {
-                    if (!field.IsInitOnly && !field.IsLiteral && !field.FieldType.IsValueType && field.FieldType != typeof(string))
+                    if (!field.IsLiteral && !field.FieldType.IsValueType && field.FieldType != typeof(string))
                     {
                         field.SetValue(clone, CopyValue(field.GetValue(value), map, depth + 1));
                     }
