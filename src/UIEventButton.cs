@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// NGUI button that raises a plain C# event when it is clicked; views subscribe to
+/// <see cref="Click"/> instead of wiring NGUI's inspector callbacks.
+/// </summary>
+public class UIEventButton : UIButton
+{
+    /// <summary>
+    /// Raised when the enabled button is clicked.
+    /// </summary>
+    public event Action Click;
+
+    /// <summary>
+    /// NGUI sends OnClick to the button's object when the widget is tapped; a disabled button
+    /// stays silent.
+    /// </summary>
+    protected virtual void OnClick()
+    {
+        if (!this.isEnabled)
+        {
+            return;
+        }
+
+        Action handler = this.Click;
+        if (handler != null)
+        {
+            handler();
+        }
+    }
+}
