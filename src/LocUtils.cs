@@ -82,7 +82,7 @@ public static class LocUtils
         /// <summary>
         /// Gets the name of one parameter of the improvement.
         /// </summary>
-        public static string GetImprovementParameterName(RoomImprovementName improvementName, string parameterName)
+        public static string GetImprovementParameterName(RoomImprovementName improvementName, RoomImprovementParameterName parameterName)
         {
             return Loc.GetTranslation(Category, improvementName + "_" + parameterName);
         }
