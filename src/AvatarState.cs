@@ -12,4 +12,14 @@ public enum AvatarState
     /// Soldiers will see the avatar like wounded.
     /// </summary>
 	Wounded,
+
+	Dead,
+
+	Undefined,
+
+	Alive = Normal,
+
+	Default = Normal,
+
+	Healing = Wounded,
 }

@@ -5,8 +5,6 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Common.Utils;
 using Dranera.PocketTroopers.Common.Simulation;
-using AvatarState = SoldierView.AvatarState;
-using SoldierState = Hospital.SoldierState;
 
 /// <summary> 
 /// Represents application level extension methods for enum types.
