@@ -1,39 +1,43 @@
 using Dranera.PocketTroopers;
 
 /// <summary>
-/// A state of the game that the player is in (unauthorized start, military base, battle). The
-/// game enters one location at a time: OnExit is called on the old one, then OnEntering on the
-/// new one, and OnEntered once its scene is loaded.
+/// A place of the game (the start screen, the military base, a battle...). Game.ChangeLocation
+/// makes one location current: the old one gets OnExit, the new one OnEntering, and OnEntered
+/// once its scene is loaded.
 /// </summary>
 public abstract class Location
 {
+    /// <summary>
+    /// Initializes a new instance of the <see cref="Location"/> class.
+    /// </summary>
+    /// <param name="game">The game the location belongs to.</param>
     protected Location(Game game)
     {
         AssertUtils.NotNull(game, "game");
-        Game = game;
+        this.Game = game;
     }
 
     /// <summary>
-    /// Gets the game that owns this location.
+    /// Gets the game the location belongs to.
     /// </summary>
     protected Game Game { get; private set; }
 
     /// <summary>
-    /// Called when the game switches to this location, before its scene is loaded.
+    /// Called when the location becomes current, before its scene is loaded.
     /// </summary>
     public virtual void OnEntering()
     {
     }
 
     /// <summary>
-    /// Called when this location's scene has been loaded.
+    /// Called when the scene of the location is loaded (or at once when no scene is loaded).
     /// </summary>
     public virtual void OnEntered()
     {
     }
 
     /// <summary>
-    /// Called when the game leaves this location for another one.
+    /// Called when another location replaces this one.
     /// </summary>
     public virtual void OnExit()
     {
