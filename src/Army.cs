@@ -81,7 +81,7 @@ public sealed class Army : IAvatarImagesData, ISkillsSynchronizer, IHasRunnables
     /// <summary>
     /// The skill temporary storage owns the only runnables; this type adds none of its own.
     /// </summary>
-    IEnumerable<IRunnable> IHasRunnables.GetRunnables()
+    public IEnumerable<IRunnable> GetRunnables()
     {
         return SkillTemporaryStorage.GetRunnables();
     }

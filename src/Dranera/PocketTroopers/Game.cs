@@ -11,6 +11,8 @@ namespace Dranera.PocketTroopers
 
     using UnityEngine;
 
+    using Logger = global::Logger;
+
     /// <summary>
     /// Provides root of game object domain instances.
     /// </summary>
