@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Core;
 
@@ -137,7 +136,7 @@ public sealed class AuthorizationController
         {
             DeviceId = DeviceIdentity.GetDeviceId(),
             ArmyName = armyName,
-            Country = RegionInfo.CurrentRegion.TwoLetterISORegionName,
+            Country = DeviceLocationWrapper.GetDeviceLocaleCountryCode(),
             PushWooshHardwareId = this.game.PushwooshId,
             GameConfigurationStorage = this.game.GameConfigurationStorage,
             MissionStorageContainer = this.game.MissionStorageContainer,
