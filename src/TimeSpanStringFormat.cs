@@ -1,10 +1,10 @@
 /// <summary>
-/// Ways to write a span of time on a timer.
+/// Forms of a time span as text: the two greatest components ("2h 15m"), the greatest component
+/// ("3d"), or the greatest component in words ("3 days").
 /// </summary>
 public enum TimeSpanStringFormat
 {
-    /// <summary>
-    /// The two largest components of the span, for example "2h 15m" or "4m 30s".
-    /// </summary>
-    ShortCoupleTimeComponent
+    ShortCoupleTimeComponent,
+    ShortSingleTimeComponent,
+    LongSingleTimeComponent
 }
