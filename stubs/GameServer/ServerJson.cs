@@ -1,24 +1,19 @@
-// Stand-in for the game server: reads and writes request and response bodies as JSON.
-using Newtonsoft.Json;
-
+// Stand-in for the game server: reads and writes request and response bodies with the client's own JSON serializer.
 namespace GameServer
 {
-    /// <summary>JSON for the bodies, with the same library the client reads them with.</summary>
+    /// <summary>JSON for the bodies, written and read by the same serializer class the client's operations use.</summary>
     public static class ServerJson
     {
-        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
-        {
-            NullValueHandling = NullValueHandling.Include,
-        };
+        private static readonly JSONSerializer Serializer = new JSONSerializer();
 
         public static string Serialize(object value)
         {
-            return JsonConvert.SerializeObject(value, Settings);
+            return Serializer.Serialize(value);
         }
 
         public static T Deserialize<T>(string json)
         {
-            return JsonConvert.DeserializeObject<T>(json, Settings);
+            return Serializer.Deserialize<T>(json);
         }
     }
 }
