@@ -64,7 +64,7 @@ namespace UnityEngine
 
         public static bool isMobilePlatform => false;
 
-        public static bool isFocused => true;
+        public static bool isFocused { get; internal set; } = true;
 
         public static string version => "1.0.0";
 
@@ -132,6 +132,8 @@ namespace UnityEngine
             EngineLoop.Broadcast("OnApplicationQuit", null);
         }
 
+        internal static bool HasLogListeners => logMessageReceived != null || logMessageReceivedThreaded != null;
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
@@ -141,6 +143,7 @@ namespace UnityEngine
         internal static void ResetApplication()
         {
             isQuitting = false;
+            isFocused = true;
             openedUrls.Clear();
         }
     }
