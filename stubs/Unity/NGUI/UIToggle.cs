@@ -1,0 +1,63 @@
+// Stand-in for NGUI's UIToggle (a checkbox: keeps its value and raises onChange when it changes).
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A checkbox: keeps its value, shows activeSprite while checked and raises onChange on a change.
+/// </summary>
+public class UIToggle : UIWidgetContainer
+{
+    /// <summary>
+    /// The toggle whose onChange is being raised.
+    /// </summary>
+    public static UIToggle current;
+
+    /// <summary>
+    /// The sprite shown while the toggle is checked.
+    /// </summary>
+    public UIWidget activeSprite;
+
+    /// <summary>
+    /// Raised after the value has changed.
+    /// </summary>
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    private bool isChecked;
+
+    /// <summary>
+    /// Whether the toggle is checked; setting a new value raises onChange.
+    /// </summary>
+    public bool value
+    {
+        get { return this.isChecked; }
+        set
+        {
+            if (this.isChecked == value)
+            {
+                return;
+            }
+
+            this.isChecked = value;
+            if (this.activeSprite != null)
+            {
+                this.activeSprite.alpha = value ? 1f : 0f;
+            }
+
+            UIToggle previous = current;
+            current = this;
+            EventDelegate.Execute(this.onChange);
+            current = previous;
+        }
+    }
+
+    /// <summary>
+    /// A click flips the value (NGUI sends OnClick to the clicked object).
+    /// </summary>
+    private void OnClick()
+    {
+        if (this.enabled)
+        {
+            this.value = !this.value;
+        }
+    }
+}
