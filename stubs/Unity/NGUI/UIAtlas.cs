@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class UIAtlas : MonoBehaviour
 {
+    [SerializeField]
     private List<UISpriteData> sprites = new List<UISpriteData>();
 
     /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIButton (a clickable button: raises onClick while enabled).
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A button: raises onClick when clicked while it is enabled.
@@ -15,6 +16,8 @@ public class UIButton : UIButtonColor
     /// Raised when the button is clicked.
     /// </summary>
     public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    [SerializeField]
 
     private bool buttonEnabled = true;
 

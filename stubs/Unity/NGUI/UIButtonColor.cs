@@ -20,5 +20,6 @@ public class UIButtonColor : UIWidgetContainer
     /// <summary>
     /// The colour shown when idle.
     /// </summary>
+    [field: SerializeField]
     public Color defaultColor { get; set; } = Color.white;
 }

@@ -47,7 +47,11 @@ public class UIInput : MonoBehaviour
     /// </summary>
     public int characterLimit;
 
+    [SerializeField]
+
     private string inputValue = string.Empty;
+
+    [SerializeField]
 
     private string defaultInputText = string.Empty;
 

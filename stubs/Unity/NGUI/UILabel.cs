@@ -28,6 +28,8 @@ public class UILabel : UIWidget
         ResizeHeight,
     }
 
+    [SerializeField]
+
     private string labelText = string.Empty;
 
     /// <summary>
@@ -42,25 +44,30 @@ public class UILabel : UIWidget
     /// <summary>
     /// The font: a dynamic Font or an NGUI UIFont.
     /// </summary>
+    [field: SerializeField]
     public Object ambigiousFont { get; set; }
 
     /// <summary>
     /// The effect drawn around the text.
     /// </summary>
+    [field: SerializeField]
     public Effect effectStyle { get; set; }
 
     /// <summary>
     /// The colour of the effect.
     /// </summary>
+    [field: SerializeField]
     public Color effectColor { get; set; } = Color.black;
 
     /// <summary>
     /// The distance of the effect from the text, in pixels.
     /// </summary>
+    [field: SerializeField]
     public Vector2 effectDistance { get; set; } = new Vector2(1f, 1f);
 
     /// <summary>
     /// What the label does with text that doesn't fit.
     /// </summary>
+    [field: SerializeField]
     public Overflow overflowMethod { get; set; }
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UIPanel : UIRect
 {
+    [SerializeField]
     private float panelAlpha = 1f;
 
     /// <summary>
@@ -20,11 +21,13 @@ public class UIPanel : UIRect
     /// <summary>
     /// The drawing order among panels.
     /// </summary>
+    [field: SerializeField]
     public int depth { get; set; }
 
     /// <summary>
     /// The clipping region: x, y centre and z, w size.
     /// </summary>
+    [field: SerializeField]
     public Vector4 baseClipRegion { get; set; } = new Vector4(0f, 0f, 300f, 200f);
 
     /// <summary>

@@ -22,6 +22,8 @@ public class UIProgressBar : UIWidgetContainer
     /// </summary>
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    [SerializeField]
+
     private float barValue = 1f;
 
     /// <summary>

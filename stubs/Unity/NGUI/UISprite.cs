@@ -6,7 +6,10 @@ using UnityEngine;
 /// </summary>
 public class UISprite : UIBasicSprite
 {
+    [SerializeField]
     private UIAtlas spriteAtlas;
+
+    [SerializeField]
 
     private string currentSpriteName;
 

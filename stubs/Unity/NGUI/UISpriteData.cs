@@ -2,6 +2,7 @@
 /// <summary>
 /// One sprite of an atlas: its name and rectangle in the atlas texture.
 /// </summary>
+[System.Serializable]
 public class UISpriteData
 {
     public string name = "Sprite";

@@ -6,9 +6,14 @@ using UnityEngine;
 /// </summary>
 public class UITexture : UIBasicSprite
 {
+    [SerializeField]
     private Texture texture;
 
+    [SerializeField]
+
     private Material textureMaterial;
+
+    [SerializeField]
 
     private Rect textureRect = new Rect(0f, 0f, 1f, 1f);
 

@@ -22,6 +22,8 @@ public class UIToggle : UIWidgetContainer
     /// </summary>
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    [SerializeField]
+
     private bool isChecked;
 
     /// <summary>

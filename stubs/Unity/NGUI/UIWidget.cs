@@ -6,11 +6,18 @@ using UnityEngine;
 /// </summary>
 public class UIWidget : UIRect
 {
+    [SerializeField]
     private Color widgetColor = Color.white;
+
+    [SerializeField]
 
     private int widgetWidth = 100;
 
+    [SerializeField]
+
     private int widgetHeight = 100;
+
+    [SerializeField]
 
     private int widgetDepth;
 

@@ -8,6 +8,7 @@ namespace TMPro
     /// </summary>
     public abstract class TMP_Text : MonoBehaviour
     {
+        [SerializeField]
         private string currentText = string.Empty;
 
         /// <summary>
@@ -22,6 +23,7 @@ namespace TMPro
         /// <summary>
         /// The colour of the text.
         /// </summary>
+        [field: SerializeField]
         public Color color { get; set; } = Color.white;
     }
 

@@ -74,6 +74,14 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
+    /// Moves the object to the world position over the time.
+    /// </summary>
+    public static void MoveTo(GameObject target, Vector3 position, float time)
+    {
+        Launch(target, Hash("position", position, "time", time), "move");
+    }
+
+    /// <summary>
     /// Rotates the object to "rotation" (Euler angles or a Transform) or "x"/"y"/"z"; "islocal" rotates it locally.
     /// </summary>
     public static void RotateTo(GameObject target, Hashtable args)
