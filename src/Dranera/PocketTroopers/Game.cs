@@ -12,6 +12,8 @@ namespace Dranera.PocketTroopers
     using UnityEngine;
     using Logger = global::Logger;
 
+    using Logger = global::Logger;
+
     /// <summary>
     /// Provides root of game object domain instances.
     /// </summary>
