@@ -12,13 +12,27 @@ namespace Dranera.Unity.Common.Networking.Rest
     /// <summary>
     /// Sends REST operations over HTTP with the engine's <see cref="WWW"/>, one at a time in the order
     /// they were queued. GET requests go as GET; the others go as POST with their method in the
-    /// <see cref="RequestHeaders.MethodOverride"/> header, since WWW sends only GET and POST. A
+    /// X-HTTP-Method-Override header, since WWW sends only GET and POST. A
     /// request that gets no response stops the queue and goes to the
     /// <see cref="IRestClientFailureHandler"/>, which can send it again with
     /// <see cref="ForceSendRequest"/>.
     /// </summary>
     public sealed class RestClient : PersistentGenericSingleton<RestClient>, IRestClient
     {
+        #region Constants
+
+        /// <summary>
+        /// Header that carries the HTTP method of a request sent as a POST (PUT, PATCH, DELETE).
+        /// </summary>
+        public const string MethodOverrideHeader = "X-HTTP-Method-Override";
+
+        /// <summary>
+        /// Header that tells the encoding of a compressed request body.
+        /// </summary>
+        public const string ContentEncodingHeader = "Content-Encoding";
+
+        #endregion
+
         #region Fields
 
         private readonly LinkedList<IBaseOperation> operationsQueue = new LinkedList<IBaseOperation>();
@@ -126,12 +140,12 @@ namespace Dranera.Unity.Common.Networking.Rest
                 if (CompressRequestContentSizeThreshold > 0 && postData.Length > CompressRequestContentSizeThreshold)
                 {
                     postData = Compress(postData);
-                    headers[RequestHeaders.ContentEncoding] = "gzip";
+                    headers[ContentEncodingHeader] = "gzip";
                 }
 
                 if (operation.RestRequestType != RequestType.Post)
                 {
-                    headers[RequestHeaders.MethodOverride] = operation.RestRequestType.ToString().ToUpperInvariant();
+                    headers[MethodOverrideHeader] = operation.RestRequestType.ToString().ToUpperInvariant();
                 }
             }
 
