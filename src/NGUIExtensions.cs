@@ -1,30 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// Helpers for NGUI's widgets.
+/// Helpers on NGUI sprites.
 /// </summary>
 public static class NGUIExtensions
 {
     /// <summary>
-    /// Shows the sprite of the atlas by its name, at the sprite's own size.
+    /// Shows the sprite of the given name from the sprite's atlas; a name the atlas does not hold is
+    /// logged.
     /// </summary>
-    /// <param name="sprite">The widget.</param>
-    /// <param name="spriteName">The name of the sprite in the widget's atlas.</param>
     public static void SetSpritePicture(this UISprite sprite, string spriteName)
     {
+        if (sprite.atlas != null && sprite.atlas.GetSprite(spriteName) == null)
+        {
+            Logger.LogWarning(string.Format("Atlas {0} has no sprite '{1}'.", sprite.atlas.name, spriteName), LogTags.UI);
+        }
+
         sprite.spriteName = spriteName;
-        sprite.MakePixelPerfect();
     }
 
     /// <summary>
-    /// Sizes the sprite to its own size times the scale, for example 0.5 for half its size.
+    /// Sizes the sprite to its picture's own size times the scale.
     /// </summary>
-    /// <param name="sprite">The widget.</param>
-    /// <param name="scale">The scale of the sprite's own size.</param>
     public static void SetWidgetScale(this UISprite sprite, float scale)
     {
         sprite.MakePixelPerfect();
-        sprite.width = Mathf.RoundToInt(sprite.width * scale);
-        sprite.height = Mathf.RoundToInt(sprite.height * scale);
+        sprite.SetDimensions(Mathf.RoundToInt(sprite.width * scale), Mathf.RoundToInt(sprite.height * scale));
     }
 }
