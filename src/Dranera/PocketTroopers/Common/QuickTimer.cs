@@ -1,0 +1,63 @@
+using System;
+
+namespace Dranera.PocketTroopers.Common
+{
+    /// <summary>
+    /// A countdown in client time. Setting RemainingTime (as the server's data does) or calling
+    /// Start starts it; a timer never started has no time remaining.
+    /// </summary>
+    public sealed class QuickTimer
+    {
+        private DateTime endTimeUtc;
+
+        /// <summary>
+        /// The whole length of the countdown.
+        /// </summary>
+        public TimeSpan Duration { get; set; }
+
+        public bool IsStarted { get; private set; }
+
+        /// <summary>
+        /// The time left, never below zero.
+        /// </summary>
+        public TimeSpan RemainingTime
+        {
+            get
+            {
+                if (!this.IsStarted)
+                {
+                    return TimeSpan.Zero;
+                }
+
+                TimeSpan remaining = this.endTimeUtc - DateTime.UtcNow;
+                return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
+            }
+
+            set
+            {
+                this.endTimeUtc = DateTime.UtcNow + value;
+                this.IsStarted = true;
+                if (this.Duration < value)
+                {
+                    this.Duration = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True once a started countdown has run out.
+        /// </summary>
+        public bool IsCompleted
+        {
+            get { return this.IsStarted && this.RemainingTime <= TimeSpan.Zero; }
+        }
+
+        /// <summary>
+        /// Starts a countdown of the given time.
+        /// </summary>
+        public void Start(TimeSpan remainingTime)
+        {
+            this.RemainingTime = remainingTime;
+        }
+    }
+}
