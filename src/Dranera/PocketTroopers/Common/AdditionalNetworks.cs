@@ -1,17 +1,28 @@
-using System.Collections.Generic;
-
 namespace Dranera.PocketTroopers.Common
 {
+    using System.Collections.Generic;
+
     /// <summary>
-    /// A social network that is offered only in some countries.
+    /// A social network that is offered only in the listed countries.
     /// </summary>
     public sealed class AdditionalNetworks
     {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AdditionalNetworks"/> class.
+        /// </summary>
+        public AdditionalNetworks()
+        {
+            Countries = new List<string>();
+        }
+
+        /// <summary>
+        /// Gets or sets the network.
+        /// </summary>
         public SocialNetworkName SocialNetworkName { get; set; }
 
         /// <summary>
-        /// The two-letter ISO codes of the countries.
+        /// Gets or sets the two-letter ISO codes of the countries the network is offered in.
         /// </summary>
-        public IList<string> Countries { get; set; }
+        public List<string> Countries { get; set; }
     }
 }

@@ -1,13 +1,13 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// A chest of a quality.
+    /// A chest of a quality; the quality decides what it holds.
     /// </summary>
     public sealed class Chest
     {
         public Chest(ChestQuality quality)
         {
-            this.Quality = quality;
+            Quality = quality;
         }
 
         public ChestQuality Quality { get; private set; }

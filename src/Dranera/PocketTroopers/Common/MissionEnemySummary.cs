@@ -1,18 +1,24 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// An enemy of a mission and how many of it there are.
+    /// One kind of enemy soldier of a mission and how many of it the mission has.
     /// </summary>
     public sealed class MissionEnemySummary
     {
-        public MissionEnemySummary(AbstractSoldierData enemy, int count)
+        public MissionEnemySummary(ISoldier soldier, int count)
         {
-            this.Enemy = enemy;
-            this.Count = count;
+            Soldier = soldier;
+            Count = count;
         }
 
-        public AbstractSoldierData Enemy { get; private set; }
+        /// <summary>
+        /// Gets the enemy soldier.
+        /// </summary>
+        public ISoldier Soldier { get; private set; }
 
+        /// <summary>
+        /// Gets the count of such soldiers.
+        /// </summary>
         public int Count { get; private set; }
     }
 }

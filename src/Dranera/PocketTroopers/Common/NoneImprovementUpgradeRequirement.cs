@@ -1,7 +1,7 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// An upgrade that requires nothing.
+    /// No requirement: the upgrade is always allowed.
     /// </summary>
     public sealed class NoneImprovementUpgradeRequirement : ImprovementUpgadeRequirement
     {

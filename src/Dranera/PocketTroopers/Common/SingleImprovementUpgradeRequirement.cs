@@ -1,11 +1,12 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// An upgrade that requires one improvement at a level.
+    /// The upgrade needs one other improvement of the player's base at a given level at least.
     /// </summary>
     public sealed class SingleImprovementUpgradeRequirement : ImprovementUpgadeRequirement
     {
         private readonly RoomImprovementName requiredImprovement;
+
         private readonly int requiredImprovementLevel;
 
         public SingleImprovementUpgradeRequirement(RoomImprovementName requiredImprovement, int requiredImprovementLevel)
@@ -24,12 +25,13 @@ namespace Dranera.PocketTroopers.Common
             get { return this.requiredImprovementLevel; }
         }
 
-        /// <summary>
-        /// True when the required improvement of the player's base has reached the level.
-        /// </summary>
         public override bool IsConditionSatisfied
         {
-            get { return GameContext.Game.Player.MilitaryBase.GetImprovement(this.requiredImprovement).Level >= this.requiredImprovementLevel; }
+            get
+            {
+                var improvement = GameContext.Game.Player.MilitaryBase.GetImprovement(this.requiredImprovement);
+                return improvement != null && improvement.Level >= this.requiredImprovementLevel;
+            }
         }
     }
 }

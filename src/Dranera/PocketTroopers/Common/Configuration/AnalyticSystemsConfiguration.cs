@@ -1,15 +1,23 @@
-using System.Collections.Generic;
-
 namespace Dranera.PocketTroopers.Common.Configuration
 {
+    using System.Collections.Generic;
+
     /// <summary>
-    /// Where the analytics services are used.
+    /// Settings of the analytic systems of the application.
     /// </summary>
     public sealed class AnalyticSystemsConfiguration
     {
         /// <summary>
-        /// The two-letter ISO codes of the countries where Localytics is used.
+        /// Initializes a new instance of the <see cref="AnalyticSystemsConfiguration"/> class.
         /// </summary>
-        public IList<string> LocalyticsCountriesWhiteList { get; set; }
+        public AnalyticSystemsConfiguration()
+        {
+            LocalyticsCountriesWhiteList = new List<string>();
+        }
+
+        /// <summary>
+        /// Gets or sets the two-letter ISO codes of the countries Localytics is used in.
+        /// </summary>
+        public List<string> LocalyticsCountriesWhiteList { get; set; }
     }
 }
