@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Dranera.Unity.Common.Core;

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Communication.Operations.Battles.BattlesPreparation;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;

@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.Operations.Chests;
 using Dranera.Unity.Common.Core;

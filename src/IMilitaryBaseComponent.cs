@@ -4,10 +4,8 @@ using Dranera.Unity.Common.Core;
 public interface IMilitaryBaseComponent
 {
     /// <summary>
-    /// Rooms unlock by room name; improvements upgrade by improvement name.
+    /// Improvements upgrade by improvement name.
     /// </summary>
-    IAsyncOperation<RoomUnlockedEventArgs> UnlockRoom(RoomName roomName);
-
     IAsyncOperation<ImprovementUpgradeSucceededEventArgs> UpgradeRoomImprovement(RoomImprovementName improvementName);
 
     IAsyncOperation<CleanStrongBoxEventArgs> CleanStrongBox();

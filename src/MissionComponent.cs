@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Exit;

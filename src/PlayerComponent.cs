@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.Operations.Inbox;
 using Dranera.PocketTroopers.Communication.Operations.Leaderboards;

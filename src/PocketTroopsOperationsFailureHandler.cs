@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Networking.Rest;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Communication.Operations.Army;
 using Dranera.PocketTroopers.Communication.Operations.RecruitmentField;
 using Dranera.Unity.Common.Core;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
 using Dranera.PocketTroopers.Common;

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Login;
 using Dranera.PocketTroopers.Communication.Operations.Registration;
