@@ -175,7 +175,9 @@ public static class AudioKeys {
         HamsterRun = 51,
         JungleBackground = 52,
         ChestStart = 53,
-        ChestStop = 54
+        ChestStop = 54,
+        WorkbechStart = 55,
+        WorkbechReset = 56
     }
 
     public enum UISfx {
@@ -220,7 +222,14 @@ public static class AudioKeys {
         ChestCardEpicIn = 38,
         CollectSkill = 39,
         ChestFallXmass = 40,
-        ChestOpenCardsInXmass = 41
+        ChestOpenCardsInXmass = 41,
+        NoSound = None,
+        caseReward1 = 42,
+        caseReward2 = 43,
+        WorkbechChestSet = 44,
+        WorkbechChestSetXmass = 45,
+        ChestOpen = 46,
+        ChestOpenXmass = 47
     }
 
     /// <summary>

@@ -6,5 +6,6 @@ public enum ConfirmPopupIcon
     Alert = 0,
     Gold,
     Cash,
-    SkillPoints
+    SkillPoints,
+    Info
 }

@@ -147,6 +147,7 @@ public class PopupConfirm : Popup
             case ConfirmPopupIcon.SkillPoints:
                 return "IconStar";
             case ConfirmPopupIcon.Alert:
+            case ConfirmPopupIcon.Info:
                 return "AlertPopupSign";
             default:
                 throw new ArgumentException(string.Format("There is no typo of resource {0}.", resourceType));
