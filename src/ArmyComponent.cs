@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds requests for the army as a whole and for the arsenal; arsenal skill URLs are keyed by the

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shared flow for continuing or leaving a mission; subclasses supply the analytics calls and what

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Defence history: loads reports, starts revenge attacks, plays replays and collects defence

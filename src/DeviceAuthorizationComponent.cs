@@ -1,6 +1,7 @@
 using System;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds the login and registration requests of a player known by the device id alone; a device

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Contract for a social login provider; results and failures arrive through the events below

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common.Simulation;
+using Dranera.PocketTroopers.Common;
 
 /// <summary>
 /// Weapon and skill state for a soldier; WeaponEquipped is raised with the new EquippedWeapon.

@@ -3,6 +3,7 @@ using Dranera.PocketTroopers.Communication.Operations.Army;
 using Dranera.PocketTroopers.Communication.Operations.MilitaryBase;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates base upgrade and strong box operations for the player's military base.
@@ -41,5 +42,13 @@ public class MilitaryBaseComponent : RestComponent, IMilitaryBaseComponent
         string resourceUrl = Game.ServerUrl + "/api/players/strongbox/clean";
         var restOperation = new CleanStrongBoxOperation(WebClient, PocketTroopsOperationsFailureHandler, resourceUrl);
         return restOperation;
+    }
+
+    /// <summary>
+    /// Rooms are not unlocked by a request of their own; they open with their improvements.
+    /// </summary>
+    public IAsyncOperation<RoomUnlockedEventArgs> UnlockRoom(RoomName roomName)
+    {
+        throw new System.NotSupportedException();
     }
 }

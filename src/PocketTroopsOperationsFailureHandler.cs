@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using Dranera.Unity.Common.Networking.Rest;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows error popups and refreshes game state for failed operations.

@@ -3,6 +3,7 @@ using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Wraps one social network. It relays authorization events as its own ConnectSucceeded,

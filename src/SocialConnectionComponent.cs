@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds requests for friends' stats and armies, friend soldier help and social group joining.

@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds one SocialConnection per network in a fixed order: VK, Facebook, Game Center, Google Play.

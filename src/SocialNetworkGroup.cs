@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Runs one join flow: the social network join through the manager, then the game-server join

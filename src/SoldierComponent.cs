@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds requests for soldier skills, fighter status, healing and training; each URL is keyed by

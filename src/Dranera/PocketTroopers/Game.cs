@@ -12,8 +12,6 @@ namespace Dranera.PocketTroopers
     using UnityEngine;
     using Logger = global::Logger;
 
-    using Logger = global::Logger;
-
     /// <summary>
     /// Provides root of game object domain instances.
     /// </summary>
