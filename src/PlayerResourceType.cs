@@ -1,10 +1,9 @@
 /// <summary>
-/// The player's resources
+/// The player's resources: cash (virtual money), gold (real money) and skill points.
 /// </summary>
 public enum PlayerResourceType
 {
-     cash (virtual money),
-     gold (real money) and skill points.:Cash,
+    Cash,
     Gold,
     SkillPoints
 }

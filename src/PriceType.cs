@@ -1,11 +1,9 @@
 /// <summary>
-/// What a price is paid in
+/// What a price is paid in: cash, gold, stars (skill points) or real currency in the store.
 /// </summary>
 public enum PriceType
 {
-     cash,
-     gold,
-     stars (skill points) or real currency in the store.:Cash,
+    Cash,
     Gold,
     Stars,
     RealCurrency
