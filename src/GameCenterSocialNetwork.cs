@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Implements IOS Game Center

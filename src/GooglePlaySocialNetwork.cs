@@ -5,6 +5,7 @@ using GooglePlayGames.BasicApi;
 using Dranera.Unity;
 using Dranera.Unity.Tools;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Implements Android Google Play Games.

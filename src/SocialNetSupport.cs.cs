@@ -6,6 +6,7 @@ using Facebook.Unity;
 using FyberPlugin.LitJson;
 using Dranera.Unity.Tools;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Represents facebook social network.
