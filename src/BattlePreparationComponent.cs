@@ -3,7 +3,6 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Communication.Operations.Battles.BattlesPreparation;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates battle-aid operations (heal, reanimate, air strike and their refills); operations are

@@ -3,7 +3,6 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.Operations.Chests;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates chest operations; chests are supplied by provider id and opened by quality.

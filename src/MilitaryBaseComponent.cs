@@ -4,7 +4,6 @@ using Dranera.PocketTroopers.Communication.Operations.Army;
 using Dranera.PocketTroopers.Communication.Operations.MilitaryBase;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates base upgrade and strong box operations for the player's military base.

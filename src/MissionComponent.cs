@@ -5,7 +5,6 @@ using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Exit;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shared base for mission types: leaving a battle uses one endpoint for all, while continuing

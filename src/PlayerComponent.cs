@@ -13,7 +13,6 @@ using Dranera.PocketTroopers.Communication.Players.Status;
 using Dranera.PocketTroopers.Communication.Players.Streaks.Daily;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates player-level operations: inbox, leaderboards, tutorial, VIP subscription, ad rewards,

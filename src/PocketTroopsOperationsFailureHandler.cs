@@ -2,7 +2,6 @@ using System.Text.RegularExpressions;
 using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Networking.Rest;
 using UnityEngine;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows error popups and refreshes game state for failed operations.

@@ -3,7 +3,6 @@ using Dranera.PocketTroopers.Communication.Operations.Army;
 using Dranera.PocketTroopers.Communication.Operations.RecruitmentField;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Creates recruiting operations: recruit a soldier by index and generate or synchronise rookies.

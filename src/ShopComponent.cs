@@ -3,7 +3,6 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds shop and purchase confirmation requests; each method only creates an operation with its

@@ -4,7 +4,6 @@ using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds requests for friends' stats and armies, friend soldier help and social group joining.

@@ -4,7 +4,6 @@ using Dranera.PocketTroopers;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
 using Dranera.PocketTroopers.Common;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds requests for soldier skills, fighter status, healing and training; each URL is keyed by

@@ -7,7 +7,6 @@ using Dranera.PocketTroopers.Communication.Operations.Social;
 using Dranera.PocketTroopers.Communication.Operations.Social.Vk;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Builds server operations for the VK social network; each method only creates the operation and
