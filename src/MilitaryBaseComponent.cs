@@ -43,4 +43,12 @@ public class MilitaryBaseComponent : RestComponent, IMilitaryBaseComponent
         var restOperation = new CleanStrongBoxOperation(WebClient, PocketTroopsOperationsFailureHandler, resourceUrl);
         return restOperation;
     }
+
+    /// <summary>
+    /// Rooms are not unlocked by a request of their own; they open with their improvements.
+    /// </summary>
+    public IAsyncOperation<RoomUnlockedEventArgs> UnlockRoom(RoomName roomName)
+    {
+        throw new System.NotSupportedException();
+    }
 }
