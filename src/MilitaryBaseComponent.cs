@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.Operations.Army;
 using Dranera.PocketTroopers.Communication.Operations.MilitaryBase;
@@ -41,5 +42,13 @@ public class MilitaryBaseComponent : RestComponent, IMilitaryBaseComponent
         string resourceUrl = Game.ServerUrl + "/api/players/strongbox/clean";
         var restOperation = new CleanStrongBoxOperation(WebClient, PocketTroopsOperationsFailureHandler, resourceUrl);
         return restOperation;
+    }
+
+    /// <summary>
+    /// Rooms are not unlocked by a request of their own; they open with their improvements.
+    /// </summary>
+    public IAsyncOperation<RoomUnlockedEventArgs> UnlockRoom(RoomName roomName)
+    {
+        throw new System.NotSupportedException();
     }
 }
