@@ -136,8 +136,16 @@ namespace UnityEngine
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            try
+            {
+                logMessageReceived?.Invoke(condition, stackTrace, type);
+                logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                // A failing log listener must not fail the caller's log call (nor log again).
+                Console.Out.WriteLine("Exception in a log listener: " + e);
+            }
         }
 
         internal static void ResetApplication()

@@ -62,7 +62,7 @@ namespace UnityEngine
                 foreach (Action action in endOfFrameActions.ToArray())
                 {
                     endOfFrameActions.Remove(action);
-                    action();
+                    Guard(action);
                 }
 
                 RunDestroys();
@@ -164,6 +164,19 @@ namespace UnityEngine
             WWW.AbandonAll();
             Application.ResetApplication();
             Time.ResetClock();
+        }
+
+        /// <summary>Runs engine-raised callbacks as the engine does: what they throw is logged, and the frame goes on.</summary>
+        internal static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         #region Objects

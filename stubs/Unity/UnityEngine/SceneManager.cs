@@ -99,7 +99,7 @@ namespace UnityEngine.SceneManagement
 
             Scene old = GetActiveScene();
             activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
+            EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
             return true;
         }
 
@@ -206,7 +206,10 @@ namespace UnityEngine.SceneManagement
 
                 pending.Remove(load);
                 Load(load.name, load.mode);
-                load.operation?.Complete();
+                if (load.operation != null)
+                {
+                    EngineLoop.Guard(load.operation.Complete);
+                }
             }
         }
 
@@ -244,10 +247,10 @@ namespace UnityEngine.SceneManagement
             {
                 activeHandle = newHandle;
                 Time.MarkLevelLoad();
-                activeSceneChanged?.Invoke(old, scene);
+                EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
             }
 
-            sceneLoaded?.Invoke(scene, mode);
+            EngineLoop.Guard(() => sceneLoaded?.Invoke(scene, mode));
         }
 
         private static void Unload(int handle)
@@ -261,7 +264,7 @@ namespace UnityEngine.SceneManagement
             }
 
             Scene scene = new Scene { handle = handle };
-            sceneUnloaded?.Invoke(scene);
+            EngineLoop.Guard(() => sceneUnloaded?.Invoke(scene));
             loaded.Remove(handle);
         }
     }
