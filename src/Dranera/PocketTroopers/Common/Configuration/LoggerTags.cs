@@ -1,7 +1,7 @@
 namespace Dranera.PocketTroopers.Common.Configuration
 {
     /// <summary>
-    /// Tags (log groups) of the messages of the skills and the UI views.
+    /// Tags of log messages.
     /// </summary>
     public static class LoggerTags
     {
