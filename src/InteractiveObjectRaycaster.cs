@@ -21,7 +21,7 @@ public sealed class InteractiveObjectRaycaster : LazyPersistentSingleton<Interac
         this.gestures.Released += this.Gestures_Released;
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
         if (this.gestures != null)
         {
@@ -29,6 +29,8 @@ public sealed class InteractiveObjectRaycaster : LazyPersistentSingleton<Interac
             this.gestures.Pressed -= this.Gestures_Pressed;
             this.gestures.Released -= this.Gestures_Released;
         }
+
+        base.OnDestroy();
     }
 
     /// <summary>
