@@ -134,10 +134,6 @@ namespace UnityEngine
 
         public Ray ViewportPointToRay(Vector3 position) => ScreenPointToRay(ViewportToScreenPoint(position));
 
-        internal static void ResetMain()
-        {
-        }
-
         private float HalfHeightAt(float distance) =>
             orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
     }

@@ -160,7 +160,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
-            Camera.ResetMain();
             WWW.AbandonAll();
             Application.ResetApplication();
             Time.ResetClock();
