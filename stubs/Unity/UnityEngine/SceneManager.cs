@@ -57,9 +57,10 @@ namespace UnityEngine.SceneManagement
 
     /// <summary>
     /// Loads scenes by name or build index. A scene is only a name here (nothing is read): loading one in Single mode
-    /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad, makes it the active scene and
-    /// raises sceneUnloaded, activeSceneChanged and sceneLoaded. A load asked for during a frame happens at its end;
-    /// outside a frame, at once. Build indexes are given to scene names in the order they are first loaded.
+    /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad and makes it the active scene;
+    /// then sceneUnloaded, activeSceneChanged and sceneLoaded are raised and the active scripts get
+    /// OnLevelWasLoaded(buildIndex). A load asked for during a frame happens at its end; outside a frame, at once. The
+    /// first active scene is "Initialization"; build indexes go to scene names in the order they are first loaded.
     /// </summary>
     public static class SceneManager
     {
@@ -251,6 +252,7 @@ namespace UnityEngine.SceneManagement
             }
 
             EngineLoop.Guard(() => sceneLoaded?.Invoke(scene, mode));
+            EngineLoop.Broadcast("OnLevelWasLoaded", scene.buildIndex);
         }
 
         private static void Unload(int handle)
