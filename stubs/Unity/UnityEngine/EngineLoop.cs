@@ -137,19 +137,29 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears PlayerPrefs, the scene, time, coroutines and pending work.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in gameObjects.ToArray())
+            // OnDestroy handlers may make new objects (a singleton asked for once more): those go too.
+            for (int pass = 0; pass < 5 && gameObjects.Count > 0; pass++)
             {
-                if (!go.isDestroyed && go.transform.parent == null)
+                foreach (GameObject go in gameObjects.ToArray())
                 {
-                    try
+                    if (!go.isDestroyed && go.transform.parent == null)
                     {
-                        go.DestroyHierarchy();
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
+                        try
+                        {
+                            go.DestroyHierarchy();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                 }
+            }
+
+            foreach (GameObject go in gameObjects)
+            {
+                go.isDestroyed = true;
+                go.components.ForEach(c => c.isDestroyed = true);
             }
 
             gameObjects.Clear();
