@@ -303,12 +303,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether a coroutine's wait is over in this frame's Update phase (never in the frame it yielded in).</summary>
         private static bool IsDueInUpdate(Coroutine c)
         {
+            if (c.yieldedFrame >= Time.frameCount)
+            {
+                return false;
+            }
+
             switch (c.waitingOn)
             {
-                case null:
-                    return c.yieldedFrame < Time.frameCount;
                 case WaitForSeconds _:
                     return Time.time >= c.resumeAt;
                 case WaitForEndOfFrame _:
@@ -321,7 +325,7 @@ namespace UnityEngine
                 case CustomYieldInstruction custom:
                     return !custom.keepWaiting;
                 default:
-                    return c.yieldedFrame < Time.frameCount;
+                    return true;
             }
         }
 
