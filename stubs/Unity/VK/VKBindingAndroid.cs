@@ -13,7 +13,8 @@ public enum VKRequestType
 
 /// <summary>
 /// The VK plugin. It talks to no server: login logs the local test user in (see the StandIn members, which
-/// tests may change), and each call answers with a JSON message sent to the game object named "VKEventListener".
+/// tests may change), and each call answers, on the next frame as the native plugin does, with a JSON message
+/// sent to the game object named "VKEventListener".
 /// </summary>
 public static class VKBindingAndroid
 {
@@ -234,10 +235,41 @@ public static class VKBindingAndroid
 
     private static void Send(string method, string payload)
     {
-        GameObject listener = GameObject.Find(ListenerName);
-        if (listener != null)
+        Dispatcher.Enqueue(method, payload);
+    }
+
+    /// <summary>
+    /// Delivers the answers to the listener object on the frame after the call.
+    /// </summary>
+    private sealed class Dispatcher : MonoBehaviour
+    {
+        private static Dispatcher instance;
+
+        private readonly Queue<KeyValuePair<string, string>> pending = new Queue<KeyValuePair<string, string>>();
+
+        public static void Enqueue(string method, string payload)
         {
-            listener.SendMessage(method, payload, SendMessageOptions.DontRequireReceiver);
+            if (instance == null)
+            {
+                GameObject go = new GameObject("VKBindingAndroid");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<Dispatcher>();
+            }
+
+            instance.pending.Enqueue(new KeyValuePair<string, string>(method, payload));
+        }
+
+        private void Update()
+        {
+            while (this.pending.Count > 0)
+            {
+                KeyValuePair<string, string> message = this.pending.Dequeue();
+                GameObject listener = GameObject.Find(ListenerName);
+                if (listener != null)
+                {
+                    listener.SendMessage(message.Key, message.Value, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
     }
 }
