@@ -57,9 +57,10 @@ namespace UnityEngine.SceneManagement
 
     /// <summary>
     /// Loads scenes by name or build index. A scene is only a name here (nothing is read): loading one in Single mode
-    /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad, makes it the active scene and
-    /// raises sceneUnloaded, activeSceneChanged and sceneLoaded. A load asked for during a frame happens at its end;
-    /// outside a frame, at once. Build indexes are given to scene names in the order they are first loaded.
+    /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad and makes it the active scene;
+    /// then sceneUnloaded, activeSceneChanged and sceneLoaded are raised and the active scripts get
+    /// OnLevelWasLoaded(buildIndex). A load asked for during a frame happens at its end; outside a frame, at once. The
+    /// first active scene is "Initialization"; build indexes go to scene names in the order they are first loaded.
     /// </summary>
     public static class SceneManager
     {
@@ -99,7 +100,7 @@ namespace UnityEngine.SceneManagement
 
             Scene old = GetActiveScene();
             activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
+            EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
             return true;
         }
 
@@ -206,7 +207,10 @@ namespace UnityEngine.SceneManagement
 
                 pending.Remove(load);
                 Load(load.name, load.mode);
-                load.operation?.Complete();
+                if (load.operation != null)
+                {
+                    EngineLoop.Guard(load.operation.Complete);
+                }
             }
         }
 
@@ -244,10 +248,11 @@ namespace UnityEngine.SceneManagement
             {
                 activeHandle = newHandle;
                 Time.MarkLevelLoad();
-                activeSceneChanged?.Invoke(old, scene);
+                EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
             }
 
-            sceneLoaded?.Invoke(scene, mode);
+            EngineLoop.Guard(() => sceneLoaded?.Invoke(scene, mode));
+            EngineLoop.Broadcast("OnLevelWasLoaded", scene.buildIndex);
         }
 
         private static void Unload(int handle)
@@ -261,7 +266,7 @@ namespace UnityEngine.SceneManagement
             }
 
             Scene scene = new Scene { handle = handle };
-            sceneUnloaded?.Invoke(scene);
+            EngineLoop.Guard(() => sceneUnloaded?.Invoke(scene));
             loaded.Remove(handle);
         }
     }
