@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Util;
 using UnityEngine;
+using Dranera.PocketTroopers.Common.Configuration;
 
 #region LoginData
 

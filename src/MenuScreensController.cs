@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Registry and switcher for the menu screens placed as direct children of this object; exactly one

@@ -2,6 +2,7 @@ using Dranera.PocketTroopers.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dranera.PocketTroopers;
 
 public sealed class SkillsCollection : ISkillsCollection
 {
