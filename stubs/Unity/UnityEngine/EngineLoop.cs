@@ -85,12 +85,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs frames until the condition holds (true) or timeoutSeconds of simulated or real time pass (false).
-        /// While a web request is in flight and no coroutine wait is due, each frame waits a few real milliseconds.
+        /// Frames are of the default length; while a web request is in flight, each frame first waits a few real
+        /// milliseconds and lasts as long as the real time that passed, so that the game's own timeouts run at the
+        /// pace of the network.
         /// </summary>
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds)
         {
             var watch = Stopwatch.StartNew();
             float start = Time.unscaledTime;
+            double lastFrame = 0;
             while (!condition())
             {
                 if (Time.unscaledTime - start > timeoutSeconds || watch.Elapsed.TotalSeconds > timeoutSeconds)
@@ -98,12 +101,15 @@ namespace UnityEngine
                     return condition();
                 }
 
+                float delta = DefaultDeltaTime;
                 if (WWW.AnyPending)
                 {
                     Thread.Sleep(5);
+                    delta = (float)Math.Max(0.001, Math.Min(DefaultDeltaTime, watch.Elapsed.TotalSeconds - lastFrame));
                 }
 
-                RunFrame();
+                lastFrame = watch.Elapsed.TotalSeconds;
+                RunFrame(delta);
             }
 
             return true;
