@@ -61,7 +61,8 @@ namespace UnityEngine
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        /// <summary>Explicit here (implicit in the engine): src only converts Color32 to Color, and a conditional of a Color32 and a Color must type as Color.</summary>
+        public static explicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
@@ -74,13 +75,13 @@ namespace UnityEngine
     {
         public static string ToHtmlStringRGB(Color color)
         {
-            Color32 c = color;
+            var c = (Color32)color;
             return $"{c.r:X2}{c.g:X2}{c.b:X2}";
         }
 
         public static string ToHtmlStringRGBA(Color color)
         {
-            Color32 c = color;
+            var c = (Color32)color;
             return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
         }
 

@@ -440,6 +440,18 @@ namespace UnityEngine
         public bool dynamic => true;
     }
 
+    /// <summary>The scene's render settings (fog): kept, nothing is drawn.</summary>
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
+
+        public static float fogStartDistance { get; set; }
+
+        public static float fogEndDistance { get; set; } = 300f;
+
+        public static Color fogColor { get; set; } = Color.gray;
+    }
+
     /// <summary>A light (lights nothing).</summary>
     public class Light : Behaviour
     {
