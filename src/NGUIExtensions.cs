@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers.Common;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,15 @@ public static class NGUIExtensions
         }
 
         sprite.spriteName = spriteName;
+    }
+
+    /// <summary>
+    /// Shows the sprite the info names, from the info's atlas.
+    /// </summary>
+    public static void SetSpriteInfo(this UISprite sprite, SpriteInfo spriteInfo)
+    {
+        sprite.atlas = spriteInfo.Atlas;
+        sprite.spriteName = spriteInfo.SpriteName;
     }
 
     /// <summary>
