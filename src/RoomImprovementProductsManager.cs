@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
@@ -40,7 +41,7 @@ public sealed class RoomImprovementProductsManager : ShopProductsManager
     {
         ClearProductsList();
 
-        var roomNames = (RoomName[]) Enum.GetValues(typeof(RoomName));
+        var roomNames = ((RoomName[]) Enum.GetValues(typeof(RoomName))).Distinct();
 
         foreach (var roomName in roomNames)
         {

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 namespace Dranera.PocketTroopers.Common
 {
@@ -32,6 +33,7 @@ namespace Dranera.PocketTroopers.Common
         /// <summary>
         /// The money that the defense earned; it is collected from the report.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Money DefenseReward { get; set; }
 
         public bool IsRewardCollected { get; set; }

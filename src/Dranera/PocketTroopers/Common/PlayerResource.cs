@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
@@ -10,6 +12,7 @@ namespace Dranera.PocketTroopers.Common
             this.Money = Money.Zero;
         }
 
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Money Money { get; set; }
 
         public int SkillPoints { get; set; }

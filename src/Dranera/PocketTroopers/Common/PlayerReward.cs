@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Dranera.PocketTroopers.Common
 {
@@ -17,6 +18,7 @@ namespace Dranera.PocketTroopers.Common
             this.Metadata = new PlayerRewardMetadata();
         }
 
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Money Money { get; set; }
 
         public int SkillPoints { get; set; }

@@ -1,7 +1,8 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// A parameter whose value a room improvement sets at each level.
+    /// A parameter whose value a room improvement sets at each level: a bonus in battle, or the
+    /// capacity (soldiers, trainees, arsenal slots, strong box cash) and day income of the room.
     /// </summary>
     public enum RoomImprovementParameterName
     {
@@ -10,6 +11,8 @@ namespace Dranera.PocketTroopers.Common
         ArmorRegenerationSpeed,
         GoldOnUnitKill,
         SkillPointsOnUnitKill,
-        OneTimeDamagePercent
+        OneTimeDamagePercent,
+        Capacity,
+        DayIncome
     }
 }

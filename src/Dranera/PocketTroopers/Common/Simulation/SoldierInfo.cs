@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Dranera.PocketTroopers.Common.Simulation
 {
@@ -78,6 +79,7 @@ namespace Dranera.PocketTroopers.Common.Simulation
         /// <summary>
         /// The money that killing him gives.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Money MoneyBonus { get; set; }
 
         /// <summary>
