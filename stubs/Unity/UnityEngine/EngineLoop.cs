@@ -85,12 +85,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs frames until the condition holds (true) or timeoutSeconds of simulated or real time pass (false).
-        /// While a web request is in flight and no coroutine wait is due, each frame waits a few real milliseconds.
+        /// Frames are of the default length; while a web request is in flight, each frame first waits a few real
+        /// milliseconds and lasts as long as the real time that passed, so that the game's own timeouts run at the
+        /// pace of the network.
         /// </summary>
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds)
         {
             var watch = Stopwatch.StartNew();
             float start = Time.unscaledTime;
+            double lastFrame = 0;
             while (!condition())
             {
                 if (Time.unscaledTime - start > timeoutSeconds || watch.Elapsed.TotalSeconds > timeoutSeconds)
@@ -98,12 +101,15 @@ namespace UnityEngine
                     return condition();
                 }
 
+                float delta = DefaultDeltaTime;
                 if (WWW.AnyPending)
                 {
                     Thread.Sleep(5);
+                    delta = (float)Math.Max(0.001, Math.Min(DefaultDeltaTime, watch.Elapsed.TotalSeconds - lastFrame));
                 }
 
-                RunFrame();
+                lastFrame = watch.Elapsed.TotalSeconds;
+                RunFrame(delta);
             }
 
             return true;
@@ -137,19 +143,29 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears PlayerPrefs, the scene, time, coroutines and pending work.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in gameObjects.ToArray())
+            // OnDestroy handlers may make new objects (a singleton asked for once more): those go too.
+            for (int pass = 0; pass < 5 && gameObjects.Count > 0; pass++)
             {
-                if (!go.isDestroyed && go.transform.parent == null)
+                foreach (GameObject go in gameObjects.ToArray())
                 {
-                    try
+                    if (!go.isDestroyed && go.transform.parent == null)
                     {
-                        go.DestroyHierarchy();
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
+                        try
+                        {
+                            go.DestroyHierarchy();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                 }
+            }
+
+            foreach (GameObject go in gameObjects)
+            {
+                go.isDestroyed = true;
+                go.components.ForEach(c => c.isDestroyed = true);
             }
 
             gameObjects.Clear();
@@ -160,7 +176,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
-            Camera.ResetMain();
             WWW.AbandonAll();
             Application.ResetApplication();
             Time.ResetClock();
@@ -294,12 +309,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether a coroutine's wait is over in this frame's Update phase (never in the frame it yielded in).</summary>
         private static bool IsDueInUpdate(Coroutine c)
         {
+            if (c.yieldedFrame >= Time.frameCount)
+            {
+                return false;
+            }
+
             switch (c.waitingOn)
             {
-                case null:
-                    return c.yieldedFrame < Time.frameCount;
                 case WaitForSeconds _:
                     return Time.time >= c.resumeAt;
                 case WaitForEndOfFrame _:
@@ -312,7 +331,7 @@ namespace UnityEngine
                 case CustomYieldInstruction custom:
                     return !custom.keepWaiting;
                 default:
-                    return c.yieldedFrame < Time.frameCount;
+                    return true;
             }
         }
 
