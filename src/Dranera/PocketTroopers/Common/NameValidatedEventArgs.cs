@@ -1,16 +1,16 @@
+using System;
+
 namespace Dranera.PocketTroopers.Common
 {
-    using System;
-
     /// <summary>
-    /// The result of a name check.
+    /// Tells that a name was checked, and the name the server returned.
     /// </summary>
     public sealed class NameValidatedEventArgs : EventArgs
     {
         public NameValidatedEventArgs(bool isValid, string resultName)
         {
-            IsValid = isValid;
-            ResultName = resultName;
+            this.IsValid = isValid;
+            this.ResultName = resultName;
         }
 
         public bool IsValid { get; private set; }

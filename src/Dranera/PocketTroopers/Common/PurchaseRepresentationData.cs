@@ -1,26 +1,32 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// A product of the platform's store as the store shows it: id, title, description, price
-    /// formatted in the player's currency, and that currency.
+    /// A store product as the store shows it: title, description and price in the player's
+    /// currency.
     /// </summary>
     public sealed class PurchaseRepresentationData
     {
         public PurchaseRepresentationData(string id, string title, string description, string formatedPrice, string currencySymbol)
         {
-            Id = id;
-            Title = title;
-            Description = description;
-            FormatedPrice = formatedPrice;
-            CurrencySymbol = currencySymbol;
+            this.Id = id;
+            this.Title = title;
+            this.Description = description;
+            this.FormatedPrice = formatedPrice;
+            this.CurrencySymbol = currencySymbol;
         }
 
+        /// <summary>
+        /// The store's product id.
+        /// </summary>
         public string Id { get; private set; }
 
         public string Title { get; private set; }
 
         public string Description { get; private set; }
 
+        /// <summary>
+        /// The price as the store formats it, with its currency.
+        /// </summary>
         public string FormatedPrice { get; private set; }
 
         public string CurrencySymbol { get; private set; }

@@ -1,8 +1,8 @@
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
-    /// The server's answer to a name check: whether the name may be used, and the name as the
-    /// server would keep it.
+    /// The server's answer to a name check: whether the name is allowed, and the name as the
+    /// server would store it.
     /// </summary>
     public sealed class ValidateNameResult
     {
