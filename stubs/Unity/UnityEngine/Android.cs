@@ -29,21 +29,9 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args) => default;
 
-        public T Get<T>(string fieldName) => default;
-
-        public void Set<T>(string fieldName, T val)
-        {
-        }
-
         public T GetStatic<T>(string fieldName) => default;
 
-        public void SetStatic<T>(string fieldName, T val)
-        {
-        }
-
         public IntPtr GetRawObject() => IntPtr.Zero;
-
-        public IntPtr GetRawClass() => IntPtr.Zero;
 
         public void Dispose()
         {
@@ -59,19 +47,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A Java interface implemented in C#, for callbacks from Java (never called here).</summary>
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterfaceName;
-
-        public AndroidJavaProxy(string javaInterface) => javaInterfaceName = javaInterface;
-    }
-
     /// <summary>JNI helpers (no Java side: arrays convert to empty ones).</summary>
     public static class AndroidJNIHelper
     {
-        public static bool debug { get; set; }
-
         public static ArrayType ConvertFromJNIArray<ArrayType>(IntPtr array) =>
             typeof(ArrayType).IsArray ? (ArrayType)(object)Array.CreateInstance(typeof(ArrayType).GetElementType(), 0) : default;
     }

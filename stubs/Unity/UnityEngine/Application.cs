@@ -8,15 +8,10 @@ namespace UnityEngine
     /// <summary>The platform the game runs on.</summary>
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
         WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
     }
 
     /// <summary>How the device reaches the internet.</summary>
@@ -27,20 +22,6 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2,
     }
 
-    /// <summary>The language of the device.</summary>
-    public enum SystemLanguage
-    {
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Japanese = 22,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Unknown = 42,
-    }
-
     /// <summary>
     /// The running application: it runs as in the editor (isEditor true, platform WindowsEditor), with the network reachable.
     /// </summary>
@@ -48,13 +29,12 @@ namespace UnityEngine
     {
         private static readonly List<string> openedUrls = new List<string>();
         private static string persistentPath;
+        private static bool isQuitting;
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         /// <summary>Raised by every Debug.Log* call.</summary>
         public static event LogCallback logMessageReceived;
-
-        public static event LogCallback logMessageReceivedThreaded;
 
         public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
 
@@ -62,27 +42,9 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
-        public static bool isMobilePlatform => false;
-
         public static bool isFocused { get; internal set; } = true;
 
         public static string version => "1.0.0";
-
-        public static string unityVersion => "2017.4.0f1";
-
-        public static string productName => "Pocket Troopers";
-
-        public static string companyName => "Dranera";
-
-        public static string identifier => "com.dranera.pockettroopers";
-
-        public static string bundleIdentifier => identifier;
-
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -100,15 +62,6 @@ namespace UnityEngine
                 return persistentPath;
             }
         }
-
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
-
-        public static string dataPath => AppContext.BaseDirectory;
-
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-
-        /// <summary>Whether Quit was called.</summary>
-        public static bool isQuitting { get; private set; }
 
         /// <summary>The urls that OpenURL was asked to open, oldest first (stand-in only; nothing opens).</summary>
         public static IReadOnlyList<string> openedURLs => openedUrls.ToArray();
@@ -132,14 +85,13 @@ namespace UnityEngine
             EngineLoop.Broadcast("OnApplicationQuit", null);
         }
 
-        internal static bool HasLogListeners => logMessageReceived != null || logMessageReceivedThreaded != null;
+        internal static bool HasLogListeners => logMessageReceived != null;
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             try
             {
                 logMessageReceived?.Invoke(condition, stackTrace, type);
-                logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
             }
             catch (Exception e)
             {
@@ -161,20 +113,10 @@ namespace UnityEngine
     {
         public static string deviceModel => "Stand-in PC";
 
-        public static string deviceName => Environment.MachineName;
-
-        public static string deviceUniqueIdentifier => "standin-device";
-
         public static string operatingSystem => Environment.OSVersion.ToString();
 
         public static bool supportsGyroscope => false;
 
-        public static bool supportsAccelerometer => false;
-
         public static int systemMemorySize => 4096;
-
-        public static int graphicsMemorySize => 1024;
-
-        public static string graphicsDeviceName => "Stand-in";
     }
 }

@@ -35,8 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => owner.tag == tag;
-
         public T GetComponent<T>() => owner.GetComponent<T>();
 
         public Component GetComponent(Type type) => owner.GetComponent(type);
@@ -46,8 +44,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => owner.GetComponents<T>();
 
         public Component[] GetComponents(Type type) => owner.GetComponents(type);
-
-        public void GetComponents<T>(List<T> results) => owner.GetComponents(results);
 
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 
@@ -61,10 +57,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 
-        public void GetComponentsInChildren<T>(List<T> results) => owner.GetComponentsInChildren(results);
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => owner.GetComponentsInChildren(includeInactive, result);
-
         public Component[] GetComponentsInChildren(Type t) => owner.GetComponentsInChildren(t);
 
         public Component[] GetComponentsInChildren(Type t, bool includeInactive) => owner.GetComponentsInChildren(t, includeInactive);
@@ -73,26 +65,9 @@ namespace UnityEngine
 
         public Component GetComponentInParent(Type t) => owner.GetComponentInParent(t);
 
-        public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive) => owner.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
-
-        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-
         public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            owner.SendMessageUpwards(methodName, value, options);
-
-        public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
-
-        public void BroadcastMessage(string methodName, object parameter) => owner.BroadcastMessage(methodName, parameter);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => owner.BroadcastMessage(methodName, parameter, options);
     }
 
     /// <summary>A component that can be enabled and disabled.</summary>

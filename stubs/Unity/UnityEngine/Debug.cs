@@ -16,25 +16,17 @@ namespace UnityEngine
     /// <summary>Logging to the console.</summary>
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static void Log(object message) => Write(LogType.Log, message, null);
 
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
-
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
 
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
 
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
 
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-
         public static void LogError(object message) => Write(LogType.Error, message, null);
 
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
 
         public static void LogException(Exception exception) => LogException(exception, null);
 
@@ -57,18 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void Break()
-        {
-        }
-
         private static void Write(LogType type, object message, Object context) =>
             Write(type, message, context, Application.HasLogListeners ? StackTraceUtility.ExtractStackTrace() : string.Empty, null);
 
@@ -89,7 +69,5 @@ namespace UnityEngine
     public static class StackTraceUtility
     {
         public static string ExtractStackTrace() => new System.Diagnostics.StackTrace(1, false).ToString();
-
-        public static string ExtractStringFromException(object exception) => exception?.ToString() ?? string.Empty;
     }
 }

@@ -444,17 +444,13 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Time;
-            public float Repeat;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + delay, Repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay) =>
+            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + delay });
 
         internal static void CancelInvokes(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.Owner == (object)owner && (method == null || i.Method == method));
 
         private static void RunInvokes()
         {
@@ -465,27 +461,10 @@ namespace UnityEngine
                     continue;
                 }
 
-                if (Object.IsNull(entry.Owner))
+                invokes.Remove(entry);
+                if (!Object.IsNull(entry.Owner) && !Messages.Send(entry.Owner, entry.Method, null))
                 {
-                    invokes.Remove(entry);
-                    continue;
-                }
-
-                if (entry.Repeat > 0f)
-                {
-                    entry.Time += entry.Repeat;
-                }
-                else
-                {
-                    invokes.Remove(entry);
-                }
-
-                if (entry.Owner.isActiveAndEnabled || entry.Repeat <= 0f)
-                {
-                    if (!Messages.Send(entry.Owner, entry.Method, null))
-                    {
-                        Debug.LogError($"Trying to Invoke method: {entry.Owner.GetType().Name}.{entry.Method} couldn't be called.");
-                    }
+                    Debug.LogError($"Trying to Invoke method: {entry.Owner.GetType().Name}.{entry.Method} couldn't be called.");
                 }
             }
         }

@@ -59,8 +59,6 @@ namespace UnityEngine
 
         public string tag { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf => activeSelfValue;
 
         /// <summary>Whether this object and all its parents are active (an asset is never active in the hierarchy).</summary>
@@ -88,8 +86,6 @@ namespace UnityEngine
 
         /// <summary>The scene the object's root belongs to.</summary>
         public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneByHandle(transform.root.gameObject.sceneHandle);
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         /// <summary>Activates or deactivates the object; its behaviours get Awake, OnEnable or OnDisable as they become (in)active.</summary>
         public void SetActive(bool value)
@@ -141,12 +137,9 @@ namespace UnityEngine
 
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (require.m_Type0 != null && GetComponent(require.m_Type0) == null && !require.m_Type0.IsAbstract)
                 {
-                    if (required != null && GetComponent(required) == null && !required.IsAbstract)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
 
@@ -211,12 +204,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type type) =>
             components.Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
 
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -252,14 +239,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
-
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -285,8 +264,6 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-
         public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
 
         public Component GetComponentInParent(Type type, bool includeInactive)
@@ -306,34 +283,11 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive) =>
-            GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            var result = new List<Component>();
-            for (Transform t = transformValue; t != null; t = t.parentTransform)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    result.AddRange(t.gameObject.GetComponents(type));
-                }
-            }
-
-            return result.ToArray();
-        }
-
         #endregion
 
         #region Messages
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
         /// <summary>Calls the method of that name on every MonoBehaviour of this object (none when it is inactive).</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -355,35 +309,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transformValue; t != null; t = t.parentTransform)
-            {
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-
-        /// <summary>Sends the message to this object and all its active children.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!activeInHierarchy)
-            {
-                return;
-            }
-
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transformValue.children.ToArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             }
         }
 
@@ -422,13 +347,6 @@ namespace UnityEngine
 
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            EngineLoop.GameObjects.Where(go => !go.isDestroyed && go.tag == tag && go.activeInHierarchy).ToArray();
 
         #endregion
 

@@ -75,7 +75,6 @@ namespace UnityEngine
             {
                 layer = source.layer,
                 tag = source.tag,
-                isStatic = source.isStatic,
             };
             copy.SetActiveWithoutNotify(source.activeSelf);
             copy.transform.CopyLocalFrom(source.transform);

@@ -7,28 +7,21 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random generator = new System.Random();
-        private static int seedValue = Environment.TickCount;
+        private static int seedValue;
 
+        /// <summary>Setting it restarts the sequence from that seed.</summary>
         public static int seed
         {
             get => seedValue;
-            set => InitState(value);
+            set
+            {
+                seedValue = value;
+                generator = new System.Random(value);
+            }
         }
 
         /// <summary>A number in 0..1 (both included).</summary>
         public static float value => (float)(generator.Next(0, 16777217) / 16777216.0);
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float radius = (float)Math.Sqrt(value);
-                return new Vector2((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius);
-            }
-        }
 
         /// <summary>A point on the sphere of radius 1.</summary>
         public static Vector3 onUnitSphere
@@ -42,21 +35,11 @@ namespace UnityEngine
             }
         }
 
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-
-        public static void InitState(int seed)
-        {
-            seedValue = seed;
-            generator = new System.Random(seed);
-        }
-
         /// <summary>A float in min..max (both included).</summary>
         public static float Range(float min, float max) => min + (max - min) * value;
 
         /// <summary>An int in min..max-1 (min when max &lt;= min).</summary>
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-
-        public static Color ColorHSV() => new Color(value, value, value, 1f);
     }
 
     /// <summary>An engine error.</summary>
@@ -67,10 +50,6 @@ namespace UnityEngine
         }
 
         public UnityException(string message) : base(message)
-        {
-        }
-
-        public UnityException(string message, Exception innerException) : base(message, innerException)
         {
         }
     }
@@ -85,10 +64,6 @@ namespace UnityEngine
         public MissingComponentException(string message) : base(message)
         {
         }
-
-        public MissingComponentException(string message, Exception innerException) : base(message, innerException)
-        {
-        }
     }
 
     /// <summary>A destroyed object was used.</summary>
@@ -99,22 +74,6 @@ namespace UnityEngine
         }
 
         public MissingReferenceException(string message) : base(message)
-        {
-        }
-
-        public MissingReferenceException(string message, Exception innerException) : base(message, innerException)
-        {
-        }
-    }
-
-    /// <summary>A reference that was never assigned was used.</summary>
-    public class UnassignedReferenceException : SystemException
-    {
-        public UnassignedReferenceException()
-        {
-        }
-
-        public UnassignedReferenceException(string message) : base(message)
         {
         }
     }

@@ -13,10 +13,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) => Debug.Log(message);
-
         internal override void OnAwake() => Messages.Call(this, "Awake");
 
         internal override void OnEnableChanged(bool enabled) => Messages.Call(this, enabled ? "OnEnable" : "OnDisable");
@@ -92,18 +88,11 @@ namespace UnityEngine
         #region Invoke
 
         /// <summary>Calls the method of that name after time seconds.</summary>
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
-
-        /// <summary>Calls the method of that name after time seconds, then every repeatRate seconds.</summary>
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
 
         public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
 
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
 
         #endregion
     }

@@ -6,21 +6,6 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    /// <summary>Flags that hide an object from the editor or from saving (kept, unused).</summary>
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
-    }
-
     /// <summary>
     /// The base of every engine object. A destroyed object compares equal to null and converts to false.
     /// </summary>
@@ -38,8 +23,6 @@ namespace UnityEngine
             get => GetObjectName();
             set => SetObjectName(value);
         }
-
-        public HideFlags hideFlags { get; set; }
 
         internal virtual string GetObjectName() => objectName;
 

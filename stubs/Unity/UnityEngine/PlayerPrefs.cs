@@ -10,17 +10,11 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { lock (values) values[key] = value; }
 
-        public static void SetFloat(string key, float value) { lock (values) values[key] = value; }
-
         public static void SetString(string key, string value) { lock (values) values[key] = value ?? string.Empty; }
 
         public static int GetInt(string key) => GetInt(key, 0);
 
         public static int GetInt(string key, int defaultValue) => Get(key, out object v) && v is int i ? i : defaultValue;
-
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-
-        public static float GetFloat(string key, float defaultValue) => Get(key, out object v) && v is float f ? f : defaultValue;
 
         public static string GetString(string key) => GetString(key, string.Empty);
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: renderers, materials, shaders, textures, sprites, fonts and meshes; they keep what is set on them and draw nothing.
+// Stand-in for the Unity engine: renderers, materials, shaders, textures, fonts and meshes; they keep what is set on them and draw nothing.
 using System;
 using System.Collections.Generic;
 
@@ -7,10 +7,7 @@ namespace UnityEngine
     /// <summary>Texture pixel formats.</summary>
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
         ARGB32 = 5,
     }
 
@@ -21,22 +18,6 @@ namespace UnityEngine
         Clamp = 1,
     }
 
-    /// <summary>Texture filter modes.</summary>
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2,
-    }
-
-    /// <summary>Render texture formats.</summary>
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        Default = 7,
-    }
-
     /// <summary>Draws a mesh (nothing is drawn here); keeps its materials.</summary>
     public class Renderer : Component
     {
@@ -45,13 +26,10 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>Always true: nothing culls.</summary>
+        /// <summary>Whether it is enabled on an active object: nothing culls here.</summary>
         public bool isVisible => enabled && gameObject.activeInHierarchy;
 
-        public int sortingOrder { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
+        /// <summary>A box of no size at the object's position (there is no mesh data).</summary>
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         public Material sharedMaterial
@@ -105,19 +83,15 @@ namespace UnityEngine
             }
 
             instanced = true;
-            for (int i = 0; i < sharedMaterialsValue.Length; i++)
+            var copies = new Material[sharedMaterialsValue.Length];
+            for (int i = 0; i < copies.Length; i++)
             {
-                if (sharedMaterialsValue[i] != null)
-                {
-                    sharedMaterialsValue[i] = new Material(sharedMaterialsValue[i]) { name = sharedMaterialsValue[i].name + " (Instance)" };
-                }
+                Material shared = sharedMaterialsValue[i];
+                copies[i] = shared != null ? new Material(shared) { name = shared.name + " (Instance)" } : null;
             }
-        }
-    }
 
-    /// <summary>A mesh renderer.</summary>
-    public class MeshRenderer : Renderer
-    {
+            sharedMaterialsValue = copies;
+        }
     }
 
     /// <summary>A skinned mesh renderer: keeps its mesh, bones and bounds.</summary>
@@ -127,37 +101,12 @@ namespace UnityEngine
 
         public Transform[] bones { get; set; } = new Transform[0];
 
-        public Transform rootBone { get; set; }
-
         public Bounds localBounds { get; set; }
     }
 
-    /// <summary>Holds a mesh for a renderer.</summary>
-    public class MeshFilter : Component
-    {
-        public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
-    }
-
-    /// <summary>A mesh: keeps its arrays.</summary>
+    /// <summary>A mesh (no vertex data here).</summary>
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-
-        public Vector2[] uv { get; set; } = new Vector2[0];
-
-        public int[] triangles { get; set; } = new int[0];
-
-        public Bounds bounds { get; set; }
-
-        public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
-        {
-        }
     }
 
     /// <summary>A shader, known by name.</summary>
@@ -179,8 +128,6 @@ namespace UnityEngine
                 return shader;
             }
         }
-
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     /// <summary>A material: its shader and the colours, floats and textures set on it.</summary>
@@ -199,129 +146,55 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             properties = new Dictionary<string, object>(source.properties);
-            renderQueue = source.renderQueue;
         }
 
         public Shader shader { get; set; }
 
-        public int renderQueue { get; set; } = 2000;
-
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Texture mainTexture { get => Get<Texture>("_MainTex"); set => SetTexture("_MainTex", value); }
 
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-
-        public bool HasProperty(string propertyName) => properties.ContainsKey(propertyName);
+        public Vector2 mainTextureOffset { get => Get<Vector2>("_MainTex_Offset"); set => SetTextureOffset("_MainTex", value); }
 
         public void SetColor(string propertyName, Color color) => properties[propertyName] = color;
 
-        public Color GetColor(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is Color c ? c : Color.white;
+        /// <summary>The colour set under the name (white when none was).</summary>
+        public Color GetColor(string propertyName) => properties.ContainsKey(propertyName) ? Get<Color>(propertyName) : Color.white;
 
         public void SetFloat(string propertyName, float value) => properties[propertyName] = value;
 
-        public float GetFloat(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is float f ? f : 0f;
-
-        public void SetInt(string propertyName, int value) => properties[propertyName] = (float)value;
-
-        public int GetInt(string propertyName) => (int)GetFloat(propertyName);
-
-        public void SetVector(string propertyName, Vector4 vector) => properties[propertyName] = vector;
-
-        public Vector4 GetVector(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is Vector4 x ? x : Vector4.zero;
-
         public void SetTexture(string propertyName, Texture texture) => properties[propertyName] = texture;
-
-        public Texture GetTexture(string propertyName) => properties.TryGetValue(propertyName, out object v) ? v as Texture : null;
 
         public void SetTextureOffset(string propertyName, Vector2 offset) => properties[propertyName + "_Offset"] = offset;
 
-        public Vector2 GetTextureOffset(string propertyName) =>
-            properties.TryGetValue(propertyName + "_Offset", out object v) && v is Vector2 x ? x : Vector2.zero;
-
-        public void SetTextureScale(string propertyName, Vector2 scale) => properties[propertyName + "_Scale"] = scale;
-
-        public Vector2 GetTextureScale(string propertyName) =>
-            properties.TryGetValue(propertyName + "_Scale", out object v) && v is Vector2 x ? x : Vector2.one;
-
-        public void EnableKeyword(string keyword) => properties["keyword:" + keyword] = true;
-
-        public void DisableKeyword(string keyword) => properties.Remove("keyword:" + keyword);
+        private T Get<T>(string key) => properties.TryGetValue(key, out object v) && v is T t ? t : default;
     }
 
     /// <summary>A texture of a given size.</summary>
     public class Texture : Object
     {
-        public virtual int width { get; set; }
+        public int width { get; protected set; }
 
-        public virtual int height { get; set; }
+        public int height { get; protected set; }
 
         public TextureWrapMode wrapMode { get; set; }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-        public int anisoLevel { get; set; } = 1;
     }
 
-    /// <summary>A texture whose pixels are kept (black until set).</summary>
+    /// <summary>A texture (its pixels are not kept: nothing is drawn or read).</summary>
     public class Texture2D : Texture
     {
-        private Color[] pixels;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            Resize(width, height);
-            format = textureFormat;
+            this.width = width;
+            this.height = height;
         }
 
-        public TextureFormat format { get; private set; }
-
-        public Color GetPixel(int x, int y) => InRange(x, y) ? pixels[y * width + x] : Color.clear;
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (InRange(x, y))
-            {
-                pixels[y * width + x] = color;
-            }
-        }
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-
-        public void Apply()
+        public void Apply(bool updateMipmaps = true)
         {
         }
 
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            this.width = Math.Max(0, width);
-            this.height = Math.Max(0, height);
-            pixels = new Color[this.width * this.height];
-            return true;
-        }
-
-        /// <summary>Reads nothing from the screen (nothing is drawn): the pixels stay as they are.</summary>
+        /// <summary>Reads nothing from the screen (nothing is drawn).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
-        {
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
         }
 
@@ -335,7 +208,8 @@ namespace UnityEngine
                 maxHeight = Math.Max(maxHeight, texture.height);
             }
 
-            Resize(Math.Max(1, Math.Min(totalWidth, maximumAtlasSize)), Math.Max(1, Math.Min(maxHeight, maximumAtlasSize)));
+            width = Math.Max(1, Math.Min(totalWidth, maximumAtlasSize));
+            height = Math.Max(1, Math.Min(maxHeight, maximumAtlasSize));
             var rects = new Rect[textures.Length];
             int x = 0;
             for (int i = 0; i < textures.Length; i++)
@@ -346,44 +220,22 @@ namespace UnityEngine
 
             return rects;
         }
-
-        public Rect[] PackTextures(Texture2D[] textures, int padding) => PackTextures(textures, padding, 2048);
-
-        private bool InRange(int x, int y) => x >= 0 && y >= 0 && x < width && y < height;
     }
 
     /// <summary>A texture that cameras may render into (they draw nothing).</summary>
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth)
+        private RenderTexture(int width, int height)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-        }
-
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
-        {
         }
 
         public static RenderTexture active { get; set; }
 
-        public int depth { get; set; }
-
-        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) =>
-            new RenderTexture(width, height, depthBuffer);
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height);
 
         public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
-
-        public bool Create() => true;
-
-        public void Release()
         {
         }
     }
@@ -391,53 +243,20 @@ namespace UnityEngine
     /// <summary>Image file encoding and decoding (no image codec here: nothing is decoded, the encoded form is empty).</summary>
     public static class ImageConversion
     {
-        public static byte[] EncodeToPNG(this Texture2D tex) => new byte[0];
-
-        public static byte[] EncodeToJPG(this Texture2D tex) => new byte[0];
-
         public static byte[] EncodeToJPG(this Texture2D tex, int quality) => new byte[0];
 
         /// <summary>Decodes nothing; returns whether there was any data.</summary>
         public static bool LoadImage(this Texture2D tex, byte[] data) => data != null && data.Length > 0;
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => LoadImage(tex, data);
-    }
-
-    /// <summary>A sprite: a rectangle of a texture.</summary>
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-
-        public Rect rect { get; private set; }
-
-        public Rect textureRect => rect;
-
-        public Vector2 pivot { get; private set; }
-
-        public float pixelsPerUnit { get; private set; } = 100f;
-
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
     }
 
     /// <summary>A font.</summary>
     public class Font : Object
     {
-        public Font()
-        {
-        }
+    }
 
-        public Font(string name) => this.name = name;
-
-        public Material material { get; set; }
-
-        public int fontSize { get; set; }
-
-        public bool dynamic => true;
+    /// <summary>The legacy GUI layer of a camera.</summary>
+    public class GUILayer : Behaviour
+    {
     }
 
     /// <summary>The scene's render settings (fog): kept, nothing is drawn.</summary>
@@ -448,22 +267,5 @@ namespace UnityEngine
         public static float fogStartDistance { get; set; }
 
         public static float fogEndDistance { get; set; } = 300f;
-
-        public static Color fogColor { get; set; } = Color.gray;
-    }
-
-    /// <summary>A light (lights nothing).</summary>
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-
-        public float intensity { get; set; } = 1f;
-
-        public float range { get; set; } = 10f;
-    }
-
-    /// <summary>The legacy GUI layer of a camera.</summary>
-    public class GUILayer : Behaviour
-    {
     }
 }

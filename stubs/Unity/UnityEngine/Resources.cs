@@ -12,7 +12,7 @@ namespace UnityEngine
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
     /// the serialized fields of that name. Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
     /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
-    /// a texture, sprite, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
+    /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
     /// ScriptableObject, a component or any Object, null.
     /// </summary>
     public static class Resources
@@ -128,15 +128,11 @@ namespace UnityEngine
             Object blank;
             if (type == typeof(Texture2D) || type == typeof(Texture))
             {
-                blank = new Texture2D(2, 2);
+                blank = new Texture2D(2, 2, TextureFormat.ARGB32, false);
             }
             else if (type == typeof(Material))
             {
                 blank = new Material(Shader.Find("Standard"));
-            }
-            else if (type == typeof(Sprite))
-            {
-                blank = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
             }
             else
             {

@@ -49,8 +49,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
-        public bool hasChanged { get; set; }
-
         public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>Moves this object under the parent (null: to the root), keeping its world placement if asked.</summary>
@@ -151,19 +149,6 @@ namespace UnityEngine
 
         public Transform FindChild(string n) => Find(n);
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-
-            return false;
-        }
-
         public void DetachChildren()
         {
             foreach (Transform child in children.ToArray())
@@ -171,8 +156,6 @@ namespace UnityEngine
                 child.SetParent(null, true);
             }
         }
-
-        public int GetSiblingIndex() => parentTransform != null ? parentTransform.children.IndexOf(this) : 0;
 
         public void SetSiblingIndex(int index)
         {
@@ -186,10 +169,6 @@ namespace UnityEngine
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         #endregion
@@ -199,19 +178,19 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get => localPositionValue;
-            set { localPositionValue = value; hasChanged = true; }
+            set => localPositionValue = value;
         }
 
         public Quaternion localRotation
         {
             get => localRotationValue;
-            set { localRotationValue = Quaternion.Normalize(value); hasChanged = true; }
+            set => localRotationValue = Quaternion.Normalize(value);
         }
 
         public Vector3 localScale
         {
             get => localScaleValue;
-            set { localScaleValue = value; hasChanged = true; }
+            set => localScaleValue = value;
         }
 
         public Vector3 localEulerAngles
@@ -240,37 +219,17 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform != null ? Vector3.Scale(parentTransform.lossyScale, localScaleValue) : localScaleValue;
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
+        public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up
-        {
-            get => rotation * Vector3.up;
-            set => rotation = Quaternion.FromToRotation(Vector3.up, value);
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 p = localRotationValue * Vector3.Scale(position, localScaleValue) + localPositionValue;
             return parentTransform != null ? parentTransform.TransformPoint(p) : p;
         }
-
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 position)
         {
@@ -279,19 +238,9 @@ namespace UnityEngine
             return new Vector3(Divide(p.x, localScaleValue.x), Divide(p.y, localScaleValue.y), Divide(p.z, localScaleValue.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
-
-        public Vector3 InverseTransformVector(Vector3 vector) => InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
@@ -319,12 +268,6 @@ namespace UnityEngine
             }
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -338,24 +281,10 @@ namespace UnityEngine
             }
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
         public void Translate(Vector3 translation, Space relativeTo) =>
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Translate(Vector3 translation, Transform relativeTo) =>
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
 
         internal void CopyLocalFrom(Transform other)
         {

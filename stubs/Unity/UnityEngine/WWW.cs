@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm, real HTTP requests made with System.Net.Http.
+// Stand-in for the Unity engine: WWW, real HTTP requests made with System.Net.Http.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,14 +30,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -54,10 +46,6 @@ namespace UnityEngine
         public bool isDone => done;
 
         public float progress => done ? 1f : 0f;
-
-        public float uploadProgress => done ? 1f : 0f;
-
-        public int bytesDownloaded => done ? responseBytes.Length : 0;
 
         /// <summary>Null while running or on success.</summary>
         public string error => done ? errorText : null;
@@ -76,11 +64,7 @@ namespace UnityEngine
             {
                 if (textureValue == null)
                 {
-                    textureValue = new Texture2D(2, 2);
-                    if (done)
-                    {
-                        textureValue.LoadImage(responseBytes);
-                    }
+                    textureValue = new Texture2D(2, 2, TextureFormat.ARGB32, false);
                 }
 
                 return textureValue;
@@ -103,13 +87,8 @@ namespace UnityEngine
             }
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-
+        /// <summary>Downloads the url (nothing is cached here).</summary>
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
-
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? string.Empty);
-
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? string.Empty);
 
         public void Dispose() => cancel.Cancel();
 
@@ -195,23 +174,5 @@ namespace UnityEngine
                 done = true;
             }
         }
-    }
-
-    /// <summary>Form fields for a POST made with WWW, url-encoded.</summary>
-    public class WWWForm
-    {
-        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
-
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-
-        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
-
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-
-        public void AddBinaryData(string fieldName, byte[] contents) => AddField(fieldName, Convert.ToBase64String(contents));
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => AddBinaryData(fieldName, contents);
     }
 }

@@ -75,69 +75,17 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < waitUntil;
     }
 
-    /// <summary>Waits until the predicate is true.</summary>
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    /// <summary>Waits while the predicate is true.</summary>
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-
-        public override bool keepWaiting => predicate();
-    }
-
     /// <summary>An operation that completes in a later frame (scene or resource loading).</summary>
     public class AsyncOperation : YieldInstruction
     {
-        private bool done;
-        private Action<AsyncOperation> completedHandlers;
+        public bool isDone { get; private set; }
 
-        public bool isDone => done;
-
-        public float progress => done ? 1f : 0.9f;
-
-        public int priority { get; set; }
+        public float progress => isDone ? 1f : 0.9f;
 
         /// <summary>Whether a loaded scene may be activated; the load waits while it is false.</summary>
         public bool allowSceneActivation { get; set; } = true;
 
-        /// <summary>Raised when the operation completes (at once if it already has).</summary>
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (done)
-                {
-                    value?.Invoke(this);
-                }
-                else
-                {
-                    completedHandlers += value;
-                }
-            }
-
-            remove => completedHandlers -= value;
-        }
-
-        internal void Complete()
-        {
-            if (done)
-            {
-                return;
-            }
-
-            done = true;
-            completedHandlers?.Invoke(this);
-        }
+        internal void Complete() => isDone = true;
     }
 
     /// <summary>An asynchronous Resources.Load.</summary>
