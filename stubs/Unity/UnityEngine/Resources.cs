@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
         /// <summary>Loads at once; the request reports done from the next frame on.</summary>
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -64,26 +62,11 @@ namespace UnityEngine
             return request;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string folder = Path.Combine(Folder, (path ?? string.Empty).Trim('/'));
-            if (!Directory.Exists(folder) || !typeof(T).IsAssignableFrom(typeof(TextAsset)))
-            {
-                return new T[0];
-            }
-
-            return Directory.GetFiles(folder).Select(f => (T)(Object)ReadText(f)).ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var operation = new AsyncOperation();
             operation.Complete();
             return operation;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void ClearCache()
@@ -271,12 +254,6 @@ namespace UnityEngine
             return instance;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
-            return type != null ? CreateInstance(type) : null;
-        }
-
         private static void CallMessage(ScriptableObject instance, string name)
         {
             for (Type t = instance.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
@@ -308,10 +285,6 @@ namespace UnityEngine
 
         public Object LoadAsset(string name, Type type) => null;
 
-        public T LoadAsset<T>(string name) where T : Object => null;
-
-        public string[] GetAllAssetNames() => new string[0];
-
         public void Unload(bool unloadAllLoadedObjects) => isDestroyed = true;
     }
 
@@ -321,7 +294,5 @@ namespace UnityEngine
         public static bool ready => true;
 
         public static bool IsVersionCached(string url, int version) => false;
-
-        public static bool ClearCache() => true;
     }
 }

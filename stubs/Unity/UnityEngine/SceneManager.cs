@@ -21,29 +21,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => SceneManager.BuildIndexOf(handle);
 
-        public string path => "Assets/Scenes/" + name + ".unity";
-
-        public bool isLoaded => SceneManager.IsLoaded(handle);
-
-        public int rootCount => GetRootGameObjects().Length;
-
-        public bool IsValid() => handle != 0;
-
-        /// <summary>The live root objects of the scene.</summary>
-        public GameObject[] GetRootGameObjects()
-        {
-            var roots = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.GameObjects)
-            {
-                if (!go.isDestroyed && go.transform.parent == null && go.sceneHandle == handle)
-                {
-                    roots.Add(go);
-                }
-            }
-
-            return roots.ToArray();
-        }
-
         public static bool operator ==(Scene lhs, Scene rhs) => lhs.handle == rhs.handle;
 
         public static bool operator !=(Scene lhs, Scene rhs) => lhs.handle != rhs.handle;
@@ -58,9 +35,9 @@ namespace UnityEngine.SceneManagement
     /// <summary>
     /// Loads scenes by name or build index. A scene is only a name here (nothing is read): loading one in Single mode
     /// destroys the objects of the loaded scenes that are not kept by DontDestroyOnLoad and makes it the active scene;
-    /// then sceneUnloaded, activeSceneChanged and sceneLoaded are raised and the active scripts get
-    /// OnLevelWasLoaded(buildIndex). A load asked for during a frame happens at its end; outside a frame, at once. The
-    /// first active scene is "Initialization"; build indexes go to scene names in the order they are first loaded.
+    /// then sceneLoaded is raised and the active scripts get OnLevelWasLoaded(buildIndex). A load asked for during a
+    /// frame happens at its end; outside a frame, at once. The first active scene is "Initialization"; build indexes go
+    /// to scene names in the order they are first loaded.
     /// </summary>
     public static class SceneManager
     {
@@ -79,63 +56,13 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount => loaded.Count;
-
-        public static int sceneCountInBuildSettings => buildNames.Count;
-
         internal static int ActiveHandle => activeHandle;
 
         public static Scene GetActiveScene() => new Scene { handle = activeHandle };
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!loaded.ContainsKey(scene.handle))
-            {
-                return false;
-            }
-
-            Scene old = GetActiveScene();
-            activeHandle = scene.handle;
-            EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (KeyValuePair<int, string> entry in loaded)
-            {
-                if (entry.Value == name)
-                {
-                    return new Scene { handle = entry.Key };
-                }
-            }
-
-            return default;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            int i = 0;
-            foreach (int handle in loaded.Keys)
-            {
-                if (i++ == index)
-                {
-                    return new Scene { handle = handle };
-                }
-            }
-
-            return default;
-        }
-
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
         public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOfIndex(sceneBuildIndex), LoadSceneMode.Single);
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOfIndex(sceneBuildIndex), mode);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -149,30 +76,11 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOfIndex(sceneBuildIndex), LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOfIndex(sceneBuildIndex), mode);
-
         /// <summary>Loads the scene at the end of a frame once allowSceneActivation is true.</summary>
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             var operation = new AsyncOperation();
             pending.Add((sceneName, mode, operation));
-            return operation;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            Scene scene = GetSceneByName(sceneName);
-            var operation = new AsyncOperation();
-            if (scene.IsValid())
-            {
-                Unload(scene.handle);
-            }
-
-            operation.Complete();
             return operation;
         }
 
@@ -194,8 +102,6 @@ namespace UnityEngine.SceneManagement
             return handle == DontDestroyOnLoadHandle || name == null ? -1 : buildNames.IndexOf(name);
         }
 
-        internal static bool IsLoaded(int handle) => handle == DontDestroyOnLoadHandle || loaded.ContainsKey(handle);
-
         internal static void ProcessPendingLoads()
         {
             foreach (var load in pending.ToArray())
@@ -207,10 +113,7 @@ namespace UnityEngine.SceneManagement
 
                 pending.Remove(load);
                 Load(load.name, load.mode);
-                if (load.operation != null)
-                {
-                    EngineLoop.Guard(load.operation.Complete);
-                }
+                load.operation?.Complete();
             }
         }
 
@@ -232,13 +135,17 @@ namespace UnityEngine.SceneManagement
                 buildNames.Add(sceneName);
             }
 
-            Scene old = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
-                foreach (int handle in new List<int>(loaded.Keys))
+                foreach (GameObject go in EngineLoop.GameObjects)
                 {
-                    Unload(handle);
+                    if (!go.isDestroyed && go.transform.parent == null && loaded.ContainsKey(go.sceneHandle))
+                    {
+                        go.DestroyHierarchy();
+                    }
                 }
+
+                loaded.Clear();
             }
 
             int newHandle = ++lastHandle;
@@ -247,27 +154,10 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 activeHandle = newHandle;
-                Time.MarkLevelLoad();
-                EngineLoop.Guard(() => activeSceneChanged?.Invoke(old, scene));
             }
 
             EngineLoop.Guard(() => sceneLoaded?.Invoke(scene, mode));
             EngineLoop.Broadcast("OnLevelWasLoaded", scene.buildIndex);
-        }
-
-        private static void Unload(int handle)
-        {
-            foreach (GameObject go in EngineLoop.GameObjects)
-            {
-                if (!go.isDestroyed && go.transform.parent == null && go.sceneHandle == handle)
-                {
-                    go.DestroyHierarchy();
-                }
-            }
-
-            Scene scene = new Scene { handle = handle };
-            EngineLoop.Guard(() => sceneUnloaded?.Invoke(scene));
-            loaded.Remove(handle);
         }
     }
 }
