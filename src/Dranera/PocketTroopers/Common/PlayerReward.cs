@@ -111,13 +111,5 @@ namespace Dranera.PocketTroopers.Common
         {
             return this.GameRating == 0 && this.GetComponents().Count == 0;
         }
-
-        /// <summary>
-        /// Every skill of every group, as skills.
-        /// </summary>
-        public IList<Skill> GetUnwrappedSkills()
-        {
-            return this.Skills.SelectMany(group => group).Select(data => new Skill(data.Name, data.Value, data.IsBroken)).ToList();
-        }
     }
 }
