@@ -4,6 +4,7 @@ using System.Linq;
 
 using UnityEngine;
 
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core.Logging;
 

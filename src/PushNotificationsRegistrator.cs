@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Core.Configuration;
