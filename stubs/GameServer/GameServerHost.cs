@@ -153,7 +153,14 @@ namespace GameServer
         private static ServerRequest ReadRequest(HttpListenerRequest request)
         {
             string body;
-            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+            // The client's RestClient gzips large bodies and sends PUT/PATCH as POST with the method in a header.
+            Stream input = request.InputStream;
+            if (string.Equals(request.Headers[Dranera.Unity.Common.Networking.Rest.RestClient.ContentEncodingHeader], "gzip", StringComparison.OrdinalIgnoreCase))
+            {
+                input = new System.IO.Compression.GZipStream(input, System.IO.Compression.CompressionMode.Decompress);
+            }
+
+            using (var reader = new StreamReader(input, request.ContentEncoding ?? Encoding.UTF8))
             {
                 body = reader.ReadToEnd();
             }
@@ -172,7 +179,7 @@ namespace GameServer
 
             return new ServerRequest
             {
-                Method = request.HttpMethod,
+                Method = request.Headers[Dranera.Unity.Common.Networking.Rest.RestClient.MethodOverrideHeader] ?? request.HttpMethod,
                 Path = request.Url.AbsolutePath,
                 Query = query,
                 Headers = headers,
