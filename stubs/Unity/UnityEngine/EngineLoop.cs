@@ -137,19 +137,29 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears PlayerPrefs, the scene, time, coroutines and pending work.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in gameObjects.ToArray())
+            // OnDestroy handlers may make new objects (a singleton asked for once more): those go too.
+            for (int pass = 0; pass < 5 && gameObjects.Count > 0; pass++)
             {
-                if (!go.isDestroyed && go.transform.parent == null)
+                foreach (GameObject go in gameObjects.ToArray())
                 {
-                    try
+                    if (!go.isDestroyed && go.transform.parent == null)
                     {
-                        go.DestroyHierarchy();
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
+                        try
+                        {
+                            go.DestroyHierarchy();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                 }
+            }
+
+            foreach (GameObject go in gameObjects)
+            {
+                go.isDestroyed = true;
+                go.components.ForEach(c => c.isDestroyed = true);
             }
 
             gameObjects.Clear();
@@ -160,7 +170,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
-            Camera.ResetMain();
             WWW.AbandonAll();
             Application.ResetApplication();
             Time.ResetClock();
@@ -294,12 +303,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether a coroutine's wait is over in this frame's Update phase (never in the frame it yielded in).</summary>
         private static bool IsDueInUpdate(Coroutine c)
         {
+            if (c.yieldedFrame >= Time.frameCount)
+            {
+                return false;
+            }
+
             switch (c.waitingOn)
             {
-                case null:
-                    return c.yieldedFrame < Time.frameCount;
                 case WaitForSeconds _:
                     return Time.time >= c.resumeAt;
                 case WaitForEndOfFrame _:
@@ -312,7 +325,7 @@ namespace UnityEngine
                 case CustomYieldInstruction custom:
                     return !custom.keepWaiting;
                 default:
-                    return c.yieldedFrame < Time.frameCount;
+                    return true;
             }
         }
 
