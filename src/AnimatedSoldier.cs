@@ -1,361 +1,364 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Dranera.PocketTroopers.Common.Simulation;
 using UnityEngine;
 
 /// <summary>
-/// A soldier's model that moves and acts: it plays the animations of its avatar (idle, steady,
-/// run, jump, levitation, suffering, death, victory), carries its weapon, and runs along paths.
-/// Views of soldiers in the base and in battles derive from it.
+/// A soldier's model that plays animations: it holds the soldier's avatar and turns the soldier's
+/// moves (idle, run, attack reactions, death, victory, weapon change) into commands of the avatar's
+/// animation library. Effects applied to the soldier stay until they are discarded.
 /// </summary>
 public abstract class AnimatedSoldier : MonoBehaviour
 {
-    private const string IdleTrigger = "Idle";
-    private const string SteadyTrigger = "Steady";
-    private const string RunTrigger = "Run";
-    private const string JumpTrigger = "Jump";
-    private const string LevitateStartTrigger = "LevitateStart";
-    private const string LevitateEndTrigger = "LevitateEnd";
-    private const string SufferTrigger = "Suffer";
-    private const string SufferCriticalTrigger = "SufferCritical";
-    private const string SufferFatalTrigger = "SufferFatal";
-    private const string DeathTrigger = "Death";
-    private const string LieDownTrigger = "LieDown";
-    private const string InstantKarmaLieDownTrigger = "InstantKarmaLieDown";
-    private const string VictoryTrigger = "Victory";
+    private const string SHADOW_OBJECT_NAME = "Shadow";
+
+    private readonly List<AnimatedSoldierEffect> effects = new List<AnimatedSoldierEffect>();
+
+    private DefaultIdleState defaultIdleState = DefaultIdleState.Ready;
+
+    private Coroutine runCoroutine;
 
     /// <summary>
-    /// Seconds a soldier suffers from a hit before it can act again.
-    /// </summary>
-    private const float SufferingDuration = 0.6f;
-
-    /// <summary>
-    /// Seconds a soldier suffers from a hit of a weapon's secondary attack, such as an
-    /// underbarrel grenade.
-    /// </summary>
-    private const float SecondaryAttackSufferingDuration = 1.2f;
-
-    private Coroutine running;
-
-    /// <summary>
-    /// The pose a soldier takes when it does nothing.
+    /// The pose a soldier takes when it has nothing to do.
     /// </summary>
     public enum DefaultIdleState
     {
         /// <summary>
-        /// Standing at ease, as in the base.
+        /// A relaxed idle pose, used out of battle.
         /// </summary>
         Ready,
 
         /// <summary>
-        /// Standing on guard, as in a battle.
+        /// A pose with the weapon raised, used in battle.
         /// </summary>
         Steady
     }
 
     /// <summary>
-    /// Raised when the soldier has taken the new weapon in hand.
+    /// Raised when the soldier has taken its new weapon.
     /// </summary>
     public event Action<AnimatedSoldier> ChangeWeaponEnded;
 
     /// <summary>
-    /// Gets the avatar of the soldier: the model, its bones and its animator.
+    /// Gets the soldier's avatar: its model, bones, weapon and animation library.
     /// </summary>
     public SoldierAvatar Avatar { get; private set; }
 
     /// <summary>
-    /// Gets the weapon in the soldier's hands.
+    /// Gets the weapon the avatar holds.
     /// </summary>
-    public WeaponName CurrentWeapon { get; private set; }
-
-    /// <summary>
-    /// Gets the pose the soldier takes when it does nothing.
-    /// </summary>
-    public DefaultIdleState DefaultState { get; private set; }
-
-    /// <summary>
-    /// Gets a value indicating whether the soldier runs along a path.
-    /// </summary>
-    public bool IsRunning
+    public WeaponName CurrentWeapon
     {
-        get { return this.running != null; }
+        get { return Avatar != null ? Avatar.Weapon : WeaponName.None; }
     }
 
     /// <summary>
-    /// Gets a value indicating whether the soldier levitates.
+    /// Gets a value indicating whether the soldier is running along a path.
     /// </summary>
-    public bool IsLevitating { get; private set; }
-
-    private Animator Animator
+    public bool IsMoving
     {
-        get { return this.Avatar != null ? this.Avatar.GetComponent<Animator>() : null; }
+        get { return runCoroutine != null; }
+    }
+
+    protected IAnimLibrary AnimLibrary
+    {
+        get { return Avatar != null ? Avatar.AnimLibrary : null; }
     }
 
     /// <summary>
-    /// Gives the soldier its avatar.
+    /// Gives the soldier the avatar it animates.
     /// </summary>
-    /// <param name="soldierAvatar">The avatar.</param>
-    public void SetSoldierAvatar(SoldierAvatar soldierAvatar)
+    public void SetSoldierAvatar(SoldierAvatar avatar)
     {
-        this.Avatar = soldierAvatar;
-        this.CurrentWeapon = soldierAvatar.Weapon;
+        Avatar = avatar;
     }
 
     /// <summary>
-    /// Gets the soldier ready: it takes its idle pose.
+    /// Sets the pose the soldier keeps when idle and takes it.
     /// </summary>
-    /// <param name="defaultState">The pose the soldier takes when it does nothing.</param>
     public virtual void Initialize(DefaultIdleState defaultState)
     {
-        this.DefaultState = defaultState;
-        this.StartDefaultIdle();
+        defaultIdleState = defaultState;
+        StartDefaultIdle();
     }
 
     /// <summary>
-    /// Puts the weapon into the soldier's hands.
+    /// Changes the avatar for one that holds the weapon, keeping its look, place and layer.
     /// </summary>
-    /// <param name="weapon">The weapon.</param>
     public virtual void ChangeWeapon(WeaponName weapon)
     {
-        this.CurrentWeapon = weapon;
-        if (this.Avatar != null)
+        if (Avatar == null || Avatar.Weapon == weapon)
         {
-            this.Avatar.InitializeWeapon(weapon);
+            OnChangeWeaponEnded();
+            return;
         }
 
-        Action<AnimatedSoldier> handler = this.ChangeWeaponEnded;
-        if (handler != null)
+        SoldierAvatar oldAvatar = Avatar;
+        SoldierAvatar newAvatar = SoldierAssembler.CreateSoldierAvatar(oldAvatar.Genome, weapon, oldAvatar.SoldierClass, oldAvatar.State);
+        Transform newTransform = newAvatar.transform;
+        newTransform.SetParent(oldAvatar.transform.parent);
+        newTransform.localPosition = oldAvatar.transform.localPosition;
+        newTransform.localRotation = oldAvatar.transform.localRotation;
+        newTransform.localScale = oldAvatar.transform.localScale;
+        newTransform.SetLayerRecursively(oldAvatar.gameObject.layer);
+
+        Avatar = newAvatar;
+        Destroy(oldAvatar.gameObject);
+
+        StartDefaultIdle();
+        OnChangeWeaponEnded();
+    }
+
+    public void StartIdle()
+    {
+        if (AnimLibrary != null)
         {
-            handler(this);
+            AnimLibrary.StartIdle();
+        }
+    }
+
+    public void StartSteady()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.StartSteady();
         }
     }
 
     /// <summary>
-    /// Shows or hides the soldier's shadow.
+    /// Runs the soldier through the points of the path in the given seconds, facing the way it
+    /// runs; at the end it stops as <see cref="StopMoving"/> says.
     /// </summary>
-    /// <param name="isVisible">True to show the shadow.</param>
+    /// <param name="path">The points, the first being where the soldier is.</param>
+    /// <param name="isForward">Whether the soldier runs forward (true) or back (false).</param>
+    /// <param name="duration">The seconds the run takes.</param>
+    public void Run(Vector3[] path, bool isForward, float duration)
+    {
+        if (runCoroutine != null)
+        {
+            StopCoroutine(runCoroutine);
+            runCoroutine = null;
+        }
+
+        if (path == null || path.Length == 0)
+        {
+            StopMoving(isForward);
+            return;
+        }
+
+        if (AnimLibrary != null)
+        {
+            if (isForward)
+            {
+                AnimLibrary.MoveForward();
+            }
+            else
+            {
+                AnimLibrary.MoveBackward();
+            }
+        }
+
+        runCoroutine = StartCoroutine(RunCoroutine(path, isForward, duration));
+    }
+
+    public void Jump()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.Jump();
+        }
+    }
+
+    public void LevitateStart()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.StartLevitate();
+        }
+    }
+
+    public void EndLevitate()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.EndLevitate();
+        }
+    }
+
+    /// <summary>
+    /// Shows or hides the shadow under the soldier.
+    /// </summary>
     public void ToggleShadow(bool isVisible)
     {
-        BlobShadow shadow = GetComponentInChildren<BlobShadow>();
+        Transform shadow = FindShadow(transform);
         if (shadow != null)
         {
             shadow.gameObject.SetActive(isVisible);
         }
     }
 
-    /// <summary>
-    /// Runs along the path through its points in the given time, then stops.
-    /// </summary>
-    /// <param name="path">The points of the path, the first being where the soldier is.</param>
-    /// <param name="isForward">True when the soldier runs out of its place, false when it runs back.</param>
-    /// <param name="duration">Seconds the run takes.</param>
-    public void Run(Vector3[] path, bool isForward, float duration)
-    {
-        if (this.running != null)
-        {
-            StopCoroutine(this.running);
-        }
-
-        this.SetTrigger(RunTrigger);
-        this.running = StartCoroutine(this.RunAlong(path, isForward, duration));
-    }
-
-    /// <summary>
-    /// Jumps on the spot.
-    /// </summary>
-    public void Jump()
-    {
-        this.SetTrigger(JumpTrigger);
-    }
-
-    /// <summary>
-    /// Rises into the air, as when the player drags the soldier.
-    /// </summary>
-    public void LevitateStart()
-    {
-        this.IsLevitating = true;
-        this.SetTrigger(LevitateStartTrigger);
-    }
-
-    /// <summary>
-    /// Comes down from the air and takes the idle pose.
-    /// </summary>
-    public void EndLevitate()
-    {
-        this.IsLevitating = false;
-        this.SetTrigger(LevitateEndTrigger);
-        this.StartDefaultIdle();
-    }
-
-    /// <summary>
-    /// Suffers from a hit.
-    /// </summary>
-    /// <param name="weaponAttackInfo">The attack that hit.</param>
-    /// <param name="isCritical">True when the hit was critical.</param>
     public virtual void Suffer(WeaponAttackInfo weaponAttackInfo, bool isCritical)
     {
-        this.SetTrigger(isCritical ? SufferCriticalTrigger : SufferTrigger);
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.Suffer(weaponAttackInfo.WeaponName, weaponAttackInfo.AttackType);
+        }
     }
 
-    /// <summary>
-    /// Suffers from the hit that kills the soldier.
-    /// </summary>
-    /// <param name="weaponAttackInfo">The attack that hit.</param>
     public virtual void SufferFromFatalAttack(WeaponAttackInfo weaponAttackInfo)
     {
-        this.SetTrigger(SufferFatalTrigger);
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.SufferFromFatalAttack(weaponAttackInfo.WeaponName, weaponAttackInfo.AttackType);
+        }
     }
 
-    /// <summary>
-    /// Dies.
-    /// </summary>
     public virtual void Death()
     {
-        this.StopRunning();
-        this.SetTrigger(DeathTrigger);
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.Death();
+        }
+    }
+
+    public virtual void Victory()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.Victory();
+        }
     }
 
     /// <summary>
-    /// Celebrates the victory.
+    /// Gets the seconds the reaction to the attack lasts.
     /// </summary>
-    public virtual void Victory()
+    public float GetSufferingDuration(WeaponAttackInfo weaponAttackInfo)
     {
-        this.StopRunning();
-        this.SetTrigger(VictoryTrigger);
+        return AnimLibrary != null ? AnimLibrary.GetSufferingDuration(weaponAttackInfo.WeaponName, weaponAttackInfo.AttackType) : 0f;
+    }
+
+    /// <summary>
+    /// Keeps the effect until the effects are discarded.
+    /// </summary>
+    public void AddEffect(AnimatedSoldierEffect effect)
+    {
+        if (!effects.Contains(effect))
+        {
+            effects.Add(effect);
+        }
+    }
+
+    /// <summary>
+    /// Ends every effect that is on the soldier.
+    /// </summary>
+    public void DiscardAllEffects()
+    {
+        var discarded = effects.ToArray();
+        effects.Clear();
+        foreach (var effect in discarded)
+        {
+            effect.Discard();
+        }
+    }
+
+    protected void LieDown()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.LieDown();
+        }
+    }
+
+    protected void InstantKarmaLieDown()
+    {
+        if (AnimLibrary != null)
+        {
+            AnimLibrary.InstantKarmaLieDown();
+        }
     }
 
     /// <summary>
     /// Called when a run ends; the soldier takes its idle pose.
     /// </summary>
-    /// <param name="isForward">True when the soldier ran out of its place.</param>
+    /// <param name="isForward">Whether the run was forward.</param>
     protected virtual void StopMoving(bool isForward)
     {
-        this.StartDefaultIdle();
+        StartDefaultIdle();
     }
 
-    /// <summary>
-    /// Takes the pose of standing at ease.
-    /// </summary>
-    protected void StartIdle()
+    protected void StartDefaultIdle()
     {
-        this.SetTrigger(IdleTrigger);
-    }
-
-    /// <summary>
-    /// Takes the pose of standing on guard.
-    /// </summary>
-    protected void StartSteady()
-    {
-        this.SetTrigger(SteadyTrigger);
-    }
-
-    /// <summary>
-    /// Falls down, knocked out.
-    /// </summary>
-    protected void LieDown()
-    {
-        this.SetTrigger(LieDownTrigger);
-    }
-
-    /// <summary>
-    /// Falls down at once, struck by instant karma.
-    /// </summary>
-    protected void InstantKarmaLieDown()
-    {
-        this.SetTrigger(InstantKarmaLieDownTrigger);
-    }
-
-    /// <summary>
-    /// Stops and gives back every effect that sticks to the soldier.
-    /// </summary>
-    protected void DiscardAllEffects()
-    {
-        VisualEffectObjectCache cache = GetComponent<VisualEffectObjectCache>();
-        if (cache != null)
+        if (defaultIdleState == DefaultIdleState.Steady)
         {
-            cache.DiscardAll();
-        }
-    }
-
-    /// <summary>
-    /// Gets the seconds the soldier suffers from a hit of the attack; the heavier secondary
-    /// attacks last longer.
-    /// </summary>
-    /// <param name="weaponAttackInfo">The attack that hit.</param>
-    protected float GetSufferingDuration(WeaponAttackInfo weaponAttackInfo)
-    {
-        return weaponAttackInfo.IsPrimaryAttack ? SufferingDuration : SecondaryAttackSufferingDuration;
-    }
-
-    private void StartDefaultIdle()
-    {
-        if (this.DefaultState == DefaultIdleState.Steady)
-        {
-            this.StartSteady();
+            StartSteady();
         }
         else
         {
-            this.StartIdle();
+            StartIdle();
         }
     }
 
-    private void StopRunning()
+    private static Transform FindShadow(Transform root)
     {
-        if (this.running != null)
+        foreach (Transform child in root)
         {
-            StopCoroutine(this.running);
-            this.running = null;
-        }
-    }
-
-    private void SetTrigger(string trigger)
-    {
-        Animator animator = this.Animator;
-        if (animator != null)
-        {
-            animator.SetTrigger(trigger);
-        }
-    }
-
-    private IEnumerator RunAlong(Vector3[] path, bool isForward, float duration)
-    {
-        if (path != null && path.Length > 1 && duration > 0f)
-        {
-            float length = 0f;
-            for (int i = 1; i < path.Length; i++)
+            if (child.name == SHADOW_OBJECT_NAME)
             {
-                length += Vector3.Distance(path[i - 1], path[i]);
+                return child;
             }
 
-            for (float time = 0f; time < duration; time += Time.deltaTime)
+            Transform found = FindShadow(child);
+            if (found != null)
             {
-                this.transform.position = GetPointAt(path, length * time / duration);
-                yield return null;
+                return found;
             }
         }
 
-        if (path != null && path.Length > 0)
-        {
-            this.transform.position = path[path.Length - 1];
-        }
-
-        this.running = null;
-        this.StopMoving(isForward);
+        return null;
     }
 
-    private static Vector3 GetPointAt(Vector3[] path, float distance)
+    private IEnumerator RunCoroutine(Vector3[] path, bool isForward, float duration)
     {
+        float length = 0f;
         for (int i = 1; i < path.Length; i++)
         {
-            float segment = Vector3.Distance(path[i - 1], path[i]);
-            if (distance <= segment && segment > 0f)
-            {
-                return Vector3.Lerp(path[i - 1], path[i], distance / segment);
-            }
-
-            distance -= segment;
+            length += Vector3.Distance(path[i - 1], path[i]);
         }
 
-        return path[path.Length - 1];
+        // The soldier moves at an even speed over the whole path.
+        float speed = duration > 0f ? length / duration : float.MaxValue;
+        for (int i = 1; i < path.Length; i++)
+        {
+            Vector3 from = path[i - 1];
+            Vector3 to = path[i];
+            Vector3 facing = isForward ? to - from : from - to;
+            facing.y = 0f;
+            if (facing.sqrMagnitude > 0f)
+            {
+                transform.rotation = Quaternion.LookRotation(facing);
+            }
+
+            float segmentTime = speed > 0f ? Vector3.Distance(from, to) / speed : 0f;
+            for (float time = 0f; time < segmentTime; time += Time.deltaTime)
+            {
+                transform.position = Vector3.Lerp(from, to, time / segmentTime);
+                yield return null;
+            }
+
+            transform.position = to;
+        }
+
+        runCoroutine = null;
+        StopMoving(isForward);
+    }
+
+    private void OnChangeWeaponEnded()
+    {
+        var handler = ChangeWeaponEnded;
+        if (handler != null)
+        {
+            handler(this);
+        }
     }
 }
