@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers.Common;
 using UnityEngine;
 
 /// <summary>
