@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Dranera.PocketTroopers.Common
 {
@@ -17,6 +18,7 @@ namespace Dranera.PocketTroopers.Common
             this.Metadata = new PlayerRewardMetadata();
         }
 
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public Money Money { get; set; }
 
         public int SkillPoints { get; set; }
@@ -108,14 +110,6 @@ namespace Dranera.PocketTroopers.Common
         public bool IsEmpty()
         {
             return this.GameRating == 0 && this.GetComponents().Count == 0;
-        }
-
-        /// <summary>
-        /// Every skill of every group, as skills.
-        /// </summary>
-        public IList<Skill> GetUnwrappedSkills()
-        {
-            return this.Skills.SelectMany(group => group).Select(data => new Skill(data.Name, data.Value, data.IsBroken)).ToList();
         }
     }
 }

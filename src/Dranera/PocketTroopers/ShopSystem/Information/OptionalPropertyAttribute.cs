@@ -1,13 +1,10 @@
-using System;
-using UnityEngine;
-
 namespace Dranera.PocketTroopers.ShopSystem.Information
 {
+    using UnityEngine;
+
     /// <summary>
-    /// Marks a serialized field that may stay empty in the inspector: the component works without
-    /// it, so an empty field is not reported as a setup error.
+    /// Marks an inspector field that may be left empty.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class OptionalPropertyAttribute : PropertyAttribute
     {
     }
