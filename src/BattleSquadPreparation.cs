@@ -11,7 +11,7 @@ using Dranera.PocketTroopers.Unity.Scheduler;
 /// friends' reinforcements, all within the preparation time that the server gives. Each step is
 /// asked of the server and applied to the squad when the server agrees.
 /// </summary>
-public sealed class BattleSquadPreparation : IRunnable
+public sealed class BattleSquadPreparation : IRunnable, IHasRunnables
 {
     private readonly IBattlePreparationComponent battlePreparationComponent;
 
@@ -131,6 +131,14 @@ public sealed class BattleSquadPreparation : IRunnable
     public IEnumerable<BattleSoldier> GetDeadSoldiers()
     {
         return PlayerSquad.Soldiers.Where(s => !s.IsAlive);
+    }
+
+    /// <summary>
+    /// The preparation is its own process: it completes when its time runs out.
+    /// </summary>
+    public IEnumerable<IRunnable> GetRunnables()
+    {
+        yield return this;
     }
 
     public void Complete()

@@ -99,9 +99,10 @@ public class TortureExecutionController : MonoBehaviour
 			Class = soldierInfo.SoldierClass,
 			StartPosition = startPosition,
 			StartWeapon = soldierInfo.Weapon,
-			MaxHealth = 100
+			MaxHealth = 100,
+			Health = 100
 		};
-		BattleSoldier soldier = new BattleSoldier(battleSoldierInfo, isPlayerControlled: false);
+		BattleSoldier soldier = new BattleSoldier(battleSoldierInfo, initializeFromHealthPoints: false);
 		BattleSoldierView battleSoldierView = SoldierAssembler.CreateBattleSoldier(soldier);
 		return new TortureSoldierData
 		{
