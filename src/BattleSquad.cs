@@ -52,9 +52,12 @@ public sealed class BattleSquad : IBattleSquad, IBattleSquadConsumableActions
 
     public Camp Camp { get; private set; }
 
-    public List<BattleSoldier> Soldiers
+    /// <summary>
+    /// Gets every soldier of the squad, the dead ones too.
+    /// </summary>
+    public BattleSoldier[] Soldiers
     {
-        get { return soldiers; }
+        get { return soldiers.ToArray(); }
     }
 
     public List<BattleSoldier> AliveSoldiers

@@ -101,7 +101,7 @@ public class SoldierAssembler
         // maps to "SoldierWith" plus its enum name.
         string weaponPrefabName = GetTemplatePrefabName(weapon);
         string path = string.Format("{0}{1}", "Soldiers/SoldiersWithWeapons/", weaponPrefabName);
-        IResourceHelper resourceHelper = new ResourcesHelper(false);
+        IResourceHelper resourceHelper = new ResourcesHelper(false, false);
         GameObject prefab = resourceHelper.LoadPrefab(path);
 
         // This retry rebuilds the same name and path as the first attempt.
