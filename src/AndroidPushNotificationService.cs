@@ -92,7 +92,7 @@ public sealed class AndroidPushNotificationService : IPushNotificationService
     public void RegisterForRemoteNotifications()
     {
         registerForPushNotifications();
-        Dranera.PocketTroopers.Common.Logger.Log("PushWoosh initiated registration for remote notification PWHWID:"+ getPushwooshHWID(), Dranera.PocketTroopers.Common.LogTags.PUSH_NOTIFICATIONS);
+        Logger.Log("PushWoosh initiated registration for remote notification PWHWID:"+ getPushwooshHWID(), LogTags.PUSH_NOTIFICATIONS);
         Debug.Log(getPushToken());
     }
 
@@ -126,7 +126,7 @@ public sealed class AndroidPushNotificationService : IPushNotificationService
 
      public void SetReceiverState(string key, bool value)
      {
-         Dranera.PocketTroopers.Common.Logger.Log(string.Format("Called stub method SetReceiverState with key: {0} and value {1}", key, value), Dranera.PocketTroopers.Common.LogTags.PUSH_NOTIFICATIONS);
+         Logger.Log(string.Format("Called stub method SetReceiverState with key: {0} and value {1}", key, value), LogTags.PUSH_NOTIFICATIONS);
          // The bool is sent as an int tag, 1 for true and 0 for false.
          setIntTag(key, value ? 1 : 0);
      }

@@ -1267,8 +1267,8 @@ public sealed class GameConfigProvider : IChestConfigurationBase, ISoldierConfig
         }
 
         IList<InitialSkillConfig> skillsCfg = soldierProfile.InitialStats.InitialSkills;
-        int activeSkillsStartId = Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsStartIndex;
-        for (int i = 0; i < Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsCount; ++i)
+        int activeSkillsStartId = Constants.SoldierActiveSlotsStartIndex;
+        for (int i = 0; i < Constants.SoldierActiveSlotsCount; ++i)
         {
             // Initial skills fill the active slots in order. Extra initial skills beyond
             // SoldierActiveSlotsCount are dropped, and the remaining slots start Closed.

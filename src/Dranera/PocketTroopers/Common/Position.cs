@@ -1,9 +1,11 @@
+using System;
+
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
     /// A cell of the battle grid.
     /// </summary>
-    public struct Position
+    public struct Position : IEquatable<Position>
     {
         public Position(int x, int y)
             : this()
@@ -21,6 +23,31 @@ namespace Dranera.PocketTroopers.Common
         /// The row.
         /// </summary>
         public int Y { get; set; }
+
+        public static bool operator ==(Position left, Position right)
+        {
+            return left.Equals(right);
+        }
+
+        public static bool operator !=(Position left, Position right)
+        {
+            return !left.Equals(right);
+        }
+
+        public bool Equals(Position other)
+        {
+            return this.X == other.X && this.Y == other.Y;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Position && this.Equals((Position)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return (this.X * 397) ^ this.Y;
+        }
 
         public override string ToString()
         {
