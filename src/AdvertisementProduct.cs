@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 public sealed class AdvertisementProduct : ShopProduct
 {

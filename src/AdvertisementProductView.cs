@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class AdvertisementProductView : ShopProductView
 {

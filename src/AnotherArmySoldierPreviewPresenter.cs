@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presents one soldier of another army before a fight; Setup must run before the screen is used,

@@ -4,6 +4,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Unity.Scheduler;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Networking.Data;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Owns the arsenal's slot collection and forwards skill operations to the server; state changes

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Popup version of the arsenal grid: builds the skill grids for the first soldier and sends Equip

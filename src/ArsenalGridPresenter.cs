@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Non-popup grid: it refreshes on arsenal changes only after a skills collection has been set.

@@ -5,6 +5,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Common;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows <a cref="SkillSlot"/> objects which can be rows of 4 skills in a slot.

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class BattleEndRewardPresenter : MonoBehaviour
 {

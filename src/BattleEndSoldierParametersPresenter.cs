@@ -1,6 +1,7 @@
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class BattleEndSoldierParametersPresenter : MonoBehaviour
 {

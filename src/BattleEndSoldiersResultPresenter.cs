@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presents the soldiers' results after a battle and routes the stats view's buttons to healing,

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presents battle reports and drives revenge, replay and defense-reward collection; each server

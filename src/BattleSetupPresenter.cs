@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Dranera.PocketTroopers.Networking.Data;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Drives the pre-wave preparation screen: mode selection, consumable refills, friends help,

@@ -2,6 +2,7 @@ using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Revenge;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Handles battle reports, replays, defense rewards and revenge battles; revenge shares leave logic

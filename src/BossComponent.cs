@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Bosses;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Boss missions are started by mission id and continued without one, so the server must track the

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Persistent IMGUI overlay showing build info and debug controls gated by DebugConfiguration

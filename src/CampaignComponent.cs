@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Campaigns;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Campaign missions take no id on initiate, so the server picks the next campaign mission itself.

@@ -1,6 +1,7 @@
 using System;
 using Tutorial;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter for the Campaign.

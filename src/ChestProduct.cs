@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 public abstract class ChestProduct : ShopProduct
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Base class for chest shop product views.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Script responsible for visualization of resource rewards.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Script responsible for visualization of VIP Subscription rewards.

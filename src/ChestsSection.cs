@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 public class ChestsSection : ShopSection
 {
     private Inventory Inventory

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Handles the app losing and regaining focus: restores normal time and refreshes the session after

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// A free chest with a daily cap and a cooldown between free collections; otherwise it is sold at

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Popup shown at the end of a ladder season. Setup must run before Show, because Show reads the

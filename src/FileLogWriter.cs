@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Appends log entries at or above a minimum level to log.txt, and deletes the file at construction

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Base for cards with a front and back side; the info button toggles between them and raises

@@ -1,3 +1,4 @@
+using ClientScript.Shop;
 /// <summary>
 /// Marks a chest as new while its current price is zero.
 /// </summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows a friend's army; the army loads asynchronously, with a progress HUD shown until the load

@@ -6,6 +6,7 @@ using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Common.Utils;
 using Dranera.Unity.Common.Core;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 // ReSharper disable InconsistentNaming
 public sealed class GameConfigProvider : IChestConfigurationBase, ISoldierConfigurationBase, IChestConfiguration, IMilitaryBaseConfiguration, IShopConfiguration, ISoldierConfiguration, ITrainingConfiguration

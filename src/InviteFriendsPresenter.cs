@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Lists friends not yet in the app and limits invitations to one per friend every seven days,

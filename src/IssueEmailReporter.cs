@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Dranera.Unity.Common.Core;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Persistent singleton that opens an Android email composer with device details and, when it

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Controls ladder leaderboard UI.

@@ -3,6 +3,7 @@ using Dranera.PocketTroopers.Communication.Operations.Battles.Ladder;
 using Dranera.PocketTroopers.Communication.Operations.Battles.Ladder.Leaderboard;
 using Dranera.Unity.Common.Core;
 using Dranera.Unity.Common.Networking.Rest;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Ladder missions and leaderboards are both keyed by the same ladder id.

@@ -3,6 +3,7 @@ using Dranera.PocketTroopers.Common;
 using Dranera.Unity;
 using Dranera.Unity.Utils;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// View which represents all players of the ladder.

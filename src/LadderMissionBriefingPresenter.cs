@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Ladder briefing; the initiator passed in must be a Ladder, or the cast in ShowView throws.

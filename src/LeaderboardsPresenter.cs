@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public class LeaderboardsPresenter : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// A free chest after each cooldown, with no daily cap; it costs the paid price while the cooldown

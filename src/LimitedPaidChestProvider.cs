@@ -1,5 +1,6 @@
 using System;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Always paid, and purchasable only once per availability interval after the last purchase.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class MilitaryBaseCameraManager : Singleton<MilitaryBaseCameraManager>
 {

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Controls the switch of visibility for some objects in military base.

@@ -2,6 +2,7 @@ using System;
 
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Drives the home room's counters, markers and buttons, and the camera moves to the headquarters

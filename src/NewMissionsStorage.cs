@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Tracks which mission types and ladders the player has already seen, saved in PlayerPrefs per

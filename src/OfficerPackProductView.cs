@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public class OfficerPackProductView : InAppPurchaseProductView, IChestFXCollectable
 {

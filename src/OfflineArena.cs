@@ -4,6 +4,7 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Friends;
 using Dranera.PocketTroopers.Common.Karma;
 using Dranera.PocketTroopers.Common.Simulation;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Offline battle source that forwards a multiwave data provider's events and loads the battle

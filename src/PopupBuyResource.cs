@@ -4,6 +4,7 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Common.Models;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Offers to buy Cash or SkillPoints. Every other resource type throws during Setup.

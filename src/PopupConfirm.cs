@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Generic confirm dialog. onClose is called exactly once from Hide with the result, which is No

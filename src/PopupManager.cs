@@ -4,6 +4,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 using Dranera.PocketTroopers.Logic;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds the popups that are children of this scene object, keyed by their exact type.

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Represents the pop-up window for interaction with the broken skill.

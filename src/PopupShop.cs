@@ -3,6 +3,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Backend.Common.Api.Client;
 using Dranera.Unity.Common.Core;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Object responsible for the handling of the whole in-game store.

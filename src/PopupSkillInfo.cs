@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Represents a content for the pop-up window with some information about the skill restricted to some certain presentation.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Lists social connections to pick from and reports on close whether a connection succeeded.

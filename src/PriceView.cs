@@ -4,6 +4,7 @@ using DG.Tweening;
 using Dranera.PocketTroopers.ShopSystem.Information;
 using Dranera.PocketTroopers.Common;
 using Utils;
+using Dranera.PocketTroopers;
 using Component = UnityEngine.Component;
 using Debug = UnityEngine.Debug;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Profile tab: army renaming, social login rows and Google buttons.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// PvP briefing; arena-only events and the opponent switcher are wired only when the initiator is

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Unity.Scheduler;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds the rookie pool and the countdown to the next server sync. The timer reaches the scheduler

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Remembers which soldier classes the player has already seen in the recruit pool. The list is

@@ -2,6 +2,7 @@ using System;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class RecruitmentFieldPresenter : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Project specific component for views related to the recruitment field.

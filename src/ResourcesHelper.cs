@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Loads assets from Unity Resources. Defaults to no caching, and a missing asset is reported with

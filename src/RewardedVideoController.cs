@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Turns completed videos into server grant actions run one at a time from a FIFO list, each tried

@@ -4,6 +4,7 @@ using UnityEngine;
 
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Card for room upgrades; buying from the back side only flips it back, and Selected fires when a

@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Unity.Scheduler;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Runnable with a public constructor that takes a completion offset.

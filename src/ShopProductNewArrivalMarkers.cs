@@ -1,5 +1,6 @@
 using System;
 using Dranera.PocketTroopers.Common;
+using ClientScript.Shop;
 /// <summary>
 /// Identity for the extra slots product. It carries no data.
 /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dranera.Unity;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public class ShopSection : MonoBehaviour
 {

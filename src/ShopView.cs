@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows the shop products of one ShopProductType as a horizontal scrolling strip of pooled views,

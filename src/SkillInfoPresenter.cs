@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter of <see cref="SkillInfoView"/>.

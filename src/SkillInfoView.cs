@@ -4,6 +4,7 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Common.Models;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Skill card: caption, scaled stat bars, level progress and the instant level-up control, which is

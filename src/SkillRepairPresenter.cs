@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter of <see cref="SkillRepairView"/>.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Connects the skill collections facade to the arsenal grid and an optional soldier grid. Slot

@@ -2,6 +2,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Utils;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class SocialGroupsPopupController : Singleton<SocialGroupsPopupController>
 {

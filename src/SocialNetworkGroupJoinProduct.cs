@@ -1,4 +1,5 @@
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Free reward for joining a social group: the price is zero gold and the flow performs the join.

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Inbox row offering a reward for connecting a social network account.

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Leaderboard row that either offers a social-network login with its first-connect reward or, once

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Leaderboard row for a social friend, showing their name and avatar and a button to view their

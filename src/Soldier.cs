@@ -7,6 +7,7 @@ using Dranera.Unity.Common.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Client-side soldier model. Stat changes come from server responses, except fighter status and

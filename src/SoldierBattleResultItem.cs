@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// One row of the battle results list: a soldier avatar, earned experience, an optional wound

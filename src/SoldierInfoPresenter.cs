@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows a soldier's identity window and train button, and moves the camera back when a soldier is

@@ -1,6 +1,7 @@
 using System.Collections;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class SoldierParametersScreen : MenuScreen
 {

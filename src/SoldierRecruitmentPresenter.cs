@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Drives the recruitment screen: checks barracks capacity and balance, confirms the purchase or

@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Handles training reset and dismissal for one soldier, with confirmation dialogs and a progress

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter class for showing soldier stats.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Utils;
 using UnityEngine;
+using Dranera.PocketTroopers;
 using Random = UnityEngine.Random;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Gameplay.Components;
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Cash box that fills over time at the headquarters' daily income rate, up to Capacity. Collect

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using System;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Top bar singleton: shows money, skill points, name, rating, rank and VIP badge, and opens the

@@ -2,6 +2,7 @@ using Dranera.PocketTroopers.Common;
 using System;
 using System.Globalization;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Top bar widgets; turns button taps into events carrying the resource type for the shop.

@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Roster screen: toggles squad membership, finishes healing or training, and navigates to

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Roster grid of 18 cells: soldiers first, then free slots up to warehouse capacity, then locked

@@ -1,6 +1,7 @@
 using System.Globalization;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class UILadderButton : UIMissionTypeSelectionButton
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Base for all mission buttons: wires clicks, shading and blinking, and shows the shared

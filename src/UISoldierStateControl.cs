@@ -2,6 +2,7 @@ using System;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Utils;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows a soldier's state, a healing or training progress bar, and either an action button or a

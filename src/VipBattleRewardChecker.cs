@@ -1,5 +1,6 @@
 using Dranera.Unity;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// On scene start, offers the VIP popup if the battle earned a subscription, then applies and shows

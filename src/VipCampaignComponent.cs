@@ -3,6 +3,7 @@ using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.Unity.Common.Networking.Rest;
 
 using System.Collections.Generic;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Sends mission requests to VIP campaign endpoints instead of the base mission ones.

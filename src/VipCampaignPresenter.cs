@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Drives the VIP campaign popup. It keeps the map view, the map selector and the optional reward

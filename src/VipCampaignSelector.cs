@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Scrolls the map strip to the pivot of the selected campaign and keeps the name label and the

@@ -2,6 +2,7 @@ using Dranera.PocketTroopers.Common;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Stage reward popup. It shows the reward and, for the last stage, the bonus subscription reward,

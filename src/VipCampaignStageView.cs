@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// One island of a campaign map: mission buttons, the stage reward, materials by stage state, and

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Dranera.Unity;
 using Dranera.Unity.Actions;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Singleton that switches the base between its VIP and ordinary look, remembering the current

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using System;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// VIP subscription; while one is active, buying again renews it at the discount price.

@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 public sealed class VipSubscriptionRewardCollectVisualization : LazyPersistentSingleton<VipSubscriptionRewardCollectVisualization>
 {
     public void ShowCollectFx(RewardComponentFxVisualizationSettings visualizationSettings)

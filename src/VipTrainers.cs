@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class VipTrainers : VipEnvironmentObject
 {

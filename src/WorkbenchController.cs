@@ -5,6 +5,7 @@ using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.Unity;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Contains methods for workbench item creation logic.

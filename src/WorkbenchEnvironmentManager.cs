@@ -1,5 +1,6 @@
 using Dranera.Unity;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class WorkbenchEnvironmentManager : Singleton<WorkbenchEnvironmentManager>
 {

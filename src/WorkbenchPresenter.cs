@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class WorkbenchPresenter : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using System.Linq;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

@@ -1,4 +1,5 @@
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

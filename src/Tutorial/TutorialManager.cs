@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers.Common;
 
 namespace Tutorial
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {

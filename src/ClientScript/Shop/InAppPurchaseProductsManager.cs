@@ -4,6 +4,7 @@ namespace ClientScript.Shop
    using System.Collections.Generic;
    using Dranera.PocketTroopers.Common;
    using Dranera.Unity.Common.Core;
+   using Dranera.PocketTroopers;
 
    /// <summary>Responsible for creating a list of in app purchases and managing their purchasing process.</summary>
    public sealed class InAppPurchaseProductsManager : ShopProductsManager

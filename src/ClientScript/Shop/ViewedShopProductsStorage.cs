@@ -5,6 +5,7 @@ namespace ClientScript.Shop
    using System.Diagnostics.CodeAnalysis;
    using Dranera.PocketTroopers.Common;
    using UnityEngine;
+   using Dranera.PocketTroopers;
    using Logger = global::Logger;
    using SerializationException = System.Runtime.Serialization.SerializationException;
 
