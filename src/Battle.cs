@@ -5,7 +5,6 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Unity.Scheduler;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds one battle or one wave of a multi-wave campaign. Every instance subscribes to login

@@ -3,7 +3,6 @@ using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Networking.Data;
 using UnityEngine;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Drives the pre-wave preparation screen: mode selection, consumable refills, friends help,
