@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 using Dranera.PocketTroopers.Logic;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds the popups that are children of this scene object, keyed by their exact type.

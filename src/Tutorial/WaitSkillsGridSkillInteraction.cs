@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers.Common;
 
 namespace Tutorial
 {
