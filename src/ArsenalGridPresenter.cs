@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Unity.Scheduler;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Networking.Data;
 using UnityEngine;
 

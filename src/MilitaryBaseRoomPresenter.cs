@@ -1,5 +1,6 @@
 using System;
 
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using System;
+using Dranera.PocketTroopers;
 using UnityEngine;
 
 /// <summary>

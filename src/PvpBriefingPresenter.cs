@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dranera.PocketTroopers;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using Dranera.PocketTroopers;
 using UnityEngine;
 
 public sealed class RegistrationPresenter : MonoBehaviour
