@@ -1,3 +1,4 @@
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using System.Linq;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 

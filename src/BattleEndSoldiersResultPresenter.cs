@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 
 /// <summary>

@@ -493,7 +493,7 @@ public static class EnumsExtension
     /// "VipCampaignMission" also contains "CampaignMission", so the VIP check must run before the
     /// Campaign check or VIP missions would be classified as Campaign.
     /// </summary>
-    public static MissionType GetMissionTypeById(string missionId)
+    public static MissionType GetMissionTypeById(this string missionId)
     {
         // in tests it is empty, since the tested pvp battles have no mission id
         if (string.IsNullOrEmpty(missionId))

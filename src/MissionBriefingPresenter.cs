@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Briefing for missions; multiple-mission switching is only handled for Farm and VipCampaignChain

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;

@@ -22,6 +22,26 @@ namespace Dranera.PocketTroopers.Common
         /// </summary>
         public int Y { get; set; }
 
+        public static bool operator ==(Position left, Position right)
+        {
+            return left.X == right.X && left.Y == right.Y;
+        }
+
+        public static bool operator !=(Position left, Position right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Position && this == (Position)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return (this.X * 397) ^ this.Y;
+        }
+
         public override string ToString()
         {
             return string.Format("({0}, {1})", this.X, this.Y);

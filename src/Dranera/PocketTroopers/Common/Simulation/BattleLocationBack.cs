@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Dranera.PocketTroopers.Common.Simulation
 {
     /// <summary>
@@ -14,6 +16,6 @@ namespace Dranera.PocketTroopers.Common.Simulation
 
         public BattleLocationName LocationName { get; private set; }
 
-        public int[] Segments { get; set; }
+        public IEnumerable<int> Segments { get; set; }
     }
 }
