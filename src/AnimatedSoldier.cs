@@ -53,14 +53,6 @@ public abstract class AnimatedSoldier : MonoBehaviour
         get { return Avatar != null ? Avatar.Weapon : WeaponName.None; }
     }
 
-    /// <summary>
-    /// Gets a value indicating whether the soldier is running along a path.
-    /// </summary>
-    public bool IsMoving
-    {
-        get { return runCoroutine != null; }
-    }
-
     protected IAnimLibrary AnimLibrary
     {
         get { return Avatar != null ? Avatar.AnimLibrary : null; }

@@ -40,15 +40,12 @@ public sealed class BattleVisualizer : Singleton<BattleVisualizer>
 
     private float speedUpMultiplier = 1f;
 
+    private BattleSquad arrangedOpponentSquad;
+
     /// <summary>
     /// Raised when the soldiers stand in their cells.
     /// </summary>
     public event Action SoldiersArranged;
-
-    /// <summary>
-    /// Raised when the log of a wave has been played.
-    /// </summary>
-    public event Action BattleFinished;
 
     /// <summary>
     /// Gets a value indicating whether the soldiers are running to their cells.
@@ -185,7 +182,6 @@ public sealed class BattleVisualizer : Singleton<BattleVisualizer>
         battle.IsRunning = false;
         IsBattleInProgress = false;
         PlayVictory();
-        OnBattleFinished();
 
         yield return new WaitForSeconds(resultsDelay);
 
@@ -327,9 +323,15 @@ public sealed class BattleVisualizer : Singleton<BattleVisualizer>
 
         var squads = new[] { battle.PlayerSquad, battle.OpponentSquad }.Where(s => s != null).ToList();
         var identities = new HashSet<SoldierIdentity>(squads.SelectMany(s => s.Soldiers).Select(s => s.Identity));
+
+        // A new wave brings a new opponent squad, whose soldiers may reuse the ids of the last
+        // wave's: the last wave's opponents all leave the field.
+        bool isNewOpponent = arrangedOpponentSquad != null && arrangedOpponentSquad != battle.OpponentSquad;
+        Camp? oldOpponentCamp = isNewOpponent ? arrangedOpponentSquad.Camp : (Camp?)null;
+        arrangedOpponentSquad = battle.OpponentSquad;
         foreach (var view in field.Soldiers.ToList())
         {
-            if (view == null || !identities.Contains(view.Identity))
+            if (view == null || !identities.Contains(view.Identity) || view.Identity.Camp == oldOpponentCamp)
             {
                 field.RemoveSoldier(view);
                 if (view != null)
@@ -467,15 +469,6 @@ public sealed class BattleVisualizer : Singleton<BattleVisualizer>
         if (BattleGrid.GetSoldier(soldier.Identity) == null)
         {
             AddView(battle.PlayerSquad, soldier);
-        }
-    }
-
-    private void OnBattleFinished()
-    {
-        var handler = BattleFinished;
-        if (handler != null)
-        {
-            handler();
         }
     }
 }

@@ -28,11 +28,6 @@ public sealed class Bullet : MonoBehaviour
     /// </summary>
     public event Action<Bullet> BulletImpactFinished;
 
-    public WeaponAttackInfo WeaponAttackInfo
-    {
-        get { return weaponAttackInfo; }
-    }
-
     /// <summary>
     /// Gives the bullet the hit it deals and the attack it belongs to.
     /// </summary>

@@ -102,22 +102,4 @@ public sealed class Grid : Singleton<Grid>
 
         return nearest;
     }
-
-    /// <summary>
-    /// Takes every soldier off the field and destroys their models.
-    /// </summary>
-    public void Clear()
-    {
-        foreach (var soldier in soldiers)
-        {
-            if (soldier != null)
-            {
-                soldier.ReleaseSoul();
-                Destroy(soldier.gameObject);
-            }
-        }
-
-        soldiers.Clear();
-        IsConfrontationInProgress = false;
-    }
 }

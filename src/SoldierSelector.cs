@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Dranera.PocketTroopers.Common.Simulation;
 using UnityEngine;
@@ -16,11 +15,6 @@ public sealed class SoldierSelector : Singleton<SoldierSelector>
     private readonly List<BattleSoldierView> soldiers = new List<BattleSoldierView>();
 
     private Grid grid;
-
-    /// <summary>
-    /// Raised with the soldier tapped.
-    /// </summary>
-    public event Action<SoldierIdentity> SoldierSelected;
 
     /// <summary>
     /// Gets the soldier selected, or null.
@@ -90,12 +84,6 @@ public sealed class SoldierSelector : Singleton<SoldierSelector>
         if (marker != null)
         {
             marker.gameObject.SetActive(SelectedSoldier != null);
-        }
-
-        var handler = SoldierSelected;
-        if (handler != null)
-        {
-            handler(identity);
         }
     }
 }
