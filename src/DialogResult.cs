@@ -4,5 +4,12 @@ public enum DialogResult
 	/// Yes is 0, so default(DialogResult) is Yes, not No.
 	/// </summary>
 	Yes,
-	No
+	No,
+
+	/// <summary>
+	/// The confirming answer under its other names.
+	/// </summary>
+	OK = Yes,
+	Ok = Yes,
+	Confirmed = Yes
 }
