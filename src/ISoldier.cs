@@ -4,7 +4,7 @@ using Dranera.PocketTroopers.Common;
 /// <summary>
 /// A soldier as views show it, whether of the player's army, a recruit, a friend's or an enemy.
 /// </summary>
-public interface ISoldier
+public interface ISoldier : ISoldierIdentityContainer, ISoldierSkillsContainer, ISoldierBasicParametersContainer
 {
     int Id { get; }
 
