@@ -10,8 +10,14 @@ namespace Dranera.PocketTroopers.Common.Simulation
     public static class UnityUtils
     {
         /// <summary>
-        /// The layers of the project: the engine's named layers and the game's layer of each camp,
-        /// which battle soldiers are put on.
+        /// The game's own layers besides the camps': the dead soldiers', the UI's, the realtime-lit
+        /// models' and the scenery that stops missed bullets.
+        /// </summary>
+        private static readonly string[] GameLayers = { "WalkingDead", "NGUI_UI", "RealtimeLight", "BulletCollision" };
+
+        /// <summary>
+        /// The layers of the project: the engine's named layers, the game's own layers and the
+        /// game's layer of each camp, which battle soldiers are put on.
         /// </summary>
         public static List<string> GetLayers()
         {
@@ -22,6 +28,14 @@ namespace Dranera.PocketTroopers.Common.Simulation
                 if (!string.IsNullOrEmpty(name))
                 {
                     layers.Add(name);
+                }
+            }
+
+            foreach (string layerName in GameLayers)
+            {
+                if (!layers.Contains(layerName))
+                {
+                    layers.Add(layerName);
                 }
             }
 
