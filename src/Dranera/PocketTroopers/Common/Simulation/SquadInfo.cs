@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace Dranera.PocketTroopers.Common.Simulation
 {
@@ -21,6 +22,15 @@ namespace Dranera.PocketTroopers.Common.Simulation
         public string Name { get; set; }
 
         public List<SoldierInfo> Soldiers { get; set; }
+
+        /// <summary>
+        /// Every soldier who fought in the squad, friends' reinforcements and the fallen included.
+        /// </summary>
+        [JsonIgnore]
+        public IEnumerable<SoldierInfo> AllSoldiers
+        {
+            get { return this.Soldiers; }
+        }
 
         /// <summary>
         /// The enemy soldier that the squad's air strike targets, or null.
