@@ -56,11 +56,13 @@ public sealed class DistantAttackAction : BattleAction
             ? damageLog.Items.FirstOrDefault(i => victim != null && i.Victim == victim.Identity)
             : null;
 
-        if (executor.BulletLauncher != null && victim != null && victimDamage != null)
+        // The avatar holds the launcher of the weapon in hand; a weapon change replaces the avatar.
+        BulletLauncher launcher = executor.Avatar != null ? executor.Avatar.BulletLauncher : executor.BulletLauncher;
+        if (launcher != null && victim != null && victimDamage != null)
         {
             bool isShot = false;
             var shootingParameters = new WeaponShootingParameters(ExecutorIdentity, weaponAttackInfo, victimDamage);
-            executor.BulletLauncher.Shoot(shootingParameters, victim, () => isShot = true);
+            launcher.Shoot(shootingParameters, victim, () => isShot = true);
             while (!isShot)
             {
                 yield return null;
