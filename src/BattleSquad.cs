@@ -10,11 +10,6 @@ using Dranera.PocketTroopers.Common.Simulation;
 /// </summary>
 public sealed class BattleSquad : IBattleSquad, IBattleSquadConsumableActions
 {
-    /// <summary>
-    /// The refills of the consumables are paid in gold.
-    /// </summary>
-    private const int DEFAULT_REFILL_GOLD_PRICE = 10;
-
     private readonly List<BattleSoldier> soldiers = new List<BattleSoldier>();
 
     private SquadInfo squadInfo;
@@ -206,12 +201,19 @@ public sealed class BattleSquad : IBattleSquad, IBattleSquadConsumableActions
         squadInfo = info;
         AirStrikeTarget = info.AirStrikeTarget;
 
-        var refillPrice = new Price(PriceType.Gold, DEFAULT_REFILL_GOLD_PRICE);
-        AirStrikeConsumableAction = new AirStrikeConsumableAction(info.AirStrike, this, refillPrice);
-        HealingConsumableAction = new BattlePreparationConsumableAction(info.Healing, refillPrice);
-        ResurrectionConsumableAction = new BattlePreparationConsumableAction(info.Resurrection, refillPrice);
-        FriendHelpConsumableAction = new BattlePreparationConsumableAction(info.FriendHelp, refillPrice);
+        AirStrikeConsumableAction = new AirStrikeConsumableAction(info.AirStrike, this, GetRefillPrice(info.AirStrike));
+        HealingConsumableAction = new BattlePreparationConsumableAction(info.Healing, GetRefillPrice(info.Healing));
+        ResurrectionConsumableAction = new BattlePreparationConsumableAction(info.Resurrection, GetRefillPrice(info.Resurrection));
+        FriendHelpConsumableAction = new BattlePreparationConsumableAction(info.FriendHelp, GetRefillPrice(info.FriendHelp));
         OnConsumableValueChanged();
+    }
+
+    /// <summary>
+    /// The refill costs what the server's squad info says.
+    /// </summary>
+    private static Price GetRefillPrice(BattleConsumableAction action)
+    {
+        return Price.FromMoney(action != null && action.RefillPrice != null ? action.RefillPrice : Money.Zero);
     }
 
     private void AddSoldierWithoutNotification(BattleSoldier soldier)

@@ -10,6 +10,11 @@ namespace Dranera.PocketTroopers.Common.Simulation
 
         public int MaxCount { get; set; }
 
+        /// <summary>
+        /// The price the server asks for filling the action up to its maximum.
+        /// </summary>
+        public Money RefillPrice { get; set; }
+
         public bool CanConsume()
         {
             return this.CurrentCount > 0;
