@@ -2,6 +2,7 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class BattleEndRewardPresenter : MonoBehaviour
 {

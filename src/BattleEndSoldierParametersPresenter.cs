@@ -2,6 +2,7 @@ using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class BattleEndSoldierParametersPresenter : MonoBehaviour
 {

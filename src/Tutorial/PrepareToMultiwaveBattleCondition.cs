@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {
