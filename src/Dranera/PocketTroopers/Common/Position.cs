@@ -1,9 +1,11 @@
+using System;
+
 namespace Dranera.PocketTroopers.Common
 {
     /// <summary>
     /// A cell of the battle grid.
     /// </summary>
-    public struct Position
+    public struct Position : IEquatable<Position>
     {
         public Position(int x, int y)
             : this()
@@ -24,17 +26,22 @@ namespace Dranera.PocketTroopers.Common
 
         public static bool operator ==(Position left, Position right)
         {
-            return left.X == right.X && left.Y == right.Y;
+            return left.Equals(right);
         }
 
         public static bool operator !=(Position left, Position right)
         {
-            return !(left == right);
+            return !left.Equals(right);
+        }
+
+        public bool Equals(Position other)
+        {
+            return this.X == other.X && this.Y == other.Y;
         }
 
         public override bool Equals(object obj)
         {
-            return obj is Position && this == (Position)obj;
+            return obj is Position && this.Equals((Position)obj);
         }
 
         public override int GetHashCode()

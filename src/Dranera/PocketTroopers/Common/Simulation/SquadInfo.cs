@@ -24,7 +24,7 @@ namespace Dranera.PocketTroopers.Common.Simulation
         public List<SoldierInfo> Soldiers { get; set; }
 
         /// <summary>
-        /// Every soldier who fought in the squad, friends' reinforcements and the fallen included.
+        /// Every soldier of the squad, the dead and the friends' reinforcements included.
         /// </summary>
         [JsonIgnore]
         public IEnumerable<SoldierInfo> AllSoldiers
