@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
