@@ -1,3 +1,5 @@
+using ClientScript.Shop;
+
 /// <summary>
 /// Marks a limited paid chest as new while a purchase is possible.
 /// </summary>

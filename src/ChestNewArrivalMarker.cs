@@ -1,3 +1,5 @@
+using ClientScript.Shop;
+
 /// <summary>
 /// A chest marker is new while the subclass state holds and the chest's identity has not yet been
 /// stored as viewed.

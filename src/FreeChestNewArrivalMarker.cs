@@ -1,3 +1,5 @@
+using ClientScript.Shop;
+
 /// <summary>
 /// Marks a chest as new while its current price is zero.
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using ClientScript.Shop;
 using Dranera.PocketTroopers.Common;
 /// <summary>
 /// Identity for the extra slots product. It carries no data.
