@@ -1,5 +1,6 @@
 using Dranera.PocketTroopers;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Non-popup grid: it refreshes on arsenal changes only after a skills collection has been set.

@@ -6,6 +6,7 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Shows <a cref="SkillSlot"/> objects which can be rows of 4 skills in a slot.

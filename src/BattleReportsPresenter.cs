@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presents battle reports and drives revenge, replay and defense-reward collection; each server

@@ -6,6 +6,7 @@ using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Common.Utils;
 using Dranera.Unity.Common.Core;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 // ReSharper disable InconsistentNaming
 public sealed class GameConfigProvider : IChestConfigurationBase, ISoldierConfigurationBase, IChestConfiguration, IMilitaryBaseConfiguration, IShopConfiguration, ISoldierConfiguration, ITrainingConfiguration
@@ -1267,8 +1268,8 @@ public sealed class GameConfigProvider : IChestConfigurationBase, ISoldierConfig
         }
 
         IList<InitialSkillConfig> skillsCfg = soldierProfile.InitialStats.InitialSkills;
-        int activeSkillsStartId = Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsStartIndex;
-        for (int i = 0; i < Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsCount; ++i)
+        int activeSkillsStartId = Constants.SoldierActiveSlotsStartIndex;
+        for (int i = 0; i < Constants.SoldierActiveSlotsCount; ++i)
         {
             // Initial skills fill the active slots in order. Extra initial skills beyond
             // SoldierActiveSlotsCount are dropped, and the remaining slots start Closed.

@@ -5,6 +5,7 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 using Dranera.PocketTroopers.Logic;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Holds the popups that are children of this scene object, keyed by their exact type.

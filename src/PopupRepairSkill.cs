@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Represents the pop-up window for interaction with the broken skill.

@@ -1,6 +1,7 @@
 using System;
 using Dranera.PocketTroopers;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Represents a content for the pop-up window with some information about the skill restricted to some certain presentation.

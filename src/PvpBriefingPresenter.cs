@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dranera.PocketTroopers;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// PvP briefing; arena-only events and the opponent switcher are wired only when the initiator is

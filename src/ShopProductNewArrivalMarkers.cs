@@ -1,6 +1,7 @@
 using System;
 using ClientScript.Shop;
 using Dranera.PocketTroopers.Common;
+using ClientScript.Shop;
 /// <summary>
 /// Identity for the extra slots product. It carries no data.
 /// </summary>

@@ -1,6 +1,7 @@
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter of <see cref="SkillInfoView"/>.

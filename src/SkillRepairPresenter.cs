@@ -2,6 +2,7 @@ using System;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Presenter of <see cref="SkillRepairView"/>.

@@ -5,6 +5,7 @@ using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 /// <summary>
 /// Connects the skill collections facade to the arsenal grid and an optional soldier grid. Slot

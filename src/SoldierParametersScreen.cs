@@ -2,6 +2,7 @@ using System.Collections;
 using Dranera.PocketTroopers;
 
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 public sealed class SoldierParametersScreen : MenuScreen
 {

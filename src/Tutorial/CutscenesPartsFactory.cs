@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
+using Dranera.PocketTroopers;
 
 namespace Tutorial
 {
