@@ -1,4 +1,3 @@
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Dranera.PocketTroopers;
 using UnityEngine;
 using Dranera.PocketTroopers;
 

@@ -1,6 +1,5 @@
 using System;
 
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
 using Dranera.PocketTroopers;

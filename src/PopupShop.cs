@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Backend.Common.Api.Client;
 using Dranera.Unity.Common.Core;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Dranera.PocketTroopers;
 using UnityEngine;
 using Dranera.PocketTroopers;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Dranera.PocketTroopers;
 using UnityEngine;
 using Dranera.PocketTroopers;
 

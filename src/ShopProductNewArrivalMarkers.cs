@@ -1,5 +1,4 @@
 using System;
-using ClientScript.Shop;
 using Dranera.PocketTroopers.Common;
 using ClientScript.Shop;
 /// <summary>

@@ -1,4 +1,3 @@
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
 using Dranera.PocketTroopers;

@@ -1,5 +1,4 @@
 using System;
-using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
 using Dranera.PocketTroopers;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Dranera.PocketTroopers;
 
 using UnityEngine;
 using Dranera.PocketTroopers;
