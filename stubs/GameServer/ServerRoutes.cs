@@ -10,6 +10,7 @@ namespace GameServer
         public static void Register(GameServerHost host)
         {
             StartupRoutes.Register(host);
+            AccountRoutes.Register(host);
         }
     }
 }

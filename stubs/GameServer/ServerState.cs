@@ -1,12 +1,27 @@
 // Stand-in for the game server: the in-memory state, one account per registered device.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
 {
-    /// <summary>The accounts the server knows, by device id. An account is made when its device registers.</summary>
+    /// <summary>
+    /// The accounts the server knows, by device id and by auth token. An account is made when its device
+    /// registers; the configuration is read when first needed.
+    /// </summary>
     public sealed class ServerState
     {
         private readonly Dictionary<string, Account> accountsByDevice = new Dictionary<string, Account>();
+        private readonly Dictionary<string, Account> accountsByToken = new Dictionary<string, Account>();
+        private readonly Lazy<GameConfiguration> configuration;
+
+        public ServerState(GameConfiguration configuration = null)
+        {
+            this.configuration = configuration != null
+                ? new Lazy<GameConfiguration>(() => configuration)
+                : new Lazy<GameConfiguration>(GameConfiguration.Load);
+        }
+
+        public GameConfiguration Configuration => configuration.Value;
 
         public IReadOnlyCollection<Account> Accounts => accountsByDevice.Values;
 
@@ -15,9 +30,16 @@ namespace GameServer
             return accountsByDevice.TryGetValue(deviceId ?? string.Empty, out account);
         }
 
+        /// <summary>Finds the account whose token an authorized request carries.</summary>
+        public bool TryGetAccountByToken(string authToken, out Account account)
+        {
+            return accountsByToken.TryGetValue(authToken ?? string.Empty, out account);
+        }
+
         public void AddAccount(Account account)
         {
             accountsByDevice[account.DeviceId] = account;
+            accountsByToken[account.AuthToken] = account;
         }
     }
 }
