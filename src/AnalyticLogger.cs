@@ -17,7 +17,9 @@ public static class AnalyticLogger
         SkillLevelUp,
         SkillRepair,
         Chest,
-		ChestPack
+		ChestPack,
+        ChestShopPurchase,
+        ChestShopPurchaseMultiple
     }
 
 	public enum CashSpentReason
@@ -45,7 +47,9 @@ public static class AnalyticLogger
         ArmyRename,
         Chest,
         ChestPack,
-        TrainingReset
+        TrainingReset,
+        BaseChestShopPurchase,
+        BaseChestShopPurchaseMultiple
     }
 
     public enum StarsIncomeType
@@ -115,7 +119,10 @@ public static class AnalyticLogger
     {
         ForFree,
         ForStars,
-        ForAd
+        ForAd,
+        Coins,
+        Ad = ForAd,
+        Stars = ForStars
     }
 
     public enum RenameType

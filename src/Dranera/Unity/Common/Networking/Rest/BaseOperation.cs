@@ -104,9 +104,16 @@ namespace Dranera.Unity.Common.Networking.Rest
         /// <summary>
         /// Queues the operation in the rest client.
         /// </summary>
-        public void Send()
+        /// <returns>Whether the operation was queued: false when there is no rest client.</returns>
+        public bool Send()
         {
+            if (webClient == null)
+            {
+                return false;
+            }
+
             webClient.SendRequest(this);
+            return true;
         }
 
         /// <summary>
