@@ -2,24 +2,24 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Constants shared by the game's model and views: skill slot indices, request keys, and colors.
+/// Constants of the client: skill slot indices (those of the shared model), request keys, and colors.
 /// </summary>
 public static class Constants
 {
     /// <summary>
-    /// Index of the first active skill slot of a soldier; the passive slots 0-15 come before it.
+    /// Index of the first active skill slot of a soldier.
     /// </summary>
-    public const int SoldierActiveSlotsStartIndex = 16;
+    public const int SoldierActiveSlotsStartIndex = Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsStartIndex;
 
     /// <summary>
     /// Number of active skill slots of a soldier.
     /// </summary>
-    public const int SoldierActiveSlotsCount = 4;
+    public const int SoldierActiveSlotsCount = Dranera.PocketTroopers.Common.Constants.SoldierActiveSlotsCount;
 
     /// <summary>
     /// Index of the first arsenal slot; every lower index is a soldier's slot.
     /// </summary>
-    public const int ArsenalSlotsStartIndex = 100;
+    public const int ArsenalSlotsStartIndex = Dranera.PocketTroopers.Common.Constants.ArsenalSlotsStartIndex;
 
     /// <summary>
     /// Key of the store receipt in an in-app purchase confirmation request.
