@@ -21,6 +21,10 @@ public sealed class AnimationNormolizedPositionController : MonoBehaviour
     private float positionPerScreen = 1f;
 
     [SerializeField]
+    [Tooltip("Frames a second of the path's clip.")]
+    private float frameRate = 30f;
+
+    [SerializeField]
     [Range(0.01f, 1f)]
     [Tooltip("Parameter defining how smoothly the object follows the drag.")]
     private float smoothnessFactor = 0.1f;
@@ -90,12 +94,12 @@ public sealed class AnimationNormolizedPositionController : MonoBehaviour
     public float GetNormalizedTimeAtFrame(int frame)
     {
         AnimationState state = PathState;
-        if (state == null || state.clip.length <= 0f || state.clip.frameRate <= 0f)
+        if (state == null || state.clip.length <= 0f || frameRate <= 0f)
         {
             return 0f;
         }
 
-        return Mathf.Clamp01(frame / (state.clip.length * state.clip.frameRate));
+        return Mathf.Clamp01(frame / (state.clip.length * frameRate));
     }
 
     /// <summary>
@@ -137,7 +141,6 @@ public sealed class AnimationNormolizedPositionController : MonoBehaviour
 
         Animation animation = pathAnimation != null ? pathAnimation : GetComponent<Animation>();
         state.enabled = true;
-        state.weight = 1f;
         state.normalizedTime = position;
         animation.Sample();
         state.enabled = false;

@@ -44,7 +44,7 @@ public sealed class BattleSetupView : MonoBehaviour
     private Color enabledButtonColor = Color.white;
 
     [SerializeField]
-    private Color disabledButtonColor = Color.gray;
+    private Color disabledButtonColor = Color.grey;
 
     private IBattleSquadConsumableActions consumables;
 

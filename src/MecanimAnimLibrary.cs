@@ -18,20 +18,16 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
     private static readonly int FatalAttackHash = Animator.StringToHash("FatalAttack");
     private static readonly int SufferHash = Animator.StringToHash("Suffer");
     private static readonly int SufferFromFatalAttackHash = Animator.StringToHash("SufferFromFatalAttack");
-    private static readonly int WeaponHash = Animator.StringToHash("Weapon");
-    private static readonly int AttackTypeHash = Animator.StringToHash("AttackType");
     private static readonly int VictoryHash = Animator.StringToHash("Victory");
     private static readonly int LevelUpHash = Animator.StringToHash("LevelUp");
     private static readonly int BurnedHash = Animator.StringToHash("Burned");
     private static readonly int DefenselessHash = Animator.StringToHash("Defenseless");
     private static readonly int DeathHash = Animator.StringToHash("Death");
     private static readonly int LieDownHash = Animator.StringToHash("LieDown");
-    private static readonly int LevitateHash = Animator.StringToHash("Levitate");
+    private const string LEVITATE_PARAMETER = "Levitate";
     private static readonly int JumpHash = Animator.StringToHash("Jump");
     private static readonly int HideWeaponHash = Animator.StringToHash("HideWeapon");
     private static readonly int InstantKarmaLieDownHash = Animator.StringToHash("InstantKarmaLieDown");
-    private static readonly int SpeedHash = Animator.StringToHash("Speed");
-    private static readonly int RecoveringNormTimeHash = Animator.StringToHash("RecoveringNormTime");
     private static readonly int MoveForwardHash = Animator.StringToHash("MoveForward");
     private static readonly int MoveBackwardHash = Animator.StringToHash("MoveBackward");
     private static readonly int DrinkPotionHash = Animator.StringToHash("DrinkPotion");
@@ -65,6 +61,10 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
     private float actionDuration = 1f;
 
     private Animator animator;
+
+    private float speed = 1f;
+
+    private float recoveringNormTime = 1f;
 
     private Coroutine finishCoroutine;
 
@@ -101,13 +101,11 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
 
     public void Suffer(WeaponName weaponName, WeaponAttackType attackType)
     {
-        SetWeaponParameters(weaponName, attackType);
         Play(SufferHash, GetSufferingDuration(weaponName, attackType));
     }
 
     public void SufferFromFatalAttack(WeaponName weaponName, WeaponAttackType attackType)
     {
-        SetWeaponParameters(weaponName, attackType);
         Play(SufferFromFatalAttackHash, GetSufferingDuration(weaponName, attackType));
     }
 
@@ -143,12 +141,12 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
 
     public void StartLevitate()
     {
-        SetBool(LevitateHash, true);
+        SetBool(LEVITATE_PARAMETER, true);
     }
 
     public void EndLevitate()
     {
-        SetBool(LevitateHash, false);
+        SetBool(LEVITATE_PARAMETER, false);
     }
 
     public void Jump()
@@ -166,20 +164,20 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
         Play(InstantKarmaLieDownHash, actionDuration);
     }
 
+    /// <summary>
+    /// Sets how many times faster than normal the animations play; their durations shrink alike.
+    /// </summary>
     public void SetSpeed(float speed)
     {
-        if (Animator != null)
-        {
-            Animator.SetFloat(SpeedHash, speed);
-        }
+        this.speed = speed > 0f ? speed : 1f;
     }
 
+    /// <summary>
+    /// Sets the part of a hit reaction after which the soldier has recovered, from 0 to 1.
+    /// </summary>
     public void SetRecoveringNormTime(float recoveringNormTime)
     {
-        if (Animator != null)
-        {
-            Animator.SetFloat(RecoveringNormTimeHash, recoveringNormTime);
-        }
+        this.recoveringNormTime = recoveringNormTime > 0f ? Mathf.Clamp01(recoveringNormTime) : 1f;
     }
 
     public void MoveForward()
@@ -233,7 +231,7 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
     public float GetSufferingDuration(WeaponName weapon, WeaponAttackType attackType)
     {
         bool isBurst = WeaponProperties.IsSufferBeforeDeath(new WeaponAttackInfo(weapon, attackType));
-        return isBurst ? longSufferingDuration : sufferingDuration;
+        return (isBurst ? longSufferingDuration : sufferingDuration) * recoveringNormTime / speed;
     }
 
     public void Provoke()
@@ -267,20 +265,11 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
         }
     }
 
-    private void SetBool(int hash, bool value)
+    private void SetBool(string name, bool value)
     {
         if (Animator != null)
         {
-            Animator.SetBool(hash, value);
-        }
-    }
-
-    private void SetWeaponParameters(WeaponName weaponName, WeaponAttackType attackType)
-    {
-        if (Animator != null)
-        {
-            Animator.SetInteger(WeaponHash, (int)weaponName);
-            Animator.SetInteger(AttackTypeHash, (int)attackType);
+            Animator.SetBool(name, value);
         }
     }
 
@@ -291,14 +280,15 @@ public sealed class MecanimAnimLibrary : MonoBehaviour, IAnimLibrary, IAttackEve
     private void Play(int hash, float duration)
     {
         SetTrigger(hash);
-        RestartFinishing(FinishAfter(duration, 0f, false));
+        RestartFinishing(FinishAfter(duration / speed, 0f, false));
     }
 
     private void PlayAttack(int hash)
     {
         SetTrigger(hash);
         OnStartAttacking();
-        RestartFinishing(FinishAfter(attackDuration, attackDuration * attackMomentPart, true));
+        float duration = attackDuration / speed;
+        RestartFinishing(FinishAfter(duration, duration * attackMomentPart, true));
     }
 
     private void RestartFinishing(IEnumerator routine)
