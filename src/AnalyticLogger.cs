@@ -115,7 +115,10 @@ public static class AnalyticLogger
     {
         ForFree,
         ForStars,
-        ForAd
+        ForAd,
+        Coins,
+        Stars = ForStars,
+        Ad = ForAd
     }
 
     public enum RenameType

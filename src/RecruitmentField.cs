@@ -40,7 +40,7 @@ public sealed class RecruitmentField : IHasRunnables
 
     public event Action NewRookiesArrived;
 
-    IEnumerable<IRunnable> IHasRunnables.GetRunnables()
+    public IEnumerable<IRunnable> GetRunnables()
     {
         // Returns nothing until InitializeTrainingField has created the timer.
         if (timer != null)

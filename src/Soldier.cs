@@ -94,7 +94,7 @@ public sealed class Soldier : ISoldier, ISoldierBasicParametersContainer, ISoldi
     public event Action<Soldier> FreeTrainingUsed;
 
     /// <inheritdoc />
-    IEnumerable<IRunnable> IHasRunnables.GetRunnables()
+    public IEnumerable<IRunnable> GetRunnables()
     {
         // The same list instance is cleared and reused on every call, so callers must not hold the
         // returned sequence across calls.
