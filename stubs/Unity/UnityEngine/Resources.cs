@@ -12,7 +12,7 @@ namespace UnityEngine
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
     /// the serialized fields of that name. Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
     /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
-    /// a texture, sprite, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
+    /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
     /// ScriptableObject, a component or any Object, null.
     /// </summary>
     public static class Resources
@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
         /// <summary>Loads at once; the request reports done from the next frame on.</summary>
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -64,26 +62,11 @@ namespace UnityEngine
             return request;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string folder = Path.Combine(Folder, (path ?? string.Empty).Trim('/'));
-            if (!Directory.Exists(folder) || !typeof(T).IsAssignableFrom(typeof(TextAsset)))
-            {
-                return new T[0];
-            }
-
-            return Directory.GetFiles(folder).Select(f => (T)(Object)ReadText(f)).ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var operation = new AsyncOperation();
             operation.Complete();
             return operation;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void ClearCache()
@@ -128,15 +111,11 @@ namespace UnityEngine
             Object blank;
             if (type == typeof(Texture2D) || type == typeof(Texture))
             {
-                blank = new Texture2D(2, 2);
+                blank = new Texture2D(2, 2, TextureFormat.ARGB32, false);
             }
             else if (type == typeof(Material))
             {
                 blank = new Material(Shader.Find("Standard"));
-            }
-            else if (type == typeof(Sprite))
-            {
-                blank = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
             }
             else
             {
@@ -275,12 +254,6 @@ namespace UnityEngine
             return instance;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
-            return type != null ? CreateInstance(type) : null;
-        }
-
         private static void CallMessage(ScriptableObject instance, string name)
         {
             for (Type t = instance.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
@@ -312,10 +285,6 @@ namespace UnityEngine
 
         public Object LoadAsset(string name, Type type) => null;
 
-        public T LoadAsset<T>(string name) where T : Object => null;
-
-        public string[] GetAllAssetNames() => new string[0];
-
         public void Unload(bool unloadAllLoadedObjects) => isDestroyed = true;
     }
 
@@ -325,7 +294,5 @@ namespace UnityEngine
         public static bool ready => true;
 
         public static bool IsVersionCached(string url, int version) => false;
-
-        public static bool ClearCache() => true;
     }
 }
