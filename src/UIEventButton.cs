@@ -14,14 +14,16 @@ public class UIEventButton : UIButton
 
     /// <summary>
     /// NGUI sends OnClick to the button's object when the widget is tapped; a disabled button
-    /// stays silent.
+    /// stays silent. The button's inspector callbacks run first, as NGUI runs them.
     /// </summary>
-    protected virtual void OnClick()
+    protected override void OnClick()
     {
         if (!this.isEnabled)
         {
             return;
         }
+
+        base.OnClick();
 
         Action handler = this.Click;
         if (handler != null)
