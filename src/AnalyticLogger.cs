@@ -17,7 +17,9 @@ public static class AnalyticLogger
         SkillLevelUp,
         SkillRepair,
         Chest,
-		ChestPack
+		ChestPack,
+        ChestShopPurchase = Chest,
+        ChestShopPurchaseMultiple = ChestPack
     }
 
 	public enum CashSpentReason
@@ -45,7 +47,9 @@ public static class AnalyticLogger
         ArmyRename,
         Chest,
         ChestPack,
-        TrainingReset
+        TrainingReset,
+        BaseChestShopPurchase = Chest,
+        BaseChestShopPurchaseMultiple = ChestPack
     }
 
     public enum StarsIncomeType
@@ -115,7 +119,11 @@ public static class AnalyticLogger
     {
         ForFree,
         ForStars,
-        ForAd
+        ForAd,
+        ForCoins,
+        Stars = ForStars,
+        Ad = ForAd,
+        Coins = ForCoins
     }
 
     public enum RenameType

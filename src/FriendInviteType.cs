@@ -5,5 +5,10 @@ public enum FriendInviteType
     /// </summary>
     Native = 0,
     Custom,
-    NotAvailable
+    NotAvailable,
+
+    /// <summary>
+    /// The native share sheet under its other name.
+    /// </summary>
+    System = Native
 }
