@@ -226,7 +226,7 @@ public sealed class AnotherArmySoldierPreviewPresenter : MonoBehaviour
     {
         Logger.LogWarning("Battle log has not been received. Initialize Battle Error.", "UI");
         PersistentGenericSingleton<LoadingScreen>.Instance.Hide();
-        MenuScreensController.MilitaryBase.ShowOpponentSelection(isArenaMission: false);
+        MenuScreensController.MilitaryBase.ShowOpponentSelection(isNeedRescan: false);
     }
 
     private void Arena_OpponentHasShieldError()

@@ -78,7 +78,7 @@ public sealed class InboxView : MonoBehaviour
 
         foreach (InboxMessage message in messages)
         {
-            if (this.rows.Exists(row => row.Message == message))
+            if (this.rows.Exists(view => view.Message == message))
             {
                 continue;
             }

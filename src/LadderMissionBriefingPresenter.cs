@@ -145,7 +145,7 @@ public sealed class LadderMissionBriefingPresenter : MonoBehaviour
         // which may start the battle itself.
         this.battleInitiator.SelectMission(this.ladderOpponent.Id);
         var squad = this.ladderOpponent.Mission.Enemies.Select(e => e.Soldier);
-        MenuScreensController.MilitaryBase.ShowOpponentSoldier(this.battleInitiator, MissionType.Ladder, soldier, squad, this.ladderOpponent.Mission.Reward, isAvailable: this.ladderOpponent.IsActive);
+        MenuScreensController.MilitaryBase.ShowOpponentSoldier(this.battleInitiator, MissionType.Ladder, soldier, squad, this.ladderOpponent.Mission.Reward, isOpponentAvailable: this.ladderOpponent.IsActive);
     }
 
     private void OpponentsSwitcher_Switched(string opponentId)

@@ -126,7 +126,7 @@ public sealed class MissionBriefingPresenter : MonoBehaviour
         // The soldier preview always treats this mission as available.
         var squad = this.missionData.SelectedMission.Enemies.Select(e => e.Soldier);
         MenuScreensController.MilitaryBase.ShowOpponentSoldier(
-            this.battleInitiator, this.missionData.MissionType, soldier, squad, this.missionData.SelectedMission.Reward, isAvailable: true);
+            this.battleInitiator, this.missionData.MissionType, soldier, squad, this.missionData.SelectedMission.Reward, isOpponentAvailable: true);
     }
 
     private void View_BackButtonClick()

@@ -154,7 +154,7 @@ public sealed class PvpBriefingPresenter : MonoBehaviour
     {
         Logger.LogWarning("Battle log has not been received. Initialize Battle Error.", "UI");
         PersistentGenericSingleton<LoadingScreen>.Instance.Hide();
-        MenuScreensController.MilitaryBase.ShowOpponentSelection(isArenaMission: true);
+        MenuScreensController.MilitaryBase.ShowOpponentSelection(isNeedRescan: true);
     }
 
     private void Arena_OpponentHasShieldError()
@@ -194,7 +194,7 @@ public sealed class PvpBriefingPresenter : MonoBehaviour
     private void Arena_BattleContinueFailed()
     {
         PersistentGenericSingleton<LoadingScreen>.Instance.Hide();
-        MenuScreensController.MilitaryBase.ShowOpponentSelection(isArenaMission: true);
+        MenuScreensController.MilitaryBase.ShowOpponentSelection(isNeedRescan: true);
     }
 
     private void OpponentsSwitcher_Switched(string opponentId)

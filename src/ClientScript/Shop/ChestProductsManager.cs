@@ -71,7 +71,7 @@ namespace ClientScript.Shop
             ShopProductNewArrivalMarker markerIsNotApplicable = new ShopProductAlwaysNotNewMarker();
 
             return chestProvider.ChestQuality == ChestQuality.Legendary ? 
-               new LegendaryUnlimitedPaidChestProduct(this.AuthorizationController, unlimitedPaidChestProvider, this.chestProgress, markerIsNotApplicable) :
+               (ChestProduct)new LegendaryUnlimitedPaidChestProduct(this.AuthorizationController, unlimitedPaidChestProvider, this.chestProgress, markerIsNotApplicable) :
                new UnlimitedPaidChestProduct(this.AuthorizationController, unlimitedPaidChestProvider, this.chestProgress, markerIsNotApplicable);
          }
 

@@ -2,6 +2,8 @@ namespace Dranera.PocketTroopers
 {
     using System;
 
+    using ClientScript.Shop;
+
     using Communication;
 
     using Common.Configuration;
