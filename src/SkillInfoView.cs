@@ -172,7 +172,7 @@ public sealed class SkillInfoView : MonoBehaviour
 
     private void InstantLevelUpDisabledButton_OnClick()
     {
-        PopupManager.ShowVipJoinPopup();
+        PopupManager.ShowVipJoinPopup(true);
     }
 
     private void OnLevelUp()

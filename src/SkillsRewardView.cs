@@ -133,7 +133,7 @@ public sealed class SkillsRewardView : UIWidgetContainer
 	    if (!skill.IsBroken)
 		{
 			Action closeHandler = OnSkillPopupClosed;
-			PopupManager.ShowSkillInfo(skill, popupClosed: closeHandler, fromWarehouse: false);
+			PopupManager.ShowSkillInfo(skill, onClose: closeHandler, showProgressInfo: false);
 		    OnSkillPopupOpened();
 		}
 	}

@@ -62,7 +62,7 @@ public sealed class UIVipCampaignButton : UIMissionTypeSelectionButton
         else
         {
             // Opens the VIP campaign with any new rewards shown.
-            MenuScreensController.MilitaryBase.ShowVipCampaign(isShowingNewRewards: true);
+            MenuScreensController.MilitaryBase.ShowVipCampaign(showAnimated: true, rescanOnClose: false);
         }
     }
 
