@@ -1,17 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// The camera that draws the interface, for the code that projects points of the world onto the
-/// interface.
+/// The camera that draws the main user interface, for effects that start at a point of another
+/// camera's view and fly through the interface.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public sealed class MainUICamera : Singleton<MainUICamera>
 {
-    [SerializeField]
-    [Tooltip("The camera of the interface; the one on this object when empty.")]
     private Camera uiCamera;
 
     /// <summary>
-    /// Gets the camera of the interface.
+    /// Gets the camera of the main user interface.
     /// </summary>
     public Camera Camera
     {
@@ -19,7 +18,7 @@ public sealed class MainUICamera : Singleton<MainUICamera>
         {
             if (this.uiCamera == null)
             {
-                this.uiCamera = GetComponent<Camera>();
+                this.uiCamera = this.GetComponent<Camera>();
             }
 
             return this.uiCamera;
