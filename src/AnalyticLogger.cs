@@ -17,7 +17,9 @@ public static class AnalyticLogger
         SkillLevelUp,
         SkillRepair,
         Chest,
-		ChestPack
+		ChestPack,
+        ChestShopPurchase = Chest,
+        ChestShopPurchaseMultiple = ChestPack
     }
 
 	public enum CashSpentReason
@@ -45,7 +47,9 @@ public static class AnalyticLogger
         ArmyRename,
         Chest,
         ChestPack,
-        TrainingReset
+        TrainingReset,
+        BaseChestShopPurchase = Chest,
+        BaseChestShopPurchaseMultiple = ChestPack
     }
 
     public enum StarsIncomeType
@@ -116,9 +120,16 @@ public static class AnalyticLogger
         ForFree,
         ForStars,
         ForAd,
+<<<<<<< HEAD
         Coins,
         Stars = ForStars,
         Ad = ForAd
+=======
+        ForCoins,
+        Stars = ForStars,
+        Ad = ForAd,
+        Coins = ForCoins
+>>>>>>> ui
     }
 
     public enum RenameType
