@@ -120,16 +120,10 @@ public static class AnalyticLogger
         ForFree,
         ForStars,
         ForAd,
-<<<<<<< HEAD
-        Coins,
-        Stars = ForStars,
-        Ad = ForAd
-=======
         ForCoins,
         Stars = ForStars,
         Ad = ForAd,
         Coins = ForCoins
->>>>>>> ui
     }
 
     public enum RenameType
