@@ -18,8 +18,8 @@ public static class AnalyticLogger
         SkillRepair,
         Chest,
 		ChestPack,
-        ChestShopPurchase,
-        ChestShopPurchaseMultiple
+        ChestShopPurchase = Chest,
+        ChestShopPurchaseMultiple = ChestPack
     }
 
 	public enum CashSpentReason
@@ -48,8 +48,8 @@ public static class AnalyticLogger
         Chest,
         ChestPack,
         TrainingReset,
-        BaseChestShopPurchase,
-        BaseChestShopPurchaseMultiple
+        BaseChestShopPurchase = Chest,
+        BaseChestShopPurchaseMultiple = ChestPack
     }
 
     public enum StarsIncomeType
@@ -120,9 +120,10 @@ public static class AnalyticLogger
         ForFree,
         ForStars,
         ForAd,
-        Coins,
+        ForCoins,
+        Stars = ForStars,
         Ad = ForAd,
-        Stars = ForStars
+        Coins = ForCoins
     }
 
     public enum RenameType
