@@ -120,10 +120,9 @@ public static class AnalyticLogger
         ForFree,
         ForStars,
         ForAd,
-        ForCoins,
+        Coins,
         Stars = ForStars,
-        Ad = ForAd,
-        Coins = ForCoins
+        Ad = ForAd
     }
 
     public enum RenameType
