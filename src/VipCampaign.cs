@@ -34,6 +34,14 @@ public sealed class VipCampaign
 
     public string Id { get; private set; }
 
+    /// <summary>
+    /// Gets the localized name of the campaign, looked up by its id in the VipCampaign terms.
+    /// </summary>
+    public string Name
+    {
+        get { return Loc.GetTranslation("VipCampaign", this.Id); }
+    }
+
     public IList<VipCampaignStage> Stages { get; private set; }
 
     public int StagesCount
