@@ -55,14 +55,6 @@ public abstract class ShopProduct : IProductAcquiring
     public abstract Price Price { get; }
 
     /// <summary>
-    /// Gets the player's resources, which the acquiring flows pay from and add to.
-    /// </summary>
-    protected PlayerResources Resources
-    {
-        get { return Dranera.PocketTroopers.GameContext.Game.Player.Resources; }
-    }
-
-    /// <summary>
     /// Gets the name shown for the product.
     /// </summary>
     public virtual string Name
