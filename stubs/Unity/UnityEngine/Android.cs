@@ -1,9 +1,12 @@
-// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values.
+// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values (a Java object answers as a blank one).
 using System;
 
 namespace UnityEngine
 {
-    /// <summary>A Java object on the device (none here): calls do nothing and return default values.</summary>
+    /// <summary>
+    /// A Java object on the device (none here): calls do nothing and return default values; a call that returns a Java
+    /// object returns a blank one, so calls on it do nothing too.
+    /// </summary>
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args)
@@ -21,17 +24,19 @@ namespace UnityEngine
         {
         }
 
-        public T Call<T>(string methodName, params object[] args) => default;
+        public T Call<T>(string methodName, params object[] args) => Blank<T>();
 
         public void CallStatic(string methodName, params object[] args)
         {
         }
 
-        public T CallStatic<T>(string methodName, params object[] args) => default;
+        public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();
 
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => Blank<T>();
 
         public IntPtr GetRawObject() => IntPtr.Zero;
+
+        private static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default;
 
         public void Dispose()
         {
