@@ -1,17 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps its object at the position of a target transform, e.g. a label over the icon it names.
+/// Keeps the object at the place of its target, with an offset, for example a label that follows
+/// an icon.
 /// </summary>
 public sealed class FollowTransform : MonoBehaviour
 {
-    [Tooltip("Transform whose position the object follows; none leaves the object where it is.")]
     [SerializeField]
+    [Tooltip("Transform the object follows.")]
     private Transform target;
 
+    [SerializeField]
+    [Tooltip("Offset from the target's position, in world units.")]
+    private Vector3 offset;
+
     /// <summary>
-    /// Gets or sets the transform whose position the object follows. Setting it moves the object
-    /// to the target at once.
+    /// Gets or sets the transform the object follows; null stops the following.
     /// </summary>
     public Transform Target
     {
@@ -36,7 +40,7 @@ public sealed class FollowTransform : MonoBehaviour
     {
         if (this.target != null)
         {
-            this.transform.position = this.target.position;
+            this.transform.position = this.target.position + this.offset;
         }
     }
 }
