@@ -5,9 +5,9 @@ using Dranera.PocketTroopers.Common;
 using UnityEngine;
 
 /// <summary>
-/// Places the soldiers of the player's army in the slots of the base's rooms: the fighters and
-/// the free soldiers in the headquarters, the soldiers in training in the gym, and the wounded in
-/// the hospital, each room's soldiers in the order of their squad places.
+/// Places the soldiers of the player's army in the slots of the rooms they stay in (see
+/// <see cref="SoldierRoomExtensions.GetRoom"/>), each room's soldiers in the order of their squad
+/// places.
 /// </summary>
 public sealed class PlayerSoldierSlotsController : Singleton<PlayerSoldierSlotsController>
 {
@@ -68,7 +68,7 @@ public sealed class PlayerSoldierSlotsController : Singleton<PlayerSoldierSlotsC
 
         foreach (Soldier soldier in playerArmy.Soldiers)
         {
-            RoomName room = GetRoom(soldier.State);
+            RoomName room = soldier.GetRoom();
             List<Soldier> roomSoldiers;
             if (!soldiersByRoom.TryGetValue(room, out roomSoldiers))
             {
@@ -150,19 +150,6 @@ public sealed class PlayerSoldierSlotsController : Singleton<PlayerSoldierSlotsC
 
         room = RoomName.CommandCenter;
         return null;
-    }
-
-    private static RoomName GetRoom(SoldierState state)
-    {
-        switch (state)
-        {
-            case SoldierState.Training:
-                return RoomName.Gym;
-            case SoldierState.Healing:
-                return RoomName.Hospital;
-            default:
-                return RoomName.CommandCenter;
-        }
     }
 
     private static int CompareSquadPlaces(Soldier soldier1, Soldier soldier2)
