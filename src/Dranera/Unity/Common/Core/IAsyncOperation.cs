@@ -17,6 +17,7 @@ namespace Dranera.Unity.Common.Core
         /// <summary>
         /// Starts the operation.
         /// </summary>
-        void Send();
+        /// <returns>Whether the operation was sent.</returns>
+        bool Send();
     }
 }

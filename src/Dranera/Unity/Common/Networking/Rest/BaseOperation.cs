@@ -104,9 +104,10 @@ namespace Dranera.Unity.Common.Networking.Rest
         /// <summary>
         /// Queues the operation in the rest client.
         /// </summary>
-        public void Send()
+        public bool Send()
         {
             webClient.SendRequest(this);
+            return true;
         }
 
         /// <summary>
