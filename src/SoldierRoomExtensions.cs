@@ -1,16 +1,15 @@
 using Dranera.PocketTroopers.Common;
 
 /// <summary>
-/// Helpers on the player's soldiers.
+/// Where a soldier of the player's army stays in the base.
 /// </summary>
-public static class SoldierExtensions
+public static class SoldierRoomExtensions
 {
     /// <summary>
-    /// Gets the room of the military base where the soldier is: the gym while training, the
-    /// hospital while healing, else the command center.
+    /// Gets the room the soldier stays in: the gym while training, the hospital while healing,
+    /// and the headquarters otherwise (fighters and free soldiers).
     /// </summary>
     /// <param name="soldier">The soldier.</param>
-    /// <returns>The room of the soldier.</returns>
     public static RoomName GetRoom(this Soldier soldier)
     {
         switch (soldier.State)
