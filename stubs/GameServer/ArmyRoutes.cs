@@ -1,5 +1,6 @@
 // Stand-in for the game server: the army's and soldiers' paths (squad status, healing, training).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication;
@@ -102,7 +103,7 @@ namespace GameServer
                 return ServerErrors.Internal("Not enough gold to finish the training.");
             }
 
-            soldier.Status = SoldierStatus.Normal;
+            FinishTraining(soldier);
             return SoldierAnswer(account, soldier);
         }
 
@@ -110,7 +111,7 @@ namespace GameServer
         {
             if (soldier.Status == SoldierStatus.Training && soldier.Training?.Timer != null && soldier.Training.Timer.IsCompleted)
             {
-                soldier.Status = SoldierStatus.Normal;
+                FinishTraining(soldier);
             }
 
             return SoldierAnswer(account, soldier);
@@ -138,7 +139,25 @@ namespace GameServer
         private static void Heal(SoldierDTO soldier)
         {
             soldier.Status = SoldierStatus.Normal;
-            soldier.Wound = null;
+            soldier.Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() };
+        }
+
+        /// <summary>The training's points go into the soldier's parameters; the next training has the next number.</summary>
+        private static void FinishTraining(SoldierDTO soldier)
+        {
+            foreach (var points in soldier.Training.ParametersDistribution ?? new Dictionary<BaseParameter, int>())
+            {
+                switch (points.Key)
+                {
+                    case BaseParameter.Health: soldier.HealthPoints += points.Value; break;
+                    case BaseParameter.Attack: soldier.Attack += points.Value; break;
+                    case BaseParameter.Defence: soldier.Defense += points.Value; break;
+                    case BaseParameter.Accuracy: soldier.Accuracy += points.Value; break;
+                }
+            }
+
+            soldier.Status = SoldierStatus.Normal;
+            soldier.Training = new TrainingDTO { Timer = new QuickTimer(), Number = soldier.Training.Number + 1, ParametersDistribution = new Dictionary<BaseParameter, int>() };
         }
 
         internal static ServerResponse SoldierAnswer(Account account, SoldierDTO soldier)

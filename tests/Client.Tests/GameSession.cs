@@ -1,38 +1,57 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using Dranera.Unity.Common.Core;
 using GameServer;
+using Start;
+using Tutorial;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The program's start for a test: the server stand-in on a free port, the client's settings pointed at it,
-/// a device registered on the server, then the start scene's objects and frames until the game's login
-/// has reached the military base. Tests seed the account before the login through <c>seed</c>.
+/// the device registered through the client, then a new start whose login reaches the military base.
+/// Tests change the server's account between the registration and the login through <c>seed</c>.
 /// </summary>
 public sealed class GameSession : IDisposable
 {
     public const float StartTimeoutSeconds = 60f;
 
+    public const string ArmyName = "Stand-in Army";
+
     public GameSession(Action<Account> seed = null)
     {
-        EngineLoop.Reset();
         Server = new GameServerHost();
         Server.Start();
-        AppConfigurationManager.Configuration.WebApiConnections.Connections[AppConfigurationManager.Configuration.WebApiConnections.ActiveConnectionName] = Server.BaseUrl;
+        var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
+        connections.Connections["GameServerStandIn"] = Server.BaseUrl;
+        connections.ActiveConnectionName = "GameServerStandIn";
+        EngineLoop.Reset();
 
-        var deviceId = DeviceIdentity.GetDeviceId();
-        Account = NewAccount.Create(new RegisterRequestDTO { DeviceId = deviceId, ArmyName = "Army" + deviceId.Substring(0, 6) }, Server.State.Configuration.Config);
+        // The registration screen's path: the game is built, talks to the server, and registers
+        // the device with an army name.
+        StartScene(withStartScreen: false);
+        var game = GameContext.Game;
+        var communicationInitialized = false;
+        game.CommunicationInitialized += () => communicationInitialized = true;
+        game.InitializeCommunicationWithServer();
+        Require(RunUntil(() => communicationInitialized, StartTimeoutSeconds), "The communication with the server was not initialized.");
+
+        var registered = false;
+        game.AuthorizationController.RegistrationSucceeded += e => registered = true;
+        game.AuthorizationController.RegisterWithDevice(ArmyName);
+        Require(RunUntil(() => registered, StartTimeoutSeconds), "The device was not registered.");
+        Account = Server.State.Accounts.Single();
         seed?.Invoke(Account);
-        Server.State.AddAccount(Account);
 
-        new GameObject("RunBehaviour").AddComponent<RunBehaviour>();
-        new GameObject("StartScreenController").AddComponent<StartScreenController>();
-        if (!RunUntil(() => Game != null && Game.CurrentLocation is MilitaryBaseLocation, StartTimeoutSeconds))
-        {
-            throw new TimeoutException("The game did not reach the military base; location: " + (Game == null ? "no game" : "" + Game.CurrentLocation));
-        }
+        // A new start on the same device: its objects are gone, its player prefs stay.
+        CloseApplication();
+        StartScene(withStartScreen: true);
+        Require(RunUntil(() => Game.CurrentLocation is MilitaryBaseLocation && SceneManager.GetActiveScene().name == Scene.MilitaryBase.ToString(), StartTimeoutSeconds),
+            "The game is at " + Game.CurrentLocation + " in scene " + SceneManager.GetActiveScene().name);
     }
 
     public GameServerHost Server { get; }
@@ -50,8 +69,11 @@ public sealed class GameSession : IDisposable
         return EngineLoop.RunUntil(condition, timeoutSeconds);
     }
 
-    /// <summary>Adds a soldier of the given state to the account (before the login), with empty skill slots.</summary>
-    public static SoldierDTO AddSoldier(Account account, bool isFighter = false, int slots = 3)
+    /// <summary>
+    /// Adds a soldier to the account (before the login) with empty skill slots, healthy and idle unless
+    /// <paramref name="woundedFor"/> says how long his healing still takes.
+    /// </summary>
+    public static SoldierDTO AddSoldier(Account account, bool isFighter = false, int slots = 3, TimeSpan? woundedFor = null)
     {
         var soldiers = account.Player.Army.Soldiers;
         var soldier = new SoldierDTO
@@ -67,7 +89,9 @@ public sealed class GameSession : IDisposable
             HealthPoints = 100,
             IsFighter = isFighter,
             FightingSquadIndex = isFighter ? soldiers.Count : -1,
-            Status = SoldierStatus.Normal,
+            Status = woundedFor.HasValue ? SoldierStatus.Healing : SoldierStatus.Normal,
+            Wound = new WoundDTO { Name = woundedFor.HasValue ? WoundName.W0000 : WoundName.None, Timer = new QuickTimer() },
+            Training = new TrainingDTO { Timer = new QuickTimer(), ParametersDistribution = new Dictionary<BaseParameter, int>() },
             FreeTrainingsCount = 1,
             SkillSlots = new List<SkillSlotDTO>(),
         };
@@ -76,8 +100,45 @@ public sealed class GameSession : IDisposable
             soldier.SkillSlots.Add(new SkillSlotDTO { Index = i });
         }
 
+        if (woundedFor.HasValue)
+        {
+            soldier.Wound.Timer.Start(woundedFor.Value);
+        }
+
         soldiers.Add(soldier);
         return soldier;
+    }
+
+    /// <summary>Loads the start scene and creates its objects as the engine does (as example/ does).</summary>
+    private static void StartScene(bool withStartScreen)
+    {
+        SceneManager.LoadScene(Scene.Start.ToString());
+        EngineLoop.RunFrame();
+        SceneObjects.Create<LoadingScreen>();
+        SceneObjects.Create<StoryManager>();
+        SceneObjects.Create<RunBehaviour>();
+        if (withStartScreen)
+        {
+            SceneObjects.Create<StartScreenController>();
+        }
+    }
+
+    private static void CloseApplication()
+    {
+        foreach (var gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            UnityEngine.Object.Destroy(gameObject);
+        }
+
+        EngineLoop.RunFrame();
+    }
+
+    private static void Require(bool condition, string message)
+    {
+        if (!condition)
+        {
+            throw new TimeoutException(message);
+        }
     }
 
     public void Dispose()
