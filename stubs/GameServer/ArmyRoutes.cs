@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 
@@ -10,7 +11,7 @@ namespace GameServer
 {
     /// <summary>
     /// PUT /api/soldiers/{soldierId}/fighterstatus/{isFighter}, .../healing/complete, .../healing/synchronize,
-    /// .../training/complete and .../training/synchronize, each on the account whose token the request carries.
+    /// .../training/free, .../training/start, .../training/complete and .../training/synchronize, each on the account whose token the request carries.
     /// Finishing a timer early costs the gold the configuration's basic prices ask for the time left.
     /// </summary>
     public static class ArmyRoutes
@@ -23,6 +24,8 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/fighterstatus/{isFighter}", r => OnSoldier(host, r, ChangeFighterStatus));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/healing/complete", r => OnSoldier(host, r, CompleteHealing));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/healing/synchronize", r => OnSoldier(host, r, SynchronizeHealing));
+            host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/free", r => OnSoldier(host, r, UseFreeTraining));
+            host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/start", r => OnSoldier(host, r, StartTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/complete", r => OnSoldier(host, r, CompleteTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/synchronize", r => OnSoldier(host, r, SynchronizeTraining));
         }
@@ -89,6 +92,62 @@ namespace GameServer
             }
 
             return SoldierAnswer(account, soldier);
+        }
+
+        /// <summary>A free training's points go into the parameters at once; it takes no time and no money.</summary>
+        private static ServerResponse UseFreeTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var training = GetNextTraining(state, soldier);
+            var distribution = ReadDistribution(request);
+            if (soldier.FreeTrainingsCount <= 0 || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            {
+                return ServerErrors.Internal("No free training, or more points than the training gives.");
+            }
+
+            soldier.FreeTrainingsCount--;
+            soldier.Training.ParametersDistribution = distribution;
+            FinishTraining(soldier);
+            return SoldierAnswer(account, soldier);
+        }
+
+        /// <summary>A paid training costs the configuration's cash and runs for its duration; its points count when it ends.</summary>
+        private static ServerResponse StartTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var training = GetNextTraining(state, soldier);
+            var distribution = ReadDistribution(request);
+            if (soldier.Status != SoldierStatus.Normal || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            {
+                return ServerErrors.Internal("The soldier is busy, at his last training, or given more points than the training gives.");
+            }
+
+            if (!TryPay(account, new Money(0, training.PriceVirtual)))
+            {
+                return ServerErrors.Internal("Not enough cash for the training.");
+            }
+
+            soldier.Status = SoldierStatus.Training;
+            soldier.Training.ParametersDistribution = distribution;
+            soldier.Training.Timer = new QuickTimer();
+            soldier.Training.Timer.Start(training.Duration);
+            return SoldierAnswer(account, soldier);
+        }
+
+        private static TrainingNumberConfig GetNextTraining(ServerState state, SoldierDTO soldier)
+        {
+            return state.Configuration.Config.TrainingNumbersConfig.FirstOrDefault(t => t.Number == soldier.Training.Number + 1);
+        }
+
+        private static Dictionary<BaseParameter, int> ReadDistribution(ServerRequest request)
+        {
+            try
+            {
+                var distribution = ServerJson.Deserialize<Dictionary<BaseParameter, int>>(request.Body);
+                return distribution != null && distribution.Values.All(points => points >= 0) ? distribution : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         private static ServerResponse CompleteTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Dranera.PocketTroopers.Common;
 using Xunit;
 
 /// <summary>Jobs of the army and its soldiers (JOBS.md §2, §3, §4), from the program's start.</summary>
@@ -18,5 +21,86 @@ public class ArmyTests
             Assert.Equal(SoldierState.Fighter, soldier.State);
             Assert.True(session.RunUntil(() => session.Account.Player.Army.Soldiers[0].IsFighter));
         }
+    }
+
+    [Fact]
+    public void HealingFinishedForGoldCostsTheTimeLeftAndFreesTheSoldier()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromHours(1))))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var goldBefore = session.Player.Resources.Money.Real;
+            Assert.Equal(SoldierState.Healing, soldier.State);
+
+            soldier.SendCompleteHealingRequest();
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy));
+            Assert.InRange(session.Player.Resources.Money.Real, 0, goldBefore - 1);
+            Assert.Equal(session.Account.Player.Money, session.Player.Resources.Money);
+        }
+    }
+
+    [Fact]
+    public void HealingLongerThanTheGoldPaysForStaysUnfinished()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromDays(30))))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            soldier.SendCompleteHealingRequest();
+
+            session.RunUntil(() => false, 2f);
+            Assert.Equal(SoldierState.Healing, soldier.State);
+            Assert.Equal(SoldierStatus.Healing, session.Account.Player.Army.Soldiers[0].Status);
+            Assert.Equal(GameServer.NewAccount.StartMoney, session.Account.Player.Money);
+        }
+    }
+
+    [Fact]
+    public void FreeTrainingAddsItsPointsAtOnce()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var attackBefore = soldier.Attack;
+
+            soldier.TrainSoldier(Distribution(attack: 1));
+
+            Assert.Equal(attackBefore + 1, soldier.Attack);
+            Assert.Equal(0, soldier.FreeTrainingsCount);
+            Assert.True(session.RunUntil(() => session.Account.Player.Army.Soldiers[0].Attack == attackBefore + 1));
+            Assert.Equal(0, session.Account.Player.Army.Soldiers[0].FreeTrainingsCount);
+        }
+    }
+
+    [Fact]
+    public void PaidTrainingCostsCashAndFinishesForGold()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account).FreeTrainingsCount = 0))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var money = session.Player.Resources.Money;
+            var attackBefore = soldier.Attack;
+
+            soldier.TrainSoldier(Distribution(attack: 1));
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.Training));
+            Assert.True(session.Player.Resources.Money.Virtual < money.Virtual);
+
+            soldier.SendCompleteTrainingRequest();
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy));
+            Assert.Equal(attackBefore + 1, soldier.Attack);
+            Assert.True(session.Player.Resources.Money.Real < money.Real);
+        }
+    }
+
+    private static IDictionary<BaseParameter, int> Distribution(int attack)
+    {
+        return new Dictionary<BaseParameter, int>
+        {
+            { BaseParameter.HP, 0 },
+            { BaseParameter.Attack, attack },
+            { BaseParameter.Accuracy, 0 },
+            { BaseParameter.Defense, 0 },
+        };
     }
 }
