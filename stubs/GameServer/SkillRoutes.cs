@@ -1,0 +1,125 @@
+// Stand-in for the game server: the paths of a soldier's skill slots (buy, sell, level up, repair).
+using System;
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+
+namespace GameServer
+{
+    /// <summary>
+    /// POST /api/soldiers/{soldierId}/slots/{slotIndex}/buyskill, sellskill, upgradeskill, repairskill and
+    /// freerepairskill. Prices are skill points (stars) from the configuration: a new skill costs the basic
+    /// new-skill price, a sold one gives its weight times the sell price per weight (less when broken), a
+    /// level-up and a master repair cost the skill's level's upgrade and repair prices.
+    /// </summary>
+    public static class SkillRoutes
+    {
+        private static readonly Random Random = new Random();
+
+        public static void Register(GameServerHost host)
+        {
+            Add(host, "buyskill", BuySkill);
+            Add(host, "sellskill", SellSkill);
+            Add(host, "upgradeskill", LevelUpSkill);
+            Add(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
+            Add(host, "freerepairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: false));
+        }
+
+        private static void Add(GameServerHost host, string action, Func<ServerState, Account, SkillSlotDTO, string> change)
+        {
+            host.Routes.Add("POST", "/api/soldiers/{soldierId}/slots/{slotIndex}/" + action, request => ArmyRoutes.OnSoldier(host, request, (state, account, soldier, r) =>
+            {
+                int.TryParse(r.RouteValues["slotIndex"], out var slotIndex);
+                var slot = soldier.SkillSlots?.FirstOrDefault(s => s.Index == slotIndex);
+                var refusal = slot == null ? "No slot " + slotIndex + "." : change(state, account, slot);
+                if (refusal != null)
+                {
+                    return ServerErrors.Internal(refusal);
+                }
+
+                return ServerResponse.Ok(new SkillSlotOperationDTO { Slot = slot, Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
+            }));
+        }
+
+        /// <summary>The server chooses the skill: one of the configured skills, at its first level's weight.</summary>
+        private static string BuySkill(ServerState state, Account account, SkillSlotDTO slot)
+        {
+            var config = state.Configuration.Config;
+            var skills = config.SkillsConfig.Where(s => s.LevelsConfig != null && s.LevelsConfig.Count > 0).ToList();
+            if (slot.Entity != null || skills.Count == 0)
+            {
+                return "The slot is not empty.";
+            }
+
+            if (!TryPaySkillPoints(account, config.BasicPricesConfig.NewSkillPrice))
+            {
+                return "Not enough skill points for a new skill.";
+            }
+
+            var skill = skills[Random.Next(skills.Count)];
+            slot.Entity = new SkillData { Name = skill.Skill, Value = skill.LevelsConfig.Min(l => l.ValueRequired) };
+            return null;
+        }
+
+        private static string SellSkill(ServerState state, Account account, SkillSlotDTO slot)
+        {
+            if (slot.Entity == null)
+            {
+                return "The slot is empty.";
+            }
+
+            account.Player.SkillPoints += new SkillConfigurationBase(state.Configuration.Config).GetSkillSellPrice(slot.Entity.Value, slot.Entity.IsBroken);
+            slot.Entity = null;
+            return null;
+        }
+
+        private static string LevelUpSkill(ServerState state, Account account, SkillSlotDTO slot)
+        {
+            var skills = new SkillConfigurationBase(state.Configuration.Config);
+            var skill = slot.Entity;
+            var next = skill == null ? null : state.Configuration.Config.SkillsConfig.First(s => s.Skill == skill.Name).LevelsConfig
+                .FirstOrDefault(l => l.Level == skills.GetLevel(skill.Name, skill.Value) + 1);
+            if (next == null || skill.IsBroken)
+            {
+                return "No skill, a broken one or one at its last level.";
+            }
+
+            if (!TryPaySkillPoints(account, skills.GetSkillUpgradePrice(skill.Name, skill.Value)))
+            {
+                return "Not enough skill points for the level-up.";
+            }
+
+            skill.Value = next.ValueRequired;
+            return null;
+        }
+
+        private static string RepairSkill(ServerState state, Account account, SkillSlotDTO slot, bool paid)
+        {
+            var skill = slot.Entity;
+            if (skill == null || !skill.IsBroken)
+            {
+                return "No broken skill in the slot.";
+            }
+
+            if (paid && !TryPaySkillPoints(account, new SkillConfigurationBase(state.Configuration.Config).GetSkillRepairPrice(skill.Name, skill.Value)))
+            {
+                return "Not enough skill points for the repair.";
+            }
+
+            skill.IsBroken = false;
+            return null;
+        }
+
+        private static bool TryPaySkillPoints(Account account, int price)
+        {
+            if (account.Player.SkillPoints < price)
+            {
+                return false;
+            }
+
+            account.Player.SkillPoints -= price;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Linq;
+using Dranera.PocketTroopers;
+using Dranera.PocketTroopers.Common;
+using Xunit;
+
+/// <summary>Jobs of a soldier's skills (JOBS.md §5) through the skills facade the soldier's card uses, from the program's start.</summary>
+[Collection("Game")]
+public class SkillsTests
+{
+    [Fact]
+    public void BuyingASkillFillsTheEmptySlotForItsPrice()
+    {
+        using (var session = new GameSession(account => { GameSession.AddSoldier(account); account.Player.SkillPoints = 100; }))
+        {
+            var skills = Facade(session, out var soldier);
+            SkillSlot bought = null;
+            skills.SkillPurchased += slot => bought = slot;
+
+            Assert.True(skills.TrySendBySkillRequest(0));
+
+            Assert.True(session.RunUntil(() => bought != null));
+            Assert.NotNull(soldier.SkillsCollection[0].Skill);
+            var price = session.Server.State.Configuration.Config.BasicPricesConfig.NewSkillPrice;
+            Assert.Equal(100 - price, session.Player.Resources.SkillPoints);
+            Assert.Equal(soldier.SkillsCollection[0].Skill.Name, session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity.Name);
+        }
+    }
+
+    [Fact]
+    public void BuyingWithTooFewSkillPointsLeavesTheSlotEmpty()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var skills = Facade(session, out var soldier);
+
+            skills.TrySendBySkillRequest(0);
+
+            session.RunUntil(() => false, 2f);
+            Assert.Null(session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity);
+            Assert.Null(soldier.SkillsCollection[0].Skill);
+        }
+    }
+
+    [Fact]
+    public void SellingASkillEmptiesTheSlotAndPaysItsWeight()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account).SkillSlots[1].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 10 }))
+        {
+            var skills = Facade(session, out var soldier);
+            var sold = false;
+            skills.SkillSold += () => sold = true;
+
+            skills.SellSkillRequest(1);
+
+            Assert.True(session.RunUntil(() => sold));
+            Assert.Null(soldier.SkillsCollection[1].Skill);
+            var prices = session.Server.State.Configuration.Config.BasicPricesConfig;
+            Assert.Equal((int)System.Math.Floor(10 * prices.SkillSellPricePerWeight), session.Player.Resources.SkillPoints);
+        }
+    }
+
+    private static SkillsCollectionsFacade Facade(GameSession session, out Soldier soldier)
+    {
+        var army = session.Player.Army;
+        soldier = army.Soldiers.Single();
+        return new SkillsCollectionsFacade(soldier, army.Arsenal, army);
+    }
+}
