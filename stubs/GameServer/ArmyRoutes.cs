@@ -1,7 +1,8 @@
-// Stand-in for the game server: the army's and soldiers' paths (squad status, healing, training).
+// Stand-in for the game server: the army's and soldiers' paths (squad status and order, healing, training, dismissal).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Communication;
@@ -11,11 +12,15 @@ namespace GameServer
 {
     /// <summary>
     /// PUT /api/soldiers/{soldierId}/fighterstatus/{isFighter}, .../healing/complete, .../healing/synchronize,
-    /// .../training/free, .../training/start, .../training/complete and .../training/synchronize, each on the account whose token the request carries.
+    /// .../training/free, .../training/start, .../training/complete, .../training/synchronize, .../training/reset,
+    /// POST /api/army/delete/{soldierId} and POST /api/army/soldiers/indices/synchronize, each on the account whose token the request carries.
     /// Finishing a timer early costs the gold the configuration's basic prices ask for the time left.
     /// </summary>
     public static class ArmyRoutes
     {
+        /// <summary>The points each soldier's trainings have added since his last reset, which a reset takes back.</summary>
+        private static readonly ConditionalWeakTable<SoldierDTO, Dictionary<BaseParameter, int>> TrainedPoints = new ConditionalWeakTable<SoldierDTO, Dictionary<BaseParameter, int>>();
+
         /// <summary>The squad's size the client allows.</summary>
         public const int MaxFighters = 6;
 
@@ -28,9 +33,20 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/start", r => OnSoldier(host, r, StartTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/complete", r => OnSoldier(host, r, CompleteTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/synchronize", r => OnSoldier(host, r, SynchronizeTraining));
+            host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/reset", r => OnSoldier(host, r, ResetTraining));
+            host.Routes.Add("POST", "/api/army/delete/{soldierId}", r => OnSoldier(host, r, DeleteSoldier));
+            host.Routes.Add("POST", "/api/army/soldiers/indices/synchronize", r => OnAccount(host, r, SynchronizeIndices));
         }
 
         private delegate ServerResponse SoldierHandler(ServerState state, Account account, SoldierDTO soldier, ServerRequest request);
+
+        /// <summary>Finds the request's account by its token, then runs the handler.</summary>
+        internal static ServerResponse OnAccount(GameServerHost host, ServerRequest request, Func<ServerState, Account, ServerRequest, ServerResponse> handler)
+        {
+            return host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account)
+                ? handler(host.State, account, request)
+                : ServerErrors.Internal("The request carries no known token.");
+        }
 
         /// <summary>Finds the request's account by its token and the soldier by the path's id, then runs the handler.</summary>
         internal static ServerResponse OnSoldier(GameServerHost host, ServerRequest request, Func<ServerState, Account, SoldierDTO, ServerRequest, ServerResponse> handler)
@@ -150,6 +166,76 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// Takes every training's points back out of the parameters and starts the trainings again. The army's
+        /// free resets are used first, then the soldier's; otherwise it costs the configuration's gold for the
+        /// soldier's training number.
+        /// </summary>
+        private static ServerResponse ResetTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var army = account.Player.Army;
+            if (soldier.Status == SoldierStatus.Training || soldier.Training.Number == 0)
+            {
+                return ServerErrors.Internal("The soldier is training or has no training to reset.");
+            }
+
+            if (army.FreeTrainingResetsCount > 0)
+            {
+                army.FreeTrainingResetsCount--;
+            }
+            else if (soldier.FreeTrainingResetsCount > 0)
+            {
+                soldier.FreeTrainingResetsCount--;
+            }
+            else
+            {
+                var training = state.Configuration.Config.TrainingNumbersConfig.FirstOrDefault(t => t.Number == soldier.Training.Number);
+                if (training == null || !TryPay(account, new Money(training.ResetPriceReal, 0)))
+                {
+                    return ServerErrors.Internal("Not enough gold to reset the trainings.");
+                }
+            }
+
+            if (TrainedPoints.TryGetValue(soldier, out var trained))
+            {
+                AddPoints(soldier, trained, -1);
+                TrainedPoints.Remove(soldier);
+            }
+
+            soldier.Training = new TrainingDTO { Timer = new QuickTimer(), Number = 0, ParametersDistribution = new Dictionary<BaseParameter, int>() };
+            return ServerResponse.Ok(new ResetTrainingsResponseDTO
+            {
+                Soldier = soldier,
+                Balance = account.Player.Money,
+                SkillPoints = account.Player.SkillPoints,
+                ArmyFreeTrainingResetsCount = army.FreeTrainingResetsCount,
+            });
+        }
+
+        private static ServerResponse DeleteSoldier(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            account.Player.Army.Soldiers.Remove(soldier);
+            return ServerResponse.Ok(new ArmyOperationDTO { Army = account.Player.Army, Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
+        }
+
+        /// <summary>The body lists the squad's soldier ids in their new order; each takes his place's index.</summary>
+        private static ServerResponse SynchronizeIndices(ServerState state, Account account, ServerRequest request)
+        {
+            var ids = ServerJson.Deserialize<int[]>(request.Body) ?? new int[0];
+            var soldiers = account.Player.Army.Soldiers;
+            if (ids.Distinct().Count() != ids.Length || ids.Any(id => !soldiers.Any(s => s.Id == id && s.IsFighter)))
+            {
+                return ServerErrors.Internal("The order names a soldier twice or one who is not in the squad.");
+            }
+
+            for (var i = 0; i < ids.Length; i++)
+            {
+                soldiers.First(s => s.Id == ids[i]).FightingSquadIndex = i;
+            }
+
+            return ServerResponse.Ok<object>(null);
+        }
+
         private static ServerResponse CompleteTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
         {
             if (soldier.Status != SoldierStatus.Training || soldier.Training == null)
@@ -204,19 +290,34 @@ namespace GameServer
         /// <summary>The training's points go into the soldier's parameters; the next training has the next number.</summary>
         private static void FinishTraining(SoldierDTO soldier)
         {
-            foreach (var points in soldier.Training.ParametersDistribution ?? new Dictionary<BaseParameter, int>())
+            var distribution = soldier.Training.ParametersDistribution ?? new Dictionary<BaseParameter, int>();
+            AddPoints(soldier, distribution, 1);
+            if (!TrainedPoints.TryGetValue(soldier, out var trained))
             {
-                switch (points.Key)
-                {
-                    case BaseParameter.Health: soldier.HealthPoints += points.Value; break;
-                    case BaseParameter.Attack: soldier.Attack += points.Value; break;
-                    case BaseParameter.Defence: soldier.Defense += points.Value; break;
-                    case BaseParameter.Accuracy: soldier.Accuracy += points.Value; break;
-                }
+                TrainedPoints.Add(soldier, trained = new Dictionary<BaseParameter, int>());
+            }
+
+            foreach (var points in distribution)
+            {
+                trained[points.Key] = (trained.TryGetValue(points.Key, out var sum) ? sum : 0) + points.Value;
             }
 
             soldier.Status = SoldierStatus.Normal;
             soldier.Training = new TrainingDTO { Timer = new QuickTimer(), Number = soldier.Training.Number + 1, ParametersDistribution = new Dictionary<BaseParameter, int>() };
+        }
+
+        private static void AddPoints(SoldierDTO soldier, IDictionary<BaseParameter, int> distribution, int sign)
+        {
+            foreach (var points in distribution)
+            {
+                switch (points.Key)
+                {
+                    case BaseParameter.Health: soldier.HealthPoints += sign * points.Value; break;
+                    case BaseParameter.Attack: soldier.Attack += sign * points.Value; break;
+                    case BaseParameter.Defence: soldier.Defense += sign * points.Value; break;
+                    case BaseParameter.Accuracy: soldier.Accuracy += sign * points.Value; break;
+                }
+            }
         }
 
         internal static ServerResponse SoldierAnswer(Account account, SoldierDTO soldier)

@@ -93,6 +93,40 @@ public class ArmyTests
         }
     }
 
+    [Fact]
+    public void DismissingASoldierRemovesHimFromBothArmies()
+    {
+        using (var session = new GameSession(account => { GameSession.AddSoldier(account); GameSession.AddSoldier(account); }))
+        {
+            var army = session.Player.Army;
+
+            army.DeleteSoldier(army.Soldiers[0].Id);
+
+            Assert.True(session.RunUntil(() => army.Soldiers.Length == 1));
+            Assert.Equal(army.Soldiers[0].Id, session.Account.Player.Army.Soldiers.Single().Id);
+        }
+    }
+
+    [Fact]
+    public void ResettingTrainingsTakesTheirPointsBackForGold()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var army = session.Player.Army;
+            var soldier = army.Soldiers.Single();
+            var attackBefore = soldier.Attack;
+            soldier.TrainSoldier(Distribution(attack: 1));
+            Assert.True(session.RunUntil(() => session.Account.Player.Army.Soldiers[0].Training.Number == 1));
+            var price = army.GetTrainingsResetPrice(soldier.Id);
+
+            army.ResetSoldiersTraining(soldier.Id);
+
+            Assert.True(session.RunUntil(() => soldier.Attack == attackBefore));
+            Assert.Equal(0, soldier.Training.CurrentTrainingLevel);
+            Assert.Equal(GameServer.NewAccount.StartMoney.Real - (int)price.Amount, session.Player.Resources.Money.Real);
+        }
+    }
+
     private static IDictionary<BaseParameter, int> Distribution(int attack)
     {
         return new Dictionary<BaseParameter, int>
