@@ -1,5 +1,6 @@
 // Stand-in for the game server: the paths of a soldier's skill slots (buy, sell, level up, repair).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
@@ -11,7 +12,8 @@ namespace GameServer
     /// POST /api/soldiers/{soldierId}/slots/{slotIndex}/buyskill, sellskill, upgradeskill, repairskill and
     /// freerepairskill. Prices are skill points (stars) from the configuration: a new skill costs the basic
     /// new-skill price, a sold one gives its weight times the sell price per weight (less when broken), a
-    /// level-up and a master repair cost the skill's level's upgrade and repair prices.
+    /// level-up and a master repair cost the skill's level's upgrade and repair prices. Also the arsenal's
+    /// slots' changes and the synchronization of skills moved between a soldier and the arsenal.
     /// </summary>
     public static class SkillRoutes
     {
@@ -24,6 +26,72 @@ namespace GameServer
             Add(host, "upgradeskill", LevelUpSkill);
             Add(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
             Add(host, "freerepairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: false));
+            host.Routes.Add("POST", "/api/army/soldiers/{soldierId}/skills/synchronize", request => ArmyRoutes.OnSoldier(host, request, SynchronizeSkills));
+            AddArsenal(host, "sellskill", SellSkill);
+            AddArsenal(host, "upgradeskill", LevelUpSkill);
+            AddArsenal(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
+            AddArsenal(host, "freerepairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: false));
+        }
+
+        /// <summary>POST /api/army/arsenal/slots/{slotIndex}/{action}: the same changes on an arsenal slot (indices from 100).</summary>
+        private static void AddArsenal(GameServerHost host, string action, Func<ServerState, Account, SkillSlotDTO, string> change)
+        {
+            host.Routes.Add("POST", "/api/army/arsenal/slots/{slotIndex}/" + action, request => ArmyRoutes.OnAccount(host, request, (state, account, r) =>
+            {
+                int.TryParse(r.RouteValues["slotIndex"], out var slotIndex);
+                var arsenal = account.Player.Arsenal;
+                var slot = arsenal.OccupiedSlots.FirstOrDefault(s => s.Index == slotIndex);
+                var refusal = slot == null ? "No skill in arsenal slot " + slotIndex + "." : change(state, account, slot);
+                if (refusal != null)
+                {
+                    return ServerErrors.Internal(refusal);
+                }
+
+                if (slot.Entity == null)
+                {
+                    arsenal.OccupiedSlots.Remove(slot);
+                    arsenal.FreeSlotsCount++;
+                }
+
+                return ServerResponse.Ok(new SkillSlotOperationDTO { Slot = slot, Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
+            }));
+        }
+
+        /// <summary>
+        /// The body lists the soldier's and the arsenal's filled slots after the player moved, swapped and
+        /// merged skills between them. Moves and merges keep each skill's total weight, so a list that
+        /// changes a total is refused; otherwise the slots take the listed skills.
+        /// </summary>
+        private static ServerResponse SynchronizeSkills(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var slots = ServerJson.Deserialize<List<SkillSlotDTO>>(request.Body) ?? new List<SkillSlotDTO>();
+            var arsenal = account.Player.Arsenal;
+            var arsenalSize = arsenal.FreeSlotsCount + arsenal.OccupiedSlots.Count;
+            var before = soldier.SkillSlots.Concat(arsenal.OccupiedSlots).Where(s => s.Entity != null).Select(s => s.Entity);
+            var after = slots.Where(s => s.Entity != null).Select(s => s.Entity);
+            var isSoldierSlot = new Func<int, bool>(index => index < Constants.ArsenalSlotsStartIndex);
+            if (!SameWeights(before, after)
+                || slots.Select(s => s.Index).Distinct().Count() != slots.Count
+                || slots.Any(s => isSoldierSlot(s.Index) ? soldier.SkillSlots.All(own => own.Index != s.Index) : s.Index >= Constants.ArsenalSlotsStartIndex + arsenalSize))
+            {
+                return ServerErrors.Internal("The skills listed are not the soldier's and the arsenal's skills.");
+            }
+
+            foreach (var own in soldier.SkillSlots)
+            {
+                own.Entity = slots.FirstOrDefault(s => s.Index == own.Index)?.Entity;
+            }
+
+            arsenal.OccupiedSlots = slots.Where(s => !isSoldierSlot(s.Index) && s.Entity != null).ToList();
+            arsenal.FreeSlotsCount = arsenalSize - arsenal.OccupiedSlots.Count;
+            return ServerResponse.Ok<object>(null);
+        }
+
+        private static bool SameWeights(IEnumerable<SkillData> before, IEnumerable<SkillData> after)
+        {
+            var totals = new Func<IEnumerable<SkillData>, string>(skills => string.Join(",", skills
+                .GroupBy(skill => skill.Name).OrderBy(group => group.Key).Select(group => group.Key + ":" + group.Sum(skill => skill.Value))));
+            return totals(before) == totals(after);
         }
 
         private static void Add(GameServerHost host, string action, Func<ServerState, Account, SkillSlotDTO, string> change)

@@ -1,6 +1,7 @@
 using System.Linq;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Xunit;
 
 /// <summary>Jobs of a soldier's skills (JOBS.md §5) through the skills facade the soldier's card uses, from the program's start.</summary>
@@ -56,6 +57,44 @@ public class SkillsTests
             Assert.Null(soldier.SkillsCollection[1].Skill);
             var prices = session.Server.State.Configuration.Config.BasicPricesConfig;
             Assert.Equal((int)System.Math.Floor(10 * prices.SkillSellPricePerWeight), session.Player.Resources.SkillPoints);
+        }
+    }
+
+    [Fact]
+    public void ASkillMovedToTheArsenalIsThereOnTheServerOnceTheCardCloses()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account).SkillSlots[1].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 10 }))
+        {
+            var skills = Facade(session, out var soldier);
+            var arsenal = session.Account.Player.Arsenal;
+
+            skills.TryMoveSkill(1, Constants.ArsenalSlotsStartIndex);
+            skills.Dispose();
+
+            Assert.True(session.RunUntil(() => arsenal.OccupiedSlots.Count == 1));
+            Assert.Equal(Constants.ArsenalSlotsStartIndex, arsenal.OccupiedSlots[0].Index);
+            Assert.Null(session.Account.Player.Army.Soldiers[0].SkillSlots[1].Entity);
+        }
+    }
+
+    [Fact]
+    public void SellingAnArsenalSkillFreesItsSlot()
+    {
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account);
+            account.Player.Arsenal.OccupiedSlots.Add(new SkillSlotDTO { Index = Constants.ArsenalSlotsStartIndex, Entity = new SkillData { Name = SkillName.Adrenaline, Value = 4 } });
+            account.Player.Arsenal.FreeSlotsCount--;
+        }))
+        {
+            var skills = Facade(session, out _);
+            var arsenal = session.Player.Army.Arsenal;
+
+            skills.SellSkillRequest(Constants.ArsenalSlotsStartIndex);
+
+            Assert.True(session.RunUntil(() => arsenal.SkillsCollection[Constants.ArsenalSlotsStartIndex].Skill == null));
+            Assert.Empty(session.Account.Player.Arsenal.OccupiedSlots);
+            Assert.Equal(4, session.Player.Resources.SkillPoints);
         }
     }
 
