@@ -8,6 +8,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// The engine stand-in, the client's singletons and the server clock are process-wide, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The start chain against the game server's stand-in: a device registers, then a new start logs it in
 /// and the game enters the military base.
