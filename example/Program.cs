@@ -54,9 +54,8 @@ namespace Start
         /// <summary>
         /// Makes the start scene active and creates its objects in the order the engine wakes them:
         /// the loading screen that the start screen shows, the story manager that a new device's
-        /// story runs on, RunBehaviour (which builds the game and
-        /// enters the unauthorized location), then the start screen's controller, which the first
-        /// frame starts.
+        /// story runs on, RunBehaviour (which builds the game and enters the unauthorized
+        /// location), then the start screen's controller, which the first frame starts.
         /// </summary>
         private static void LoadStartScene()
         {
