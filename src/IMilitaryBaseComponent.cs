@@ -4,8 +4,10 @@ using Dranera.Unity.Common.Core;
 public interface IMilitaryBaseComponent
 {
     /// <summary>
-    /// Improvements upgrade by improvement name.
+    /// Rooms unlock by room name; improvements upgrade by improvement name.
     /// </summary>
+    IAsyncOperation<RoomUnlockedEventArgs> UnlockRoom(RoomName roomName);
+
     IAsyncOperation<ImprovementUpgradeSucceededEventArgs> UpgradeRoomImprovement(RoomImprovementName improvementName);
 
     IAsyncOperation<CleanStrongBoxEventArgs> CleanStrongBox();
