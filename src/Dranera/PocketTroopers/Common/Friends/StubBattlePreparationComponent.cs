@@ -51,12 +51,14 @@ namespace Dranera.PocketTroopers.Common.Friends
         {
             public event Action<EventArgs> Succeeded;
 
-            public void Send()
+            public bool Send()
             {
                 if (this.Succeeded != null)
                 {
                     this.Succeeded(EventArgs.Empty);
                 }
+
+                return true;
             }
         }
     }

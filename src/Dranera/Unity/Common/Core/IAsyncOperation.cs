@@ -17,6 +17,7 @@ namespace Dranera.Unity.Common.Core
         /// <summary>
         /// Starts the operation.
         /// </summary>
-        void Send();
+        /// <returns>True when the operation was sent (or queued to be sent).</returns>
+        bool Send();
     }
 }

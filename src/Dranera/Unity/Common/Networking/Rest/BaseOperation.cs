@@ -104,9 +104,11 @@ namespace Dranera.Unity.Common.Networking.Rest
         /// <summary>
         /// Queues the operation in the rest client.
         /// </summary>
-        public void Send()
+        /// <returns>True: the operation is queued and is sent in its turn.</returns>
+        public bool Send()
         {
             webClient.SendRequest(this);
+            return true;
         }
 
         /// <summary>
