@@ -1,16 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The camera that draws the main user interface, for effects that start at a point of another
-/// camera's view and fly through the interface.
+/// The camera that draws the interface, for the code that projects points of the world onto the
+/// interface.
 /// </summary>
-[RequireComponent(typeof(Camera))]
 public sealed class MainUICamera : Singleton<MainUICamera>
 {
+    [SerializeField]
+    [Tooltip("The camera of the interface; the one on this object when empty.")]
     private Camera uiCamera;
 
     /// <summary>
-    /// Gets the camera of the main user interface.
+    /// Gets the camera of the interface.
     /// </summary>
     public Camera Camera
     {
@@ -18,7 +19,7 @@ public sealed class MainUICamera : Singleton<MainUICamera>
         {
             if (this.uiCamera == null)
             {
-                this.uiCamera = this.GetComponent<Camera>();
+                this.uiCamera = GetComponent<Camera>();
             }
 
             return this.uiCamera;

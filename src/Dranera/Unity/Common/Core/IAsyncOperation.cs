@@ -17,7 +17,7 @@ namespace Dranera.Unity.Common.Core
         /// <summary>
         /// Starts the operation.
         /// </summary>
-        /// <returns>True when the operation was sent (or queued to be sent).</returns>
+        /// <returns>Whether the operation was started.</returns>
         bool Send();
     }
 }
