@@ -1,14 +1,16 @@
 using Dranera.PocketTroopers.Common;
 
 /// <summary>
-/// Where a soldier of the player's army is in the military base.
+/// Helpers on the player's soldiers.
 /// </summary>
 public static class SoldierExtensions
 {
     /// <summary>
-    /// Gets the room the soldier is in: the gym while training, the hospital while healing, the
-    /// command center otherwise.
+    /// Gets the room of the military base where the soldier is: the gym while training, the
+    /// hospital while healing, else the command center.
     /// </summary>
+    /// <param name="soldier">The soldier.</param>
+    /// <returns>The room of the soldier.</returns>
     public static RoomName GetRoom(this Soldier soldier)
     {
         switch (soldier.State)

@@ -17,7 +17,7 @@ namespace Dranera.Unity.Common.Core
         /// <summary>
         /// Starts the operation.
         /// </summary>
-        /// <returns>Whether the operation was sent.</returns>
+        /// <returns>Whether the operation was started.</returns>
         bool Send();
     }
 }

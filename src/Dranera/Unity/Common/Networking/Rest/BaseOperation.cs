@@ -104,8 +104,14 @@ namespace Dranera.Unity.Common.Networking.Rest
         /// <summary>
         /// Queues the operation in the rest client.
         /// </summary>
+        /// <returns>Whether the operation was queued: false when there is no rest client.</returns>
         public bool Send()
         {
+            if (webClient == null)
+            {
+                return false;
+            }
+
             webClient.SendRequest(this);
             return true;
         }
