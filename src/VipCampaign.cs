@@ -35,7 +35,7 @@ public sealed class VipCampaign
     public string Id { get; private set; }
 
     /// <summary>
-    /// Gets the localized name of the campaign, looked up by its id in the VipCampaign terms.
+    /// Gets the shown name of the campaign.
     /// </summary>
     public string Name
     {
