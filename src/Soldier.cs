@@ -322,8 +322,7 @@ public sealed class Soldier : ISoldier, ISoldierBasicParametersContainer, ISoldi
             var asyncBuySkillOperation = soldierComponent.BuySoldierSkill(Id, slotIndex);
             // The handler is attached before Send so that an immediate success is not missed.
             asyncBuySkillOperation.Succeeded += BuySkillOperation_Succeded;
-            asyncBuySkillOperation.Send();
-            requestSent = true;
+            requestSent = asyncBuySkillOperation.Send();
             if (requestSent)
             {
                 // The slot is locked and the skill points are deducted right away, but only if the
