@@ -106,6 +106,14 @@ public abstract class ShopProduct : IProductAcquiring
     }
 
     /// <summary>
+    /// Gets the resources of the player, which acquiring a product spends and fills.
+    /// </summary>
+    protected PlayerResources Resources
+    {
+        get { return Dranera.PocketTroopers.GameContext.Game.Player.Resources; }
+    }
+
+    /// <summary>
     /// Creates the flow that acquires the product.
     /// </summary>
     protected abstract ShopProductAcquiringFlow CreateAcquiringFlow();
