@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Dranera.PocketTroopers;
 using UnityEngine;
 using Dranera.PocketTroopers;
 
