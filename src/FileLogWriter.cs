@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Dranera.PocketTroopers;
 using UnityEngine;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Appends log entries at or above a minimum level to log.txt, and deletes the file at construction

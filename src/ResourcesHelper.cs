@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using Dranera.PocketTroopers;
 using UnityEngine;
-using Dranera.PocketTroopers;
 
 /// <summary>
 /// Loads assets from Unity Resources. Defaults to no caching, and a missing asset is reported with

@@ -1,6 +1,5 @@
 using Dranera.PocketTroopers.Common;
 using UnityEngine;
-using Dranera.PocketTroopers.Common;
 
 /// <summary>
 /// One skill slot in a roster row: dimmed with a lock when locked, otherwise shows its skill if

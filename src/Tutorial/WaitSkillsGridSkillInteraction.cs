@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Configuration;
 using UnityEngine;
-using Dranera.PocketTroopers.Common;
 
 namespace Tutorial
 {
