@@ -41,6 +41,19 @@ public class ArmyTests
     }
 
     [Fact]
+    public void AHealingWhoseTimeRunsOutEndsOnTheServerToo()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromSeconds(2))))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy, 10f), soldier.Wound.Name + " " + soldier.Wound.TimeRemaining + " " + soldier.State + " " + session.Account.Player.Army.Soldiers[0].Status);
+            Assert.Equal(SoldierStatus.Normal, session.Account.Player.Army.Soldiers[0].Status);
+            Assert.Equal(GameServer.NewAccount.StartMoney, session.Player.Resources.Money);
+        }
+    }
+
+    [Fact]
     public void HealingLongerThanTheGoldPaysForStaysUnfinished()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromDays(30))))

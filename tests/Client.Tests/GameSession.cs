@@ -63,15 +63,29 @@ public sealed class GameSession : IDisposable
 
     public Player Player => Game.Player;
 
-    /// <summary>Runs frames until the condition holds or the time passes; true when it held.</summary>
+    /// <summary>
+    /// Runs frames until the condition holds or the time passes, on the real clock (the game's timers and
+    /// the server's read it); true when it held.
+    /// </summary>
     public bool RunUntil(Func<bool> condition, float timeoutSeconds = 10f)
     {
-        return EngineLoop.RunUntil(condition, timeoutSeconds);
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (!EngineLoop.RunUntil(condition, Math.Min(timeoutSeconds, 0.5f)))
+        {
+            if (watch.Elapsed.TotalSeconds > timeoutSeconds)
+            {
+                return condition();
+            }
+
+            System.Threading.Thread.Sleep(20);
+        }
+
+        return true;
     }
 
     /// <summary>
     /// Adds a soldier to the account (before the login) with empty skill slots, healthy and idle unless
-    /// <paramref name="woundedFor"/> says how long his healing still takes.
+    /// <paramref name="woundedFor"/> says how long his healing still takes (a wound of code 1: the client names only code 0, no wound).
     /// </summary>
     public static SoldierDTO AddSoldier(Account account, bool isFighter = false, int slots = 3, TimeSpan? woundedFor = null)
     {
@@ -90,7 +104,7 @@ public sealed class GameSession : IDisposable
             IsFighter = isFighter,
             FightingSquadIndex = isFighter ? soldiers.Count : -1,
             Status = woundedFor.HasValue ? SoldierStatus.Healing : SoldierStatus.Normal,
-            Wound = new WoundDTO { Name = woundedFor.HasValue ? WoundName.W0000 : WoundName.None, Timer = new QuickTimer() },
+            Wound = new WoundDTO { Name = woundedFor.HasValue ? (WoundName)1 : WoundName.None, Timer = new QuickTimer() },
             Training = new TrainingDTO { Timer = new QuickTimer(), ParametersDistribution = new Dictionary<BaseParameter, int>() },
             FreeTrainingsCount = 1,
             SkillSlots = new List<SkillSlotDTO>(),

@@ -98,6 +98,48 @@ public class SkillsTests
         }
     }
 
+    [Fact]
+    public void LevellingUpASkillRaisesItsWeightToTheNextLevelForStars()
+    {
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1 };
+            account.Player.SkillPoints = 1000;
+        }))
+        {
+            var skills = Facade(session, out var soldier);
+            var levelBefore = soldier.SkillsCollection[0].Skill.Level;
+            SkillOperationEventArgs levelledUp = null;
+            skills.LevelUpSkillSucceded += e => levelledUp = e;
+
+            skills.LevelUpSkill(0);
+
+            Assert.True(session.RunUntil(() => levelledUp != null));
+            Assert.Equal(levelBefore + 1, soldier.SkillsCollection[0].Skill.Level);
+            Assert.True(session.Player.Resources.SkillPoints < 1000);
+        }
+    }
+
+    [Fact]
+    public void MasterRepairMendsABrokenSkillForStars()
+    {
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
+            account.Player.SkillPoints = 1000;
+        }))
+        {
+            var skills = Facade(session, out var soldier);
+            Assert.True(soldier.SkillsCollection[0].Skill.IsBroken);
+
+            skills.MasterRepairRequest(0);
+
+            Assert.True(session.RunUntil(() => !soldier.SkillsCollection[0].Skill.IsBroken));
+            Assert.False(session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity.IsBroken);
+            Assert.True(session.RunUntil(() => session.Player.Resources.SkillPoints < 1000));
+        }
+    }
+
     private static SkillsCollectionsFacade Facade(GameSession session, out Soldier soldier)
     {
         var army = session.Player.Army;

@@ -18,7 +18,8 @@ namespace Dranera.PocketTroopers.Common
         public bool IsStarted { get; private set; }
 
         /// <summary>
-        /// The time left, never below zero.
+        /// The time left; below zero once the end has passed, so that the client's runnables, which take the
+        /// server clock's delta (most often a part of the round trip) off it, still reach their end.
         /// </summary>
         public TimeSpan RemainingTime
         {
@@ -29,8 +30,7 @@ namespace Dranera.PocketTroopers.Common
                     return TimeSpan.Zero;
                 }
 
-                TimeSpan remaining = this.endTimeUtc - DateTime.UtcNow;
-                return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
+                return this.endTimeUtc - DateTime.UtcNow;
             }
 
             set
