@@ -13,7 +13,7 @@ namespace GameServer
     /// freerepairskill. Prices are skill points (stars) from the configuration: a new skill costs the basic
     /// new-skill price, a sold one gives its weight times the sell price per weight (less when broken), a
     /// level-up and a master repair cost the skill's level's upgrade and repair prices. Also the arsenal's
-    /// slots' changes and the synchronization of skills moved between a soldier and the arsenal.
+    /// slots' changes, the reserve's skills, the extra slots and the synchronization of skills moved between a soldier and the arsenal.
     /// </summary>
     public static class SkillRoutes
     {
@@ -27,6 +27,8 @@ namespace GameServer
             Add(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
             Add(host, "freerepairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: false));
             host.Routes.Add("POST", "/api/army/soldiers/{soldierId}/skills/synchronize", request => ArmyRoutes.OnSoldier(host, request, SynchronizeSkills));
+            host.Routes.Add("POST", "/api/army/arsenal/temporary/{skillIndex}/collect", request => ArmyRoutes.OnAccount(host, request, CollectTemporarySkill));
+            host.Routes.Add("POST", "/api/army/arsenal/extraslots/unlock", request => ArmyRoutes.OnAccount(host, request, UnlockExtraSlots));
             AddArsenal(host, "sellskill", SellSkill);
             AddArsenal(host, "upgradeskill", LevelUpSkill);
             AddArsenal(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
@@ -55,6 +57,39 @@ namespace GameServer
 
                 return ServerResponse.Ok(new SkillSlotOperationDTO { Slot = slot, Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
             }));
+        }
+
+        /// <summary>The reserve's skill at the path's index goes into the arsenal's first empty slot.</summary>
+        private static ServerResponse CollectTemporarySkill(ServerState state, Account account, ServerRequest request)
+        {
+            int.TryParse(request.RouteValues["skillIndex"], out var index);
+            var arsenal = account.Player.Arsenal;
+            if (index < 0 || index >= arsenal.TemporarySkills.Count || arsenal.FreeSlotsCount <= 0)
+            {
+                return ServerErrors.Internal("No such skill in the reserve, or no empty slot in the arsenal.");
+            }
+
+            var slotIndex = Enumerable.Range(Constants.ArsenalSlotsStartIndex, arsenal.FreeSlotsCount + arsenal.OccupiedSlots.Count)
+                .First(i => arsenal.OccupiedSlots.All(s => s.Index != i));
+            var slot = new SkillSlotDTO { Index = slotIndex, Entity = arsenal.TemporarySkills[index].Item };
+            arsenal.TemporarySkills.RemoveAt(index);
+            arsenal.OccupiedSlots.Add(slot);
+            arsenal.FreeSlotsCount--;
+            return ServerResponse.Ok(slot);
+        }
+
+        /// <summary>The arsenal's extra slots, once, for the configuration's price; answers the whole player.</summary>
+        private static ServerResponse UnlockExtraSlots(ServerState state, Account account, ServerRequest request)
+        {
+            var army = state.Configuration.Config.ArmyConfig;
+            if (account.Player.Army.IsArsenalExtraSlotsUnlocked || !ArmyRoutes.TryPay(account, army.ArsenalExtraSlotsPrice))
+            {
+                return ServerErrors.Internal("The extra slots are unlocked already, or the money is short.");
+            }
+
+            account.Player.Army.IsArsenalExtraSlotsUnlocked = true;
+            account.Player.Arsenal.FreeSlotsCount += army.ArsenalExtraSlotsCount;
+            return ServerResponse.Ok(account.Player);
         }
 
         /// <summary>

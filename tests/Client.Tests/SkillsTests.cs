@@ -140,6 +140,48 @@ public class SkillsTests
         }
     }
 
+    [Fact]
+    public void ASkillTakenFromTheReserveGoesIntoTheArsenal()
+    {
+        using (var session = new GameSession(account => account.Player.Arsenal.TemporarySkills.Add(new TemporaryItemDTO<SkillData>
+        {
+            Item = new SkillData { Name = SkillName.Adrenaline, Value = 3 },
+            RemainingTime = System.TimeSpan.FromHours(1),
+        })))
+        {
+            var army = session.Player.Army;
+            var storage = army.SkillTemporaryStorage;
+            var collected = false;
+            storage.SkillCollected += () => collected = true;
+
+            Assert.Equal(CollectTemporarySkillResult.Ok, storage.TryCollectSkill(storage.Skills.Single()));
+
+            Assert.True(session.RunUntil(() => collected));
+            Assert.Equal(0, storage.SkillsCount);
+            Assert.Equal(SkillName.Adrenaline, army.Arsenal.SkillsCollection[Constants.ArsenalSlotsStartIndex].Skill.Name);
+            Assert.Empty(session.Account.Player.Arsenal.TemporarySkills);
+        }
+    }
+
+    [Fact]
+    public void UnlockingTheArsenalsExtraSlotsAddsThemForTheirPrice()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(1000, 1000)))
+        {
+            var arsenal = session.Player.Army.Arsenal;
+            var config = session.Server.State.Configuration.Config.ArmyConfig;
+            var slotsBefore = arsenal.SkillsCollection.SkillSlots.Count;
+            var unlocked = false;
+            arsenal.ArsenalExtraSlotsUnlocked += e => unlocked = true;
+
+            arsenal.UnlockArsenalExtraSlots();
+
+            Assert.True(session.RunUntil(() => unlocked));
+            Assert.Equal(slotsBefore + config.ArsenalExtraSlotsCount, arsenal.SkillsCollection.SkillSlots.Count);
+            Assert.Equal(new Money(1000, 1000) - config.ArsenalExtraSlotsPrice, session.Player.Resources.Money);
+        }
+    }
+
     private static SkillsCollectionsFacade Facade(GameSession session, out Soldier soldier)
     {
         var army = session.Player.Army;
