@@ -107,6 +107,26 @@ public class ArmyTests
     }
 
     [Fact]
+    public void ASquadReorderedByDraggingKeepsItsOrderOnTheServer()
+    {
+        using (var session = new GameSession(account => { GameSession.AddSoldier(account, isFighter: true); GameSession.AddSoldier(account, isFighter: true); }))
+        {
+            var army = session.Player.Army;
+            var first = army.ReadyFighters[0];
+            var second = army.ReadyFighters[1];
+
+            // The drag swaps the two soldiers' places in the squad, then synchronizes.
+            first.FightingSquadIndex = 1;
+            second.FightingSquadIndex = 0;
+            army.SynchronizeSoldiersIndices();
+
+            var server = session.Account.Player.Army.Soldiers;
+            Assert.True(session.RunUntil(() => server.Single(s => s.Id == second.Id).FightingSquadIndex == 0));
+            Assert.Equal(1, server.Single(s => s.Id == first.Id).FightingSquadIndex);
+        }
+    }
+
+    [Fact]
     public void DismissingASoldierRemovesHimFromBothArmies()
     {
         using (var session = new GameSession(account => { GameSession.AddSoldier(account); GameSession.AddSoldier(account); }))
