@@ -141,6 +141,27 @@ public class SkillsTests
     }
 
     [Fact]
+    public void SelfRepairMendsABrokenArsenalSkillForFree()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.Arsenal.OccupiedSlots.Add(new SkillSlotDTO { Index = Constants.ArsenalSlotsStartIndex, Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true } });
+            account.Player.Arsenal.FreeSlotsCount--;
+        }))
+        {
+            var army = session.Player.Army;
+            var skill = army.Arsenal.SkillsCollection[Constants.ArsenalSlotsStartIndex].Skill;
+            Assert.True(skill.IsBroken);
+
+            army.Arsenal.SelfRepairRequest(Constants.ArsenalSlotsStartIndex);
+
+            Assert.True(session.RunUntil(() => !army.Arsenal.SkillsCollection[Constants.ArsenalSlotsStartIndex].Skill.IsBroken));
+            Assert.False(session.Account.Player.Arsenal.OccupiedSlots.Single().Entity.IsBroken);
+            Assert.Equal(0, session.Player.Resources.SkillPoints);
+        }
+    }
+
+    [Fact]
     public void ASkillTakenFromTheReserveGoesIntoTheArsenal()
     {
         using (var session = new GameSession(account => account.Player.Arsenal.TemporarySkills.Add(new TemporaryItemDTO<SkillData>
