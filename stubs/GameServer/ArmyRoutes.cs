@@ -115,7 +115,7 @@ namespace GameServer
         {
             var training = GetNextTraining(state, soldier);
             var distribution = ReadDistribution(request);
-            if (soldier.FreeTrainingsCount <= 0 || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            if (soldier.FreeTrainingsCount <= 0 || training == null || distribution == null || PointsUsed(distribution) > training.TrainingPoints)
             {
                 return ServerErrors.Internal("No free training, or more points than the training gives.");
             }
@@ -131,7 +131,7 @@ namespace GameServer
         {
             var training = GetNextTraining(state, soldier);
             var distribution = ReadDistribution(request);
-            if (soldier.Status != SoldierStatus.Normal || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            if (soldier.Status != SoldierStatus.Normal || training == null || distribution == null || PointsUsed(distribution) > training.TrainingPoints)
             {
                 return ServerErrors.Internal("The soldier is busy, at his last training, or given more points than the training gives.");
             }
@@ -146,6 +146,12 @@ namespace GameServer
             soldier.Training.Timer = new QuickTimer();
             soldier.Training.Timer.Start(training.Duration);
             return SoldierAnswer(account, soldier);
+        }
+
+        /// <summary>Raising a parameter by n costs 1 + 2 + ... + n training points, as the client's distribution counts them.</summary>
+        private static int PointsUsed(IDictionary<BaseParameter, int> distribution)
+        {
+            return distribution.Values.Sum(increase => increase * (increase + 1) / 2);
         }
 
         private static TrainingNumberConfig GetNextTraining(ServerState state, SoldierDTO soldier)

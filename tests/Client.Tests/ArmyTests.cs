@@ -86,6 +86,32 @@ public class ArmyTests
     }
 
     [Fact]
+    public void TrainingPointsGoUpToTheTrainingsAllowanceAndTheServerTakesThem()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var attackBefore = soldier.Attack;
+            var points = new TrainPointsDistribution(new GameConfigProvider(), soldier.Training, new Dictionary<BaseParameter, int>());
+            points.IncrementParameterIncreaseValue(BaseParameter.Defense, 1);
+            points.Reset();
+            while (points.CanInreaseParameter(BaseParameter.Attack))
+            {
+                points.IncrementParameterIncreaseValue(BaseParameter.Attack, 1);
+            }
+
+            Assert.InRange(points.TrainingPointsUsed, points.MaxTrainingPointsAvailable - points.GetParameterIncreaseValue(BaseParameter.Attack), points.MaxTrainingPointsAvailable);
+            Assert.Equal(0, points.GetParameterIncreaseValue(BaseParameter.Defense));
+
+            soldier.TrainSoldier(points.GetParametersIncreaseDistribution());
+
+            var increase = points.GetParameterIncreaseValue(BaseParameter.Attack);
+            Assert.True(session.RunUntil(() => session.Account.Player.Army.Soldiers[0].Attack == attackBefore + increase));
+            Assert.Equal(attackBefore + increase, soldier.Attack);
+        }
+    }
+
+    [Fact]
     public void PaidTrainingCostsCashAndFinishesForGold()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account).FreeTrainingsCount = 0))
