@@ -11,6 +11,7 @@ namespace GameServer
         {
             StartupRoutes.Register(host);
             AccountRoutes.Register(host);
+            BaseRoutes.Register(host);
         }
     }
 }
