@@ -12,6 +12,7 @@ namespace GameServer
             StartupRoutes.Register(host);
             AccountRoutes.Register(host);
             BaseRoutes.Register(host);
+            ShopRoutes.Register(host);
         }
     }
 }
