@@ -1,7 +1,9 @@
 // Stand-in for the game server: the army's and soldiers' paths (squad status, healing, training).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 
@@ -9,7 +11,7 @@ namespace GameServer
 {
     /// <summary>
     /// PUT /api/soldiers/{soldierId}/fighterstatus/{isFighter}, .../healing/complete, .../healing/synchronize,
-    /// .../training/complete and .../training/synchronize, each on the account whose token the request carries.
+    /// .../training/free, .../training/start, .../training/complete and .../training/synchronize, each on the account whose token the request carries.
     /// Finishing a timer early costs the gold the configuration's basic prices ask for the time left.
     /// </summary>
     public static class ArmyRoutes
@@ -22,6 +24,8 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/fighterstatus/{isFighter}", r => OnSoldier(host, r, ChangeFighterStatus));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/healing/complete", r => OnSoldier(host, r, CompleteHealing));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/healing/synchronize", r => OnSoldier(host, r, SynchronizeHealing));
+            host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/free", r => OnSoldier(host, r, UseFreeTraining));
+            host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/start", r => OnSoldier(host, r, StartTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/complete", r => OnSoldier(host, r, CompleteTraining));
             host.Routes.Add("PUT", "/api/soldiers/{soldierId}/training/synchronize", r => OnSoldier(host, r, SynchronizeTraining));
         }
@@ -90,6 +94,62 @@ namespace GameServer
             return SoldierAnswer(account, soldier);
         }
 
+        /// <summary>A free training's points go into the parameters at once; it takes no time and no money.</summary>
+        private static ServerResponse UseFreeTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var training = GetNextTraining(state, soldier);
+            var distribution = ReadDistribution(request);
+            if (soldier.FreeTrainingsCount <= 0 || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            {
+                return ServerErrors.Internal("No free training, or more points than the training gives.");
+            }
+
+            soldier.FreeTrainingsCount--;
+            soldier.Training.ParametersDistribution = distribution;
+            FinishTraining(soldier);
+            return SoldierAnswer(account, soldier);
+        }
+
+        /// <summary>A paid training costs the configuration's cash and runs for its duration; its points count when it ends.</summary>
+        private static ServerResponse StartTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
+        {
+            var training = GetNextTraining(state, soldier);
+            var distribution = ReadDistribution(request);
+            if (soldier.Status != SoldierStatus.Normal || training == null || distribution == null || distribution.Values.Sum() > training.TrainingPoints)
+            {
+                return ServerErrors.Internal("The soldier is busy, at his last training, or given more points than the training gives.");
+            }
+
+            if (!TryPay(account, new Money(0, training.PriceVirtual)))
+            {
+                return ServerErrors.Internal("Not enough cash for the training.");
+            }
+
+            soldier.Status = SoldierStatus.Training;
+            soldier.Training.ParametersDistribution = distribution;
+            soldier.Training.Timer = new QuickTimer();
+            soldier.Training.Timer.Start(training.Duration);
+            return SoldierAnswer(account, soldier);
+        }
+
+        private static TrainingNumberConfig GetNextTraining(ServerState state, SoldierDTO soldier)
+        {
+            return state.Configuration.Config.TrainingNumbersConfig.FirstOrDefault(t => t.Number == soldier.Training.Number + 1);
+        }
+
+        private static Dictionary<BaseParameter, int> ReadDistribution(ServerRequest request)
+        {
+            try
+            {
+                var distribution = ServerJson.Deserialize<Dictionary<BaseParameter, int>>(request.Body);
+                return distribution != null && distribution.Values.All(points => points >= 0) ? distribution : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         private static ServerResponse CompleteTraining(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)
         {
             if (soldier.Status != SoldierStatus.Training || soldier.Training == null)
@@ -102,7 +162,7 @@ namespace GameServer
                 return ServerErrors.Internal("Not enough gold to finish the training.");
             }
 
-            soldier.Status = SoldierStatus.Normal;
+            FinishTraining(soldier);
             return SoldierAnswer(account, soldier);
         }
 
@@ -110,7 +170,7 @@ namespace GameServer
         {
             if (soldier.Status == SoldierStatus.Training && soldier.Training?.Timer != null && soldier.Training.Timer.IsCompleted)
             {
-                soldier.Status = SoldierStatus.Normal;
+                FinishTraining(soldier);
             }
 
             return SoldierAnswer(account, soldier);
@@ -138,7 +198,25 @@ namespace GameServer
         private static void Heal(SoldierDTO soldier)
         {
             soldier.Status = SoldierStatus.Normal;
-            soldier.Wound = null;
+            soldier.Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() };
+        }
+
+        /// <summary>The training's points go into the soldier's parameters; the next training has the next number.</summary>
+        private static void FinishTraining(SoldierDTO soldier)
+        {
+            foreach (var points in soldier.Training.ParametersDistribution ?? new Dictionary<BaseParameter, int>())
+            {
+                switch (points.Key)
+                {
+                    case BaseParameter.Health: soldier.HealthPoints += points.Value; break;
+                    case BaseParameter.Attack: soldier.Attack += points.Value; break;
+                    case BaseParameter.Defence: soldier.Defense += points.Value; break;
+                    case BaseParameter.Accuracy: soldier.Accuracy += points.Value; break;
+                }
+            }
+
+            soldier.Status = SoldierStatus.Normal;
+            soldier.Training = new TrainingDTO { Timer = new QuickTimer(), Number = soldier.Training.Number + 1, ParametersDistribution = new Dictionary<BaseParameter, int>() };
         }
 
         internal static ServerResponse SoldierAnswer(Account account, SoldierDTO soldier)
