@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the recruitment field and the military base (JOBS.md §6, §7), from the program's start.</summary>
+[Collection("Game")]
+public class BaseTests
+{
+    private static void AddSoldiers(Account account, int count)
+    {
+        for (var i = 0; i < count; i++)
+        {
+            GameSession.AddSoldier(account);
+        }
+    }
+
+    [Fact]
+    public void RookiesArriveAndOneIsRecruitedForTheFourthSoldiersCashPrice()
+    {
+        using (var session = new GameSession(account => AddSoldiers(account, 3)))
+        {
+            var field = session.Player.RecruitmentField;
+            Assert.True(session.RunUntil(() => field.GetSoldiersCreationData().Count > 0));
+            var rookie = field.GetSoldiersCreationData()[0];
+            var cash = session.Player.Resources.Money.Virtual;
+            Assert.Equal(300, rookie.RecruitPrice.Virtual);
+
+            field.RecruitTrooper(session.Account.Player.RecruitingField.Rookies[0].Index);
+
+            Assert.True(session.RunUntil(() => session.Player.Army.Soldiers.Length == 4));
+            Assert.Equal(cash - 300, session.Player.Resources.Money.Virtual);
+            Assert.Equal(4, session.Account.Player.Army.Soldiers.Count);
+        }
+    }
+
+    [Fact]
+    public void ARecruitmentTheArmyCannotPayRecruitsNobody()
+    {
+        using (var session = new GameSession(account => { AddSoldiers(account, 3); account.Player.Money = new Money(0, 0); }))
+        {
+            var field = session.Player.RecruitmentField;
+            Assert.True(session.RunUntil(() => field.GetSoldiersCreationData().Count > 0));
+
+            field.RecruitTrooper(session.Account.Player.RecruitingField.Rookies[0].Index);
+
+            session.RunUntil(() => false, 2f);
+            Assert.Equal(3, session.Player.Army.Soldiers.Length);
+            Assert.Equal(3, session.Account.Player.Army.Soldiers.Count);
+        }
+    }
+
+    [Fact]
+    public void CallingNewRookiesNowCostsTheConfiguredCash()
+    {
+        using (var session = new GameSession())
+        {
+            var field = session.Player.RecruitmentField;
+            Assert.True(session.RunUntil(() => field.GetSoldiersCreationData().Count > 0));
+            var before = session.Account.Player.RecruitingField.Rookies;
+            var cash = session.Player.Resources.Money.Virtual;
+
+            field.GenerateRookies();
+
+            Assert.True(session.RunUntil(() => session.Account.Player.RecruitingField.Rookies != before));
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Virtual == cash - 250));
+            Assert.Equal(cash - 250, session.Account.Player.Money.Virtual);
+        }
+    }
+
+    [Fact]
+    public void UpgradingTheStrongBoxInTheShopRaisesItsLevelForItsPrice()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(1000, 100000)))
+        {
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Upgrade).OfType<RoomImprovementProduct>()
+                .Single(p => p.ImprovementName == RoomImprovementName.StrongBox);
+            var config = session.Server.State.Configuration.Config.MilitaryBaseConfig.Rooms.SelectMany(r => r.ImprovementsConfig).Single(i => i.Name == RoomImprovementName.StrongBox);
+            var money = session.Player.Resources.Money;
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => product.ImprovementLevel == 2));
+            Assert.Equal(money - config.GetUpgradeCost(2), session.Player.Resources.Money);
+            Assert.Equal(config.Parameters[0].GetValue(2), session.Player.StrongBox.Capacity);
+        }
+    }
+
+    [Fact]
+    public void CollectingTheStrongBoxPaysADaysIncome()
+    {
+        using (var session = new GameSession(account => account.Player.StrongBox.LastCollect = DateTime.UtcNow.AddDays(-1)))
+        {
+            var strongBox = session.Player.StrongBox;
+            var cash = session.Player.Resources.Money.Virtual;
+            Assert.InRange(strongBox.CurrentCashAmount, 199, 201);
+
+            strongBox.Collect();
+
+            Assert.True(session.RunUntil(() => session.Account.Player.StrongBox.LastCollect > DateTime.UtcNow.AddMinutes(-1)));
+            session.RunUntil(() => false, 0.5f);
+            Assert.InRange(session.Player.Resources.Money.Virtual, cash + 199, cash + 200);
+            Assert.InRange(session.Account.Player.Money.Virtual, cash + 199, cash + 200);
+            Assert.InRange(strongBox.CurrentCashAmount, 0, 1);
+        }
+    }
+}

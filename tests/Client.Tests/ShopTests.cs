@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the shop, the workbench and VIP (JOBS.md §8, §9, §10), from the program's start.</summary>
+[Collection("Game")]
+public class ShopTests
+{
+    private static void AddChest(Account account, ChestQuality quality)
+    {
+        account.Player.Inventory.SlotItems.Add(new ChestSlotItemDTO { SlotIndex = 0, ChestQuality = quality, ItemsCount = 1 });
+    }
+
+    [Fact]
+    public void BuyingACashPackForGoldPaysItsGoldPrice()
+    {
+        using (var session = new GameSession())
+        {
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Resource).Single(p => p.Id == "Allowance");
+            var money = session.Player.Resources.Money;
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == money.Real - 5));
+            Assert.True(session.Player.Resources.Money.Virtual > money.Virtual);
+            Assert.Equal(session.Account.Player.Money, session.Player.Resources.Money);
+        }
+    }
+
+    [Fact]
+    public void OpeningAChestOnTheWorkbenchGivesItsRewardAndUsesItUp()
+    {
+        using (var session = new GameSession(account => AddChest(account, ChestQuality.Gold)))
+        {
+            var workbench = session.Player.Workbench;
+            var item = workbench.GetWorkbenchItems().Single();
+            Assert.Equal(1, item.Count);
+            var opened = false;
+            workbench.ChestOpened += e => opened = true;
+
+            workbench.OpenChest(item.Chest);
+
+            Assert.True(session.RunUntil(() => opened));
+            Assert.False(workbench.HasChests);
+            Assert.Equal(0, session.Account.Player.Inventory.SlotItems.OfType<ChestSlotItemDTO>().Single().ItemsCount);
+        }
+    }
+
+    [Fact]
+    public void TheFreeChestOfTheShopLandsOnTheWorkbenchOnce()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(0, 0)))
+        {
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Chest).Single(p => p.Id == "FreeChest");
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => session.Player.Workbench.HasChests));
+            Assert.Equal(ChestQuality.Gold, session.Player.Workbench.GetWorkbenchItems().Single().Chest.Quality);
+            Assert.False(product.CanAcquire());
+        }
+    }
+
+    [Fact]
+    public void AGoldPurchaseIsRefusedByTheStoreUntilPaid()
+    {
+        GoogleIAB.StandInReset();
+        GoogleIAB.StandInAddProduct(new GoogleSkuInfo { productId = "somecoins", title = "Some coins", price = "$0.99", priceCurrencyCode = "USD", priceAmountMicros = 990000 });
+        using (var session = new GameSession())
+        {
+            Assert.True(session.RunUntil(() => session.Game.Shop.ArePurchasesInitialized));
+            var product = session.Game.Shop.GetShopProducts(p => p.Id == "somecoins").Single();
+            var gold = session.Player.Resources.Money.Real;
+            var failed = false;
+            product.AcquireFailed += p => failed = true;
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => failed));
+            Assert.Equal(gold, session.Player.Resources.Money.Real);
+
+            GoogleIAB.StandInPayNextPurchase("somecoins");
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 100));
+            Assert.Equal(1, session.Account.Player.IAPCount);
+        }
+    }
+
+    [Fact]
+    public void AVipSubscriptionIsBoughtForItsRegularGoldPrice()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(300, 0)))
+        {
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.PowerUp).OfType<VipSubscriptionProduct>().Single(p => p.Id == "VipSubscription1");
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => session.Player.VipSubscription.IsActive));
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == 0));
+            Assert.Equal("VipSubscription1", session.Account.Player.VipSubscription.Id);
+        }
+    }
+}
