@@ -17,6 +17,8 @@ public class VipSubscription : IRunnable, ITimer
     {
         this.Id = id;
         this.timer = timer;
+        // A timer that never started (no subscription) has nothing to expire.
+        this.isExpired = !timer.IsStarted;
     }
 
     /// <summary>

@@ -169,6 +169,8 @@ namespace GameServer
                 HealthPoints = stats.HealthPoints,
                 SkillSlots = slots,
                 Status = SoldierStatus.Healthy,
+                Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() },
+                Training = new TrainingDTO { Timer = new QuickTimer(), ParametersDistribution = new Dictionary<BaseParameter, int>() },
                 FreeTrainingResetsCount = stats.FreeTrainingResetsCount,
             };
         }

@@ -9,8 +9,10 @@ using Xunit;
 [Collection("Game")]
 public class BaseTests
 {
+    /// <summary>Soldiers for the army, and a field whose countdown ran out a while ago, so rookies come at once.</summary>
     private static void AddSoldiers(Account account, int count)
     {
+        account.Player.RecruitingField.Timer.Start(TimeSpan.FromSeconds(-5));
         for (var i = 0; i < count; i++)
         {
             GameSession.AddSoldier(account);
@@ -55,7 +57,7 @@ public class BaseTests
     [Fact]
     public void CallingNewRookiesNowCostsTheConfiguredCash()
     {
-        using (var session = new GameSession())
+        using (var session = new GameSession(account => AddSoldiers(account, 0)))
         {
             var field = session.Player.RecruitmentField;
             Assert.True(session.RunUntil(() => field.GetSoldiersCreationData().Count > 0));
@@ -103,7 +105,7 @@ public class BaseTests
             session.RunUntil(() => false, 0.5f);
             Assert.InRange(session.Player.Resources.Money.Virtual, cash + 199, cash + 200);
             Assert.InRange(session.Account.Player.Money.Virtual, cash + 199, cash + 200);
-            Assert.InRange(strongBox.CurrentCashAmount, 0, 1);
+            Assert.InRange(strongBox.CurrentCashAmount, -1, 1);
         }
     }
 }

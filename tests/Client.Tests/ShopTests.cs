@@ -60,7 +60,7 @@ public class ShopTests
 
             Assert.True(session.RunUntil(() => session.Player.Workbench.HasChests));
             Assert.Equal(ChestQuality.Gold, session.Player.Workbench.GetWorkbenchItems().Single().Chest.Quality);
-            Assert.False(product.CanAcquire());
+            Assert.False(session.Game.Shop.GetShopProducts(ShopProductType.Chest).Single(p => p.Id == "FreeChest").CanAcquire());
         }
     }
 

@@ -18,7 +18,7 @@ namespace Dranera.PocketTroopers.Common
         public bool IsStarted { get; private set; }
 
         /// <summary>
-        /// The time left, never below zero.
+        /// The time left; below zero once the countdown has run out.
         /// </summary>
         public TimeSpan RemainingTime
         {
@@ -29,8 +29,9 @@ namespace Dranera.PocketTroopers.Common
                     return TimeSpan.Zero;
                 }
 
-                TimeSpan remaining = this.endTimeUtc - DateTime.UtcNow;
-                return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
+                // Not clamped at zero: the callers take the server's clock delta off it, and a
+                // clamped value would never reach zero when the server's clock is behind.
+                return this.endTimeUtc - DateTime.UtcNow;
             }
 
             set
