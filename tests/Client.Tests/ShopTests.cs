@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using FyberPlugin;
 using GameServer;
 using Xunit;
 
@@ -102,6 +103,44 @@ public class ShopTests
             Assert.True(session.RunUntil(() => session.Player.VipSubscription.IsActive));
             Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == 0));
             Assert.Equal("VipSubscription1", session.Account.Player.VipSubscription.Id);
+        }
+    }
+    [Fact]
+    public void TheMissingCashIsToppedUpForItsGoldPrice()
+    {
+        using (var session = new GameSession())
+        {
+            var money = session.Player.Resources.Money;
+            var product = session.Game.Shop.GetResourceAqcuiringProduct(PlayerResourceType.Cash, 250);
+            var gold = session.Server.State.Configuration.Config.BasicPricesConfig.GetCashPriceInGold(250, 200);
+            Assert.Equal(gold, (int)product.Price.Amount);
+
+            product.Acquire();
+
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Virtual == money.Virtual + 250));
+            Assert.Equal(money.Real - gold, session.Player.Resources.Money.Real);
+        }
+    }
+
+    [Fact]
+    public void AWatchedVideoPaysGoldAndNoVideoPaysNothing()
+    {
+        Fyber.StandInClearVideos();
+        using (var session = new GameSession())
+        {
+            var gold = session.Player.Resources.Money.Real;
+            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
+            Start.SceneObjects.Create<UIHintController>();
+
+            videos.ShowCoinsVideo();
+            session.RunUntil(() => false, 2f);
+            Assert.Equal(gold, session.Account.Player.Money.Real);
+
+            Fyber.StandInMakeVideoAvailable();
+            videos.ShowCoinsVideo();
+
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 5));
+            Assert.Equal(gold + 5, session.Account.Player.Money.Real);
         }
     }
 }
