@@ -143,4 +143,21 @@ public class ShopTests
             Assert.Equal(gold + 5, session.Account.Player.Money.Real);
         }
     }
+    [Fact]
+    public void AnExpiredVipSubscriptionIsSynchronizedOnceAndEnds()
+    {
+        var timer = new QuickTimer();
+        timer.Start(System.TimeSpan.FromSeconds(-5));
+        using (var session = new GameSession(account => account.Player.VipSubscription = new VipSubscriptionDTO { Id = "VipSubscription1", Timer = timer }))
+        {
+            var synchronizations = 0;
+            session.Server.Logged += line => synchronizations += line.Contains("vipsubscription/synchronize") ? 1 : 0;
+
+            Assert.True(session.RunUntil(() => session.Account.Player.VipSubscription == null));
+            session.RunUntil(() => false, 5f);
+
+            Assert.False(session.Player.VipSubscription.IsActive);
+            Assert.InRange(synchronizations, 0, 1);
+        }
+    }
 }
