@@ -108,4 +108,19 @@ public class BaseTests
             Assert.InRange(strongBox.CurrentCashAmount, -1, 1);
         }
     }
+    [Fact]
+    public void TheRadarWaitsForTheArsenalsSecondLevel()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(0, 100000)))
+        {
+            RoomImprovementProduct Product(RoomImprovementName name) => session.Game.Shop.GetShopProducts(ShopProductType.Upgrade)
+                .OfType<RoomImprovementProduct>().Single(p => p.ImprovementName == name);
+            Assert.False(Product(RoomImprovementName.Radar).CanAcquire());
+
+            Product(RoomImprovementName.ArsenalLevel).Acquire();
+
+            Assert.True(session.RunUntil(() => Product(RoomImprovementName.ArsenalLevel).ImprovementLevel == 2));
+            Assert.True(Product(RoomImprovementName.Radar).CanAcquire());
+        }
+    }
 }
