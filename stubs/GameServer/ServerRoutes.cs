@@ -13,6 +13,8 @@ namespace GameServer
             AccountRoutes.Register(host);
             ArmyRoutes.Register(host);
             SkillRoutes.Register(host);
+            BaseRoutes.Register(host);
+            ShopRoutes.Register(host);
         }
     }
 }
