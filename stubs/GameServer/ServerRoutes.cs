@@ -11,6 +11,7 @@ namespace GameServer
         {
             StartupRoutes.Register(host);
             AccountRoutes.Register(host);
+            SocialRoutes.Register(host);
         }
     }
 }

@@ -1,0 +1,213 @@
+// Stand-in for the game server: the inbox, leaderboards, friends, social network, rename and reset paths.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dranera.PocketTroopers.Communication;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Inbox (GET /api/notifications/inbox, PUT .../{id}/collect, PUT .../collectAll), leaderboards and
+    /// friends' stats, connecting and relinking a VK account, validating and changing the army's name
+    /// (priced from the configuration's PlayerRenamePrices) and resetting the game's progress.
+    /// Every path needs the token of a registered account in the Authentication header.
+    /// </summary>
+    public static class SocialRoutes
+    {
+        public const int LeaderboardSize = 100;
+
+        public static void Register(GameServerHost host)
+        {
+            var state = host.State;
+            host.Routes.Add("GET", "/api/notifications/inbox", r => Authorized(state, r, a => ServerResponse.Ok(SocialAccount.Of(a).Notifications.ToArray())));
+            host.Routes.Add("PUT", "/api/notifications/collectAll", r => Authorized(state, r, a => Collect(a, n => true)));
+            host.Routes.Add("PUT", "/api/notifications/{id}/collect", r => Authorized(state, r, a => Collect(a, n => n.Id == r.RouteValues["id"])));
+            host.Routes.Add("GET", "/api/leaderboards/get", r => Authorized(state, r, a => ServerResponse.Ok(Leaderboards(state, a))));
+            host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a).Select(Stats).ToArray())));
+            host.Routes.Add("POST", "/api/account/vk/connect", r => Authorized(state, r, a => ConnectVk(state, a, r, false)));
+            host.Routes.Add("POST", "/api/account/vk/relink", r => Authorized(state, r, a => ConnectVk(state, a, r, true)));
+            host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, ReadName(r)))));
+            host.Routes.Add("PUT", "/api/players/rename", r => Authorized(state, r, a => Rename(state, a, ReadName(r))));
+            host.Routes.Add("POST", "/api/players/reset", r => Authorized(state, r, a => Reset(state, a)));
+        }
+
+        private static ServerResponse Authorized(ServerState state, ServerRequest request, Func<Account, ServerResponse> handler)
+        {
+            if (!state.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
+            {
+                return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player has this token.");
+            }
+
+            return handler(account);
+        }
+
+        /// <summary>Removes the notifications and credits the rewards they carry (a ladder result's).</summary>
+        private static ServerResponse Collect(Account account, Func<NotificationDTO, bool> which)
+        {
+            var player = account.Player;
+            var notifications = SocialAccount.Of(account).Notifications;
+            foreach (var notification in notifications.Where(which).ToList())
+            {
+                var reward = (notification as LadderResultNotificationDTO)?.LadderReward;
+                if (reward != null)
+                {
+                    player.Money = player.Money + reward.Money;
+                    player.SkillPoints += reward.SkillPoints;
+                    player.GameRating += reward.GameRating;
+                }
+
+                notifications.Remove(notification);
+            }
+
+            return ServerResponse.Ok(new CollectNotificationResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, Arsenal = player.Arsenal });
+        }
+
+        /// <summary>Every player by rating: all of them, those near the player's rating, and the player's country.</summary>
+        private static LeaderboardsDTO Leaderboards(ServerState state, Account account)
+        {
+            var ranked = state.Accounts.Select(a => a.Player).OrderByDescending(p => p.GameRating).ThenByDescending(p => p.BattlesWon).ToList();
+            var position = ranked.IndexOf(account.Player);
+            var near = ranked.Skip(Math.Max(0, position - LeaderboardSize / 2)).Take(LeaderboardSize);
+            return new LeaderboardsDTO
+            {
+                GlobalLeaderboard = ranked.Take(LeaderboardSize).Select(Stats).ToList(),
+                RankLeaderboard = near.Select(Stats).ToList(),
+                LocalLeaderboard = ranked.Where(p => p.Country == account.Player.Country).Take(LeaderboardSize).Select(Stats).ToList(),
+            };
+        }
+
+        /// <summary>The accounts whose VK id is among the friends the player's last connect sent.</summary>
+        private static IEnumerable<PlayerDTO> Friends(ServerState state, Account account)
+        {
+            var friends = SocialAccount.Of(account).Friends;
+            return state.Accounts.Select(a => a.Player).Where(p => p.SocialConnections?.Vk != null && friends.Contains(p.SocialConnections.Vk.InternalId));
+        }
+
+        private static PlayerStatsDTO Stats(PlayerDTO player)
+        {
+            var connections = player.SocialConnections ?? new SocialConnectionsDTO();
+            return new PlayerStatsDTO
+            {
+                PlayerId = player.Id,
+                PlayerName = player.Name,
+                VkId = connections.Vk?.InternalId,
+                FacebookId = connections.Facebook?.InternalId,
+                GameCenterId = connections.GameCenter?.InternalId,
+                GoogleId = connections.Google?.InternalId,
+                BattlesWon = player.BattlesWon,
+                CampaignMissionId = player.CampaignProgress?.MissionId,
+                Country = player.Country,
+                GameRating = player.GameRating,
+            };
+        }
+
+        /// <summary>
+        /// Binds the VK id to the account and pays the configuration's ConnectReward the first time. An id
+        /// bound to another account answers SocialDeviceAlreadyExistAndHasActiveSocialAccount, unless relinking,
+        /// which takes it from that account.
+        /// </summary>
+        private static ServerResponse ConnectVk(ServerState state, Account account, ServerRequest request, bool relink)
+        {
+            SocialConnectRequestDTO connect;
+            try
+            {
+                connect = ServerJson.Deserialize<SocialConnectRequestDTO>(request.Body);
+            }
+            catch (Exception)
+            {
+                connect = null;
+            }
+
+            if (connect == null || string.IsNullOrEmpty(connect.SocialId))
+            {
+                return ServerErrors.Api(ApiErrorCode.InvalidDtoForConnectToSocialNetworkOperationRequest, "The connect names no social id.");
+            }
+
+            var owner = state.Accounts.FirstOrDefault(a => a != account && a.Player.SocialConnections?.Vk?.InternalId == connect.SocialId);
+            if (owner != null)
+            {
+                if (!relink)
+                {
+                    return ServerResponse.Json(
+                        new SocialConnectResponseError
+                        {
+                            Code = ApiErrorCode.SocialDeviceAlreadyExistAndHasActiveSocialAccount,
+                            Message = "The VK account plays another army.",
+                            DeviceArmyName = account.Player.Name,
+                            SocialAccountArmyName = owner.Player.Name,
+                        },
+                        ServerErrors.Conflict);
+                }
+
+                owner.Player.SocialConnections.Vk = null;
+            }
+
+            var player = account.Player;
+            player.SocialConnections = player.SocialConnections ?? new SocialConnectionsDTO();
+            player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = connect.SocialId, Groups = player.SocialConnections.Vk?.Groups ?? new List<string>() };
+            var social = SocialAccount.Of(account);
+            social.Friends.Clear();
+            social.Friends.AddRange(connect.Friends ?? new List<string>());
+            if (social.RewardedNetworks.Add("vk") && state.Configuration.Config.SocialConfig != null)
+            {
+                player.Money = player.Money + state.Configuration.Config.SocialConfig.ConnectReward;
+            }
+
+            return ServerResponse.Ok(new SocialConnectResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, SocialConnection = player.SocialConnections.Vk });
+        }
+
+        private static string ReadName(ServerRequest request)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(request.Body) ? null : ServerJson.Deserialize<string>(request.Body);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>A name is valid when, trimmed, it is not empty and no other army has it.</summary>
+        private static Dranera.PocketTroopers.Common.ValidateNameResult ValidateName(ServerState state, Account account, string name)
+        {
+            var trimmed = (name ?? string.Empty).Trim();
+            var taken = state.Accounts.Any(a => a != account && string.Equals(a.Player.Name, trimmed, StringComparison.OrdinalIgnoreCase));
+            return new Dranera.PocketTroopers.Common.ValidateNameResult { IsValid = trimmed.Length > 0 && !taken, ResultName = trimmed };
+        }
+
+        /// <summary>Renames the army for the configured price of its next renaming.</summary>
+        private static ServerResponse Rename(ServerState state, Account account, string name)
+        {
+            var player = account.Player;
+            var validation = ValidateName(state, account, name);
+            var price = state.Configuration.Config.BasicPricesConfig.GetPlayerRenamePrice(player.RenamesCount + 1);
+            if (!validation.IsValid || player.Money.Real < price.Real || player.Money.Virtual < price.Virtual)
+            {
+                return ServerErrors.Internal("The army can't take the name " + name + ".");
+            }
+
+            player.Money = player.Money - price;
+            player.RenamesCount++;
+            player.Name = validation.ResultName;
+            return ServerResponse.Ok(new RenameResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, ChangedName = player.Name });
+        }
+
+        /// <summary>Starts the account over from the configuration, keeping its id, token and name.</summary>
+        private static ServerResponse Reset(ServerState state, Account account)
+        {
+            var player = account.Player;
+            var fresh = NewAccount.Create(new RegisterRequestDTO { DeviceId = account.DeviceId, ArmyName = player.Name, Country = player.Country }, state.Configuration.Config).Player;
+            foreach (var property in typeof(PlayerDTO).GetProperties().Where(p => p.CanWrite && p.Name != nameof(PlayerDTO.Id) && p.Name != nameof(PlayerDTO.AuthToken)))
+            {
+                property.SetValue(player, property.GetValue(fresh));
+            }
+
+            var social = SocialAccount.Of(account);
+            social.Notifications.Clear();
+            social.Friends.Clear();
+            return ServerResponse.Ok(new object());
+        }
+    }
+}
