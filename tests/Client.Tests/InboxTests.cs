@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the inbox (JOBS.md §22), from the program's start.</summary>
+[Collection("Game")]
+public class InboxTests
+{
+    private static LadderResultNotificationDTO LadderResult(string id, int gold)
+    {
+        return new LadderResultNotificationDTO { Id = id, LadderName = "ladder", LadderReward = new PlayerReward { Money = new Money(gold, 0) } };
+    }
+
+    [Fact]
+    public void CollectingAMessageCreditsItsRewardAndLeavesTheInbox()
+    {
+        using (var session = new GameSession(account => SocialAccount.Of(account).Notifications.Add(LadderResult("n1", 7))))
+        {
+            var inbox = session.Player.Inbox;
+            inbox.LoadMessages();
+            Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
+            var message = Assert.IsType<LadderResultInboxMessage>(inbox.Messages[0]);
+            var gold = session.Player.Resources.Money.Real;
+
+            message.ApplyAction();
+
+            Assert.Empty(inbox.Messages);
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 7));
+            Assert.Empty(SocialAccount.Of(session.Account).Notifications);
+        }
+    }
+
+    [Fact]
+    public void ATextMessageIsReadInThePlayersLanguage()
+    {
+        var text = new TextNotificationDTO { Id = "t1", LocalizedText = new Dictionary<string, string> { { "German", "Hallo" }, { I2.Loc.LocalizationManager.CurrentLanguage ?? "English", "Hello" } } };
+        using (var session = new GameSession(account => SocialAccount.Of(account).Notifications.Add(text)))
+        {
+            var inbox = session.Player.Inbox;
+            inbox.LoadMessages();
+            Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
+
+            Assert.Equal("Hello", Assert.IsType<TextMessage>(inbox.Messages.Single()).Text);
+        }
+    }
+
+    [Fact]
+    public void CollectingAllCreditsEveryReward()
+    {
+        using (var session = new GameSession(account =>
+        {
+            SocialAccount.Of(account).Notifications.Add(LadderResult("n1", 3));
+            SocialAccount.Of(account).Notifications.Add(LadderResult("n2", 4));
+        }))
+        {
+            var gold = session.Player.Resources.Money.Real;
+            CollectNotificationEventArgs collected = null;
+            var operation = session.Game.ComponentContainer.GetComponent<IPlayerComponent>().CollectAllInboxNotifications();
+            operation.Succeeded += e => collected = e;
+            operation.Send();
+
+            Assert.True(session.RunUntil(() => collected != null));
+            Assert.Equal(gold + 7, collected.Money.Real);
+        }
+    }
+}

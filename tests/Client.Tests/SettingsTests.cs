@@ -1,0 +1,91 @@
+using System.Reflection;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs of the settings (JOBS.md §25), from the program's start.</summary>
+[Collection("Game")]
+public class SettingsTests
+{
+    [Fact]
+    public void RenamingTheArmyValidatesThenChangesTheName()
+    {
+        using (var session = new GameSession())
+        {
+            var name = session.Player.Name;
+            NameValidatedEventArgs validated = null;
+            name.Validated += e => validated = e;
+
+            name.Validate("  Iron Wolves ");
+
+            Assert.True(session.RunUntil(() => validated != null));
+            Assert.True(validated.IsValid);
+            name.Change(validated.ResultName);
+            Assert.True(session.RunUntil(() => name.Value == "Iron Wolves"));
+            Assert.Equal("Iron Wolves", session.Account.Player.Name);
+        }
+    }
+
+    [Fact]
+    public void ANameAnotherArmyHasIsNotValid()
+    {
+        using (var session = new GameSession())
+        {
+            session.Server.State.AddAccount(NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Taken" }, session.Server.State.Configuration.Config));
+            NameValidatedEventArgs validated = null;
+            session.Player.Name.Validated += e => validated = e;
+
+            session.Player.Name.Validate("taken");
+
+            Assert.True(session.RunUntil(() => validated != null));
+            Assert.False(validated.IsValid);
+        }
+    }
+
+    [Fact]
+    public void TheSecondRenamingCostsTheConfiguredPrice()
+    {
+        using (var session = new GameSession(account => account.Player.RenamesCount = 1))
+        {
+            var name = session.Player.Name;
+            var price = name.NameChangePrice;
+            var money = session.Player.Resources.Money;
+            Assert.Equal(50, price.Real);
+
+            name.Change("Second");
+
+            Assert.True(session.RunUntil(() => name.Value == "Second"));
+            Assert.Equal(money - price, session.Player.Resources.Money);
+        }
+    }
+
+    [Fact]
+    public void TurningTheSoundSliderOffMutesTheSound()
+    {
+        using (var session = new GameSession())
+        {
+            var tab = new GameObject("GeneralSettingsTab");
+            tab.SetActive(false);
+            var settings = tab.AddComponent<GeneralSettingsTab>();
+            var sound = tab.AddComponent<UISlider>();
+            Serialize(settings, typeof(GeneralSettingsTab), "soundCheckbox", sound);
+            Serialize(settings, typeof(GeneralSettingsTab), "musicCheckbox", new GameObject("Music").AddComponent<UISlider>());
+            Serialize(settings, typeof(SettingsTab), "tabPage", tab.AddComponent<UIScrollListPage>());
+            tab.SetActive(true);
+            Assert.Equal(1f, sound.value);
+
+            sound.value = 0f;
+
+            Assert.False(PersistentGenericSingleton<AudioController>.Instance.SoundEnabled);
+            Assert.True(PersistentGenericSingleton<AudioController>.Instance.MusicEnabled);
+        }
+    }
+
+    /// <summary>Sets a serialized field as the engine does when it loads the scene.</summary>
+    private static void Serialize(object target, System.Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+    }
+}

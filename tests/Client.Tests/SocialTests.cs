@@ -1,0 +1,48 @@
+using System.Linq;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the leaderboards and the social networks (JOBS.md §21, §23), from the program's start.</summary>
+[Collection("Game")]
+public class SocialTests
+{
+    [Fact]
+    public void TheLeaderboardsRankThePlayersByRating()
+    {
+        using (var session = new GameSession(account => account.Player.GameRating = 10))
+        {
+            var rival = NewAccount.Create(new RegisterRequestDTO { DeviceId = "rival", ArmyName = "Rival" }, session.Server.State.Configuration.Config);
+            rival.Player.GameRating = 20;
+            session.Server.State.AddAccount(rival);
+            var storage = session.Game.LeaderboardsStorage;
+            var updated = false;
+            storage.Updated += () => updated = true;
+
+            storage.Update();
+
+            Assert.True(session.RunUntil(() => updated));
+            Assert.Equal(new[] { "Rival", session.Player.Name.Value }, storage.LeaderboardsData.GlobalLeaderboard.Select(s => s.PlayerName));
+        }
+    }
+
+    [Fact]
+    public void ConnectingVkBindsTheTestUserAndPaysTheFirstConnectReward()
+    {
+        using (var session = new GameSession())
+        {
+            var connections = session.Player.SocialConnections;
+            var vk = connections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var money = session.Player.Resources.Money;
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+
+            vk.Connect();
+
+            Assert.True(session.RunUntil(() => connected));
+            Assert.Equal(money + vk.FirstConnectReward, session.Player.Resources.Money);
+            Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
+            Assert.True(connections.IsConnected(SocialNetworkName.Vk));
+        }
+    }
+}
