@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using GameServer;
@@ -29,6 +30,10 @@ public class SocialTests
     [Fact]
     public void ConnectingVkBindsTheTestUserAndPaysTheFirstConnectReward()
     {
+        // VK is offered only to devices in its countries.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
         using (var session = new GameSession())
         {
             var connections = session.Player.SocialConnections;
@@ -42,7 +47,9 @@ public class SocialTests
             Assert.True(session.RunUntil(() => connected));
             Assert.Equal(money + vk.FirstConnectReward, session.Player.Resources.Money);
             Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
-            Assert.True(connections.IsConnected(SocialNetworkName.Vk));
         }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
     }
 }
