@@ -62,6 +62,23 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ResettingTheProgressStartsTheArmyOverAndLeavesTheBase()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.Money = new Money(999, 9999);
+            account.Player.GameRating = 300;
+        }))
+        {
+            session.Player.ResetGameProgress();
+
+            Assert.True(session.RunUntil(() => session.Game.CurrentLocation is UnauthorizedLocation));
+            Assert.Equal(NewAccount.StartMoney, session.Account.Player.Money);
+            Assert.Equal(0, session.Account.Player.GameRating);
+        }
+    }
+
+    [Fact]
     public void TurningTheSoundSliderOffMutesTheSound()
     {
         using (var session = new GameSession())

@@ -52,4 +52,32 @@ public class SocialTests
         CultureInfo.CurrentCulture = culture;
         CultureInfo.CurrentCulture.ClearCachedData();
     }
+
+    [Fact]
+    public void AVkAccountOfAnotherArmyIsNotConnectedWithoutARelink()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
+            other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString() };
+            session.Server.State.AddAccount(other);
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var money = session.Player.Resources.Money;
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+
+            vk.Connect();
+
+            Assert.False(session.RunUntil(() => connected, 2f));
+            Assert.Equal(money, session.Player.Resources.Money);
+            Assert.Null(session.Account.Player.SocialConnections.Vk);
+            Assert.NotNull(other.Player.SocialConnections.Vk);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
 }
