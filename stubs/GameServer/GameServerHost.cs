@@ -36,6 +36,9 @@ namespace GameServer
 
         public int Port { get; private set; }
 
+        /// <summary>Test hook: this many next requests are answered 503 Service Unavailable, as by a server in maintenance.</summary>
+        public int UnavailableRequests { get; set; }
+
         /// <summary>The address the client's settings point at, e.g. http://127.0.0.1:50123 (no trailing slash).</summary>
         public string BaseUrl => "http://127.0.0.1:" + Port;
 
@@ -111,7 +114,8 @@ namespace GameServer
             ServerResponse response;
             lock (gate)
             {
-                response = Handle(request);
+                response = UnavailableRequests > 0 ? new ServerResponse(503, string.Empty) : Handle(request);
+                UnavailableRequests = Math.Max(0, UnavailableRequests - 1);
             }
 
             Logged?.Invoke($"[server] {request.Method} {request.Path} -> {response.StatusCode}");
