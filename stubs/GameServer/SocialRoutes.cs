@@ -8,8 +8,8 @@ using Dranera.PocketTroopers.Communication.DataTransferObjects;
 namespace GameServer
 {
     /// <summary>
-    /// Inbox (GET /api/notifications/inbox, PUT .../{id}/collect, PUT .../collectAll), leaderboards and
-    /// friends' stats, connecting and relinking a VK account, validating and changing the army's name
+    /// Inbox (GET /api/notifications/inbox, PUT .../{id}/collect, PUT .../collectAll), leaderboards,
+    /// friends' stats and armies, connecting and relinking a VK account, validating and changing the army's name
     /// (priced from the configuration's PlayerRenamePrices) and resetting the game's progress.
     /// Every path needs the token of a registered account in the Authentication header.
     /// </summary>
@@ -25,6 +25,7 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/notifications/{id}/collect", r => Authorized(state, r, a => Collect(a, n => n.Id == r.RouteValues["id"])));
             host.Routes.Add("GET", "/api/leaderboards/get", r => Authorized(state, r, a => ServerResponse.Ok(Leaderboards(state, a))));
             host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a).Select(Stats).ToArray())));
+            host.Routes.Add("GET", "/api/social/friends/{id}", r => Authorized(state, r, a => FriendArmy(state, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/account/vk/connect", r => Authorized(state, r, a => ConnectVk(state, a, r, false)));
             host.Routes.Add("POST", "/api/account/vk/relink", r => Authorized(state, r, a => ConnectVk(state, a, r, true)));
             host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, ReadName(r)))));
@@ -82,6 +83,18 @@ namespace GameServer
         {
             var friends = SocialAccount.Of(account).Friends;
             return state.Accounts.Select(a => a.Player).Where(p => p.SocialConnections?.Vk != null && friends.Contains(p.SocialConnections.Vk.InternalId));
+        }
+
+        /// <summary>The army of the player with this game id, as a friend sees it from the leaderboard.</summary>
+        private static ServerResponse FriendArmy(ServerState state, string playerId)
+        {
+            var friend = state.Accounts.FirstOrDefault(a => a.Player.Id == playerId);
+            if (friend == null)
+            {
+                return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No player has the id " + playerId + ".");
+            }
+
+            return ServerResponse.Ok(friend.Player.Army);
         }
 
         private static PlayerStatsDTO Stats(PlayerDTO player)

@@ -28,6 +28,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void AFriendsArmyIsShownFromTheLeaderboard()
+    {
+        using (var session = new GameSession())
+        {
+            var friend = NewAccount.Create(new RegisterRequestDTO { DeviceId = "friend", ArmyName = "Friend" }, session.Server.State.Configuration.Config);
+            GameSession.AddSoldier(friend);
+            GameSession.AddSoldier(friend);
+            session.Server.State.AddAccount(friend);
+            FriendArmyReceivedEventArgs loaded = null;
+            session.Player.SocialConnections.FriendArmyLoaded += e => loaded = e;
+
+            session.Player.SocialConnections.LoadFriendArmy(friend.Player.Id);
+
+            Assert.True(session.RunUntil(() => loaded != null));
+            Assert.Equal(2, loaded.Soldiers.Length);
+        }
+    }
+
+    [Fact]
     public void ConnectingVkBindsTheTestUserAndPaysTheFirstConnectReward()
     {
         // VK is offered only to devices in its countries.
