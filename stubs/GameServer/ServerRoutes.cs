@@ -13,6 +13,7 @@ namespace GameServer
             AccountRoutes.Register(host);
             SocialRoutes.Register(host);
             ArmyRoutes.Register(host);
+            SkillRoutes.Register(host);
         }
     }
 }
