@@ -31,6 +31,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
+            MissionRoutes.FillMissions(account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO
             {
                 Player = account.Player,
