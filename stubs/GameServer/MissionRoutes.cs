@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Configuration;
+using Dranera.PocketTroopers.Common.Simulation;
+using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 
 namespace GameServer
@@ -22,8 +25,209 @@ namespace GameServer
 
         public static MissionsConfig Config => Missions.Value;
 
+        /// <summary>The time the player has to prepare a wave before it starts by itself.</summary>
+        public static readonly TimeSpan PreparingTime = TimeSpan.FromMinutes(1);
+
         public static void Register(GameServerHost host)
         {
+            host.Routes.Add("POST", "/api/battles/campaign/initiate", r => OnAccount(host, r, InitiateCampaign));
+            host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
+            host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
+            host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
+            host.Routes.Add("GET", "/api/battles/raid/opponents", r => OnAccount(host, r, GetRaidOpponents));
+            host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => OnAccount(host, r, RerollRaidOpponent));
+            host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => OnAccount(host, r, InitiateRaid));
+        }
+
+        private static ServerResponse OnAccount(GameServerHost host, ServerRequest request, Func<ServerState, Account, ServerRequest, ServerResponse> handler)
+        {
+            if (!host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
+            {
+                return ServerErrors.Internal("The request carries no known token.");
+            }
+
+            return handler(host.State, account, request);
+        }
+
+        private static MissionSummaryDTO Find(IEnumerable<MissionSummaryDTO> missions, ServerRequest request)
+        {
+            return missions.FirstOrDefault(m => m.Id == request.RouteValues["missionId"]);
+        }
+
+        /// <summary>The campaign's battle is always its current mission.</summary>
+        private static ServerResponse InitiateCampaign(ServerState state, Account account, ServerRequest request)
+        {
+            var progress = account.Player.CampaignProgress;
+            if (progress == null || progress.IsCompleted)
+            {
+                return ServerErrors.Internal("The campaign has no mission left.");
+            }
+
+            return Initiate(state, account, BattleType.Campaign, Config.Campaign.FirstOrDefault(m => m.Id == progress.MissionId));
+        }
+
+        /// <summary>Starts the mission's battle: the player's squad against the mission's enemies, in one wave.</summary>
+        private static ServerResponse Initiate(ServerState state, Account account, BattleType battleType, MissionSummaryDTO mission)
+        {
+            if (mission == null)
+            {
+                return ServerErrors.Internal("No such mission.");
+            }
+
+            var enemies = new List<AbstractSoldierDTO>();
+            foreach (var enemy in mission.Enemies ?? new List<MissionEnemySummaryDTO>())
+            {
+                for (var i = 0; i < enemy.Count; i++)
+                {
+                    enemies.Add(enemy.Enemy);
+                }
+            }
+
+            var location = battleType == BattleType.Campaign ? BattleLocationName.CampaignTrainingArea : BattleLocationName.Forest;
+            return StartBattle(state, account, battleType, location, mission.Id, mission.Name, enemies, mission.Reward);
+        }
+
+        private static ServerResponse StartBattle(ServerState state, Account account, BattleType battleType, BattleLocationName location, string missionId, string enemyName, List<AbstractSoldierDTO> enemies, PlayerReward reward)
+        {
+            var fighters = account.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).ToList();
+            if (fighters.Count == 0)
+            {
+                return ServerErrors.Internal("The squad has no fighters.");
+            }
+
+            if (account.Player.BattlePreparingState != null)
+            {
+                return ServerErrors.Internal("A battle is already going on.");
+            }
+
+            var config = state.Configuration.Config;
+            var timer = new QuickTimer();
+            timer.Start(PreparingTime);
+            var battle = new BattlePreparingStateDTO
+            {
+                BattleType = battleType,
+                LocationBack = new BattleLocationBack(location),
+                BattleInfo = new BattleInfo
+                {
+                    AttackerSquad = Squad(config, Camp.Attacker, account.Player.Name, fighters.Cast<AbstractSoldierDTO>().ToList()),
+                    DefenderSquad = Squad(config, Camp.Enemy, enemyName, enemies),
+                    WaveIndex = 0,
+                },
+                PreparingTimer = timer,
+                WaveIndex = 0,
+                WavesCount = 1,
+                CurrentReward = reward,
+                MissionId = missionId,
+            };
+            account.Player.BattlePreparingState = battle;
+            return ServerResponse.Ok(battle);
+        }
+
+        /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
+        private static SquadInfo Squad(ClientConfig config, Camp camp, string name, List<AbstractSoldierDTO> soldiers)
+        {
+            var squad = new SquadInfo
+            {
+                Camp = camp,
+                Name = name,
+                Healing = NoConsumable(),
+                Resurrection = NoConsumable(),
+                AirStrike = NoConsumable(),
+                FriendHelp = NoConsumable(),
+            };
+            for (var i = 0; i < soldiers.Count; i++)
+            {
+                var soldier = soldiers[i];
+                var health = soldier.HealthPoints * (config.ArmyConfig?.HealthPerHealthPoint ?? 1);
+                squad.Soldiers.Add(new SoldierInfo(new SoldierIdentity(camp == Camp.Attacker ? soldier.Id : i + 1, camp))
+                {
+                    FullName = soldier.FullName,
+                    Class = soldier.Class,
+                    Genome = soldier.Genome,
+                    StartLevel = soldier.Level,
+                    HealthPoints = soldier.HealthPoints,
+                    Attack = soldier.Attack,
+                    Defense = soldier.Defense,
+                    Accuracy = soldier.Accuracy,
+                    MaxHealth = health,
+                    Health = health,
+                    Skills = new List<SkillInfo>(),
+                    BrokenSkills = new List<SkillData>(),
+                    SkillRewards = new List<SkillData>(),
+                    MoneyBonus = Money.Zero,
+                });
+            }
+
+            return squad;
+        }
+
+        private static BattleConsumableAction NoConsumable()
+        {
+            return new BattleConsumableAction { CurrentCount = 0, MaxCount = 0, RefillPrice = Money.Zero };
+        }
+
+        /// <summary>The other players with a squad, as many as the raid progress keeps.</summary>
+        private static ServerResponse GetRaidOpponents(ServerState state, Account account, ServerRequest request)
+        {
+            var opponents = state.Accounts.Where(a => a != account && a.Player.Army.Soldiers.Any(s => s.IsFighter)).Take(RaidOpponentsCount).ToList();
+            if (opponents.Count == 0)
+            {
+                return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No other player has a squad.");
+            }
+
+            account.Player.RaidProgress.Opponents = opponents.Select(a => a.Player.Id).ToList();
+            return ServerResponse.Ok(opponents.Select(a => RaidOpponent(state, a)).ToArray());
+        }
+
+        /// <summary>Swaps the opponent for another player with a squad who is not in the list yet.</summary>
+        private static ServerResponse RerollRaidOpponent(ServerState state, Account account, ServerRequest request)
+        {
+            var list = account.Player.RaidProgress.Opponents;
+            var index = list.IndexOf(request.RouteValues["opponentId"]);
+            var next = state.Accounts.FirstOrDefault(a => a != account && !list.Contains(a.Player.Id) && a.Player.Army.Soldiers.Any(s => s.IsFighter));
+            if (index < 0 || next == null)
+            {
+                return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No other opponent.");
+            }
+
+            list[index] = next.Player.Id;
+            return ServerResponse.Ok(RaidOpponent(state, next));
+        }
+
+        private static ServerResponse InitiateRaid(ServerState state, Account account, ServerRequest request)
+        {
+            var opponentId = request.RouteValues["opponentId"];
+            var opponent = state.Accounts.FirstOrDefault(a => a.Player.Id == opponentId && account.Player.RaidProgress.Opponents.Contains(opponentId));
+            if (opponent == null || !int.TryParse(request.RouteValues["location"], out var location))
+            {
+                return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No opponent " + opponentId + ".");
+            }
+
+            var fighters = opponent.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).Cast<AbstractSoldierDTO>().ToList();
+            return StartBattle(state, account, BattleType.Arena, (BattleLocationName)location, null, opponent.Player.Name, fighters, RaidReward(state, opponent));
+        }
+
+        /// <summary>How many opponents the battle map shows at once.</summary>
+        public const int RaidOpponentsCount = 3;
+
+        private static RaidOpponentDTO RaidOpponent(ServerState state, Account opponent)
+        {
+            return new RaidOpponentDTO
+            {
+                Id = opponent.Player.Id,
+                Name = opponent.Player.Name,
+                GameRating = opponent.Player.GameRating,
+                PossibleReward = RaidReward(state, opponent),
+                RerollRemainingTime = TimeSpan.Zero,
+                Soldiers = opponent.Player.Army.Soldiers.Where(s => s.IsFighter).ToList(),
+            };
+        }
+
+        /// <summary>The reward base of the opponent's rank, as the ranks' configuration gives it.</summary>
+        private static PlayerReward RaidReward(ServerState state, Account opponent)
+        {
+            var rank = state.Configuration.Config.RanksConfig?.LastOrDefault(r => r.GameRating <= opponent.Player.GameRating);
+            return new PlayerReward { Money = rank?.MoneyRewardBase ?? Money.Zero };
         }
 
         /// <summary>Puts the mission lists into the player's progress where the login's version is not the configuration's.</summary>
