@@ -13,6 +13,7 @@ namespace GameServer
             AccountRoutes.Register(host);
             ArmyRoutes.Register(host);
             MissionRoutes.Register(host);
+            SkillRoutes.Register(host);
         }
     }
 }
