@@ -55,6 +55,7 @@ namespace GameServer
 
             var account = NewAccount.Create(registration, state.Configuration.Config);
             state.AddAccount(account);
+            MissionRoutes.FillMissions(account.Player, registration);
             return ServerResponse.Ok(new RegistrationResponseDTO
             {
                 Player = account.Player,

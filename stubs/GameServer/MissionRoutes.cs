@@ -233,30 +233,41 @@ namespace GameServer
         /// <summary>Puts the mission lists into the player's progress where the login's version is not the configuration's.</summary>
         public static void FillMissions(PlayerDTO player, LoginRequestDTO login)
         {
+            FillMissions(player, login.CampaignMissionsVersion, login.FarmMissionsVersion, login.BossMissionsVersion, login.LadderMissionVersion);
+        }
+
+        /// <summary>The same for a registration.</summary>
+        public static void FillMissions(PlayerDTO player, RegisterRequestDTO registration)
+        {
+            FillMissions(player, registration.CampaignMissionsVersion, registration.FarmMissionsVersion, registration.BossMissionsVersion, registration.LadderMissionVersion);
+        }
+
+        private static void FillMissions(PlayerDTO player, long campaignVersion, long farmVersion, long bossVersion, long ladderVersion)
+        {
             var missions = Config;
             var version = missions.Version;
             if (player.CampaignProgress != null)
             {
                 player.CampaignProgress.MissionsVersion = version;
-                player.CampaignProgress.Missions = login.CampaignMissionsVersion != version ? missions.Campaign : null;
+                player.CampaignProgress.Missions = campaignVersion != version ? missions.Campaign : null;
             }
 
             if (player.FarmProgress != null)
             {
                 player.FarmProgress.MissionsVersion = version;
-                player.FarmProgress.Missions = login.FarmMissionsVersion != version ? missions.Farm : null;
+                player.FarmProgress.Missions = farmVersion != version ? missions.Farm : null;
             }
 
             if (player.BossProgress != null)
             {
                 player.BossProgress.MissionsVersion = version;
-                player.BossProgress.Missions = login.BossMissionsVersion != version ? missions.Bosses.Select(WithTimer).ToList() : null;
+                player.BossProgress.Missions = bossVersion != version ? missions.Bosses.Select(WithTimer).ToList() : null;
             }
 
             if (player.LadderProgress != null)
             {
                 player.LadderProgress.MissionsVersion = version;
-                player.LadderProgress.Missions = login.LadderMissionVersion != version ? missions.Ladders.Select(WithTimer).ToList() : null;
+                player.LadderProgress.Missions = ladderVersion != version ? missions.Ladders.Select(WithTimer).ToList() : null;
             }
         }
 

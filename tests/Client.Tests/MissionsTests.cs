@@ -1,0 +1,152 @@
+using System.Linq;
+using Dranera.PocketTroopers;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the battle map's missions (JOBS.md §11 to §16), from the program's start.</summary>
+[Collection("Game")]
+public class MissionsTests
+{
+    [Fact]
+    public void TheCampaignMapShowsTheCurrentMission()
+    {
+        using (var session = new GameSession())
+        {
+            var campaign = session.Player.Campaign;
+
+            Assert.Equal(12, campaign.MissionsCount);
+            Assert.Equal(0, campaign.CurrentMissionIndex);
+            Assert.Equal("CampaignMission_Campaign1A_Mission1_1", campaign.CurrentMissionName);
+        }
+    }
+
+    [Fact]
+    public void StartingTheCampaignMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            session.Player.Campaign.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Campaign, "CampaignMission_Campaign1A_Mission1_1");
+        }
+    }
+
+    [Fact]
+    public void StartingAFarmMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var farm = session.Player.Farm;
+            Assert.Equal(2, farm.ReadyMissionsCount);
+
+            farm.SelectMission("FarmMission_Depot");
+            farm.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Farm, "FarmMission_Depot");
+        }
+    }
+
+    [Fact]
+    public void StartingABossBattleLoadsIt()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var bosses = session.Player.Bosses;
+            var boss = bosses.GetBosses().Single();
+
+            bosses.SelectOpponent(boss.Mission.Id);
+            bosses.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Bosses, "BossMission_Warlord");
+        }
+    }
+
+    [Fact]
+    public void StartingALadderBattleLoadsIt()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var ladder = session.Player.Ladder;
+            var opponent = ladder.GetLadders().Single();
+
+            ladder.SelectMission(opponent.Id);
+            ladder.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Ladder, "LadderMission_Ladder1");
+        }
+    }
+
+    [Fact]
+    public void TheBattleMapScanFindsPvpOpponents()
+    {
+        using (var session = new GameSession())
+        {
+            AddOpponent(session, "Red Army");
+            var arena = session.Player.Arena;
+
+            arena.GetBattleOpponents();
+
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            Assert.Equal("Red Army", arena.ActiveOpponents.Single().RaidOpponentData.Name);
+        }
+    }
+
+    [Fact]
+    public void RerollingAPvpOpponentBringsAnother()
+    {
+        using (var session = new GameSession())
+        {
+            for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
+            {
+                AddOpponent(session, "Army " + i);
+            }
+
+            var arena = session.Player.Arena;
+            arena.GetBattleOpponents();
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            var first = arena.ActiveOpponents.First().RaidOpponentData.Id;
+
+            arena.RerollRaidOpponent(first);
+
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any(o => o.RaidOpponentData.Name == "Army " + MissionRoutes.RaidOpponentsCount)));
+            Assert.DoesNotContain(arena.ActiveOpponents, o => o.RaidOpponentData.Id == first);
+        }
+    }
+
+    [Fact]
+    public void AttackingAPvpOpponentLoadsTheRaid()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            AddOpponent(session, "Red Army");
+            var arena = session.Player.Arena;
+            arena.GetBattleOpponents();
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+
+            arena.SelectOpponent(arena.ActiveOpponents.Single().RaidOpponentData.Id);
+            arena.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Arena, null);
+        }
+    }
+
+    /// <summary>Another player on the server, with one soldier in the squad.</summary>
+    private static void AddOpponent(GameSession session, string name)
+    {
+        var opponent = NewAccount.Create(new RegisterRequestDTO { DeviceId = System.Guid.NewGuid().ToString("N"), ArmyName = name }, session.Server.State.Configuration.Config);
+        GameSession.AddSoldier(opponent, isFighter: true);
+        session.Server.State.AddAccount(opponent);
+    }
+
+    /// <summary>The client has the server's battle and goes to its location.</summary>
+    private static void AssertInBattle(GameSession session, BattleType battleType, string missionId)
+    {
+        Assert.True(session.RunUntil(() => session.Game.CurrentLocation is BattleLocation), "The game is at " + session.Game.CurrentLocation);
+        var battle = session.Player.BattlePreparingStateData;
+        Assert.Equal(battleType, battle.BattleType);
+        Assert.Equal(missionId, battle.MissionId);
+        Assert.Single(battle.BattleInfo.DefenderSquad.Soldiers.Select(s => s.Class).Distinct());
+    }
+}
