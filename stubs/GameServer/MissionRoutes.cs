@@ -25,6 +25,9 @@ namespace GameServer
 
         public static MissionsConfig Config => Missions.Value;
 
+        /// <summary>Where the missions' battles (of several waves) are fought.</summary>
+        public const BattleLocationName MissionLocation = BattleLocationName.MultiwaveDesert;
+
         /// <summary>The time the player has to prepare a wave before it starts by itself.</summary>
         public static readonly TimeSpan PreparingTime = TimeSpan.FromMinutes(1);
 
@@ -83,8 +86,7 @@ namespace GameServer
                 }
             }
 
-            var location = battleType == BattleType.Campaign ? BattleLocationName.CampaignTrainingArea : BattleLocationName.Forest;
-            return StartBattle(state, account, battleType, location, mission.Id, mission.Name, enemies, mission.Reward);
+            return StartBattle(state, account, battleType, MissionLocation, mission.Id, mission.Name, enemies, mission.Reward);
         }
 
         private static ServerResponse StartBattle(ServerState state, Account account, BattleType battleType, BattleLocationName location, string missionId, string enemyName, List<AbstractSoldierDTO> enemies, PlayerReward reward)

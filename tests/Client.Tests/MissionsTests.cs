@@ -108,6 +108,7 @@ public class MissionsTests
             Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
             var first = arena.ActiveOpponents.First().RaidOpponentData.Id;
 
+            arena.SelectOpponent(first);
             arena.RerollRaidOpponent(first);
 
             Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any(o => o.RaidOpponentData.Name == "Army " + MissionRoutes.RaidOpponentsCount)));
@@ -125,10 +126,16 @@ public class MissionsTests
             arena.GetBattleOpponents();
             Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
 
+            BattlePreparingStateData battle = null;
+            arena.InitiateBattleSucceeded += e => battle = e.BattlePreparingStateData;
+
             arena.SelectOpponent(arena.ActiveOpponents.Single().RaidOpponentData.Id);
             arena.InitiateBattle();
 
-            AssertInBattle(session, BattleType.Arena, null);
+            // The raid's battle is received; its fight (the continue) is the battle flow's job.
+            Assert.True(session.RunUntil(() => battle != null));
+            Assert.Equal(BattleType.Arena, battle.BattleType);
+            Assert.Equal("Red Army", battle.BattleInfo.DefenderSquad.Name);
         }
     }
 
