@@ -31,7 +31,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
-            MissionRoutes.FillMissions(account.Player, login);
+            MissionRoutes.FillMissions(state, account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO
             {
                 Player = account.Player,
@@ -55,7 +55,7 @@ namespace GameServer
 
             var account = NewAccount.Create(registration, state.Configuration.Config);
             state.AddAccount(account);
-            MissionRoutes.FillMissions(account.Player, registration);
+            MissionRoutes.FillMissions(state, account.Player, registration);
             return ServerResponse.Ok(new RegistrationResponseDTO
             {
                 Player = account.Player,

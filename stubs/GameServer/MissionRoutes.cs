@@ -37,6 +37,7 @@ namespace GameServer
             host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
             host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
             host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
+            host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => OnAccount(host, r, InitiateVipCampaign));
             host.Routes.Add("GET", "/api/battles/raid/opponents", r => OnAccount(host, r, GetRaidOpponents));
             host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => OnAccount(host, r, RerollRaidOpponent));
             host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => OnAccount(host, r, InitiateRaid));
@@ -123,6 +124,58 @@ namespace GameServer
             };
             account.Player.BattlePreparingState = battle;
             return ServerResponse.Ok(battle);
+        }
+
+        /// <summary>A VIP mission of a stage the player has opened and not won yet.</summary>
+        private static ServerResponse InitiateVipCampaign(ServerState state, Account account, ServerRequest request)
+        {
+            var missionId = request.RouteValues["missionId"];
+            var open = (account.Player.VipCampaignProgress?.VipCampaigns ?? new List<VipCampaignDTO>())
+                .SelectMany(c => c.Stages).SelectMany(s => s.Missions).Any(m => m.Id == missionId && !m.IsCompleted);
+            if (!open)
+            {
+                return ServerErrors.Internal("The VIP mission " + missionId + " is not open.");
+            }
+
+            return Initiate(state, account, BattleType.VipCampaign, Config.VipCampaignMissions.FirstOrDefault(m => m.Id == missionId));
+        }
+
+        /// <summary>
+        /// Once the campaign has passed its VIP unlock mission, a player without VIP campaigns gets the
+        /// configuration's, their first stage open; the VIP missions' summaries go as the others do.
+        /// </summary>
+        private static void FillVipCampaigns(ServerState state, PlayerDTO player, long clientVersion)
+        {
+            var progress = player.VipCampaignProgress;
+            if (progress == null)
+            {
+                return;
+            }
+
+            var campaign = state.Configuration.Config.CampaignsConfig?.FirstOrDefault(c => c.Id == player.CampaignProgress?.Name);
+            var missions = campaign?.Missions?.ToList() ?? new List<string>();
+            var unlocked = campaign != null && (player.CampaignProgress.IsCompleted
+                || missions.IndexOf(player.CampaignProgress.MissionId) > missions.IndexOf(campaign.UnlockVipCampaignMissionId));
+            if (unlocked && (progress.VipCampaigns == null || progress.VipCampaigns.Count == 0))
+            {
+                progress.VipCampaigns = Config.VipCampaigns.Select(c => new VipCampaignDTO
+                {
+                    Id = c.Id,
+                    BonusVipSubscriptionId = c.BonusVipSubscriptionId,
+                    Stages = c.Stages.Select((s, i) => new VipCampaignStageDTO
+                    {
+                        Id = s.Id,
+                        Missions = i == 0 ? s.MissionIds.Select(id => new VipCampaignMissionDTO { Id = id }).ToList() : new List<VipCampaignMissionDTO>(),
+                        MissionsCount = s.MissionIds.Count,
+                        Reward = s.Reward,
+                    }).ToList(),
+                }).ToList();
+            }
+
+            progress.IsInitialized = unlocked;
+            progress.Count = progress.VipCampaigns?.Count ?? 0;
+            progress.MissionsVersion = Config.Version;
+            progress.Missions = clientVersion != Config.Version ? Config.VipCampaignMissions : null;
         }
 
         /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
@@ -233,15 +286,17 @@ namespace GameServer
         }
 
         /// <summary>Puts the mission lists into the player's progress where the login's version is not the configuration's.</summary>
-        public static void FillMissions(PlayerDTO player, LoginRequestDTO login)
+        public static void FillMissions(ServerState state, PlayerDTO player, LoginRequestDTO login)
         {
             FillMissions(player, login.CampaignMissionsVersion, login.FarmMissionsVersion, login.BossMissionsVersion, login.LadderMissionVersion);
+            FillVipCampaigns(state, player, login.VipCampaignMissionVersion);
         }
 
         /// <summary>The same for a registration.</summary>
-        public static void FillMissions(PlayerDTO player, RegisterRequestDTO registration)
+        public static void FillMissions(ServerState state, PlayerDTO player, RegisterRequestDTO registration)
         {
             FillMissions(player, registration.CampaignMissionsVersion, registration.FarmMissionsVersion, registration.BossMissionsVersion, registration.LadderMissionVersion);
+            FillVipCampaigns(state, player, registration.VipCampaignMissionVersion);
         }
 
         private static void FillMissions(PlayerDTO player, long campaignVersion, long farmVersion, long bossVersion, long ladderVersion)
@@ -324,6 +379,29 @@ namespace GameServer
             public List<BossOpponentDTO> Bosses { get; set; } = new List<BossOpponentDTO>();
 
             public List<LadderOpponentDTO> Ladders { get; set; } = new List<LadderOpponentDTO>();
+
+            public List<MissionSummaryDTO> VipCampaignMissions { get; set; } = new List<MissionSummaryDTO>();
+
+            public List<VipCampaignConfig> VipCampaigns { get; set; } = new List<VipCampaignConfig>();
+        }
+
+        /// <summary>A VIP campaign: its stages, each with its missions' ids and its reward.</summary>
+        public sealed class VipCampaignConfig
+        {
+            public string Id { get; set; }
+
+            public string BonusVipSubscriptionId { get; set; }
+
+            public List<VipStageConfig> Stages { get; set; } = new List<VipStageConfig>();
+        }
+
+        public sealed class VipStageConfig
+        {
+            public string Id { get; set; }
+
+            public List<string> MissionIds { get; set; } = new List<string>();
+
+            public PlayerReward Reward { get; set; }
         }
     }
 }

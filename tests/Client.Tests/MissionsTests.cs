@@ -139,6 +139,26 @@ public class MissionsTests
         }
     }
 
+    [Fact]
+    public void StartingAVipCampaignMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account, isFighter: true);
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+        }))
+        {
+            var chain = session.Player.VipCampaignChain;
+            var mission = chain.CurrentStage.Missions.First();
+            Assert.Equal("VipCampaign1_Stage1", chain.CurrentStage.Id);
+
+            chain.SelectMission(mission.Id);
+            chain.InitiateBattle();
+
+            AssertInBattle(session, BattleType.VipCampaign, mission.MissionSummary.Id);
+        }
+    }
+
     /// <summary>Another player on the server, with one soldier in the squad.</summary>
     private static void AddOpponent(GameSession session, string name)
     {
