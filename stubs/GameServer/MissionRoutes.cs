@@ -38,6 +38,8 @@ namespace GameServer
             host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
             host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
             host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => OnAccount(host, r, InitiateVipCampaign));
+            host.Routes.Add("GET", "/api/leaderboards/ladder/{ladderId}", r => OnAccount(host, r, GetLadderLeaderboard));
+            host.Routes.Add("PUT", "/api/battles/vipcampaign/{vipCampaignId}/collect/{stageId}", r => OnAccount(host, r, CollectVipStageReward));
             host.Routes.Add("GET", "/api/battles/raid/opponents", r => OnAccount(host, r, GetRaidOpponents));
             host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => OnAccount(host, r, RerollRaidOpponent));
             host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => OnAccount(host, r, InitiateRaid));
@@ -126,6 +128,66 @@ namespace GameServer
             return ServerResponse.Ok(battle);
         }
 
+        /// <summary>
+        /// The ladder's participants: the players whose rank the ladder admits, at the ladder's level,
+        /// with no ladder battle fought yet (their fights are the battle flow's), best rating first.
+        /// </summary>
+        private static ServerResponse GetLadderLeaderboard(ServerState state, Account account, ServerRequest request)
+        {
+            var ladder = Config.Ladders.FirstOrDefault(l => l.LadderId == request.RouteValues["ladderId"]);
+            if (ladder == null)
+            {
+                return ServerErrors.Internal("No ladder " + request.RouteValues["ladderId"] + ".");
+            }
+
+            var participants = state.Accounts.Where(a => RankOf(state, a.Player) >= ladder.RequiredStartRank).OrderByDescending(a => a.Player.GameRating);
+            return ServerResponse.Ok(new LadderLeaderboard
+            {
+                Rank = RankOf(state, account.Player),
+                LadderRewardGroups = ladder.RewardGroups,
+                Leaderboard = participants.Select(a => new LadderParticipantStats
+                {
+                    PlayerId = a.Player.Id,
+                    PlayerName = a.Player.Name,
+                    LadderLevel = ladder.Level,
+                    LadderBattlesCount = 0,
+                }).ToList(),
+            });
+        }
+
+        private static PlayerRank RankOf(ServerState state, PlayerDTO player)
+        {
+            var rank = state.Configuration.Config.RanksConfig?.LastOrDefault(r => r.GameRating <= player.GameRating);
+            return rank?.Rank ?? default(PlayerRank);
+        }
+
+        /// <summary>Pays a completed VIP stage's reward once.</summary>
+        private static ServerResponse CollectVipStageReward(ServerState state, Account account, ServerRequest request)
+        {
+            var player = account.Player;
+            var stage = (player.VipCampaignProgress?.VipCampaigns ?? new List<VipCampaignDTO>())
+                .Where(c => c.Id == request.RouteValues["vipCampaignId"])
+                .SelectMany(c => c.Stages).FirstOrDefault(s => s.Id == request.RouteValues["stageId"]);
+            var completed = stage != null && (stage.CompletedAt.HasValue || (stage.Missions.Count > 0 && stage.Missions.All(m => m.IsCompleted)));
+            if (!completed || stage.IsRewardCollected)
+            {
+                return ServerErrors.Internal("The stage's reward can't be collected.");
+            }
+
+            stage.IsRewardCollected = true;
+            player.Money += stage.Reward.Money ?? Money.Zero;
+            player.SkillPoints += stage.Reward.SkillPoints;
+            player.GameRating += stage.Reward.GameRating;
+            return ServerResponse.Ok(new CollectRewardOperationDTO
+            {
+                Balance = player.Money,
+                SkillPoints = player.SkillPoints,
+                Rewards = new List<PlayerReward> { stage.Reward },
+                Arsenal = player.Arsenal,
+                VipSubscription = null,
+            });
+        }
+
         /// <summary>A VIP mission of a stage the player has opened and not won yet.</summary>
         private static ServerResponse InitiateVipCampaign(ServerState state, Account account, ServerRequest request)
         {
@@ -158,24 +220,30 @@ namespace GameServer
                 || missions.IndexOf(player.CampaignProgress.MissionId) > missions.IndexOf(campaign.UnlockVipCampaignMissionId));
             if (unlocked && (progress.VipCampaigns == null || progress.VipCampaigns.Count == 0))
             {
-                progress.VipCampaigns = Config.VipCampaigns.Select(c => new VipCampaignDTO
-                {
-                    Id = c.Id,
-                    BonusVipSubscriptionId = c.BonusVipSubscriptionId,
-                    Stages = c.Stages.Select((s, i) => new VipCampaignStageDTO
-                    {
-                        Id = s.Id,
-                        Missions = i == 0 ? s.MissionIds.Select(id => new VipCampaignMissionDTO { Id = id }).ToList() : new List<VipCampaignMissionDTO>(),
-                        MissionsCount = s.MissionIds.Count,
-                        Reward = s.Reward,
-                    }).ToList(),
-                }).ToList();
+                OpenVipCampaigns(progress);
             }
 
             progress.IsInitialized = unlocked;
             progress.Count = progress.VipCampaigns?.Count ?? 0;
             progress.MissionsVersion = Config.Version;
             progress.Missions = clientVersion != Config.Version ? Config.VipCampaignMissions : null;
+        }
+
+        /// <summary>Gives the player the configuration's VIP campaigns, the first stage of each open and nothing won.</summary>
+        public static void OpenVipCampaigns(VipCampaignProgressDTO progress)
+        {
+            progress.VipCampaigns = Config.VipCampaigns.Select(c => new VipCampaignDTO
+            {
+                Id = c.Id,
+                BonusVipSubscriptionId = c.BonusVipSubscriptionId,
+                Stages = c.Stages.Select((s, i) => new VipCampaignStageDTO
+                {
+                    Id = s.Id,
+                    Missions = i == 0 ? s.MissionIds.Select(id => new VipCampaignMissionDTO { Id = id }).ToList() : new List<VipCampaignMissionDTO>(),
+                    MissionsCount = s.MissionIds.Count,
+                    Reward = s.Reward,
+                }).ToList(),
+            }).ToList();
         }
 
         /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
@@ -378,11 +446,17 @@ namespace GameServer
 
             public List<BossOpponentDTO> Bosses { get; set; } = new List<BossOpponentDTO>();
 
-            public List<LadderOpponentDTO> Ladders { get; set; } = new List<LadderOpponentDTO>();
+            public List<LadderConfig> Ladders { get; set; } = new List<LadderConfig>();
 
             public List<MissionSummaryDTO> VipCampaignMissions { get; set; } = new List<MissionSummaryDTO>();
 
             public List<VipCampaignConfig> VipCampaigns { get; set; } = new List<VipCampaignConfig>();
+        }
+
+        /// <summary>A ladder as the players see it, and the rewards of its places (a group's reward goes down to its place).</summary>
+        public sealed class LadderConfig : LadderOpponentDTO
+        {
+            public Dictionary<int, PlayerReward> RewardGroups { get; set; } = new Dictionary<int, PlayerReward>();
         }
 
         /// <summary>A VIP campaign: its stages, each with its missions' ids and its reward.</summary>

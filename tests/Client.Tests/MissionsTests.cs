@@ -159,6 +159,43 @@ public class MissionsTests
         }
     }
 
+    [Fact]
+    public void ALaddersLeaderboardListsItsPlayers()
+    {
+        using (var session = new GameSession())
+        {
+            LadderLeaderboardsData board = null;
+            var ladder = session.Player.Ladder.GetLadders().Single();
+            ladder.LeaderboardsLoaded += data => board = data;
+
+            ladder.RequestLeaderboard();
+
+            Assert.True(session.RunUntil(() => board != null));
+            Assert.Equal(GameSession.ArmyName, board.Leaderboard.Single().PlayerName);
+            Assert.Equal(3, board.DistributedLadderAwardedGroups.Count());
+        }
+    }
+
+    [Fact]
+    public void CollectingAWonVipStagesRewardPaysIt()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+            MissionRoutes.OpenVipCampaigns(account.Player.VipCampaignProgress);
+            account.Player.VipCampaignProgress.VipCampaigns[0].Stages[0].Missions.ForEach(m => m.IsCompleted = true);
+        }))
+        {
+            var stage = session.Player.VipCampaignChain.Campaigns.Single().Stages[0];
+            var cash = session.Player.Resources.Money.Virtual;
+
+            stage.CollectReward();
+
+            Assert.True(session.RunUntil(() => stage.IsRewardCollected));
+            Assert.Equal(cash + 500, session.Player.Resources.Money.Virtual);
+        }
+    }
+
     /// <summary>Another player on the server, with one soldier in the squad.</summary>
     private static void AddOpponent(GameSession session, string name)
     {
