@@ -3,6 +3,7 @@ using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using GameServer;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Jobs of the battle map's missions (JOBS.md §11 to §16), from the program's start.</summary>
@@ -204,13 +205,16 @@ public class MissionsTests
         session.Server.State.AddAccount(opponent);
     }
 
-    /// <summary>The client has the server's battle and goes to its location.</summary>
+    /// <summary>The client has the server's battle, and its first wave is ready in the battle's location.</summary>
     private static void AssertInBattle(GameSession session, BattleType battleType, string missionId)
     {
-        Assert.True(session.RunUntil(() => session.Game.CurrentLocation is BattleLocation), "The game is at " + session.Game.CurrentLocation);
-        var battle = session.Player.BattlePreparingStateData;
-        Assert.Equal(battleType, battle.BattleType);
-        Assert.Equal(missionId, battle.MissionId);
-        Assert.Single(battle.BattleInfo.DefenderSquad.Soldiers.Select(s => s.Class).Distinct());
+        var scene = MissionRoutes.MissionLocation.ToString();
+        Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle != null && SceneManager.GetActiveScene().name == scene), "The game is at " + session.Game.CurrentLocation + " in " + SceneManager.GetActiveScene().name);
+        var data = session.Player.BattlePreparingStateData;
+        Assert.Equal(battleType, data.BattleType);
+        Assert.Equal(missionId, data.MissionId);
+        var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
+        Assert.Equal(1, battle.CurrentWave);
+        Assert.Equal(data.BattleInfo.DefenderSquad.Soldiers.Count, battle.OpponentSquad.Soldiers.Count());
     }
 }
