@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the battles: preparation and waves, results, battle reports and revenge (JOBS.md §18, §19, §20), from the program's start.</summary>
+[Collection("Game")]
+public class BattleTests
+{
+    /// <summary>Seeds an attack on the account's base by another registered account, with a defense reward of 25 gold.</summary>
+    private static Account AddAttacker(GameSession session, Account attacked)
+    {
+        var attacker = NewAccount.Create(new RegisterRequestDTO { DeviceId = "attacker-device", ArmyName = "Raiders" }, session.Server.State.Configuration.Config);
+        GameSession.AddSoldier(attacker, isFighter: true);
+        session.Server.State.AddAccount(attacker);
+        return attacker;
+    }
+
+    private static void AddReport(Account account, string opponentId)
+    {
+        BattleRoutes.Reports(account).Add(new BattleReport { BattleId = "battle1", OpponentId = opponentId, OpponentName = "Raiders", Result = BattleResult.Win, BattleDate = DateTime.UtcNow, DefenseReward = new Money(25, 0) });
+    }
+
+    [Fact]
+    public void BattleReportsAreListed()
+    {
+        using (var session = new GameSession(account => AddReport(account, "someone")))
+        {
+            var history = session.Game.BattleHistory;
+            history.LoadHistory();
+
+            Assert.True(session.RunUntil(() => history.IsHistoryUpToDate));
+            var report = history.BattleReports.Single();
+            Assert.Equal("Raiders", report.OpponentName);
+            Assert.Equal(0, history.NewAttacksCount);
+        }
+    }
+
+    [Fact]
+    public void CollectingADefenseRewardAddsItsGold()
+    {
+        using (var session = new GameSession(account => AddReport(account, "someone")))
+        {
+            var history = session.Game.BattleHistory;
+            history.LoadHistory();
+            Assert.True(session.RunUntil(() => history.IsHistoryUpToDate));
+            var gold = session.Player.Resources.Money.Real;
+
+            history.CollectDefenseReward("battle1");
+
+            Assert.Equal(gold + 25, session.Player.Resources.Money.Real);
+            Assert.True(session.RunUntil(() => BattleRoutes.Reports(session.Account).Single().IsRewardCollected));
+            Assert.Equal(gold + 25, session.Account.Player.Money.Real);
+        }
+    }
+
+    [Fact]
+    public void RevengeShowsTheAttackersArmy()
+    {
+        using (var session = new GameSession())
+        {
+            var attacker = AddAttacker(session, session.Account);
+            OpponentData opponent = null;
+            session.Game.BattleHistory.OpponentReceivedSuccessfully += o => opponent = o;
+
+            session.Game.BattleHistory.GetOpponent(attacker.Player.Id, "battle1");
+
+            Assert.True(session.RunUntil(() => opponent != null));
+            Assert.Equal("Raiders", opponent.RaidOpponentData.Name);
+            Assert.Single(opponent.RaidOpponentData.Soldiers);
+        }
+    }
+}
