@@ -13,7 +13,7 @@ public class BattleTests
     private static Account AddAttacker(GameSession session, Account attacked)
     {
         var attacker = NewAccount.Create(new RegisterRequestDTO { DeviceId = "attacker-device", ArmyName = "Raiders" }, session.Server.State.Configuration.Config);
-        GameSession.AddSoldier(attacker, isFighter: true);
+        GameSession.AddSoldier(attacker, isFighter: true).Training = new TrainingDTO { Timer = new QuickTimer() };
         session.Server.State.AddAccount(attacker);
         return attacker;
     }

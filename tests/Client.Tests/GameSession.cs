@@ -27,8 +27,12 @@ public sealed class GameSession : IDisposable
         seed?.Invoke(Account);
         Server.State.AddAccount(Account);
 
-        new GameObject("RunBehaviour").AddComponent<RunBehaviour>();
-        new GameObject("StartScreenController").AddComponent<StartScreenController>();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Scene.Start.ToString());
+        EngineLoop.RunFrame();
+        Start.SceneObjects.Create<LoadingScreen>();
+        Start.SceneObjects.Create<Tutorial.StoryManager>();
+        Start.SceneObjects.Create<RunBehaviour>();
+        Start.SceneObjects.Create<StartScreenController>();
         if (!RunUntil(() => Game != null && Game.CurrentLocation is MilitaryBaseLocation, StartTimeoutSeconds))
         {
             throw new TimeoutException("The game did not reach the military base; location: " + (Game == null ? "no game" : "" + Game.CurrentLocation));
@@ -82,6 +86,12 @@ public sealed class GameSession : IDisposable
 
     public void Dispose()
     {
+        foreach (var gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            UnityEngine.Object.Destroy(gameObject);
+        }
+
+        EngineLoop.RunFrame();
         Server.Dispose();
         EngineLoop.Reset();
     }
