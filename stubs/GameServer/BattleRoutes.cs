@@ -1,8 +1,9 @@
-// Stand-in for the game server: the battles' paths (battle reports, defense rewards, revenge opponents, leaving a battle).
+// Stand-in for the game server: the battles' paths (battle reports, defense rewards, revenge, fighting a wave, leaving a battle).
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Communication;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 
@@ -23,6 +24,11 @@ namespace GameServer
             host.Routes.Add("PATCH", "/api/battles/defensereward/collect/{battleId}", r => OnAccount(host, r, CollectDefenseReward));
             host.Routes.Add("GET", "/api/players/opponent/{opponentId}", r => OnAccount(host, r, (a, q) => GetOpponent(host.State, q)));
             host.Routes.Add("POST", "/api/battles/leave", r => OnAccount(host, r, Leave));
+            host.Routes.Add("POST", "/api/battles/revenge/initiate/{battleId}", r => OnAccount(host, r, (a, q) => InitiateRevenge(host.State, a, q)));
+            foreach (var kind in new[] { "campaign", "farm", "boss", "ladder", "vipcampaign", "revenge", "raid" })
+            {
+                host.Routes.Add("POST", "/api/battles/" + kind + "/continue", r => OnAccount(host, r, Continue));
+            }
         }
 
         /// <summary>The attacks on the account's base, newest last.</summary>
@@ -70,6 +76,70 @@ namespace GameServer
                 GameRating = opponent.Player.GameRating,
                 PossibleReward = new PlayerReward(),
                 Soldiers = opponent.Player.Army.Soldiers.Where(s => s.IsFighter).ToList(),
+            });
+        }
+
+        /// <summary>A revenge is a battle against the squad of the report's attacker.</summary>
+        private static ServerResponse InitiateRevenge(ServerState state, Account account, ServerRequest request)
+        {
+            var report = Reports(account).FirstOrDefault(r => r.BattleId == request.RouteValues["battleId"]);
+            var attacker = report == null ? null : state.Accounts.FirstOrDefault(a => a.Player.Id == report.OpponentId);
+            if (attacker == null)
+            {
+                return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No attacker in battle " + request.RouteValues["battleId"] + ".");
+            }
+
+            var fighters = attacker.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).Cast<AbstractSoldierDTO>().ToList();
+            return MissionRoutes.StartBattle(state, account, BattleType.BattleReport, BattleLocationName.NewYork, report.BattleId, attacker.Player.Name, fighters, new PlayerReward { Money = report.DefenseReward });
+        }
+
+        /// <summary>
+        /// Fights the wave being prepared. The plainest log: in turn, the first living soldier of each camp fires its rifle
+        /// at the other camp's first living soldier, for the shooter's attack in damage, until one camp has fallen.
+        /// The attacker's wounded soldiers keep their wounds; the reward is paid when the last wave is won.
+        /// </summary>
+        private static ServerResponse Continue(Account account, ServerRequest request)
+        {
+            var battle = account.Player.BattlePreparingState;
+            if (battle == null)
+            {
+                return ServerErrors.Internal("No battle is being prepared.");
+            }
+
+            var info = battle.BattleInfo;
+            var log = new List<ActionLog>();
+            var shooters = new[] { info.AttackerSquad, info.DefenderSquad };
+            for (var turn = 0; info.AttackerSquad.Soldiers.Any(s => !s.IsDead) && info.DefenderSquad.Soldiers.Any(s => !s.IsDead); turn++)
+            {
+                var shooter = shooters[turn % 2].Soldiers.First(s => !s.IsDead);
+                var target = shooters[(turn + 1) % 2].Soldiers.First(s => !s.IsDead);
+                var amount = System.Math.Min(target.Health, System.Math.Max(1, shooter.Attack));
+                target.Health -= amount;
+                target.IsDead = target.Health <= 0;
+                shooter.KillsMade += target.IsDead ? 1 : 0;
+                var damage = new DamageLog();
+                damage.AddItem(new DamageLogItem(target.Identity, amount, false) { IsFatal = target.IsDead, ShotDamages = new List<ShotDamage> { new ShotDamage { Amount = amount, IsFatal = target.IsDead } } });
+                log.Add(new ActionLog { Name = ActionName.RifleAttack, Actor = shooter.Identity, Weapon = shooter.StartWeapon, Damage = damage });
+            }
+
+            var won = info.DefenderSquad.Soldiers.All(s => s.IsDead);
+            var lastWave = !won || battle.WaveIndex + 1 >= battle.WavesCount;
+            var reward = won && lastWave ? battle.CurrentReward ?? new PlayerReward() : new PlayerReward();
+            account.Player.Money += reward.Money ?? Money.Zero;
+            account.Player.SkillPoints += reward.SkillPoints;
+            account.Player.BattlesWon += won && lastWave ? 1 : 0;
+            account.Player.BattlePreparingState = lastWave ? null : battle;
+            battle.WaveIndex += lastWave ? 0 : 1;
+            return ServerResponse.Ok(new PlayerBattleDTO
+            {
+                Id = battle.MissionId,
+                Camp = Camp.Attacker,
+                SimulationInfo = new SimulationInfo { BattleInfo = info, ActionsLog = log },
+                LocationBack = battle.LocationBack,
+                Player = account.Player,
+                Result = won ? BattleResult.Win : BattleResult.Lose,
+                Reward = reward,
+                TotalReward = reward,
             });
         }
 

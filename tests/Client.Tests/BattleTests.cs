@@ -13,9 +13,17 @@ public class BattleTests
     private static Account AddAttacker(GameSession session, Account attacked)
     {
         var attacker = NewAccount.Create(new RegisterRequestDTO { DeviceId = "attacker-device", ArmyName = "Raiders" }, session.Server.State.Configuration.Config);
-        GameSession.AddSoldier(attacker, isFighter: true).Training = new TrainingDTO { Timer = new QuickTimer() };
+        AddFighter(attacker);
         session.Server.State.AddAccount(attacker);
         return attacker;
+    }
+
+    /// <summary>A fighter as the server keeps one: unwounded, no training running.</summary>
+    private static void AddFighter(Account account)
+    {
+        var soldier = GameSession.AddSoldier(account, isFighter: true);
+        soldier.Training = new TrainingDTO { Timer = new QuickTimer() };
+        soldier.Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() };
     }
 
     private static void AddReport(Account account, string opponentId)
@@ -70,6 +78,31 @@ public class BattleTests
             Assert.True(session.RunUntil(() => opponent != null));
             Assert.Equal("Raiders", opponent.RaidOpponentData.Name);
             Assert.Single(opponent.RaidOpponentData.Soldiers);
+        }
+    }
+
+    [Fact]
+    public void RevengeWinsTheBattlePaysTheRewardAndGoesHome()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            var attacker = AddAttacker(session, session.Account);
+            AddReport(session.Account, attacker.Player.Id);
+            var history = session.Game.BattleHistory;
+            BattleLogReceivedEventArgs wave = null;
+            history.BattleLogReceived += e => wave = e;
+            var gold = session.Player.Resources.Money.Real;
+
+            history.GetOpponent(attacker.Player.Id, "battle1");
+            history.InitiateBattle();
+
+            Assert.True(session.RunUntil(() => wave != null && session.Game.CurrentLocation is BattleLocation));
+            Assert.Equal(BattleResult.Win, wave.BattleData.BattleResult);
+            Assert.NotEmpty(wave.BattleData.SimulationInfo.ActionsLog);
+            Assert.Equal(gold + 25, session.Player.Resources.Money.Real);
+
+            ((BattleLocation)session.Game.CurrentLocation).GoToCommandCenter();
+            Assert.True(session.RunUntil(() => session.Game.CurrentLocation is MilitaryBaseLocation));
         }
     }
 }
