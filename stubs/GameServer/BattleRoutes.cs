@@ -25,6 +25,13 @@ namespace GameServer
             host.Routes.Add("GET", "/api/players/opponent/{opponentId}", r => OnAccount(host, r, (a, q) => GetOpponent(host.State, q)));
             host.Routes.Add("POST", "/api/battles/leave", r => OnAccount(host, r, Leave));
             host.Routes.Add("POST", "/api/battles/revenge/initiate/{battleId}", r => OnAccount(host, r, (a, q) => InitiateRevenge(host.State, a, q)));
+            host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/heal", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Healing, Heal)));
+            host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/resurrect", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Resurrection, Reanimate)));
+            host.Routes.Add("PUT", "/api/battles/target/{soldierId}/airstrike", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.AirStrike, SetAirStrike)));
+            host.Routes.Add("PUT", "/api/battles/airstrike/reset", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.AirStrike, ResetAirStrike)));
+            host.Routes.Add("PUT", "/api/battles/healings/refill", r => OnAccount(host, r, (a, q) => Refill(a, s => s.Healing)));
+            host.Routes.Add("PUT", "/api/battles/resurrections/refill", r => OnAccount(host, r, (a, q) => Refill(a, s => s.Resurrection)));
+            host.Routes.Add("PUT", "/api/battles/airstrike/refill", r => OnAccount(host, r, (a, q) => Refill(a, s => s.AirStrike)));
             foreach (var kind in new[] { "campaign", "farm", "boss", "ladder", "vipcampaign", "revenge", "raid" })
             {
                 host.Routes.Add("POST", "/api/battles/" + kind + "/continue", r => OnAccount(host, r, Continue));
@@ -35,6 +42,25 @@ namespace GameServer
         public static List<BattleReport> Reports(Account account)
         {
             return reports.GetOrCreateValue(account);
+        }
+
+        /// <summary>
+        /// The configuration names no battle consumables: the stand-in gives the player's squad one aid kit, one
+        /// reanimation and one air strike a battle, each refilled for <see cref="RefillGold"/> gold.
+        /// </summary>
+        public static void GiveConsumables(SquadInfo squad)
+        {
+            squad.Healing = Consumable();
+            squad.Resurrection = Consumable();
+            squad.AirStrike = Consumable();
+        }
+
+        /// <summary>The gold a refill of one consumable costs.</summary>
+        public const int RefillGold = 5;
+
+        private static BattleConsumableAction Consumable()
+        {
+            return new BattleConsumableAction { CurrentCount = 1, MaxCount = 1, RefillPrice = new Money(RefillGold, 0) };
         }
 
         internal static ServerResponse OnAccount(GameServerHost host, ServerRequest request, System.Func<Account, ServerRequest, ServerResponse> handler)
@@ -79,6 +105,81 @@ namespace GameServer
             });
         }
 
+        private delegate bool Preparation(SquadInfo squad, BattleConsumableAction consumable, int soldierId);
+
+        /// <summary>Uses a consumable of the player's squad in the battle being prepared, on the path's soldier.</summary>
+        private static ServerResponse Prepare(Account account, ServerRequest request, System.Func<SquadInfo, BattleConsumableAction> consumable, Preparation preparation)
+        {
+            var squad = account.Player.BattlePreparingState?.BattleInfo.AttackerSquad;
+            int.TryParse(request.RouteValues.TryGetValue("soldierId", out var id) ? id : "0", out var soldierId);
+            if (squad == null || !preparation(squad, consumable(squad), soldierId))
+            {
+                return ServerErrors.Internal("The consumable can't be used now.");
+            }
+
+            return ServerResponse.Ok<object>(null);
+        }
+
+        private static bool Heal(SquadInfo squad, BattleConsumableAction healing, int soldierId)
+        {
+            var soldier = squad.Soldiers.FirstOrDefault(s => s.Identity.Id == soldierId && !s.IsDead && s.Health < s.MaxHealth);
+            if (soldier == null || !healing.CanConsume())
+            {
+                return false;
+            }
+
+            healing.CurrentCount--;
+            soldier.Health = soldier.MaxHealth;
+            return true;
+        }
+
+        private static bool Reanimate(SquadInfo squad, BattleConsumableAction resurrection, int soldierId)
+        {
+            var soldier = squad.Soldiers.FirstOrDefault(s => s.Identity.Id == soldierId && s.IsDead);
+            if (soldier == null || !resurrection.CanConsume())
+            {
+                return false;
+            }
+
+            resurrection.CurrentCount--;
+            soldier.IsDead = false;
+            soldier.Health = soldier.MaxHealth;
+            return true;
+        }
+
+        /// <summary>Aiming uses the air strike once; aiming it again at another enemy costs nothing more.</summary>
+        private static bool SetAirStrike(SquadInfo squad, BattleConsumableAction airStrike, int soldierId)
+        {
+            if (squad.AirStrikeTarget == null && !airStrike.CanConsume())
+            {
+                return false;
+            }
+
+            airStrike.CurrentCount -= squad.AirStrikeTarget == null ? 1 : 0;
+            squad.AirStrikeTarget = new SoldierIdentity(soldierId, Camp.Enemy);
+            return true;
+        }
+
+        private static bool ResetAirStrike(SquadInfo squad, BattleConsumableAction airStrike, int soldierId)
+        {
+            airStrike.CurrentCount += squad.AirStrikeTarget != null ? 1 : 0;
+            squad.AirStrikeTarget = null;
+            return true;
+        }
+
+        private static ServerResponse Refill(Account account, System.Func<SquadInfo, BattleConsumableAction> consumable)
+        {
+            var squad = account.Player.BattlePreparingState?.BattleInfo.AttackerSquad;
+            var action = squad == null ? null : consumable(squad);
+            if (action == null || !action.CanRefill() || !ArmyRoutes.TryPay(account, action.RefillPrice))
+            {
+                return ServerErrors.Internal("The consumable can't be refilled.");
+            }
+
+            action.CurrentCount = action.MaxCount;
+            return ServerResponse.Ok<object>(null);
+        }
+
         /// <summary>A revenge is a battle against the squad of the report's attacker.</summary>
         private static ServerResponse InitiateRevenge(ServerState state, Account account, ServerRequest request)
         {
@@ -109,6 +210,17 @@ namespace GameServer
             var info = battle.BattleInfo;
             var log = new List<ActionLog>();
             var shooters = new[] { info.AttackerSquad, info.DefenderSquad };
+            var struck = info.DefenderSquad.Soldiers.FirstOrDefault(s => s.Identity == info.AttackerSquad.AirStrikeTarget);
+            if (struck != null)
+            {
+                var strike = new DamageLog();
+                strike.AddItem(new DamageLogItem(struck.Identity, struck.Health, false) { IsFatal = true });
+                log.Add(new ActionLog { Name = ActionName.GrenadeHit, Actor = info.AttackerSquad.Soldiers.First(s => !s.IsDead).Identity, Damage = strike });
+                struck.Health = 0;
+                struck.IsDead = true;
+                info.AttackerSquad.AirStrikeTarget = null;
+            }
+
             for (var turn = 0; info.AttackerSquad.Soldiers.Any(s => !s.IsDead) && info.DefenderSquad.Soldiers.Any(s => !s.IsDead); turn++)
             {
                 var shooter = shooters[turn % 2].Soldiers.First(s => !s.IsDead);

@@ -83,7 +83,7 @@ namespace GameServer
                 }
             }
 
-            var location = battleType == BattleType.Campaign ? BattleLocationName.CampaignTrainingArea : BattleLocationName.Forest;
+            var location = battleType == BattleType.Campaign ? BattleLocationName.MultiwaveDesert : BattleLocationName.MultiwaveJungle;
             return StartBattle(state, account, battleType, location, mission.Id, mission.Name, enemies, mission.Reward);
         }
 
@@ -119,6 +119,7 @@ namespace GameServer
                 CurrentReward = reward,
                 MissionId = missionId,
             };
+            BattleRoutes.GiveConsumables(battle.BattleInfo.AttackerSquad);
             account.Player.BattlePreparingState = battle;
             return ServerResponse.Ok(battle);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using GameServer;
 using Xunit;
@@ -103,6 +104,67 @@ public class BattleTests
 
             ((BattleLocation)session.Game.CurrentLocation).GoToCommandCenter();
             Assert.True(session.RunUntil(() => session.Game.CurrentLocation is MilitaryBaseLocation));
+        }
+    }
+
+    /// <summary>Starts the campaign's current mission and waits for its preparation phase.</summary>
+    private static Battle StartCampaignBattle(GameSession session)
+    {
+        session.Player.Campaign.InitiateBattle();
+        Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.BattleSquadPreparation != null));
+        return ((BattleLocation)session.Game.CurrentLocation).Battle;
+    }
+
+    [Fact]
+    public void LeavingABattleEndsItAndGoesToTheBattleMap()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            StartCampaignBattle(session);
+
+            ((BattleLocation)session.Game.CurrentLocation).LeaveBattle();
+
+            Assert.True(session.RunUntil(() => session.Game.CurrentLocation is MilitaryBaseLocation && session.Account.Player.BattlePreparingState == null));
+            Assert.Null(session.Player.BattlePreparingStateData);
+        }
+    }
+
+    [Fact]
+    public void AnAirStrikeKillsItsTargetWhenTheWaveIsFought()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            var battle = StartCampaignBattle(session);
+            var preparation = battle.BattleSquadPreparation;
+            var target = preparation.NextOpponentSquad.Soldiers.First().Identity;
+            preparation.SetAirStrike(target);
+            Assert.True(session.RunUntil(() => preparation.PlayerSquad.AirStrikeTarget == target));
+            Assert.Equal(0, preparation.PlayerSquad.AirStrikeConsumableAction.Count);
+            var simulated = false;
+            battle.SimulationInfoReceived += () => simulated = true;
+
+            battle.ContinueBattle();
+
+            Assert.True(session.RunUntil(() => simulated));
+            var strike = battle.CurrentSimulationInfo.ActionsLog.First();
+            Assert.Equal(ActionName.GrenadeHit, strike.Name);
+            Assert.Equal(target, strike.Damage.Items.Single().Victim);
+        }
+    }
+
+    [Fact]
+    public void RefillingAnAirStrikeCostsGold()
+    {
+        using (var session = new GameSession(account => { AddFighter(account); account.Player.Money = new Money(50, 0); }))
+        {
+            var preparation = StartCampaignBattle(session).BattleSquadPreparation;
+            preparation.SetAirStrike(preparation.NextOpponentSquad.Soldiers.First().Identity);
+            Assert.True(session.RunUntil(() => preparation.PlayerSquad.AirStrikeConsumableAction.Count == 0));
+
+            preparation.RefillBattleAirStrikes();
+
+            Assert.True(session.RunUntil(() => preparation.PlayerSquad.AirStrikeConsumableAction.Count == 1));
+            Assert.Equal(50 - BattleRoutes.RefillGold, session.Account.Player.Money.Real);
         }
     }
 }
