@@ -241,7 +241,22 @@ namespace GameServer
             account.Player.SkillPoints += reward.SkillPoints;
             account.Player.BattlesWon += won && lastWave ? 1 : 0;
             account.Player.BattlePreparingState = lastWave ? null : battle;
-            battle.WaveIndex += lastWave ? 0 : 1;
+            if (!lastWave)
+            {
+                // The next wave: the squad as this one left it, against the same enemies again, whole.
+                var next = ServerJson.Deserialize<BattleInfo>(ServerJson.Serialize(info));
+                foreach (var enemy in next.DefenderSquad.Soldiers)
+                {
+                    enemy.IsDead = false;
+                    enemy.Health = enemy.MaxHealth;
+                }
+
+                battle.WaveIndex++;
+                next.WaveIndex = battle.WaveIndex;
+                battle.BattleInfo = next;
+                battle.PreparingTimer = new QuickTimer();
+                battle.PreparingTimer.Start(MissionRoutes.PreparingTime);
+            }
             return ServerResponse.Ok(new PlayerBattleDTO
             {
                 Id = battle.MissionId,

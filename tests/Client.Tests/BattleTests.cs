@@ -167,4 +167,26 @@ public class BattleTests
             Assert.Equal(50 - BattleRoutes.RefillGold, session.Account.Player.Money.Real);
         }
     }
+
+    [Fact]
+    public void HealingAWoundedSoldierBetweenWavesUsesTheAidKit()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            var battle = StartCampaignBattle(session);
+            session.Account.Player.BattlePreparingState.WavesCount = 2;
+            var simulated = false;
+            battle.SimulationInfoReceived += () => simulated = true;
+            battle.ContinueBattle();
+            Assert.True(session.RunUntil(() => simulated));
+            battle.PrepareNextBattle();
+            var preparation = battle.BattleSquadPreparation;
+            var wounded = preparation.GetWoundedSoldiers().Single();
+
+            preparation.HealSoldier(wounded);
+
+            Assert.True(session.RunUntil(() => wounded.Health == wounded.MaxHealth));
+            Assert.Equal(0, preparation.PlayerSquad.HealingConsumableAction.Count);
+        }
+    }
 }
