@@ -20,11 +20,25 @@ public class BattleTests
     }
 
     /// <summary>A fighter as the server keeps one: unwounded, no training running.</summary>
-    private static void AddFighter(Account account)
+    private static SoldierDTO AddFighter(Account account)
     {
         var soldier = GameSession.AddSoldier(account, isFighter: true);
         soldier.Training = new TrainingDTO { Timer = new QuickTimer() };
         soldier.Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() };
+        return soldier;
+    }
+
+    /// <summary>Fights the first wave of a two-wave campaign battle and prepares the second, as the visualizer does after the playback.</summary>
+    private static BattleSquadPreparation FightFirstOfTwoWaves(GameSession session)
+    {
+        var battle = StartCampaignBattle(session);
+        session.Account.Player.BattlePreparingState.WavesCount = 2;
+        var simulated = false;
+        battle.SimulationInfoReceived += () => simulated = true;
+        battle.ContinueBattle();
+        Assert.True(session.RunUntil(() => simulated));
+        battle.PrepareNextBattle();
+        return battle.BattleSquadPreparation;
     }
 
     private static void AddReport(Account account, string opponentId)
@@ -173,20 +187,28 @@ public class BattleTests
     {
         using (var session = new GameSession(account => AddFighter(account)))
         {
-            var battle = StartCampaignBattle(session);
-            session.Account.Player.BattlePreparingState.WavesCount = 2;
-            var simulated = false;
-            battle.SimulationInfoReceived += () => simulated = true;
-            battle.ContinueBattle();
-            Assert.True(session.RunUntil(() => simulated));
-            battle.PrepareNextBattle();
-            var preparation = battle.BattleSquadPreparation;
+            var preparation = FightFirstOfTwoWaves(session);
             var wounded = preparation.GetWoundedSoldiers().Single();
 
             preparation.HealSoldier(wounded);
 
             Assert.True(session.RunUntil(() => wounded.Health == wounded.MaxHealth));
             Assert.Equal(0, preparation.PlayerSquad.HealingConsumableAction.Count);
+        }
+    }
+
+    [Fact]
+    public void ReanimatingAFallenSoldierBetweenWavesBringsHimBack()
+    {
+        using (var session = new GameSession(account => { AddFighter(account).HealthPoints = 1; AddFighter(account); }))
+        {
+            var preparation = FightFirstOfTwoWaves(session);
+            var fallen = preparation.GetDeadSoldiers().Single();
+
+            preparation.ReanimateSoldier(fallen);
+
+            Assert.True(session.RunUntil(() => fallen.Health == fallen.MaxHealth && fallen.Health > 0));
+            Assert.Equal(0, preparation.PlayerSquad.ResurrectionConsumableAction.Count);
         }
     }
 }
