@@ -24,6 +24,7 @@ namespace GameServer
             host.Routes.Add("PATCH", "/api/battles/defensereward/collect/{battleId}", r => OnAccount(host, r, CollectDefenseReward));
             host.Routes.Add("GET", "/api/players/opponent/{opponentId}", r => OnAccount(host, r, (a, q) => GetOpponent(host.State, q)));
             host.Routes.Add("POST", "/api/battles/leave", r => OnAccount(host, r, Leave));
+            host.Routes.Add("GET", "/api/battles/replay/{battleId}", r => OnAccount(host, r, (a, q) => Replay(host.State, a, q)));
             host.Routes.Add("POST", "/api/battles/revenge/initiate/{battleId}", r => OnAccount(host, r, (a, q) => InitiateRevenge(host.State, a, q)));
             host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/heal", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Healing, Heal)));
             host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/resurrect", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Resurrection, Reanimate)));
@@ -190,8 +191,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.OpponentNotFound, "No attacker in battle " + request.RouteValues["battleId"] + ".");
             }
 
-            var fighters = attacker.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).Cast<AbstractSoldierDTO>().ToList();
-            return MissionRoutes.StartBattle(state, account, BattleType.BattleReport, BattleLocationName.NewYork, report.BattleId, attacker.Player.Name, fighters, new PlayerReward { Money = report.DefenseReward });
+            return MissionRoutes.StartBattle(state, account, BattleType.BattleReport, BattleLocationName.NewYork, report.BattleId, attacker.Player.Name, Fighters(attacker), new PlayerReward { Money = report.DefenseReward });
         }
 
         /// <summary>
@@ -208,31 +208,7 @@ namespace GameServer
             }
 
             var info = battle.BattleInfo;
-            var log = new List<ActionLog>();
-            var shooters = new[] { info.AttackerSquad, info.DefenderSquad };
-            var struck = info.DefenderSquad.Soldiers.FirstOrDefault(s => s.Identity == info.AttackerSquad.AirStrikeTarget);
-            if (struck != null)
-            {
-                var strike = new DamageLog();
-                strike.AddItem(new DamageLogItem(struck.Identity, struck.Health, false) { IsFatal = true });
-                log.Add(new ActionLog { Name = ActionName.GrenadeHit, Actor = info.AttackerSquad.Soldiers.First(s => !s.IsDead).Identity, Damage = strike });
-                struck.Health = 0;
-                struck.IsDead = true;
-                info.AttackerSquad.AirStrikeTarget = null;
-            }
-
-            for (var turn = 0; info.AttackerSquad.Soldiers.Any(s => !s.IsDead) && info.DefenderSquad.Soldiers.Any(s => !s.IsDead); turn++)
-            {
-                var shooter = shooters[turn % 2].Soldiers.First(s => !s.IsDead);
-                var target = shooters[(turn + 1) % 2].Soldiers.First(s => !s.IsDead);
-                var amount = System.Math.Min(target.Health, System.Math.Max(1, shooter.Attack));
-                target.Health -= amount;
-                target.IsDead = target.Health <= 0;
-                shooter.KillsMade += target.IsDead ? 1 : 0;
-                var damage = new DamageLog();
-                damage.AddItem(new DamageLogItem(target.Identity, amount, false) { IsFatal = target.IsDead, ShotDamages = new List<ShotDamage> { new ShotDamage { Amount = amount, IsFatal = target.IsDead } } });
-                log.Add(new ActionLog { Name = ActionName.RifleAttack, Actor = shooter.Identity, Weapon = shooter.StartWeapon, Damage = damage });
-            }
+            var log = Fight(info);
 
             var won = info.DefenderSquad.Soldiers.All(s => s.IsDead);
             var lastWave = !won || battle.WaveIndex + 1 >= battle.WavesCount;
@@ -268,6 +244,80 @@ namespace GameServer
                 Reward = reward,
                 TotalReward = reward,
             });
+        }
+
+        /// <summary>
+        /// The plainest log: an air strike first kills its target; then in turn the first living soldier of each camp,
+        /// the attacker first, fires its rifle at the other camp's first living soldier, for the shooter's attack in damage,
+        /// until one camp has fallen. The squads are left as the fight leaves them.
+        /// </summary>
+        private static List<ActionLog> Fight(BattleInfo info)
+        {
+            var log = new List<ActionLog>();
+            var shooters = new[] { info.AttackerSquad, info.DefenderSquad };
+            var struck = info.DefenderSquad.Soldiers.FirstOrDefault(s => s.Identity == info.AttackerSquad.AirStrikeTarget);
+            if (struck != null)
+            {
+                var strike = new DamageLog();
+                strike.AddItem(new DamageLogItem(struck.Identity, struck.Health, false) { IsFatal = true });
+                log.Add(new ActionLog { Name = ActionName.GrenadeHit, Actor = info.AttackerSquad.Soldiers.First(s => !s.IsDead).Identity, Damage = strike });
+                struck.Health = 0;
+                struck.IsDead = true;
+                info.AttackerSquad.AirStrikeTarget = null;
+            }
+
+            for (var turn = 0; info.AttackerSquad.Soldiers.Any(s => !s.IsDead) && info.DefenderSquad.Soldiers.Any(s => !s.IsDead); turn++)
+            {
+                var shooter = shooters[turn % 2].Soldiers.First(s => !s.IsDead);
+                var target = shooters[(turn + 1) % 2].Soldiers.First(s => !s.IsDead);
+                var amount = System.Math.Min(target.Health, System.Math.Max(1, shooter.Attack));
+                target.Health -= amount;
+                target.IsDead = target.Health <= 0;
+                shooter.KillsMade += target.IsDead ? 1 : 0;
+                var damage = new DamageLog();
+                damage.AddItem(new DamageLogItem(target.Identity, amount, false) { IsFatal = target.IsDead, ShotDamages = new List<ShotDamage> { new ShotDamage { Amount = amount, IsFatal = target.IsDead } } });
+                log.Add(new ActionLog { Name = ActionName.RifleAttack, Actor = shooter.Identity, Weapon = shooter.StartWeapon, Damage = damage });
+            }
+
+            return log;
+        }
+
+        /// <summary>
+        /// A reported battle played again: the attacker's squad against the account's squad as they are now,
+        /// the account being the defender.
+        /// </summary>
+        private static ServerResponse Replay(ServerState state, Account account, ServerRequest request)
+        {
+            var report = Reports(account).FirstOrDefault(r => r.BattleId == request.RouteValues["battleId"]);
+            var attacker = report == null ? null : state.Accounts.FirstOrDefault(a => a.Player.Id == report.OpponentId);
+            if (attacker == null)
+            {
+                return ServerErrors.Internal("No battle " + request.RouteValues["battleId"] + ".");
+            }
+
+            var config = state.Configuration.Config;
+            var info = new BattleInfo
+            {
+                AttackerSquad = MissionRoutes.Squad(config, Camp.Attacker, attacker.Player.Name, Fighters(attacker)),
+                DefenderSquad = MissionRoutes.Squad(config, Camp.Enemy, account.Player.Name, Fighters(account)),
+            };
+            var log = Fight(info);
+            return ServerResponse.Ok(new PlayerBattleDTO
+            {
+                Id = report.BattleId,
+                Camp = Camp.Enemy,
+                SimulationInfo = new SimulationInfo { BattleInfo = info, ActionsLog = log },
+                LocationBack = new BattleLocationBack(BattleLocationName.NewYork),
+                Player = account.Player,
+                Result = report.Result,
+                Reward = new PlayerReward(),
+                TotalReward = new PlayerReward(),
+            });
+        }
+
+        private static List<AbstractSoldierDTO> Fighters(Account account)
+        {
+            return account.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).Cast<AbstractSoldierDTO>().ToList();
         }
 
         /// <summary>Leaving ends the battle the account is preparing for.</summary>

@@ -125,7 +125,7 @@ namespace GameServer
         }
 
         /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
-        private static SquadInfo Squad(ClientConfig config, Camp camp, string name, List<AbstractSoldierDTO> soldiers)
+        internal static SquadInfo Squad(ClientConfig config, Camp camp, string name, List<AbstractSoldierDTO> soldiers)
         {
             var squad = new SquadInfo
             {

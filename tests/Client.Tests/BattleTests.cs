@@ -211,4 +211,24 @@ public class BattleTests
             Assert.Equal(0, preparation.PlayerSquad.ResurrectionConsumableAction.Count);
         }
     }
+
+    [Fact]
+    public void AReportedBattleIsReplayed()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            var attacker = AddAttacker(session, session.Account);
+            AddReport(session.Account, attacker.Player.Id);
+            var history = session.Game.BattleHistory;
+            var loaded = false;
+            history.BattleReplayLoadedSuccessfully += () => loaded = true;
+
+            history.ReplayBattle("battle1");
+
+            Assert.True(session.RunUntil(() => loaded && (session.Game.CurrentLocation as BattleLocation)?.Battle != null));
+            var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
+            Assert.Equal(Camp.Enemy, battle.PlayerSquad.Camp);
+            Assert.NotEmpty(battle.CurrentSimulationInfo.ActionsLog);
+        }
+    }
 }
