@@ -97,7 +97,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void RevengeWinsTheBattlePaysTheRewardAndGoesHome()
+    public void RevengeWinsTheBattlePaysTheRewardIsReplayedAndGoesHome()
     {
         using (var session = new GameSession(account => AddFighter(account)))
         {
@@ -115,6 +115,11 @@ public class BattleTests
             Assert.Equal(BattleResult.Win, wave.BattleData.BattleResult);
             Assert.NotEmpty(wave.BattleData.SimulationInfo.ActionsLog);
             Assert.Equal(gold + 25, session.Player.Resources.Money.Real);
+            Assert.Equal(25, ((BattleLocation)session.Game.CurrentLocation).Battle.Loot.Money.Real);
+
+            ((BattleLocation)session.Game.CurrentLocation).ReplayBattle();
+            Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.Settings.BattlePlaybackType == BattlePlaybackType.Replay));
+            Assert.Equal(0, ((BattleLocation)session.Game.CurrentLocation).Battle.Loot.Money.Real);
 
             ((BattleLocation)session.Game.CurrentLocation).GoToCommandCenter();
             Assert.True(session.RunUntil(() => session.Game.CurrentLocation is MilitaryBaseLocation));
