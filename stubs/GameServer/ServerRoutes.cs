@@ -14,6 +14,7 @@ namespace GameServer
             ArmyRoutes.Register(host);
             BattleRoutes.Register(host);
             MissionRoutes.Register(host);
+            SkillRoutes.Register(host);
         }
     }
 }
