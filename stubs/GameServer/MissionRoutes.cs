@@ -25,6 +25,9 @@ namespace GameServer
 
         public static MissionsConfig Config => Missions.Value;
 
+        /// <summary>Where the missions' battles (of several waves) are fought.</summary>
+        public const BattleLocationName MissionLocation = BattleLocationName.MultiwaveDesert;
+
         /// <summary>The time the player has to prepare a wave before it starts by itself.</summary>
         public static readonly TimeSpan PreparingTime = TimeSpan.FromMinutes(1);
 
@@ -34,6 +37,9 @@ namespace GameServer
             host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
             host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
             host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
+            host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => OnAccount(host, r, InitiateVipCampaign));
+            host.Routes.Add("GET", "/api/leaderboards/ladder/{ladderId}", r => OnAccount(host, r, GetLadderLeaderboard));
+            host.Routes.Add("PUT", "/api/battles/vipcampaign/{vipCampaignId}/collect/{stageId}", r => OnAccount(host, r, CollectVipStageReward));
             host.Routes.Add("GET", "/api/battles/raid/opponents", r => OnAccount(host, r, GetRaidOpponents));
             host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => OnAccount(host, r, RerollRaidOpponent));
             host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => OnAccount(host, r, InitiateRaid));
@@ -83,8 +89,7 @@ namespace GameServer
                 }
             }
 
-            var location = battleType == BattleType.Campaign ? BattleLocationName.MultiwaveDesert : BattleLocationName.MultiwaveJungle;
-            return StartBattle(state, account, battleType, location, mission.Id, mission.Name, enemies, mission.Reward);
+            return StartBattle(state, account, battleType, MissionLocation, mission.Id, mission.Name, enemies, mission.Reward);
         }
 
         internal static ServerResponse StartBattle(ServerState state, Account account, BattleType battleType, BattleLocationName location, string missionId, string enemyName, List<AbstractSoldierDTO> enemies, PlayerReward reward)
@@ -122,6 +127,124 @@ namespace GameServer
             BattleRoutes.GiveConsumables(battle.BattleInfo.AttackerSquad);
             account.Player.BattlePreparingState = battle;
             return ServerResponse.Ok(battle);
+        }
+
+        /// <summary>
+        /// The ladder's participants: the players whose rank the ladder admits, at the ladder's level,
+        /// with no ladder battle fought yet (their fights are the battle flow's), best rating first.
+        /// </summary>
+        private static ServerResponse GetLadderLeaderboard(ServerState state, Account account, ServerRequest request)
+        {
+            var ladder = Config.Ladders.FirstOrDefault(l => l.LadderId == request.RouteValues["ladderId"]);
+            if (ladder == null)
+            {
+                return ServerErrors.Internal("No ladder " + request.RouteValues["ladderId"] + ".");
+            }
+
+            var participants = state.Accounts.Where(a => RankOf(state, a.Player) >= ladder.RequiredStartRank).OrderByDescending(a => a.Player.GameRating);
+            return ServerResponse.Ok(new LadderLeaderboard
+            {
+                Rank = RankOf(state, account.Player),
+                LadderRewardGroups = ladder.RewardGroups,
+                Leaderboard = participants.Select(a => new LadderParticipantStats
+                {
+                    PlayerId = a.Player.Id,
+                    PlayerName = a.Player.Name,
+                    LadderLevel = ladder.Level,
+                    LadderBattlesCount = 0,
+                }).ToList(),
+            });
+        }
+
+        private static PlayerRank RankOf(ServerState state, PlayerDTO player)
+        {
+            var rank = state.Configuration.Config.RanksConfig?.LastOrDefault(r => r.GameRating <= player.GameRating);
+            return rank?.Rank ?? default(PlayerRank);
+        }
+
+        /// <summary>Pays a completed VIP stage's reward once.</summary>
+        private static ServerResponse CollectVipStageReward(ServerState state, Account account, ServerRequest request)
+        {
+            var player = account.Player;
+            var stage = (player.VipCampaignProgress?.VipCampaigns ?? new List<VipCampaignDTO>())
+                .Where(c => c.Id == request.RouteValues["vipCampaignId"])
+                .SelectMany(c => c.Stages).FirstOrDefault(s => s.Id == request.RouteValues["stageId"]);
+            var completed = stage != null && (stage.CompletedAt.HasValue || (stage.Missions.Count > 0 && stage.Missions.All(m => m.IsCompleted)));
+            if (!completed || stage.IsRewardCollected)
+            {
+                return ServerErrors.Internal("The stage's reward can't be collected.");
+            }
+
+            stage.IsRewardCollected = true;
+            player.Money += stage.Reward.Money ?? Money.Zero;
+            player.SkillPoints += stage.Reward.SkillPoints;
+            player.GameRating += stage.Reward.GameRating;
+            return ServerResponse.Ok(new CollectRewardOperationDTO
+            {
+                Balance = player.Money,
+                SkillPoints = player.SkillPoints,
+                Rewards = new List<PlayerReward> { stage.Reward },
+                Arsenal = player.Arsenal,
+                VipSubscription = null,
+            });
+        }
+
+        /// <summary>A VIP mission of a stage the player has opened and not won yet.</summary>
+        private static ServerResponse InitiateVipCampaign(ServerState state, Account account, ServerRequest request)
+        {
+            var missionId = request.RouteValues["missionId"];
+            var open = (account.Player.VipCampaignProgress?.VipCampaigns ?? new List<VipCampaignDTO>())
+                .SelectMany(c => c.Stages).SelectMany(s => s.Missions).Any(m => m.Id == missionId && !m.IsCompleted);
+            if (!open)
+            {
+                return ServerErrors.Internal("The VIP mission " + missionId + " is not open.");
+            }
+
+            return Initiate(state, account, BattleType.VipCampaign, Config.VipCampaignMissions.FirstOrDefault(m => m.Id == missionId));
+        }
+
+        /// <summary>
+        /// Once the campaign has passed its VIP unlock mission, a player without VIP campaigns gets the
+        /// configuration's, their first stage open; the VIP missions' summaries go as the others do.
+        /// </summary>
+        private static void FillVipCampaigns(ServerState state, PlayerDTO player, long clientVersion)
+        {
+            var progress = player.VipCampaignProgress;
+            if (progress == null)
+            {
+                return;
+            }
+
+            var campaign = state.Configuration.Config.CampaignsConfig?.FirstOrDefault(c => c.Id == player.CampaignProgress?.Name);
+            var missions = campaign?.Missions?.ToList() ?? new List<string>();
+            var unlocked = campaign != null && (player.CampaignProgress.IsCompleted
+                || missions.IndexOf(player.CampaignProgress.MissionId) > missions.IndexOf(campaign.UnlockVipCampaignMissionId));
+            if (unlocked && (progress.VipCampaigns == null || progress.VipCampaigns.Count == 0))
+            {
+                OpenVipCampaigns(progress);
+            }
+
+            progress.IsInitialized = unlocked;
+            progress.Count = progress.VipCampaigns?.Count ?? 0;
+            progress.MissionsVersion = Config.Version;
+            progress.Missions = clientVersion != Config.Version ? Config.VipCampaignMissions : null;
+        }
+
+        /// <summary>Gives the player the configuration's VIP campaigns, the first stage of each open and nothing won.</summary>
+        public static void OpenVipCampaigns(VipCampaignProgressDTO progress)
+        {
+            progress.VipCampaigns = Config.VipCampaigns.Select(c => new VipCampaignDTO
+            {
+                Id = c.Id,
+                BonusVipSubscriptionId = c.BonusVipSubscriptionId,
+                Stages = c.Stages.Select((s, i) => new VipCampaignStageDTO
+                {
+                    Id = s.Id,
+                    Missions = i == 0 ? s.MissionIds.Select(id => new VipCampaignMissionDTO { Id = id }).ToList() : new List<VipCampaignMissionDTO>(),
+                    MissionsCount = s.MissionIds.Count,
+                    Reward = s.Reward,
+                }).ToList(),
+            }).ToList();
         }
 
         /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
@@ -232,32 +355,45 @@ namespace GameServer
         }
 
         /// <summary>Puts the mission lists into the player's progress where the login's version is not the configuration's.</summary>
-        public static void FillMissions(PlayerDTO player, LoginRequestDTO login)
+        public static void FillMissions(ServerState state, PlayerDTO player, LoginRequestDTO login)
+        {
+            FillMissions(player, login.CampaignMissionsVersion, login.FarmMissionsVersion, login.BossMissionsVersion, login.LadderMissionVersion);
+            FillVipCampaigns(state, player, login.VipCampaignMissionVersion);
+        }
+
+        /// <summary>The same for a registration.</summary>
+        public static void FillMissions(ServerState state, PlayerDTO player, RegisterRequestDTO registration)
+        {
+            FillMissions(player, registration.CampaignMissionsVersion, registration.FarmMissionsVersion, registration.BossMissionsVersion, registration.LadderMissionVersion);
+            FillVipCampaigns(state, player, registration.VipCampaignMissionVersion);
+        }
+
+        private static void FillMissions(PlayerDTO player, long campaignVersion, long farmVersion, long bossVersion, long ladderVersion)
         {
             var missions = Config;
             var version = missions.Version;
             if (player.CampaignProgress != null)
             {
                 player.CampaignProgress.MissionsVersion = version;
-                player.CampaignProgress.Missions = login.CampaignMissionsVersion != version ? missions.Campaign : null;
+                player.CampaignProgress.Missions = campaignVersion != version ? missions.Campaign : null;
             }
 
             if (player.FarmProgress != null)
             {
                 player.FarmProgress.MissionsVersion = version;
-                player.FarmProgress.Missions = login.FarmMissionsVersion != version ? missions.Farm : null;
+                player.FarmProgress.Missions = farmVersion != version ? missions.Farm : null;
             }
 
             if (player.BossProgress != null)
             {
                 player.BossProgress.MissionsVersion = version;
-                player.BossProgress.Missions = login.BossMissionsVersion != version ? missions.Bosses.Select(WithTimer).ToList() : null;
+                player.BossProgress.Missions = bossVersion != version ? missions.Bosses.Select(WithTimer).ToList() : null;
             }
 
             if (player.LadderProgress != null)
             {
                 player.LadderProgress.MissionsVersion = version;
-                player.LadderProgress.Missions = login.LadderMissionVersion != version ? missions.Ladders.Select(WithTimer).ToList() : null;
+                player.LadderProgress.Missions = ladderVersion != version ? missions.Ladders.Select(WithTimer).ToList() : null;
             }
         }
 
@@ -311,7 +447,36 @@ namespace GameServer
 
             public List<BossOpponentDTO> Bosses { get; set; } = new List<BossOpponentDTO>();
 
-            public List<LadderOpponentDTO> Ladders { get; set; } = new List<LadderOpponentDTO>();
+            public List<LadderConfig> Ladders { get; set; } = new List<LadderConfig>();
+
+            public List<MissionSummaryDTO> VipCampaignMissions { get; set; } = new List<MissionSummaryDTO>();
+
+            public List<VipCampaignConfig> VipCampaigns { get; set; } = new List<VipCampaignConfig>();
+        }
+
+        /// <summary>A ladder as the players see it, and the rewards of its places (a group's reward goes down to its place).</summary>
+        public sealed class LadderConfig : LadderOpponentDTO
+        {
+            public Dictionary<int, PlayerReward> RewardGroups { get; set; } = new Dictionary<int, PlayerReward>();
+        }
+
+        /// <summary>A VIP campaign: its stages, each with its missions' ids and its reward.</summary>
+        public sealed class VipCampaignConfig
+        {
+            public string Id { get; set; }
+
+            public string BonusVipSubscriptionId { get; set; }
+
+            public List<VipStageConfig> Stages { get; set; } = new List<VipStageConfig>();
+        }
+
+        public sealed class VipStageConfig
+        {
+            public string Id { get; set; }
+
+            public List<string> MissionIds { get; set; } = new List<string>();
+
+            public PlayerReward Reward { get; set; }
         }
     }
 }
