@@ -13,6 +13,7 @@ namespace GameServer
             AccountRoutes.Register(host);
             SocialRoutes.Register(host);
             ArmyRoutes.Register(host);
+            BattleRoutes.Register(host);
             MissionRoutes.Register(host);
             SkillRoutes.Register(host);
             BaseRoutes.Register(host);
