@@ -399,6 +399,8 @@ public static class EnumsExtension
                 return Scene.Mexico;
             case BattleLocationName.Tokyo:
                 return Scene.Tokyo;
+            // The story battles' training area is the desert multiwave scene, the tutorial's multiwave location.
+            case BattleLocationName.CampaignTrainingArea:
             case BattleLocationName.MultiwaveDesert:
                 return Scene.MultiwaveDesert;
             case BattleLocationName.MultiwaveHelicarrier:

@@ -1,0 +1,43 @@
+using Dranera.PocketTroopers;
+using Dranera.Unity.Common.Core;
+using GameServer;
+using Start;
+using Tutorial;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The opening story of a new device: the login finds no player, the story chapter plays the opening
+/// cutscene and then the first offline story battle.
+/// </summary>
+public class StoryTests
+{
+    private const float TimeLimitSeconds = 120f;
+
+    [Fact]
+    public void NewDevicePlaysTheOpeningCutsceneThenTheOfflineStoryBattle()
+    {
+        using (var server = new GameServerHost())
+        {
+            server.Start();
+            var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
+            connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
+            EngineLoop.Reset();
+
+            SceneManager.LoadScene(Scene.Start.ToString());
+            EngineLoop.RunFrame();
+            SceneObjects.Create<LoadingScreen>();
+            SceneObjects.Create<StoryManager>();
+            SceneObjects.Create<RunBehaviour>();
+            SceneObjects.Create<StartScreenController>();
+
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == Scene.CutsceneOpening.ToString(), TimeLimitSeconds),
+                "The scene is " + SceneManager.GetActiveScene().name);
+            Assert.True(EngineLoop.RunUntil(() => GameContext.Game.CurrentLocation is BattleLocation
+                    && SceneManager.GetActiveScene().name == Scene.MultiwaveDesert.ToString(), TimeLimitSeconds),
+                "The game is at " + GameContext.Game.CurrentLocation + " in scene " + SceneManager.GetActiveScene().name);
+            Assert.Empty(server.State.Accounts);
+        }
+    }
+}
