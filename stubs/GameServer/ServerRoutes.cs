@@ -12,6 +12,7 @@ namespace GameServer
             StartupRoutes.Register(host);
             AccountRoutes.Register(host);
             ArmyRoutes.Register(host);
+            TutorialRoutes.Register(host);
         }
     }
 }
