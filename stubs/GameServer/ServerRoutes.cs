@@ -13,6 +13,7 @@ namespace GameServer
             AccountRoutes.Register(host);
             ArmyRoutes.Register(host);
             TutorialRoutes.Register(host);
+            BundleStorageRoutes.Register(host);
         }
     }
 }

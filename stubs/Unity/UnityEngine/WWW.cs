@@ -71,8 +71,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>No asset bundles are served here: always null.</summary>
-        public AssetBundle assetBundle => null;
+        /// <summary>A blank bundle once the download succeeded (no bundle is decoded), else null.</summary>
+        public AssetBundle assetBundle => done && errorText == null ? (assetBundleValue ?? (assetBundleValue = new AssetBundle())) : null;
+
+        private AssetBundle assetBundleValue;
 
         public override bool keepWaiting => !done;
 

@@ -1,0 +1,42 @@
+using System.Linq;
+using System.Reflection;
+using Dranera.Unity.Common.Core;
+using GameServer;
+using Start;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The bootstrap scene's asset bundles against the bundle storage's stand-in: the configuration is downloaded,
+/// the bundles not cached yet are downloaded, then the Initialization scene is loaded with its bundles.
+/// </summary>
+public class BundlesTests
+{
+    private const float TimeLimitSeconds = 60f;
+
+    [Fact]
+    public void FirstRunDownloadsTheBundlesThenLoadsTheInitializationScene()
+    {
+        using (var server = new GameServerHost())
+        {
+            server.Start();
+            var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
+            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+            EngineLoop.Reset();
+
+            // The bootstrap scene's manager is set to download every bundle on its start.
+            // The bootstrap scene before Initialization (its name is not in the source).
+            SceneManager.LoadScene("Loader");
+            EngineLoop.RunFrame();
+            var manager = SceneObjects.Create<AssetBundlesManager>();
+            typeof(AssetBundlesManager).GetField("loadAllAssetBundlesOnAwake", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, true);
+
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == Scene.Initialization.ToString(), TimeLimitSeconds),
+                "The scene is " + SceneManager.GetActiveScene().name);
+            Assert.True(manager.IsConfigurationLoaded);
+            var bundle = Assert.Single(manager.LoadedResourceBundles);
+            Assert.Equal("initialization_sd", bundle.BundleName);
+        }
+    }
+}
