@@ -22,13 +22,19 @@ namespace GameServer
         public static BundlesConfig CreateConfiguration()
         {
             var config = new BundlesConfig { Version = BundlesVersion };
-            var content = new BundleContentDescription { Name = "Initialization" };
+            AddBundle(config, "initialization_sd", TexturesDefinition.Standard);
+            AddBundle(config, "initialization_hd", TexturesDefinition.High);
+            return config;
+        }
+
+        /// <summary>A bundle and its content, of the same name as the client looks a resource's bundle up by it.</summary>
+        private static void AddBundle(BundlesConfig config, string name, TexturesDefinition texturesDefinition)
+        {
+            var content = new BundleContentDescription { Name = name };
             content.RequiredForScenes.Add("Initialization");
             content.ContainedAssets.Add("LoadingScreen");
             config.BundleContentDescriptors.Add(content);
-            config.BundleDescriptors.Add(new BundleDescription { Name = "initialization_sd", ContentDescriptionName = content.Name, TexturesDefinition = TexturesDefinition.Standard, Size = 1024 });
-            config.BundleDescriptors.Add(new BundleDescription { Name = "initialization_hd", ContentDescriptionName = content.Name, TexturesDefinition = TexturesDefinition.High, Size = 1024 });
-            return config;
+            config.BundleDescriptors.Add(new BundleDescription { Name = name, ContentDescriptionName = name, TexturesDefinition = texturesDefinition, Size = 1024 });
         }
     }
 }

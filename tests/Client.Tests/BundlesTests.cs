@@ -39,4 +39,31 @@ public class BundlesTests
             Assert.Equal("initialization_sd", bundle.BundleName);
         }
     }
+
+    [Fact]
+    public void BundleOfAResourceLoadsOnDemandAndLeavesForASceneThatDoesNotNeedIt()
+    {
+        using (var server = new GameServerHost())
+        {
+            server.Start();
+            var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
+            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+            EngineLoop.Reset();
+            SceneManager.LoadScene("Loader");
+            EngineLoop.RunFrame();
+            var manager = SceneObjects.Create<AssetBundlesManager>();
+            Assert.True(EngineLoop.RunUntil(() => manager.IsConfigurationLoaded, TimeLimitSeconds));
+
+            AssetBundleWrapper loaded = null;
+            manager.LoadAssetBundleForResource("LoadingScreen", wrapper => loaded = wrapper);
+            Assert.True(EngineLoop.RunUntil(() => loaded != null, TimeLimitSeconds));
+            Assert.NotNull(loaded.DownloadedAssetBundle);
+            Assert.Same(loaded, Assert.Single(manager.LoadedResourceBundles));
+
+            var prepared = false;
+            manager.PrepareAssetBundlesForScene(Scene.MilitaryBase.ToString(), bundles => prepared = true);
+            Assert.True(EngineLoop.RunUntil(() => prepared, TimeLimitSeconds));
+            Assert.Empty(manager.LoadedResourceBundles);
+        }
+    }
 }
