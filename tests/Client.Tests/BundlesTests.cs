@@ -11,6 +11,7 @@ using Xunit;
 /// The bootstrap scene's asset bundles against the bundle storage's stand-in: the configuration is downloaded,
 /// the bundles not cached yet are downloaded, then the Initialization scene is loaded with its bundles.
 /// </summary>
+[Collection("Game")]
 public class BundlesTests
 {
     private const float TimeLimitSeconds = 60f;

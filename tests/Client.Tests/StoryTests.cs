@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common.Configuration;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
@@ -14,6 +15,7 @@ using Xunit;
 /// The opening story of a new device (the login finds no player, the story chapter plays the opening
 /// cutscene and then the first offline story battle) and the tutorial of a registered player.
 /// </summary>
+[Collection("Game")]
 public class StoryTests
 {
     private const float TimeLimitSeconds = 120f;
@@ -72,6 +74,54 @@ public class StoryTests
             Assert.True(EngineLoop.RunUntil(() => account.Player.TutorialProgress != null && account.Player.TutorialProgress.Contains("BaseIntro"), TimeLimitSeconds));
             Assert.DoesNotContain("BaseIntro", GameContext.Game.Player.GetTutorialPartsLeft());
             Assert.Contains("RecruitIntro", GameContext.Game.Player.GetTutorialPartsLeft());
+        }
+    }
+
+    [Fact]
+    public void BaseTutorialShowsTheDogsMessagesAndTapsContinueItToTheEnd()
+    {
+        using (var server = new GameServerHost())
+        {
+            server.Start();
+            var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
+            connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
+            EngineLoop.Reset();
+            var account = NewAccount.Create(new RegisterRequestDTO { DeviceId = DeviceIdentity.GetDeviceId(), ArmyName = "Tutored Army" }, server.State.Configuration.Config);
+            server.State.AddAccount(account);
+
+            // The base intro starts as soon as the player is at the military base.
+            var baseIntro = server.State.Configuration.Config.TutorialConfig.First(p => p.Name == "BaseIntro");
+            baseIntro.StartCondition = new TutorialActionCondition { Name = TutorialConditionName.DynamyticLocationIs };
+            baseIntro.StartCondition.Parameters[TutorialParameterName.LocationName] = "MilitaryBase";
+            foreach (var step in baseIntro.Steps)
+            {
+                step.WaitUserAction.RequiredLocations = new[] { "MilitaryBase" };
+            }
+
+            SceneManager.LoadScene(Scene.Start.ToString());
+            EngineLoop.RunFrame();
+            SceneObjects.Create<LoadingScreen>();
+            SceneObjects.Create<StoryManager>();
+            SceneObjects.Create<RunBehaviour>();
+            var tutorialManager = SceneObjects.Create<TutorialManager>();
+            SceneObjects.Create<StartScreenController>();
+            var screen = (TutorialScreen)typeof(TutorialManager).GetField("tutorialScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorialManager);
+            var closeButton = (Component)typeof(TutorialScreen).GetField("closeButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            // The scene's message view holds its typewriter (the start's scene objects fill one level of references).
+            var messageView = (TutorialMessageView)typeof(TutorialScreen).GetField("messageView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            messageView.TypeWriter = SceneObjects.Create<UILabelTypewriter>();
+            messageView.TypeWriter.transform.SetParent(messageView.transform);
+
+            for (var message = 0; message < baseIntro.Steps.Count; message++)
+            {
+                Assert.True(EngineLoop.RunUntil(() => screen.gameObject.activeSelf, TimeLimitSeconds), "No tutorial message " + message);
+                EngineLoop.RunUntil(() => false, 5f);
+                closeButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                EngineLoop.Tap();
+            }
+
+            Assert.True(EngineLoop.RunUntil(() => account.Player.TutorialProgress != null && account.Player.TutorialProgress.Contains("BaseIntro"), TimeLimitSeconds));
+            Assert.False(screen.gameObject.activeSelf);
         }
     }
 }

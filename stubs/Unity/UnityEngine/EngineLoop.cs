@@ -74,6 +74,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A tap on the screen, as a test's own call: the mouse button is held for one frame and released in the next.</summary>
+        public static void Tap()
+        {
+            Input.mouseButtonHeld = true;
+            RunFrame();
+            Input.mouseButtonHeld = false;
+            RunFrame();
+        }
+
         /// <summary>Runs that many frames of the default length.</summary>
         public static void RunFrames(int count)
         {

@@ -27,14 +27,17 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    /// <summary>Input: no touch, no mouse button and no key is ever pressed; axes read 0.</summary>
+    /// <summary>Input: no touch and no key is pressed, the mouse button only during EngineLoop.Tap; axes read 0.</summary>
     public static class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
 
         public static Gyroscope gyro { get; } = new Gyroscope();
 
-        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButton(int button) => button == 0 && mouseButtonHeld;
+
+        /// <summary>Held only between the frames of EngineLoop.Tap.</summary>
+        internal static bool mouseButtonHeld;
 
         public static bool GetKeyDown(KeyCode key) => false;
 
