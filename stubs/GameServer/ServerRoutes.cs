@@ -14,6 +14,7 @@ namespace GameServer
             ArmyRoutes.Register(host);
             TutorialRoutes.Register(host);
             BundleStorageRoutes.Register(host);
+            SkillRoutes.Register(host);
         }
     }
 }
