@@ -15,6 +15,8 @@ namespace GameServer
             ArmyRoutes.Register(host);
             BattleRoutes.Register(host);
             MissionRoutes.Register(host);
+            TutorialRoutes.Register(host);
+            BundleStorageRoutes.Register(host);
             SkillRoutes.Register(host);
             BaseRoutes.Register(host);
             ShopRoutes.Register(host);
