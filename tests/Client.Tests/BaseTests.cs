@@ -123,4 +123,22 @@ public class BaseTests
             Assert.True(Product(RoomImprovementName.Radar).CanAcquire());
         }
     }
+    [Fact]
+    public void ARecruitShortOfCashBuysTheMissingCashFirst()
+    {
+        using (var session = new GameSession(account => { AddSoldiers(account, 3); account.Player.Money = new Money(50, 100); }))
+        {
+            var field = session.Player.RecruitmentField;
+            Assert.True(session.RunUntil(() => field.GetSoldiersCreationData().Count > 0));
+            var rookie = field.GetSoldiersCreationData()[0].Rookie;
+            var product = session.Game.Shop.GetResourceAqcuiringProduct(PlayerResourceType.Cash, 200);
+            Assert.Equal(session.Server.State.Configuration.Config.BasicPricesConfig.GetCashPriceInGold(200, 200), (int)product.Price.Amount);
+
+            new ProductAcquiringBinding(product, () => field.RecruitTrooper(rookie.Id)).Execute();
+
+            Assert.True(session.RunUntil(() => session.Player.Army.Soldiers.Length == 4));
+            Assert.Equal(0, session.Player.Resources.Money.Virtual);
+            Assert.Equal(new Money(50 - (int)product.Price.Amount, 0), session.Account.Player.Money);
+        }
+    }
 }

@@ -106,23 +106,6 @@ public class ShopTests
         }
     }
     [Fact]
-    public void TheMissingCashIsToppedUpForItsGoldPrice()
-    {
-        using (var session = new GameSession())
-        {
-            var money = session.Player.Resources.Money;
-            var product = session.Game.Shop.GetResourceAqcuiringProduct(PlayerResourceType.Cash, 250);
-            var gold = session.Server.State.Configuration.Config.BasicPricesConfig.GetCashPriceInGold(250, 200);
-            Assert.Equal(gold, (int)product.Price.Amount);
-
-            product.Acquire();
-
-            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Virtual == money.Virtual + 250));
-            Assert.Equal(money.Real - gold, session.Player.Resources.Money.Real);
-        }
-    }
-
-    [Fact]
     public void AWatchedVideoPaysGoldAndNoVideoPaysNothing()
     {
         Fyber.StandInClearVideos();
