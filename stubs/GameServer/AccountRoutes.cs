@@ -31,6 +31,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
+            MissionRoutes.FillMissions(state, account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO
             {
                 Player = account.Player,
@@ -54,6 +55,7 @@ namespace GameServer
 
             var account = NewAccount.Create(registration, state.Configuration.Config);
             state.AddAccount(account);
+            MissionRoutes.FillMissions(state, account.Player, registration);
             return ServerResponse.Ok(new RegistrationResponseDTO
             {
                 Player = account.Player,

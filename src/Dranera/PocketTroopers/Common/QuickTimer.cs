@@ -18,7 +18,8 @@ namespace Dranera.PocketTroopers.Common
         public bool IsStarted { get; private set; }
 
         /// <summary>
-        /// The time left; below zero once the countdown has run out.
+        /// The time left; below zero once the end has passed, so that the client's runnables, which take the
+        /// server clock's delta (most often a part of the round trip) off it, still reach their end.
         /// </summary>
         public TimeSpan RemainingTime
         {
@@ -29,8 +30,6 @@ namespace Dranera.PocketTroopers.Common
                     return TimeSpan.Zero;
                 }
 
-                // Not clamped at zero: the callers take the server's clock delta off it, and a
-                // clamped value would never reach zero when the server's clock is behind.
                 return this.endTimeUtc - DateTime.UtcNow;
             }
 
