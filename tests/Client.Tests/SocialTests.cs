@@ -99,4 +99,31 @@ public class SocialTests
         CultureInfo.CurrentCulture = culture;
         CultureInfo.CurrentCulture.ClearCachedData();
     }
+
+    [Fact]
+    public void DisconnectingVkLogsOutOfIt()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var connected = false;
+            var disconnected = false;
+            vk.ConnectSucceeded += () => connected = true;
+            vk.DisconnectSucceeded += e => disconnected = true;
+            vk.Connect();
+            Assert.True(session.RunUntil(() => connected));
+
+            vk.Disconnect();
+
+            Assert.True(disconnected);
+            Assert.False(VKBindingAndroid.IsLoggedIn());
+            Assert.False(vk.IsConnected);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
 }
