@@ -36,6 +36,7 @@ namespace GameServer
                 Player = account.Player,
                 Config = state.Configuration.Config,
                 IsAccountChanged = false,
+                InboxNotifications = SocialAccount.Of(account).Notifications.Count,
             });
         }
 

@@ -20,6 +20,7 @@ public class InboxTests
         using (var session = new GameSession(account => SocialAccount.Of(account).Notifications.Add(LadderResult("n1", 7))))
         {
             var inbox = session.Player.Inbox;
+            Assert.Equal(1, inbox.NewMessagesCount);
             inbox.LoadMessages();
             Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
             var message = Assert.IsType<LadderResultInboxMessage>(inbox.Messages[0]);
@@ -28,6 +29,7 @@ public class InboxTests
             message.ApplyAction();
 
             Assert.Empty(inbox.Messages);
+            Assert.Equal(0, inbox.NewMessagesCount);
             Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 7));
             Assert.Empty(SocialAccount.Of(session.Account).Notifications);
         }
