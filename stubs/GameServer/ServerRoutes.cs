@@ -13,7 +13,13 @@ namespace GameServer
             AccountRoutes.Register(host);
             SocialRoutes.Register(host);
             ArmyRoutes.Register(host);
+            BattleRoutes.Register(host);
+            MissionRoutes.Register(host);
+            TutorialRoutes.Register(host);
+            BundleStorageRoutes.Register(host);
             SkillRoutes.Register(host);
+            BaseRoutes.Register(host);
+            ShopRoutes.Register(host);
         }
     }
 }

@@ -1,0 +1,220 @@
+using System.Linq;
+using Dranera.PocketTroopers;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Jobs of the battle map's missions (JOBS.md §11 to §16), from the program's start.</summary>
+[Collection("Game")]
+public class MissionsTests
+{
+    [Fact]
+    public void TheCampaignMapShowsTheCurrentMission()
+    {
+        using (var session = new GameSession())
+        {
+            var campaign = session.Player.Campaign;
+
+            Assert.Equal(12, campaign.MissionsCount);
+            Assert.Equal(0, campaign.CurrentMissionIndex);
+            Assert.Equal("CampaignMission_Campaign1A_Mission1_1", campaign.CurrentMissionName);
+        }
+    }
+
+    [Fact]
+    public void StartingTheCampaignMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            session.Player.Campaign.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Campaign, "CampaignMission_Campaign1A_Mission1_1");
+        }
+    }
+
+    [Fact]
+    public void StartingAFarmMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var farm = session.Player.Farm;
+            Assert.Equal(2, farm.ReadyMissionsCount);
+
+            farm.SelectMission("FarmMission_Depot");
+            farm.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Farm, "FarmMission_Depot");
+        }
+    }
+
+    [Fact]
+    public void StartingABossBattleLoadsIt()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var bosses = session.Player.Bosses;
+            var boss = bosses.GetBosses().Single();
+
+            bosses.SelectOpponent(boss.Mission.Id);
+            bosses.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Bosses, "BossMission_Warlord");
+        }
+    }
+
+    [Fact]
+    public void StartingALadderBattleLoadsIt()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            var ladder = session.Player.Ladder;
+            var opponent = ladder.GetLadders().Single();
+
+            ladder.SelectMission(opponent.Id);
+            ladder.InitiateBattle();
+
+            AssertInBattle(session, BattleType.Ladder, "LadderMission_Ladder1");
+        }
+    }
+
+    [Fact]
+    public void TheBattleMapScanFindsPvpOpponents()
+    {
+        using (var session = new GameSession())
+        {
+            AddOpponent(session, "Red Army");
+            var arena = session.Player.Arena;
+
+            arena.GetBattleOpponents();
+
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            Assert.Equal("Red Army", arena.ActiveOpponents.Single().RaidOpponentData.Name);
+        }
+    }
+
+    [Fact]
+    public void RerollingAPvpOpponentBringsAnother()
+    {
+        using (var session = new GameSession())
+        {
+            for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
+            {
+                AddOpponent(session, "Army " + i);
+            }
+
+            var arena = session.Player.Arena;
+            arena.GetBattleOpponents();
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            var first = arena.ActiveOpponents.First().RaidOpponentData.Id;
+
+            arena.SelectOpponent(first);
+            arena.RerollRaidOpponent(first);
+
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any(o => o.RaidOpponentData.Name == "Army " + MissionRoutes.RaidOpponentsCount)));
+            Assert.DoesNotContain(arena.ActiveOpponents, o => o.RaidOpponentData.Id == first);
+        }
+    }
+
+    [Fact]
+    public void AttackingAPvpOpponentLoadsTheRaid()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
+        {
+            AddOpponent(session, "Red Army");
+            var arena = session.Player.Arena;
+            arena.GetBattleOpponents();
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+
+            BattlePreparingStateData battle = null;
+            arena.InitiateBattleSucceeded += e => battle = e.BattlePreparingStateData;
+
+            arena.SelectOpponent(arena.ActiveOpponents.Single().RaidOpponentData.Id);
+            arena.InitiateBattle();
+
+            // The raid's battle is received; its fight (the continue) is the battle flow's job.
+            Assert.True(session.RunUntil(() => battle != null));
+            Assert.Equal(BattleType.Arena, battle.BattleType);
+            Assert.Equal("Red Army", battle.BattleInfo.DefenderSquad.Name);
+        }
+    }
+
+    [Fact]
+    public void StartingAVipCampaignMissionLoadsItsBattle()
+    {
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account, isFighter: true);
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+        }))
+        {
+            var chain = session.Player.VipCampaignChain;
+            var mission = chain.CurrentStage.Missions.First();
+            Assert.Equal("VipCampaign1_Stage1", chain.CurrentStage.Id);
+
+            chain.SelectMission(mission.Id);
+            chain.InitiateBattle();
+
+            AssertInBattle(session, BattleType.VipCampaign, mission.MissionSummary.Id);
+        }
+    }
+
+    [Fact]
+    public void ALaddersLeaderboardListsItsPlayers()
+    {
+        using (var session = new GameSession())
+        {
+            LadderLeaderboardsData board = null;
+            var ladder = session.Player.Ladder.GetLadders().Single();
+            ladder.LeaderboardsLoaded += data => board = data;
+
+            ladder.RequestLeaderboard();
+
+            Assert.True(session.RunUntil(() => board != null));
+            Assert.Equal(GameSession.ArmyName, board.Leaderboard.Single().PlayerName);
+            Assert.Equal(3, board.DistributedLadderAwardedGroups.Count());
+        }
+    }
+
+    [Fact]
+    public void CollectingAWonVipStagesRewardPaysIt()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+            MissionRoutes.OpenVipCampaigns(account.Player.VipCampaignProgress);
+            account.Player.VipCampaignProgress.VipCampaigns[0].Stages[0].Missions.ForEach(m => m.IsCompleted = true);
+        }))
+        {
+            var stage = session.Player.VipCampaignChain.Campaigns.Single().Stages[0];
+            var cash = session.Player.Resources.Money.Virtual;
+
+            stage.CollectReward();
+
+            Assert.True(session.RunUntil(() => stage.IsRewardCollected));
+            Assert.Equal(cash + 500, session.Player.Resources.Money.Virtual);
+        }
+    }
+
+    /// <summary>Another player on the server, with one soldier in the squad.</summary>
+    private static void AddOpponent(GameSession session, string name)
+    {
+        var opponent = NewAccount.Create(new RegisterRequestDTO { DeviceId = System.Guid.NewGuid().ToString("N"), ArmyName = name }, session.Server.State.Configuration.Config);
+        GameSession.AddSoldier(opponent, isFighter: true);
+        session.Server.State.AddAccount(opponent);
+    }
+
+    /// <summary>The client has the server's battle, and its first wave is ready in the battle's location.</summary>
+    private static void AssertInBattle(GameSession session, BattleType battleType, string missionId)
+    {
+        var scene = MissionRoutes.MissionLocation.ToString();
+        Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle != null && SceneManager.GetActiveScene().name == scene), "The game is at " + session.Game.CurrentLocation + " in " + SceneManager.GetActiveScene().name);
+        var data = session.Player.BattlePreparingStateData;
+        Assert.Equal(battleType, data.BattleType);
+        Assert.Equal(missionId, data.MissionId);
+        var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
+        Assert.Equal(1, battle.CurrentWave);
+        Assert.Equal(data.BattleInfo.DefenderSquad.Soldiers.Count, battle.OpponentSquad.Soldiers.Count());
+    }
+}
