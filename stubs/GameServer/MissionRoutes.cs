@@ -35,6 +35,7 @@ namespace GameServer
         {
             host.Routes.Add("POST", "/api/battles/campaign/initiate", r => OnAccount(host, r, InitiateCampaign));
             host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
+            host.Routes.Add("PATCH", "/api/battles/farm/synchronize", r => OnAccount(host, r, SynchronizeFarm));
             host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
             host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
             host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => OnAccount(host, r, InitiateVipCampaign));
@@ -58,6 +59,19 @@ namespace GameServer
         private static MissionSummaryDTO Find(IEnumerable<MissionSummaryDTO> missions, ServerRequest request)
         {
             return missions.FirstOrDefault(m => m.Id == request.RouteValues["missionId"]);
+        }
+
+        /// <summary>The farm's progress; its missions when the client's version is not the configuration's.</summary>
+        private static ServerResponse SynchronizeFarm(ServerState state, Account account, ServerRequest request)
+        {
+            long.TryParse(request.QueryValue("missionsVersion"), out var clientVersion);
+            var progress = account.Player.FarmProgress;
+            return ServerResponse.Ok(new FarmProgressDTO
+            {
+                Timer = progress.Timer,
+                MissionsVersion = Config.Version,
+                Missions = clientVersion != Config.Version ? Config.Farm : null,
+            });
         }
 
         /// <summary>The campaign's battle is always its current mission.</summary>

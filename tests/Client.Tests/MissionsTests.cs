@@ -95,6 +95,22 @@ public class MissionsTests
     }
 
     [Fact]
+    public void NewPvpOpponentsComeWhenTheCountdownEnds()
+    {
+        using (var session = new GameSession(account => account.Player.RaidProgress.Timer.Start(System.TimeSpan.FromSeconds(1))))
+        {
+            AddOpponent(session, "Red Army");
+            var arena = session.Player.Arena;
+            Assert.Empty(arena.ActiveOpponents);
+
+            // The countdown runs on the real clock, and the client asks 5 seconds after its end.
+            System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(6.5));
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            Assert.Equal("Red Army", arena.ActiveOpponents.Single().RaidOpponentData.Name);
+        }
+    }
+
+    [Fact]
     public void RerollingAPvpOpponentBringsAnother()
     {
         using (var session = new GameSession())

@@ -18,7 +18,8 @@ namespace Dranera.PocketTroopers.Common
         public bool IsStarted { get; private set; }
 
         /// <summary>
-        /// The time left, never below zero.
+        /// The time left; negative once the end has passed, so a wait that ends some time after the
+        /// countdown (a Runnable with a negative completion offset, e.g. the arena's) can run out.
         /// </summary>
         public TimeSpan RemainingTime
         {
@@ -29,8 +30,7 @@ namespace Dranera.PocketTroopers.Common
                     return TimeSpan.Zero;
                 }
 
-                TimeSpan remaining = this.endTimeUtc - DateTime.UtcNow;
-                return remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero;
+                return this.endTimeUtc - DateTime.UtcNow;
             }
 
             set
