@@ -1,4 +1,4 @@
-// Stand-in for the game server: the missions (campaign, farm, bosses, ladders) the login sends, and the paths that start their battles.
+// Stand-in for the game server: the missions (campaign, farm, bosses, ladders, VIP campaigns) the login sends, their battles' starts, the PvP opponents and raids, the ladder leaderboard and the VIP stage rewards.
 using System;
 using System.Collections.Generic;
 using System.IO;
