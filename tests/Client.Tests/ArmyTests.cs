@@ -41,6 +41,19 @@ public class ArmyTests
     }
 
     [Fact]
+    public void AHealingWhoseTimeRunsOutEndsOnTheServerToo()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromSeconds(2))))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy, 10f), soldier.Wound.Name + " " + soldier.Wound.TimeRemaining + " " + soldier.State + " " + session.Account.Player.Army.Soldiers[0].Status);
+            Assert.Equal(SoldierStatus.Normal, session.Account.Player.Army.Soldiers[0].Status);
+            Assert.Equal(GameServer.NewAccount.StartMoney, session.Player.Resources.Money);
+        }
+    }
+
+    [Fact]
     public void HealingLongerThanTheGoldPaysForStaysUnfinished()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromDays(30))))
@@ -90,6 +103,26 @@ public class ArmyTests
             Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy));
             Assert.Equal(attackBefore + 1, soldier.Attack);
             Assert.True(session.Player.Resources.Money.Real < money.Real);
+        }
+    }
+
+    [Fact]
+    public void ASquadReorderedByDraggingKeepsItsOrderOnTheServer()
+    {
+        using (var session = new GameSession(account => { GameSession.AddSoldier(account, isFighter: true); GameSession.AddSoldier(account, isFighter: true); }))
+        {
+            var army = session.Player.Army;
+            var first = army.ReadyFighters[0];
+            var second = army.ReadyFighters[1];
+
+            // The drag swaps the two soldiers' places in the squad, then synchronizes.
+            first.FightingSquadIndex = 1;
+            second.FightingSquadIndex = 0;
+            army.SynchronizeSoldiersIndices();
+
+            var server = session.Account.Player.Army.Soldiers;
+            Assert.True(session.RunUntil(() => server.Single(s => s.Id == second.Id).FightingSquadIndex == 0));
+            Assert.Equal(1, server.Single(s => s.Id == first.Id).FightingSquadIndex);
         }
     }
 

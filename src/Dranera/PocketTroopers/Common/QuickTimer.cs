@@ -18,8 +18,8 @@ namespace Dranera.PocketTroopers.Common
         public bool IsStarted { get; private set; }
 
         /// <summary>
-        /// The time left; negative once the end has passed, so a wait that ends some time after the
-        /// countdown (a Runnable with a negative completion offset, e.g. the arena's) can run out.
+        /// The time left; below zero once the end has passed, so that the client's runnables, which take the
+        /// server clock's delta (most often a part of the round trip) off it, still reach their end.
         /// </summary>
         public TimeSpan RemainingTime
         {
