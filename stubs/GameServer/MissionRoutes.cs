@@ -106,7 +106,7 @@ namespace GameServer
             return StartBattle(state, account, battleType, MissionLocation, mission.Id, mission.Name, enemies, mission.Reward);
         }
 
-        private static ServerResponse StartBattle(ServerState state, Account account, BattleType battleType, BattleLocationName location, string missionId, string enemyName, List<AbstractSoldierDTO> enemies, PlayerReward reward)
+        internal static ServerResponse StartBattle(ServerState state, Account account, BattleType battleType, BattleLocationName location, string missionId, string enemyName, List<AbstractSoldierDTO> enemies, PlayerReward reward)
         {
             var fighters = account.Player.Army.Soldiers.Where(s => s.IsFighter).OrderBy(s => s.FightingSquadIndex).ToList();
             if (fighters.Count == 0)
@@ -138,6 +138,7 @@ namespace GameServer
                 CurrentReward = reward,
                 MissionId = missionId,
             };
+            BattleRoutes.GiveConsumables(battle.BattleInfo.AttackerSquad);
             account.Player.BattlePreparingState = battle;
             return ServerResponse.Ok(battle);
         }
@@ -261,7 +262,7 @@ namespace GameServer
         }
 
         /// <summary>A squad as the battle starts: every soldier at full health, each camp's soldiers numbered from 1.</summary>
-        private static SquadInfo Squad(ClientConfig config, Camp camp, string name, List<AbstractSoldierDTO> soldiers)
+        internal static SquadInfo Squad(ClientConfig config, Camp camp, string name, List<AbstractSoldierDTO> soldiers)
         {
             var squad = new SquadInfo
             {
