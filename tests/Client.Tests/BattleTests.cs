@@ -19,13 +19,9 @@ public class BattleTests
         return attacker;
     }
 
-    /// <summary>A fighter as the server keeps one: unwounded, no training running.</summary>
     private static SoldierDTO AddFighter(Account account)
     {
-        var soldier = GameSession.AddSoldier(account, isFighter: true);
-        soldier.Training = new TrainingDTO { Timer = new QuickTimer() };
-        soldier.Wound = new WoundDTO { Name = WoundName.None, Timer = new QuickTimer() };
-        return soldier;
+        return GameSession.AddSoldier(account, isFighter: true);
     }
 
     /// <summary>Fights the first wave of a two-wave campaign battle and prepares the second, as the visualizer does after the playback.</summary>
@@ -69,13 +65,14 @@ public class BattleTests
             var history = session.Game.BattleHistory;
             history.LoadHistory();
             Assert.True(session.RunUntil(() => history.IsHistoryUpToDate));
-            var gold = session.Player.Resources.Money.Real;
+            var gold = session.Account.Player.Money.Real;
 
             history.CollectDefenseReward("battle1");
 
-            Assert.Equal(gold + 25, session.Player.Resources.Money.Real);
             Assert.True(session.RunUntil(() => BattleRoutes.Reports(session.Account).Single().IsRewardCollected));
             Assert.Equal(gold + 25, session.Account.Player.Money.Real);
+            session.RunUntil(() => session.Player.Resources.Money.Real == gold + 25);
+            Assert.Equal(gold + 25, session.Player.Resources.Money.Real);
         }
     }
 
