@@ -23,19 +23,10 @@ public class StoryTests
     [Fact]
     public void NewDevicePlaysTheOpeningCutsceneThenTheOfflineStoryBattle()
     {
-        using (var server = new GameServerHost())
+        using (var server = StartServer())
         {
-            server.Start();
-            var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
-            connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
-            EngineLoop.Reset();
 
-            SceneManager.LoadScene(Scene.Start.ToString());
-            EngineLoop.RunFrame();
-            SceneObjects.Create<LoadingScreen>();
-            SceneObjects.Create<StoryManager>();
-            SceneObjects.Create<RunBehaviour>();
-            SceneObjects.Create<StartScreenController>();
+            StartScene(withTutorial: false);
 
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == Scene.CutsceneOpening.ToString(), TimeLimitSeconds),
                 "The scene is " + SceneManager.GetActiveScene().name);
@@ -49,27 +40,16 @@ public class StoryTests
     [Fact]
     public void TutorialPartThatTheConfigurationSkipsIsRecordedOnTheServer()
     {
-        using (var server = new GameServerHost())
+        using (var server = StartServer())
         {
-            server.Start();
-            var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
-            connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
-            EngineLoop.Reset();
-            var account = NewAccount.Create(new RegisterRequestDTO { DeviceId = DeviceIdentity.GetDeviceId(), ArmyName = "Tutored Army" }, server.State.Configuration.Config);
-            server.State.AddAccount(account);
+            var account = RegisterDevice(server);
 
             // The base intro is skipped for a player with any cash, as the configuration's skip condition says.
             var skipCondition = new TutorialActionCondition { Name = TutorialConditionName.PlayerState };
             skipCondition.Parameters[TutorialParameterName.CashNotLessThan] = "0";
             server.State.Configuration.Config.TutorialConfig.First(p => p.Name == "BaseIntro").SkipCondition = skipCondition;
 
-            SceneManager.LoadScene(Scene.Start.ToString());
-            EngineLoop.RunFrame();
-            SceneObjects.Create<LoadingScreen>();
-            SceneObjects.Create<StoryManager>();
-            SceneObjects.Create<RunBehaviour>();
-            SceneObjects.Create<TutorialManager>();
-            SceneObjects.Create<StartScreenController>();
+            StartScene(withTutorial: true);
 
             Assert.True(EngineLoop.RunUntil(() => account.Player.TutorialProgress != null && account.Player.TutorialProgress.Contains("BaseIntro"), TimeLimitSeconds));
             Assert.DoesNotContain("BaseIntro", GameContext.Game.Player.GetTutorialPartsLeft());
@@ -80,14 +60,9 @@ public class StoryTests
     [Fact]
     public void BaseTutorialShowsTheDogsMessagesAndTapsContinueItToTheEnd()
     {
-        using (var server = new GameServerHost())
+        using (var server = StartServer())
         {
-            server.Start();
-            var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
-            connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
-            EngineLoop.Reset();
-            var account = NewAccount.Create(new RegisterRequestDTO { DeviceId = DeviceIdentity.GetDeviceId(), ArmyName = "Tutored Army" }, server.State.Configuration.Config);
-            server.State.AddAccount(account);
+            var account = RegisterDevice(server);
 
             // The base intro starts as soon as the player is at the military base.
             var baseIntro = server.State.Configuration.Config.TutorialConfig.First(p => p.Name == "BaseIntro");
@@ -98,13 +73,7 @@ public class StoryTests
                 step.WaitUserAction.RequiredLocations = new[] { "MilitaryBase" };
             }
 
-            SceneManager.LoadScene(Scene.Start.ToString());
-            EngineLoop.RunFrame();
-            SceneObjects.Create<LoadingScreen>();
-            SceneObjects.Create<StoryManager>();
-            SceneObjects.Create<RunBehaviour>();
-            var tutorialManager = SceneObjects.Create<TutorialManager>();
-            SceneObjects.Create<StartScreenController>();
+            var tutorialManager = StartScene(withTutorial: true);
             var screen = (TutorialScreen)typeof(TutorialManager).GetField("tutorialScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorialManager);
             var closeButton = (Component)typeof(TutorialScreen).GetField("closeButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
             // The scene's message view holds its typewriter (the start's scene objects fill one level of references).
@@ -123,5 +92,36 @@ public class StoryTests
             Assert.True(EngineLoop.RunUntil(() => account.Player.TutorialProgress != null && account.Player.TutorialProgress.Contains("BaseIntro"), TimeLimitSeconds));
             Assert.False(screen.gameObject.activeSelf);
         }
+    }
+
+    private static GameServerHost StartServer()
+    {
+        var server = new GameServerHost();
+        server.Start();
+        var connections = ConfigurationManager<AppConfiguration>.Configuration.WebApiConnections;
+        connections.Connections[connections.ActiveConnectionName] = server.BaseUrl;
+        EngineLoop.Reset();
+        return server;
+    }
+
+    /// <summary>The device's account on the server, as its registration made it.</summary>
+    private static Account RegisterDevice(GameServerHost server)
+    {
+        var account = NewAccount.Create(new RegisterRequestDTO { DeviceId = DeviceIdentity.GetDeviceId(), ArmyName = "Tutored Army" }, server.State.Configuration.Config);
+        server.State.AddAccount(account);
+        return account;
+    }
+
+    /// <summary>Loads the start scene and creates its objects as the engine does, the tutorial's manager among them when asked.</summary>
+    private static TutorialManager StartScene(bool withTutorial)
+    {
+        SceneManager.LoadScene(Scene.Start.ToString());
+        EngineLoop.RunFrame();
+        SceneObjects.Create<LoadingScreen>();
+        SceneObjects.Create<StoryManager>();
+        SceneObjects.Create<RunBehaviour>();
+        var tutorialManager = withTutorial ? SceneObjects.Create<TutorialManager>() : null;
+        SceneObjects.Create<StartScreenController>();
+        return tutorialManager;
     }
 }
