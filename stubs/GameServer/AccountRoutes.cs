@@ -31,11 +31,13 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
+            MissionRoutes.FillMissions(state, account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO
             {
                 Player = account.Player,
                 Config = state.Configuration.Config,
                 IsAccountChanged = false,
+                InboxNotifications = SocialAccount.Of(account).Notifications.Count,
             });
         }
 
@@ -54,6 +56,7 @@ namespace GameServer
 
             var account = NewAccount.Create(registration, state.Configuration.Config);
             state.AddAccount(account);
+            MissionRoutes.FillMissions(state, account.Player, registration);
             return ServerResponse.Ok(new RegistrationResponseDTO
             {
                 Player = account.Player,

@@ -1,0 +1,129 @@
+using System.Globalization;
+using System.Linq;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Xunit;
+
+/// <summary>Jobs of the leaderboards and the social networks (JOBS.md §21, §23), from the program's start.</summary>
+[Collection("Game")]
+public class SocialTests
+{
+    [Fact]
+    public void TheLeaderboardsRankThePlayersByRating()
+    {
+        using (var session = new GameSession(account => account.Player.GameRating = 10))
+        {
+            var rival = NewAccount.Create(new RegisterRequestDTO { DeviceId = "rival", ArmyName = "Rival" }, session.Server.State.Configuration.Config);
+            rival.Player.GameRating = 20;
+            session.Server.State.AddAccount(rival);
+            var storage = session.Game.LeaderboardsStorage;
+            var updated = false;
+            storage.Updated += () => updated = true;
+
+            storage.Update();
+
+            Assert.True(session.RunUntil(() => updated));
+            Assert.Equal(new[] { "Rival", session.Player.Name.Value }, storage.LeaderboardsData.GlobalLeaderboard.Select(s => s.PlayerName));
+        }
+    }
+
+    [Fact]
+    public void AFriendsArmyIsShownFromTheLeaderboard()
+    {
+        using (var session = new GameSession())
+        {
+            var friend = NewAccount.Create(new RegisterRequestDTO { DeviceId = "friend", ArmyName = "Friend" }, session.Server.State.Configuration.Config);
+            GameSession.AddSoldier(friend);
+            GameSession.AddSoldier(friend);
+            session.Server.State.AddAccount(friend);
+            FriendArmyReceivedEventArgs loaded = null;
+            session.Player.SocialConnections.FriendArmyLoaded += e => loaded = e;
+
+            session.Player.SocialConnections.LoadFriendArmy(friend.Player.Id);
+
+            Assert.True(session.RunUntil(() => loaded != null));
+            Assert.Equal(2, loaded.Soldiers.Length);
+        }
+    }
+
+    [Fact]
+    public void ConnectingVkBindsTheTestUserAndPaysTheFirstConnectReward()
+    {
+        // VK is offered only to devices in its countries.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var connections = session.Player.SocialConnections;
+            var vk = connections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var money = session.Player.Resources.Money;
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+
+            vk.Connect();
+
+            Assert.True(session.RunUntil(() => connected));
+            Assert.Equal(money + vk.FirstConnectReward, session.Player.Resources.Money);
+            Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
+
+    [Fact]
+    public void AVkAccountOfAnotherArmyIsNotConnectedWithoutARelink()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
+            other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString() };
+            session.Server.State.AddAccount(other);
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var money = session.Player.Resources.Money;
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+
+            vk.Connect();
+
+            Assert.False(session.RunUntil(() => connected, 2f));
+            Assert.Equal(money, session.Player.Resources.Money);
+            Assert.Null(session.Account.Player.SocialConnections.Vk);
+            Assert.NotNull(other.Player.SocialConnections.Vk);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
+
+    [Fact]
+    public void DisconnectingVkLogsOutOfIt()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var connected = false;
+            var disconnected = false;
+            vk.ConnectSucceeded += () => connected = true;
+            vk.DisconnectSucceeded += e => disconnected = true;
+            vk.Connect();
+            Assert.True(session.RunUntil(() => connected));
+
+            vk.Disconnect();
+
+            Assert.True(disconnected);
+            Assert.False(VKBindingAndroid.IsLoggedIn());
+            Assert.False(vk.IsConnected);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
+}
