@@ -11,10 +11,15 @@ namespace GameServer
         {
             StartupRoutes.Register(host);
             AccountRoutes.Register(host);
+            SocialRoutes.Register(host);
             ArmyRoutes.Register(host);
             BattleRoutes.Register(host);
             MissionRoutes.Register(host);
+            TutorialRoutes.Register(host);
+            BundleStorageRoutes.Register(host);
             SkillRoutes.Register(host);
+            BaseRoutes.Register(host);
+            ShopRoutes.Register(host);
         }
     }
 }
