@@ -143,16 +143,15 @@ public class MissionsTests
             arena.GetBattleOpponents();
             Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
 
-            BattlePreparingStateData battle = null;
-            arena.InitiateBattleSucceeded += e => battle = e.BattlePreparingStateData;
-
-            arena.SelectOpponent(arena.ActiveOpponents.Single().RaidOpponentData.Id);
+            var opponent = arena.ActiveOpponents.Single();
+            opponent.BattleLocation = OpponentSelectionLocation.Paris.ToBattleLocationName(); // as the map's PvP button does
+            arena.SelectOpponent(opponent.RaidOpponentData.Id);
             arena.InitiateBattle();
 
-            // The raid's battle is received; its fight (the continue) is the battle flow's job.
-            Assert.True(session.RunUntil(() => battle != null));
-            Assert.Equal(BattleType.Arena, battle.BattleType);
-            Assert.Equal("Red Army", battle.BattleInfo.DefenderSquad.Name);
+            // A raid is fought at once: the client plays its log in the opponent's location.
+            Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle != null
+                && SceneManager.GetActiveScene().name == opponent.BattleLocation.ToScene().ToString()), "The game is at " + session.Game.CurrentLocation);
+            Assert.Equal(opponent.RaidOpponentData.Soldiers.Count, ((BattleLocation)session.Game.CurrentLocation).Battle.OpponentSquad.Soldiers.Count());
         }
     }
 
