@@ -10,7 +10,7 @@ namespace GameServer
 {
     /// <summary>
     /// POST /api/soldiers/{soldierId}/slots/{slotIndex}/buyskill, sellskill, upgradeskill, repairskill and
-    /// freerepairskill. Prices are skill points (stars) from the configuration: a new skill costs the basic
+    /// freerepairskill, and POST /api/ads/reward/repairskills/{provider}. Prices are skill points (stars) from the configuration: a new skill costs the basic
     /// new-skill price, a sold one gives its weight times the sell price per weight (less when broken), a
     /// level-up and a master repair cost the skill's level's upgrade and repair prices. Also the arsenal's
     /// slots' changes, the reserve's skills, the extra slots and the synchronization of skills moved between a soldier and the arsenal.
@@ -33,6 +33,25 @@ namespace GameServer
             AddArsenal(host, "upgradeskill", LevelUpSkill);
             AddArsenal(host, "repairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: true));
             AddArsenal(host, "freerepairskill", (state, account, slot) => RepairSkill(state, account, slot, paid: false));
+            host.Routes.Add("POST", "/api/ads/reward/repairskills/{provider}", request => ArmyRoutes.OnAccount(host, request, RepairSkillsWithAds));
+        }
+
+        /// <summary>A watched video repairs the body's broken skills (soldier id to slot index) for free.</summary>
+        private static ServerResponse RepairSkillsWithAds(ServerState state, Account account, ServerRequest request)
+        {
+            var player = account.Player;
+            foreach (var pair in ServerJson.Deserialize<Dictionary<int, int>>(request.Body) ?? new Dictionary<int, int>())
+            {
+                var slot = player.Army.Soldiers.FirstOrDefault(s => s.Id == pair.Key)?.SkillSlots.FirstOrDefault(s => s.Index == pair.Value)
+                    ?? player.Arsenal.OccupiedSlots.FirstOrDefault(s => s.Index == pair.Value);
+                var refusal = slot == null ? "No skill in slot " + pair.Value + "." : RepairSkill(state, account, slot, paid: false);
+                if (refusal != null)
+                {
+                    return ServerErrors.Internal(refusal);
+                }
+            }
+
+            return ServerResponse.Ok(new ApplyAdRewardResponseDTO { AdRewards = player.AdRewards, Balance = player.Money, SkillPoints = player.SkillPoints });
         }
 
         /// <summary>POST /api/army/arsenal/slots/{slotIndex}/{action}: the same changes on an arsenal slot (indices from 100).</summary>

@@ -1,0 +1,73 @@
+using System.Linq;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using FyberPlugin;
+using GameServer;
+using Xunit;
+
+/// <summary>
+/// Rewards that reach the player outside a purchase or a battle's end (JOBS.md 5.6, 9.6, 10.3, 16.4, 17.4), from the program's start.
+/// </summary>
+[Collection("Game")]
+public class RewardsTests
+{
+    [Fact]
+    public void AWatchedVideoRepairsABrokenSkillForFree()
+    {
+        Fyber.StandInClearVideos();
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
+            Fyber.StandInMakeVideoAvailable();
+        }))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
+            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
+            var skillPoints = session.Player.Resources.SkillPoints;
+
+            videos.ShowRepairVideo(new[] { new BrokenSkill(soldier.Id, soldier.SkillsCollection[0].Skill) });
+
+            Assert.True(session.RunUntil(() => !session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity.IsBroken));
+            Assert.True(session.RunUntil(() => !soldier.SkillsCollection[0].Skill.IsBroken));
+            Assert.Equal(skillPoints, session.Player.Resources.SkillPoints);
+        }
+    }
+
+    [Fact]
+    public void APurchasePaidBeforeTheLoginIsConfirmedAfterIt()
+    {
+        GoogleIAB.StandInReset();
+        GoogleIAB.StandInAddProduct(new GoogleSkuInfo { productId = "somecoins", title = "Some coins", price = "$0.99", priceCurrencyCode = "USD", priceAmountMicros = 990000 });
+        using (var session = new GameSession(account =>
+        {
+            // The store took the payment, but the game closed before the server confirmed it.
+            GoogleIAB.init(string.Empty);
+            GoogleIAB.StandInPayNextPurchase("somecoins");
+            GoogleIAB.purchaseProduct("somecoins");
+        }))
+        {
+            Assert.True(session.RunUntil(() => session.Game.Shop.ArePurchasesInitialized));
+            Assert.Equal(1, session.Account.Player.IAPCount);
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == NewAccount.StartMoney.Real + 100));
+        }
+    }
+
+    [Fact]
+    public void TheVipCampaignsAutoCollectedRewardIsToldInTheInboxAndLeavesIt()
+    {
+        using (var session = new GameSession(account => SocialAccount.Of(account).Notifications.Add(new VipCampaignAutoCollectedRewardNotificationDTO { Id = "v1" })))
+        {
+            var inbox = session.Player.Inbox;
+            inbox.LoadMessages();
+            Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
+            var message = Assert.IsType<VipCampaignAutoCollectedRewardMessage>(inbox.Messages[0]);
+            Assert.False(string.IsNullOrEmpty(message.Text));
+
+            message.ApplyAction();
+
+            Assert.Empty(inbox.Messages);
+            Assert.True(session.RunUntil(() => SocialAccount.Of(session.Account).Notifications.Count == 0));
+        }
+    }
+}
