@@ -35,7 +35,7 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/battles/airstrike/refill", r => OnAccount(host, r, (a, q) => Refill(a, s => s.AirStrike)));
             foreach (var kind in new[] { "campaign", "farm", "boss", "ladder", "vipcampaign", "revenge", "raid" })
             {
-                host.Routes.Add("POST", "/api/battles/" + kind + "/continue", r => OnAccount(host, r, Continue));
+                host.Routes.Add("POST", "/api/battles/" + kind + "/continue", r => OnAccount(host, r, (a, q) => Continue(host.State, a, q)));
             }
         }
 
@@ -197,9 +197,9 @@ namespace GameServer
         /// <summary>
         /// Fights the wave being prepared. The plainest log: in turn, the first living soldier of each camp fires its rifle
         /// at the other camp's first living soldier, for the shooter's attack in damage, until one camp has fallen.
-        /// The attacker's wounded soldiers keep their wounds; the reward is paid when the last wave is won.
+        /// The attacker's wounded soldiers keep their wounds; the reward (a VIP subscription too) is paid when the last wave is won.
         /// </summary>
-        private static ServerResponse Continue(Account account, ServerRequest request)
+        private static ServerResponse Continue(ServerState state, Account account, ServerRequest request)
         {
             var battle = account.Player.BattlePreparingState;
             if (battle == null)
@@ -216,6 +216,15 @@ namespace GameServer
             account.Player.Money += reward.Money ?? Money.Zero;
             account.Player.SkillPoints += reward.SkillPoints;
             account.Player.BattlesWon += won && lastWave ? 1 : 0;
+            if (!string.IsNullOrEmpty(reward.VipSubscriptionId))
+            {
+                // A VIP reward runs for its configured time, after any time left of a running subscription.
+                var running = account.Player.VipSubscription?.Timer?.IsCompleted == false ? account.Player.VipSubscription.Timer.RemainingTime : System.TimeSpan.Zero;
+                var timer = new QuickTimer();
+                timer.Start(state.Configuration.Config.VipSubscriptionsConfig.First(s => s.Id == reward.VipSubscriptionId).Duration + running);
+                account.Player.VipSubscription = new VipSubscriptionDTO { Id = reward.VipSubscriptionId, Timer = timer };
+            }
+
             account.Player.BattlePreparingState = lastWave ? null : battle;
             if (!lastWave)
             {

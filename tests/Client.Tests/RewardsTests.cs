@@ -6,7 +6,7 @@ using GameServer;
 using Xunit;
 
 /// <summary>
-/// Rewards that reach the player outside a purchase or a battle's end (JOBS.md 5.6, 9.6, 10.3, 16.4, 17.4), from the program's start.
+/// Rewards that reach the player outside a purchase or a battle's end (JOBS.md 5.6, 9.6, 10.3, 17.4), from the program's start.
 /// </summary>
 [Collection("Game")]
 public class RewardsTests
@@ -50,6 +50,33 @@ public class RewardsTests
             Assert.True(session.RunUntil(() => session.Game.Shop.ArePurchasesInitialized));
             Assert.Equal(1, session.Account.Player.IAPCount);
             Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == NewAccount.StartMoney.Real + 100));
+        }
+    }
+
+    [Fact]
+    public void AVipSubscriptionWonInABattleIsAppliedOnTheBase()
+    {
+        using (var session = new GameSession(account =>
+        {
+            var fighter = GameSession.AddSoldier(account, isFighter: true);
+            fighter.Attack = 100000;
+            fighter.HealthPoints = 100000;
+        }))
+        {
+            session.Player.Campaign.InitiateBattle();
+            Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.BattleSquadPreparation != null));
+            var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
+            session.Account.Player.BattlePreparingState.WavesCount = 1;
+            session.Account.Player.BattlePreparingState.CurrentReward.VipSubscriptionId = "VipSubscription1";
+
+            battle.ContinueBattle();
+
+            var rewards = session.Game.BattleVipRewardStorage;
+            Assert.True(session.RunUntil(() => rewards.HasVipSubscriptionReward));
+            Assert.False(session.Player.VipSubscription.IsActive);
+            rewards.Apply();
+            Assert.True(session.Player.VipSubscription.IsActive);
+            Assert.False(rewards.HasVipSubscriptionReward);
         }
     }
 
