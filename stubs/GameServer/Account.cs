@@ -16,6 +16,9 @@ namespace GameServer
 
         public string AuthToken => Player.AuthToken;
 
+        /// <summary>The Pushwoosh hardware id the device sent last, where the server's pushes go.</summary>
+        public string PushWooshHardwareId { get; set; }
+
         /// <summary>The player's state; routes change it as their requests say and answer with it.</summary>
         public PlayerDTO Player { get; }
     }

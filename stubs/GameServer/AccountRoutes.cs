@@ -31,6 +31,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
+            account.PushWooshHardwareId = login.PushWooshHardwareId;
             MissionRoutes.FillMissions(state, account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO
             {
@@ -38,6 +39,7 @@ namespace GameServer
                 Config = state.Configuration.Config,
                 IsAccountChanged = false,
                 InboxNotifications = SocialAccount.Of(account).Notifications.Count,
+                SocialInboxNotifications = SocialAccount.Of(account).SocialNotifications,
             });
         }
 
@@ -55,6 +57,7 @@ namespace GameServer
             }
 
             var account = NewAccount.Create(registration, state.Configuration.Config);
+            account.PushWooshHardwareId = registration.PushWooshHardwareId;
             state.AddAccount(account);
             MissionRoutes.FillMissions(state, account.Player, registration);
             return ServerResponse.Ok(new RegistrationResponseDTO

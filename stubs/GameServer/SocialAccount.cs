@@ -13,6 +13,9 @@ namespace GameServer
         /// <summary>The notifications waiting in the account's inbox, oldest first.</summary>
         public List<NotificationDTO> Notifications { get; } = new List<NotificationDTO>();
 
+        /// <summary>The invitations to connect a social network waiting in the account's inbox.</summary>
+        public int SocialNotifications { get; set; }
+
         /// <summary>The social ids of the account's friends, as its last connect sent them.</summary>
         public List<string> Friends { get; } = new List<string>();
 

@@ -9,7 +9,7 @@ namespace GameServer
 {
     /// <summary>
     /// Inbox (GET /api/notifications/inbox, PUT .../{id}/collect, PUT .../collectAll), leaderboards,
-    /// friends' stats and armies, connecting and relinking a VK account, validating and changing the army's name
+    /// friends' stats and armies, connecting and relinking a VK account, joining a VK or Facebook group, validating and changing the army's name
     /// (priced from the configuration's PlayerRenamePrices) and resetting the game's progress.
     /// Every path needs the token of a registered account in the Authentication header.
     /// </summary>
@@ -28,6 +28,8 @@ namespace GameServer
             host.Routes.Add("GET", "/api/social/friends/{id}", r => Authorized(state, r, a => FriendArmy(state, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/account/vk/connect", r => Authorized(state, r, a => ConnectVk(state, a, r, false)));
             host.Routes.Add("POST", "/api/account/vk/relink", r => Authorized(state, r, a => ConnectVk(state, a, r, true)));
+            host.Routes.Add("PUT", "/api/social/joinVkGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Vk, r.RouteValues["id"])));
+            host.Routes.Add("PUT", "/api/social/joinFacebookGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Facebook, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, ReadName(r)))));
             host.Routes.Add("PUT", "/api/players/rename", r => Authorized(state, r, a => Rename(state, a, ReadName(r))));
             host.Routes.Add("POST", "/api/players/reset", r => Authorized(state, r, a => Reset(state, a)));
@@ -168,6 +170,24 @@ namespace GameServer
             }
 
             return ServerResponse.Ok(new SocialConnectResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, SocialConnection = player.SocialConnections.Vk });
+        }
+
+        /// <summary>Records a group the connected account joined and pays the configured reward once a group.</summary>
+        private static ServerResponse JoinGroup(ServerState state, Account account, SocialConnectionDTO connection, string groupId)
+        {
+            if (connection == null)
+            {
+                return ServerErrors.Api(ApiErrorCode.SocialInvalidSocialPlatformCredentials, "The network is not connected.");
+            }
+
+            connection.Groups = connection.Groups ?? new List<string>();
+            if (!connection.Groups.Contains(groupId))
+            {
+                connection.Groups.Add(groupId);
+                account.Player.Money = account.Player.Money + state.Configuration.Config.SocialConfig.GroupJoinReward;
+            }
+
+            return ServerResponse.Ok(new PlayerResourcesDTO { Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
         }
 
         private static string ReadName(ServerRequest request)

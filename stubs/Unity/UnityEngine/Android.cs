@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values (a Java object answers as a blank one).
+// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values (a Java object answers as a blank one; Pushwoosh's hardware id is the device's id).
 using System;
 
 namespace UnityEngine
@@ -24,7 +24,8 @@ namespace UnityEngine
         {
         }
 
-        public T Call<T>(string methodName, params object[] args) => Blank<T>();
+        public T Call<T>(string methodName, params object[] args) =>
+            methodName == "getPushwooshHWID" && typeof(T) == typeof(string) ? (T)(object)SystemInfo.deviceUniqueIdentifier : Blank<T>();
 
         public void CallStatic(string methodName, params object[] args)
         {

@@ -113,6 +113,10 @@ namespace UnityEngine
     {
         public static string deviceModel => "Stand-in PC";
 
+        /// <summary>An id of this machine: a hash of its name and user, the same on every start.</summary>
+        public static string deviceUniqueIdentifier =>
+            Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
+
         public static string operatingSystem => Environment.OSVersion.ToString();
 
         public static bool supportsGyroscope => false;

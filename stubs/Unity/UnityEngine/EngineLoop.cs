@@ -83,6 +83,20 @@ namespace UnityEngine
             RunFrame();
         }
 
+        /// <summary>A key press, as a test's own call: the key is down for one frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.keyDown = key;
+            try
+            {
+                RunFrame();
+            }
+            finally
+            {
+                Input.keyDown = KeyCode.None;
+            }
+        }
+
         /// <summary>Runs that many frames of the default length.</summary>
         public static void RunFrames(int count)
         {

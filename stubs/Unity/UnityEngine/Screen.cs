@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Screen (a fixed 1280x720 screen), SleepTimeout, Input (nothing pressed), Gyroscope and TouchScreenKeyboard.
+// Stand-in for the Unity engine: Screen (a fixed 1280x720 screen), SleepTimeout, Input (a key or the mouse button only while a test presses it), Gyroscope and TouchScreenKeyboard.
 namespace UnityEngine
 {
     /// <summary>The screen: 1280x720 pixels at 160 dpi.</summary>
@@ -27,7 +27,7 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    /// <summary>Input: no touch and no key is pressed, the mouse button only during EngineLoop.Tap; axes read 0.</summary>
+    /// <summary>Input: no touch; a key only during EngineLoop.PressKey, the mouse button only during EngineLoop.Tap; axes read 0.</summary>
     public static class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
@@ -39,7 +39,10 @@ namespace UnityEngine
         /// <summary>Held only between the frames of EngineLoop.Tap.</summary>
         internal static bool mouseButtonHeld;
 
-        public static bool GetKeyDown(KeyCode key) => false;
+        /// <summary>Down only in the frame of EngineLoop.PressKey.</summary>
+        internal static KeyCode keyDown;
+
+        public static bool GetKeyDown(KeyCode key) => key != KeyCode.None && key == keyDown;
 
         public static float GetAxis(string axisName) => 0f;
     }

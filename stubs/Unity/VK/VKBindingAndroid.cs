@@ -53,6 +53,11 @@ public static class VKBindingAndroid
     public static List<StandInUser> StandInFriends { get; } = new List<StandInUser>();
 
     /// <summary>
+    /// Test hook: the app requests the logged-in user sent (the receiver's id and the text), oldest first.
+    /// </summary>
+    public static List<(long UserId, string Text)> StandInSentRequests { get; } = new List<(long UserId, string Text)>();
+
+    /// <summary>
     /// Test hook: the ids of the groups the test user is a member of (none by default).
     /// </summary>
     public static HashSet<int> StandInGroups { get; } = new HashSet<int>();
@@ -178,7 +183,10 @@ public static class VKBindingAndroid
         if (!loggedIn)
         {
             Send("VKRequestError", "User is not logged in");
+            return;
         }
+
+        StandInSentRequests.Add((userId, text));
     }
 
     /// <summary>

@@ -1,0 +1,244 @@
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Dranera.PocketTroopers;
+using Dranera.PocketTroopers.Common;
+using Dranera.Unity.Common.Core;
+using GameServer;
+using Start;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs the UI starts beside the game's main screens (JOBS.md 22.4, 23.4, 23.5, 25.5-25.7, 26.1, 28.1), from the program's start.
+/// </summary>
+[Collection("Game")]
+public class PlayerServicesTests
+{
+    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    [Fact]
+    public void TheConnectANetworkMessageOffersTheFirstConnectRewardsAndOpensTheNetworkSelection()
+    {
+        using (var session = new GameSession(account => SocialAccount.Of(account).SocialNotifications = 1))
+        {
+            var inbox = session.Player.Inbox;
+            Assert.Equal(1, inbox.NewMessagesCount);
+            inbox.LoadMessages();
+            Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
+            var message = Assert.IsType<SocialNetworkLoginInboxMessage>(inbox.Messages[0]);
+            var notConnected = session.Player.SocialConnections.Count(c => !c.IsExists);
+            Assert.Equal(notConnected * GameContext.GameConfiguration.SocialConfig.ConnectReward.Real, message.FirstConnectRewardSummary.Real);
+            var popups = new GameObject("PopupManager");
+            popups.SetActive(false);
+            var selection = AddPopup<PopupSocialNetworkSelect>(popups);
+            OpenPopupManager(popups);
+
+            message.ApplyAction();
+
+            Assert.True(selection.IsActive);
+        }
+    }
+
+    [Fact]
+    public void InvitingAVkFriendSendsHimTheInvitation()
+    {
+        WithVk((session, vk) =>
+        {
+            VKBindingAndroid.StandInSentRequests.Clear();
+
+            vk.Invite("7", "Join my army");
+
+            Assert.Contains((7L, "Join my army"), VKBindingAndroid.StandInSentRequests);
+        });
+    }
+
+    [Fact]
+    public void JoiningTheVkGroupPaysTheJoinReward()
+    {
+        WithVk((session, vk) =>
+        {
+            var group = vk.AllGroups.First();
+            var money = session.Player.Resources.Money;
+            string joined = null;
+            group.Joined += id => joined = id;
+
+            group.Join();
+
+            Assert.True(session.RunUntil(() => joined != null));
+            Assert.Equal(money + group.JoinReward, session.Player.Resources.Money);
+            Assert.Contains(int.Parse(group.Info.Id), VKBindingAndroid.StandInGroups);
+            Assert.Contains(group.Info.Id, session.Account.Player.SocialConnections.Vk.Groups);
+        });
+    }
+
+    [Fact]
+    public void TheBugReportIsMailedToTheFeedbackAddressWithThePlayersId()
+    {
+        using (var session = new GameSession())
+        {
+            PersistentGenericSingleton<IssueEmailReporter>.Instance.SendEmailReport();
+
+            var email = EtceteraAndroid.ComposedEmails.Last();
+            Assert.Equal(GameContext.GameConfiguration.Links.Feedback, email.ToAddress);
+            Assert.Contains("PlayerID: " + session.Player.Id, email.Text);
+        }
+    }
+
+    [Fact]
+    public void SigningOutOfGooglePlayInTheProfileTabClosesTheSettings()
+    {
+        using (var session = new GameSession())
+        {
+            var popups = new GameObject("PopupManager");
+            popups.SetActive(false);
+            var settings = AddPopup<PopupSettings>(popups);
+            OpenPopupManager(popups);
+            var closed = false;
+            PopupManager.Instance.PopupClosed += () => closed = true;
+            settings.Show();
+            var tabObject = new GameObject("ProfileSettingsTab");
+            tabObject.SetActive(false);
+            var tab = tabObject.AddComponent<ProfileSettingsTab>();
+            var buttons = SceneObjects.Create<GoogleButtonsController>();
+            typeof(ProfileSettingsTab).GetField("googleButtons", Fields).SetValue(tab, buttons);
+            typeof(SettingsTab).GetField("tabPage", Fields).SetValue(tab, tabObject.AddComponent<UIScrollListPage>());
+            tabObject.SetActive(true);
+            var signOut = (UIEventButton)typeof(GoogleButtonsController).GetField("signOutButton", Fields).GetValue(buttons);
+
+            signOut.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+
+            Assert.True(closed);
+            Assert.False(settings.IsActive);
+        }
+    }
+
+    [Fact]
+    public void RatingTheGameOpensItsStorePage()
+    {
+        using (var session = new GameSession())
+        {
+            ConfigurationManager<AppConfiguration>.Configuration.Credentials.StoreLink = "market://details?id=stand.in";
+            var rateMe = CommonPopups().RateMePopup;
+            var confirm = (UIEventButton)typeof(PopupRateMe).GetField("confirmButton", Fields).GetValue(rateMe);
+
+            confirm.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+
+            Assert.Equal("market://details?id=stand.in", Application.openedURLs.Last());
+        }
+    }
+
+    [Fact]
+    public void TheDeviceRegistersForPushesWithItsPushwooshIdAndTheServerKeepsIt()
+    {
+        using (var session = new GameSession())
+        {
+            Assert.False(string.IsNullOrEmpty(session.Game.PushwooshId));
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, session.Game.PushwooshId);
+            Assert.Equal(session.Game.PushwooshId, session.Account.PushWooshHardwareId);
+        }
+    }
+
+    [Fact]
+    public void BackWithNoScreenAsksToQuitAndYesQuits()
+    {
+        using (var session = new GameSession())
+        {
+            var popups = new GameObject("PopupManager");
+            popups.SetActive(false);
+            OpenPopupManager(popups);
+            SceneObjects.Create<MenuScreensController>();
+            var common = CommonPopups();
+            var quit = (PopupApplicationQuit)typeof(CommonPopupManager).GetField("applicationQuitPopup", Fields).GetValue(common);
+            EngineLoop.RunFrame();
+            QuitListener.Quitted = false;
+            new GameObject("QuitListener").AddComponent<QuitListener>();
+
+            EngineLoop.PressKey(KeyCode.Escape);
+
+            Assert.True(quit.IsActive);
+            var yes = (UIEventButton)typeof(PopupApplicationQuit).GetField("yesButton", Fields).GetValue(quit);
+            yes.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.True(QuitListener.Quitted);
+        }
+    }
+
+    /// <summary>Hears the engine's OnApplicationQuit.</summary>
+    public sealed class QuitListener : MonoBehaviour
+    {
+        public static bool Quitted;
+
+        private void OnApplicationQuit()
+        {
+            Quitted = true;
+        }
+    }
+
+    /// <summary>
+    /// Connects VK (offered to devices in its countries) with the stand-in's test user, then runs the job.
+    /// The device starts with no VK session: an earlier test's session would outlive its game in the process's statics.
+    /// </summary>
+    private static void WithVk(System.Action<GameSession, SocialConnection> job)
+    {
+        VKBindingAndroid.Logout();
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        try
+        {
+            using (var session = new GameSession())
+            {
+                var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+                var connected = false;
+                vk.ConnectSucceeded += () => connected = true;
+                vk.Connect();
+                Assert.True(session.RunUntil(() => connected));
+                job(session, vk);
+            }
+        }
+        finally
+        {
+            VKBindingAndroid.Logout();
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture.ClearCachedData();
+        }
+    }
+
+    /// <summary>The scene's popup of that type, made as the engine loads it, under the (inactive) popup manager's object.</summary>
+    private static T AddPopup<T>(GameObject popups)
+        where T : Popup
+    {
+        var popup = SceneObjects.Create<T>();
+        popup.transform.SetParent(popups.transform);
+        typeof(Popup).GetField("view", Fields).SetValue(popup, popup.gameObject);
+        return popup;
+    }
+
+    private static void OpenPopupManager(GameObject popups)
+    {
+        var manager = popups.AddComponent<PopupManager>();
+        typeof(PopupManager).GetField("fadePanel", Fields).SetValue(manager, new GameObject("Fade").AddComponent<UIPanel>());
+        typeof(PopupManager).GetField("fadePanelButton", Fields).SetValue(manager, new GameObject("FadeButton").AddComponent<UITransparentEventButton>());
+        popups.SetActive(true);
+        EngineLoop.RunFrame();
+    }
+
+    private static CommonPopupManager CommonPopups()
+    {
+        var popups = Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>();
+        foreach (var popup in new Popup[] { popups.RateMePopup, (Popup)typeof(CommonPopupManager).GetField("applicationQuitPopup", Fields).GetValue(popups) })
+        {
+            typeof(Popup).GetField("view", Fields).SetValue(popup, popup.gameObject);
+            // The scene's data gives the window's resizer its widgets, one level below what SceneObjects fills.
+            var resizer = (PopupResizer)typeof(Popup).GetField("popupResizer", Fields).GetValue(popup);
+            foreach (var widget in new[] { "popupWidget", "popupHeaderWidget", "contentsTable" })
+            {
+                var field = typeof(PopupResizer).GetField(widget, Fields);
+                field.SetValue(resizer, resizer.gameObject.AddComponent(field.FieldType));
+            }
+        }
+
+        EngineLoop.RunFrame();
+        return popups;
+    }
+}
