@@ -20,6 +20,7 @@ namespace GameServer
             SkillRoutes.Register(host);
             BaseRoutes.Register(host);
             ShopRoutes.Register(host);
+            FriendHelpRoutes.Register(host);
         }
     }
 }
