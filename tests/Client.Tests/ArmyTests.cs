@@ -186,6 +186,27 @@ public class ArmyTests
         }
     }
 
+    [Fact]
+    public void ATrainingWhoseTimeRunsOutAddsItsPointsOnBothSides()
+    {
+        using (var session = new GameSession(account =>
+        {
+            var trainee = GameSession.AddSoldier(account);
+            trainee.Status = SoldierStatus.Training;
+            trainee.Training.ParametersDistribution = Distribution(attack: 1);
+            trainee.Training.Timer.Start(TimeSpan.FromSeconds(2));
+        }))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var attackBefore = soldier.Attack;
+            Assert.Equal(SoldierState.Training, soldier.State);
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy, 10f));
+            Assert.Equal(attackBefore + 1, soldier.Attack);
+            Assert.Equal(SoldierStatus.Normal, session.Account.Player.Army.Soldiers[0].Status);
+        }
+    }
+
     private static IDictionary<BaseParameter, int> Distribution(int attack)
     {
         return new Dictionary<BaseParameter, int>

@@ -68,4 +68,35 @@ public class InboxTests
             Assert.Equal(gold + 7, collected.Money.Real);
         }
     }
+
+    [Fact]
+    public void ANewlyUnlockedVipStageIsAnnouncedAndIsTheChainsCurrentStage()
+    {
+        var next = MissionRoutes.Config.VipCampaigns[0].Stages[1];
+        using (var session = new GameSession(account =>
+        {
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+            MissionRoutes.OpenVipCampaigns(account.Player.VipCampaignProgress);
+            var stages = account.Player.VipCampaignProgress.VipCampaigns[0].Stages;
+            stages[0].Missions.ForEach(m => m.IsCompleted = true);
+            stages[1].Missions = next.MissionIds.Select(id => new VipCampaignMissionDTO { Id = id }).ToList();
+            SocialAccount.Of(account).Notifications.Add(new VipCampaignStageUnlockedNotificationDTO { Id = "v1" });
+        }))
+        {
+            var inbox = session.Player.Inbox;
+            inbox.LoadMessages();
+            Assert.True(session.RunUntil(() => inbox.Messages.Count == 1));
+            var message = Assert.IsType<VipCampaignStageUnlockedMessage>(inbox.Messages[0]);
+
+            // The stage the message's popup shows.
+            var stage = session.Player.VipCampaignChain.CurrentStage;
+            Assert.Equal(next.Id, stage.Id);
+            Assert.True(stage.IsActivated);
+
+            message.ApplyAction();
+
+            Assert.Empty(inbox.Messages);
+            Assert.True(session.RunUntil(() => !SocialAccount.Of(session.Account).Notifications.Any()));
+        }
+    }
 }

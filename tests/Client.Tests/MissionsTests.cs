@@ -212,6 +212,39 @@ public class MissionsTests
         }
     }
 
+    [Fact]
+    public void WhenTheNextFarmMissionIsDueTheServersMissionsReplaceAnOldCopy()
+    {
+        using (var session = new GameSession(account => account.Player.FarmProgress.Timer.Start(System.TimeSpan.FromSeconds(2))))
+        {
+            var farm = session.Player.Farm;
+            // An older copy of the farm's missions, with one of them.
+            session.Game.MissionStorageContainer.FarmSummaryStorage.StoreConfiguration(
+                new MissionsSource<MissionSummaryDTO>(0, MissionRoutes.Config.Farm.Take(1).ToList()));
+            Assert.Equal(1, farm.ReadyMissionsCount);
+
+            Assert.True(session.RunUntil(() => farm.ReadyMissionsCount == 2, 10f));
+            Assert.NotNull(farm.GetMission("FarmMission_Depot"));
+        }
+    }
+
+    [Fact]
+    public void ALadderOpponentsBriefingHasTheServersLadder()
+    {
+        using (var session = new GameSession())
+        {
+            var config = MissionRoutes.Config.Ladders.Single();
+            var opponent = session.Player.Ladder.GetLadders().Single();
+
+            // What LadderMissionBriefingPresenter.ShowView and its view read.
+            Assert.True(opponent.IsActive && session.Player.Rank >= opponent.RequiredStartRank);
+            Assert.Equal(config.LadderId, opponent.Id);
+            Assert.Equal(config.Level, opponent.Level);
+            Assert.Equal(config.Mission.Enemies.Count, opponent.Mission.Enemies.Length);
+            Assert.NotNull(opponent.Mission.Reward);
+        }
+    }
+
     /// <summary>Another player on the server, with one soldier in the squad.</summary>
     private static void AddOpponent(GameSession session, string name)
     {

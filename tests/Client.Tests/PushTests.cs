@@ -21,4 +21,23 @@ public class PushTests
             Assert.Contains((long)TimeSpan.FromDays(7).TotalSeconds, delays);
         }
     }
+
+    [Fact]
+    public void LeavingTheAppTagsTheReceiverAndAReceivedPushIsPassedOn()
+    {
+        using (var session = new GameSession())
+        {
+            var registrator = PersistentGenericSingleton<PushNotificationsRegistrator>.Instance;
+            string received = null;
+            registrator.OnPushNotificationReceived += payload => received = payload;
+
+            EngineLoop.SetApplicationFocus(false);
+            // Pushwoosh's Java side calls its listener object by name.
+            registrator.gameObject.SendMessage("onPushNotificationsReceived", "{\"title\":\"Hi\"}", SendMessageOptions.RequireReceiver);
+
+            Assert.Contains("setIntTag(IsTestMode, 0)", AndroidJavaObject.Calls);
+            Assert.Equal(session.Player.Ladder.IsLadderEnabledForPlayer, AndroidJavaObject.Calls.Contains("setIntTag(Is Ladder Available, 1)"));
+            Assert.Equal("{\"title\":\"Hi\"}", received);
+        }
+    }
 }

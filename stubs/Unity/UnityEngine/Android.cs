@@ -18,10 +18,18 @@ namespace UnityEngine
         {
         }
 
+        private static readonly System.Collections.Generic.List<string> calls = new System.Collections.Generic.List<string>();
+
         internal string className { get; set; }
+
+        /// <summary>The void Java calls made, oldest first, as "method(arg, arg)" (stand-in only; EngineLoop.Reset clears them).</summary>
+        public static System.Collections.Generic.IReadOnlyList<string> Calls => calls.ToArray();
+
+        internal static void ClearCalls() => calls.Clear();
 
         public void Call(string methodName, params object[] args)
         {
+            calls.Add(methodName + "(" + string.Join(", ", args) + ")");
         }
 
         public T Call<T>(string methodName, params object[] args) =>

@@ -197,6 +197,7 @@ namespace UnityEngine
             destroys.Clear();
             endOfFrameActions.Clear();
             PlayerPrefs.DeleteAll();
+            AndroidJavaObject.ClearCalls();
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
             WWW.AbandonAll();
