@@ -31,4 +31,35 @@ public class LifecycleTests
             Assert.Equal("Retried", validated.ResultName);
         }
     }
+
+    [Fact]
+    public void ComingBackToABattleOnAndroidAsksToResumeIt()
+    {
+        using (var session = new GameSession())
+        {
+            Application.platform = RuntimePlatform.Android;
+            var popups = Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>();
+            var popup = (PopupResumeGame)typeof(CommonPopupManager).GetField("popupResumeGame", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popups);
+            var view = typeof(Popup).GetField("view", BindingFlags.NonPublic | BindingFlags.Instance);
+            view.SetValue(popup, view.GetValue(popup) ?? popup.gameObject);
+            // Nor its resizer's widgets: the popup goes without a resizer, as Popup.Show allows.
+            typeof(Popup).GetField("popupResizer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, null);
+            var screens = SceneObjects.Create<MenuScreensController>();
+            var battleScreen = SceneObjects.Create<BattleVisualizationScreen>();
+            battleScreen.transform.SetParent(screens.transform);
+            // The scene's data gives the screen its root object; SceneObjects fills only components.
+            typeof(MenuScreen).GetField("root", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(battleScreen, new GameObject("root"));
+            PersistentGenericSingleton<CradleController>.Instance.SetIsReloginAfterCradle(false);
+            EngineLoop.RunFrame();
+            MenuScreensController.Battle.ShowBattleVisualization();
+
+            EngineLoop.SetApplicationFocus(false);
+            EngineLoop.SetApplicationFocus(true);
+
+            Assert.True(session.RunUntil(() => popup.IsActive && Time.timeScale == 0f));
+            ((UIEventButton)typeof(PopupResumeGame).GetField("acceptButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup)).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.False(popup.IsActive);
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
 }

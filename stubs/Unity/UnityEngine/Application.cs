@@ -36,7 +36,8 @@ namespace UnityEngine
         /// <summary>Raised by every Debug.Log* call.</summary>
         public static event LogCallback logMessageReceived;
 
-        public static RuntimePlatform platform => RuntimePlatform.WindowsEditor;
+        /// <summary>WindowsEditor; a test may set another (stand-in only; EngineLoop.Reset sets it back).</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsEditor;
 
         public static bool isEditor => true;
 

@@ -198,6 +198,7 @@ namespace UnityEngine
             endOfFrameActions.Clear();
             PlayerPrefs.DeleteAll();
             AndroidJavaObject.ClearCalls();
+            Application.platform = RuntimePlatform.WindowsEditor;
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
             WWW.AbandonAll();
