@@ -40,9 +40,10 @@ public class LifecycleTests
             Application.platform = RuntimePlatform.Android;
             var popups = Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>();
             var popup = (PopupResumeGame)typeof(CommonPopupManager).GetField("popupResumeGame", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popups);
+            // The scene's data gives the popup its view and its resizer's widgets: the popup is its own view and
+            // goes without a resizer, as Popup.Show allows.
             var view = typeof(Popup).GetField("view", BindingFlags.NonPublic | BindingFlags.Instance);
             view.SetValue(popup, view.GetValue(popup) ?? popup.gameObject);
-            // Nor its resizer's widgets: the popup goes without a resizer, as Popup.Show allows.
             typeof(Popup).GetField("popupResizer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, null);
             var screens = SceneObjects.Create<MenuScreensController>();
             var battleScreen = SceneObjects.Create<BattleVisualizationScreen>();

@@ -245,6 +245,26 @@ public class MissionsTests
         }
     }
 
+    [Fact]
+    public void TheVipCampaignMapOpensOnTheCurrentCampaignWithItsBonusOnOffer()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
+            MissionRoutes.OpenVipCampaigns(account.Player.VipCampaignProgress);
+        }))
+        {
+            var chain = session.Player.VipCampaignChain;
+
+            // What VipCampaignPresenter.SetupView, the selector and the optional reward's check read.
+            Assert.Equal(MissionRoutes.Config.VipCampaigns.Count, chain.Count);
+            var selected = chain.Campaigns[chain.CurrentCampaignIndex];
+            Assert.Same(chain.CurrentCampaign, selected);
+            Assert.Null(selected.GetFirstStageLateToComplete());
+            Assert.True(selected.IsBonusRewardAvailable);
+        }
+    }
+
     /// <summary>Another player on the server, with one soldier in the squad.</summary>
     private static void AddOpponent(GameSession session, string name)
     {
