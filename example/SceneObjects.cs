@@ -15,13 +15,14 @@ namespace Start
     {
         private const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        public static T Create<T>()
+        /// <summary>Makes the object; <paramref name="depth"/> says how many levels below the behaviour's own references get theirs.</summary>
+        public static T Create<T>(int depth = 1)
             where T : MonoBehaviour
         {
             var gameObject = new GameObject(typeof(T).Name);
             gameObject.SetActive(false);
             var behaviour = gameObject.AddComponent<T>();
-            FillSerializedReferences(behaviour, depth: 1);
+            FillSerializedReferences(behaviour, depth);
             gameObject.SetActive(true);
             return behaviour;
         }

@@ -39,6 +39,9 @@ namespace GameServer
         /// <summary>Test hook: this many next requests are answered 503 Service Unavailable, as by a server in maintenance.</summary>
         public int UnavailableRequests { get; set; }
 
+        /// <summary>Test hook: this many next requests (after any unavailable ones) are answered 500 with an InternalServerError error, as by a failing server.</summary>
+        public int FailingRequests { get; set; }
+
         /// <summary>The address the client's settings point at, e.g. http://127.0.0.1:50123 (no trailing slash).</summary>
         public string BaseUrl => "http://127.0.0.1:" + Port;
 
@@ -114,8 +117,20 @@ namespace GameServer
             ServerResponse response;
             lock (gate)
             {
-                response = UnavailableRequests > 0 ? new ServerResponse(503, string.Empty) : Handle(request);
-                UnavailableRequests = Math.Max(0, UnavailableRequests - 1);
+                if (UnavailableRequests > 0)
+                {
+                    response = new ServerResponse(503, string.Empty);
+                    UnavailableRequests--;
+                }
+                else if (FailingRequests > 0)
+                {
+                    response = ServerErrors.Internal("The stand-in fails this request.");
+                    FailingRequests--;
+                }
+                else
+                {
+                    response = Handle(request);
+                }
             }
 
             Logged?.Invoke($"[server] {request.Method} {request.Path} -> {response.StatusCode}");

@@ -10,22 +10,6 @@ public class CutsceneReplayTests
 {
     private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-    /// <summary>The scene's popup manager with its option popup, as the scene's data makes them.</summary>
-    private static PopupOptionSelection CreateOptionPopup()
-    {
-        var popup = SceneObjects.Create<PopupOptionSelection>();
-        typeof(Popup).GetField("view", Private).SetValue(popup, popup.gameObject);
-        var managerObject = new GameObject("PopupManager");
-        managerObject.SetActive(false);
-        popup.transform.SetParent(managerObject.transform);
-        var manager = managerObject.AddComponent<PopupManager>();
-        typeof(PopupManager).GetField("fadePanel", Private).SetValue(manager, new GameObject("fadePanel").AddComponent<UIPanel>());
-        typeof(PopupManager).GetField("fadePanelButton", Private).SetValue(manager, new GameObject("fadePanelButton").AddComponent<UITransparentEventButton>());
-        managerObject.SetActive(true);
-        EngineLoop.RunFrame();
-        return popup;
-    }
-
     /// <summary>Taps the popup's first option (yes).</summary>
     private static void TapFirstOption(GameSession session, PopupOptionSelection popup)
     {
@@ -40,7 +24,7 @@ public class CutsceneReplayTests
     {
         using (var session = new GameSession())
         {
-            var popup = CreateOptionPopup();
+            var popup = session.OpenPopupManager<PopupOptionSelection>();
             var presenter = SceneObjects.Create<CampaignPresenter>();
             var view = (CampaignView)typeof(CampaignPresenter).GetField("view", Private).GetValue(presenter);
 
@@ -57,7 +41,7 @@ public class CutsceneReplayTests
     {
         using (var session = new GameSession())
         {
-            var popup = CreateOptionPopup();
+            var popup = session.OpenPopupManager<PopupOptionSelection>();
             var stageView = SceneObjects.Create<VipCampaignStageView>();
             var replayButton = (Component)typeof(VipCampaignStageView).GetField("replayVideoButton", Private).GetValue(stageView);
 

@@ -123,6 +123,65 @@ public sealed class GameSession : IDisposable
         return soldier;
     }
 
+    /// <summary>
+    /// The base scene's popup manager with one child popup of each type given (those the job's code asks it for),
+    /// made as the scene's data makes them, each popup's view its own object. The scene's own popups are not in
+    /// the source, and blank ones of other types would react to the game's events with no data to show.
+    /// </summary>
+    public PopupManager OpenPopupManager(params Type[] popupTypes)
+    {
+        var managerObject = new GameObject("PopupManager");
+        managerObject.SetActive(false);
+        foreach (var type in popupTypes)
+        {
+            var create = typeof(SceneObjects).GetMethod(nameof(SceneObjects.Create)).MakeGenericMethod(type);
+            var popup = (Popup)create.Invoke(null, new object[] { 1 });
+            popup.transform.SetParent(managerObject.transform);
+            GiveView(popup);
+        }
+
+        var manager = managerObject.AddComponent<PopupManager>();
+        SetField(manager, "fadePanel", new GameObject("fadePanel").AddComponent<UIPanel>());
+        SetField(manager, "fadePanelButton", new GameObject("fadePanelButton").AddComponent<UITransparentEventButton>());
+        managerObject.SetActive(true);
+        EngineLoop.RunFrame();
+        return manager;
+    }
+
+    /// <summary>The base scene's popup manager with the one popup the job shows; returns that popup.</summary>
+    public T OpenPopupManager<T>()
+        where T : Popup
+    {
+        return OpenPopupManager(typeof(T)).GetComponentInChildren<T>(true);
+    }
+
+    /// <summary>The persistent popups (notification, rate me, quit), with their views and their windows' widgets.</summary>
+    public CommonPopupManager CommonPopups()
+    {
+        var popups = UnityEngine.Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>(2);
+        foreach (var popup in popups.GetComponentsInChildren<Popup>(true))
+        {
+            GiveView(popup);
+        }
+
+        EngineLoop.RunFrame();
+        return popups;
+    }
+
+    private static void GiveView(Popup popup)
+    {
+        var view = typeof(Popup).GetField("view", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        if (view.GetValue(popup) == null)
+        {
+            view.SetValue(popup, popup.gameObject);
+        }
+    }
+
+    private static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+    }
+
     /// <summary>Loads the start scene and creates its objects as the engine does (as example/ does).</summary>
     private static void StartScene(bool withStartScreen)
     {

@@ -1,4 +1,5 @@
 using System.Reflection;
+using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
 using Start;
 using UnityEngine;
@@ -13,10 +14,7 @@ public class LifecycleTests
     {
         using (var session = new GameSession())
         {
-            var popups = Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>();
-            // The scene's data gives the popup its view object; SceneObjects fills only components.
-            var view = typeof(Popup).GetField("view", BindingFlags.NonPublic | BindingFlags.Instance);
-            view.SetValue(popups.PopupCustomNotification, view.GetValue(popups.PopupCustomNotification) ?? popups.PopupCustomNotification.gameObject);
+            var popups = session.CommonPopups();
             NameValidatedEventArgs validated = null;
             session.Player.Name.Validated += e => validated = e;
             session.Server.UnavailableRequests = 1;
@@ -29,6 +27,28 @@ public class LifecycleTests
             retry.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             Assert.True(session.RunUntil(() => validated != null));
             Assert.Equal("Retried", validated.ResultName);
+        }
+    }
+
+    [Fact]
+    public void ARefusedRequestShowsTheErrorPopupWhoseButtonLogsInAgain()
+    {
+        using (var session = new GameSession())
+        {
+            var popups = session.CommonPopups();
+            NameValidatedEventArgs validated = null;
+            session.Player.Name.Validated += e => validated = e;
+            var logins = 0;
+            session.Server.Logged += line => logins += line.Contains("/api/account/device/login -> 200") ? 1 : 0;
+            session.Server.FailingRequests = 1;
+
+            session.Player.Name.Validate("Refused");
+
+            Assert.True(session.RunUntil(() => popups.PopupCustomNotification.IsActive));
+            Assert.Null(validated);
+            var button = (UIEventButton)typeof(PopupNotification).GetField("acceptButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popups.PopupCustomNotification);
+            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.True(session.RunUntil(() => logins == 1 && session.Game.CurrentLocation is MilitaryBaseLocation, GameSession.StartTimeoutSeconds));
         }
     }
 }

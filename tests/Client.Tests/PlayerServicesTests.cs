@@ -29,10 +29,7 @@ public class PlayerServicesTests
             var message = Assert.IsType<SocialNetworkLoginInboxMessage>(inbox.Messages[0]);
             var notConnected = session.Player.SocialConnections.Count(c => !c.IsExists);
             Assert.Equal(notConnected * GameContext.GameConfiguration.SocialConfig.ConnectReward.Real, message.FirstConnectRewardSummary.Real);
-            var popups = new GameObject("PopupManager");
-            popups.SetActive(false);
-            var selection = AddPopup<PopupSocialNetworkSelect>(popups);
-            OpenPopupManager(popups);
+            var selection = session.OpenPopupManager<PopupSocialNetworkSelect>();
 
             message.ApplyAction();
 
@@ -90,10 +87,7 @@ public class PlayerServicesTests
     {
         using (var session = new GameSession())
         {
-            var popups = new GameObject("PopupManager");
-            popups.SetActive(false);
-            var settings = AddPopup<PopupSettings>(popups);
-            OpenPopupManager(popups);
+            var settings = session.OpenPopupManager<PopupSettings>();
             var closed = false;
             PopupManager.Instance.PopupClosed += () => closed = true;
             settings.Show();
@@ -119,7 +113,7 @@ public class PlayerServicesTests
         using (var session = new GameSession())
         {
             ConfigurationManager<AppConfiguration>.Configuration.Credentials.StoreLink = "market://details?id=stand.in";
-            var rateMe = CommonPopups().RateMePopup;
+            var rateMe = session.CommonPopups().RateMePopup;
             var confirm = (UIEventButton)typeof(PopupRateMe).GetField("confirmButton", Fields).GetValue(rateMe);
 
             confirm.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -144,11 +138,9 @@ public class PlayerServicesTests
     {
         using (var session = new GameSession())
         {
-            var popups = new GameObject("PopupManager");
-            popups.SetActive(false);
-            OpenPopupManager(popups);
+            session.OpenPopupManager();
             SceneObjects.Create<MenuScreensController>();
-            var common = CommonPopups();
+            var common = session.CommonPopups();
             var quit = (PopupApplicationQuit)typeof(CommonPopupManager).GetField("applicationQuitPopup", Fields).GetValue(common);
             EngineLoop.RunFrame();
             QuitListener.Quitted = false;
@@ -202,43 +194,5 @@ public class PlayerServicesTests
             CultureInfo.CurrentCulture = culture;
             CultureInfo.CurrentCulture.ClearCachedData();
         }
-    }
-
-    /// <summary>The scene's popup of that type, made as the engine loads it, under the (inactive) popup manager's object.</summary>
-    private static T AddPopup<T>(GameObject popups)
-        where T : Popup
-    {
-        var popup = SceneObjects.Create<T>();
-        popup.transform.SetParent(popups.transform);
-        typeof(Popup).GetField("view", Fields).SetValue(popup, popup.gameObject);
-        return popup;
-    }
-
-    private static void OpenPopupManager(GameObject popups)
-    {
-        var manager = popups.AddComponent<PopupManager>();
-        typeof(PopupManager).GetField("fadePanel", Fields).SetValue(manager, new GameObject("Fade").AddComponent<UIPanel>());
-        typeof(PopupManager).GetField("fadePanelButton", Fields).SetValue(manager, new GameObject("FadeButton").AddComponent<UITransparentEventButton>());
-        popups.SetActive(true);
-        EngineLoop.RunFrame();
-    }
-
-    private static CommonPopupManager CommonPopups()
-    {
-        var popups = Object.FindObjectOfType<CommonPopupManager>() ?? SceneObjects.Create<CommonPopupManager>();
-        foreach (var popup in new Popup[] { popups.RateMePopup, (Popup)typeof(CommonPopupManager).GetField("applicationQuitPopup", Fields).GetValue(popups) })
-        {
-            typeof(Popup).GetField("view", Fields).SetValue(popup, popup.gameObject);
-            // The scene's data gives the window's resizer its widgets, one level below what SceneObjects fills.
-            var resizer = (PopupResizer)typeof(Popup).GetField("popupResizer", Fields).GetValue(popup);
-            foreach (var widget in new[] { "popupWidget", "popupHeaderWidget", "contentsTable" })
-            {
-                var field = typeof(PopupResizer).GetField(widget, Fields);
-                field.SetValue(resizer, resizer.gameObject.AddComponent(field.FieldType));
-            }
-        }
-
-        EngineLoop.RunFrame();
-        return popups;
     }
 }

@@ -1,10 +1,12 @@
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using GameServer;
+using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs of the leaderboards and the social networks (JOBS.md §21, §23), from the program's start.</summary>
+/// <summary>Jobs of the leaderboards and the social networks (JOBS.md §21, §23, 23.2), from the program's start.</summary>
 [Collection("Game")]
 public class SocialTests
 {
@@ -94,6 +96,41 @@ public class SocialTests
             Assert.Equal(money, session.Player.Resources.Money);
             Assert.Null(session.Account.Player.SocialConnections.Vk);
             Assert.NotNull(other.Player.SocialConnections.Vk);
+        }
+
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture.ClearCachedData();
+    }
+
+    [Fact]
+    public void AVkAccountOfAnotherArmyIsRelinkedToThisArmyWhenThePlayerChoosesRelink()
+    {
+        // The device starts with no VK session and a new VK manager: an earlier test's would outlive its game in the process's statics.
+        VKBindingAndroid.Logout();
+        typeof(SocialNetworkManager).GetField("vkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        using (var session = new GameSession())
+        {
+            var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
+            other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString() };
+            session.Server.State.AddAccount(other);
+            var popup = session.OpenPopupManager<PopupOptionSelection>();
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+
+            vk.Connect();
+
+            Assert.True(session.RunUntil(() => popup.IsActive));
+            var relink = (PopupOptionView)typeof(PopupOptionSelection).GetField("option2View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+            var button = (Component)typeof(PopupOptionView).GetField("button", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(relink);
+            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.True(session.RunUntil(() => connected));
+            Assert.True(vk.IsConnected);
+            Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
+            Assert.Null(other.Player.SocialConnections.Vk);
         }
 
         CultureInfo.CurrentCulture = culture;
