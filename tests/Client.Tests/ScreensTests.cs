@@ -1,5 +1,8 @@
+using System.Linq;
 using System.Reflection;
 using Dranera.PocketTroopers;
+using Dranera.PocketTroopers.Common;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -27,5 +30,59 @@ public class ScreensTests
             Assert.Equal("7", level.text);
             Assert.True(level.gameObject.activeSelf);
         }
+    }
+
+    [Fact]
+    public void TheSkillInfoOfASoldiersSkillShowsItsLevel()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 4 }))
+        {
+            var info = session.OpenPopupManager<PopupSkillInfo>();
+            // The popup's presenter with its view's own widgets, a level deeper than the manager's popups get.
+            typeof(PopupSkillInfo).GetField("presenter", Fields).SetValue(info, GiveObjects(SceneObjects.Create<SkillInfoPresenter>(6)));
+            var skill = session.Player.Army.Soldiers.First().SkillsCollection[0].Skill;
+
+            PopupManager.ShowSkillInfo(skill);
+            EngineLoop.RunFrame();
+
+            Assert.True(info.IsActive);
+            var presenter = (SkillInfoPresenter)typeof(PopupSkillInfo).GetField("presenter", Fields).GetValue(info);
+            var view = (SkillInfoView)typeof(SkillInfoPresenter).GetField("view", Fields).GetValue(presenter);
+            var level = (UILabel)typeof(SkillInfoView).GetField("skillLevelLabel", Fields).GetValue(view);
+            Assert.Equal(skill.NormalizedLevel.ToString(), level.text);
+            // Shown without the skills collection, the popup is display-only: no level-up button.
+            Assert.False(((GameObject)typeof(SkillInfoView).GetField("instantLevelUpEnabled", Fields).GetValue(view)).activeSelf);
+            Assert.False(((GameObject)typeof(SkillInfoView).GetField("instantLevelUpDisabled", Fields).GetValue(view)).activeSelf);
+        }
+    }
+
+    /// <summary>Gives the serialized object references (which SceneObjects leaves blank) of a presenter's tree a blank object each, and their sprites a blank atlas.</summary>
+    private static T GiveObjects<T>(T root)
+        where T : MonoBehaviour
+    {
+        foreach (var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            for (var type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly))
+                {
+                    if (field.FieldType == typeof(GameObject) && field.IsDefined(typeof(SerializeField), false) && field.GetValue(behaviour) == null)
+                    {
+                        var blank = new GameObject(field.Name);
+                        blank.transform.SetParent(behaviour.transform);
+                        field.SetValue(behaviour, blank);
+                    }
+                }
+            }
+        }
+
+        // The sprites' atlas is asset data the source lacks: a blank one, with no sprites.
+        var atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+        foreach (var sprite in root.GetComponentsInChildren<UISprite>(true))
+        {
+            sprite.atlas = sprite.atlas ?? atlas;
+        }
+
+        return root;
     }
 }
