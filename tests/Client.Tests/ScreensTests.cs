@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Popups of the soldier's card shown through the base scene's PopupManager and filled from the model (JOBS.md 2.6, 5.2).
+/// Popups of the soldier's card shown through the base scene's PopupManager and filled from the model (JOBS.md 2.6, 4.1, 5.2).
 /// </summary>
 [Collection("Game")]
 public class ScreensTests
@@ -53,6 +53,27 @@ public class ScreensTests
             // Shown without the skills collection, the popup is display-only: no level-up button.
             Assert.False(((GameObject)typeof(SkillInfoView).GetField("instantLevelUpEnabled", Fields).GetValue(view)).activeSelf);
             Assert.False(((GameObject)typeof(SkillInfoView).GetField("instantLevelUpDisabled", Fields).GetValue(view)).activeSelf);
+        }
+    }
+
+    [Fact]
+    public void TheTrainingPopupOfASoldierWithAFreeTrainingShowsIt()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var training = GiveObjects(session.OpenPopupManager<PopupTraining>());
+            var soldier = session.Player.Army.Soldiers.First();
+
+            PopupManager.ShowTrainingPopup(soldier);
+            EngineLoop.RunFrame();
+
+            Assert.True(training.IsActive);
+            var info = (NextSoldierTrainingInfoView)typeof(PopupTraining).GetField("nextTrainingInfoView", Fields).GetValue(training);
+            var free = (UILabel)typeof(NextSoldierTrainingInfoView).GetField("freeTrainingsLabel", Fields).GetValue(info);
+            Assert.True(free.gameObject.activeSelf);
+            var caption = (UILabel)typeof(Popup).GetField("captionLabel", Fields).GetValue(training);
+            Assert.Equal("TRAINING STEP " + (soldier.Training.NextTrainingLevel + 1), caption.text);
+            Assert.False(((GameObject)typeof(NextSoldierTrainingInfoView).GetField("durationTimer", Fields).GetValue(info)).activeSelf);
         }
     }
 
