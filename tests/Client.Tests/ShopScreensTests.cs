@@ -1,0 +1,93 @@
+using System.Reflection;
+using Dranera.Unity.Common.Core;
+using Start;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Screens that open the shop (JOBS.md 8.4, 10.2), from the program's start. The shop's sections and product views
+/// are prefab trees the source does not hold, so the shop is opened with none: these tests see it opened, not its
+/// products.
+/// </summary>
+[Collection("Game")]
+public class ShopScreensTests
+{
+    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    private static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, Fields).GetValue(target);
+    }
+
+    private static void Click(UIEventButton button)
+    {
+        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>A session whose army has a soldier and whose workbench is unlocked, so no shop section is closed.</summary>
+    private static GameSession OpenSession()
+    {
+        var session = new GameSession(account => GameSession.AddSoldier(account));
+        AuthorizedPlayerPrefs.SetBool("IsWorkbenchUnlocked", true);
+        return session;
+    }
+
+    [Fact]
+    public void TheVipOfferShowsItsTextsAndJoiningOpensTheShop()
+    {
+        using (var session = OpenSession())
+        {
+            var manager = session.OpenPopupManager(typeof(PopupJoinVip), typeof(PopupShop));
+            var offer = manager.GetComponentInChildren<PopupJoinVip>(true);
+            var shop = manager.GetComponentInChildren<PopupShop>(true);
+
+            PopupManager.ShowVipJoinPopup(true);
+
+            Assert.True(offer.IsActive);
+            Assert.Equal(Loc.GetTranslation("PopupJoinVIP", "AcceptButtonText"), Field<UILabel>(offer, "buttonLabel").text);
+            Assert.Equal(Loc.GetTranslation("PopupJoinVIP", "TitleMessage"), Field<UILabel>(offer, "captionMessage").text);
+            Assert.False(shop.IsActive);
+
+            Click(Field<UIEventButton>(offer, "joinButton"));
+
+            Assert.True(shop.IsActive);
+        }
+    }
+
+    [Fact]
+    public void TheVipCongratulationClosesOnJoinAndRunsItsCallbackOnce()
+    {
+        using (var session = OpenSession())
+        {
+            var offer = session.OpenPopupManager<PopupJoinVip>();
+            var accepted = 0;
+
+            PopupManager.ShowVipJoinPopup(false, () => accepted++);
+
+            Assert.Equal(Loc.GetTranslation("PopupJoinVIP", "CongratulationButtonText"), Field<UILabel>(offer, "buttonLabel").text);
+            Click(Field<UIEventButton>(offer, "joinButton"));
+            Click(Field<UIEventButton>(offer, "joinButton"));
+
+            Assert.False(offer.IsActive);
+            Assert.Equal(1, accepted);
+        }
+    }
+
+    [Fact]
+    public void GetMoreOnTheWorkbenchOpensTheShop()
+    {
+        using (var session = OpenSession())
+        {
+            var shop = session.OpenPopupManager<PopupShop>();
+            var presenter = SceneObjects.Create<WorkbenchPresenter>(3);
+            var view = Field<WorkbenchView>(presenter, "view");
+            typeof(WorkbenchView).GetField("colliderObject", Fields).SetValue(view, new GameObject("colliderObject"));
+            // As WorkbenchPresenter.Setup does once the workbench's camera and top panel are in place.
+            view.EnableInput();
+
+            Click(Field<UIEventButton>(view, "getMoreButton"));
+
+            Assert.True(shop.IsActive);
+        }
+    }
+}
