@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Screens that open the shop (JOBS.md 8.4, 10.2), from the program's start. The shop's sections and product views
+/// Screens that open the shop and the ladder result (JOBS.md 8.4, 10.2, 16.4), from the program's start. The shop's sections and product views
 /// are prefab trees the source does not hold, so the shop is opened with none: these tests see it opened, not its
 /// products.
 /// </summary>
@@ -88,6 +88,38 @@ public class ShopScreensTests
             Click(Field<UIEventButton>(view, "getMoreButton"));
 
             Assert.True(shop.IsActive);
+        }
+    }
+
+    [Fact]
+    public void TheLadderResultShowsTheArmyAndItsPlaceAndCollectingClosesIt()
+    {
+        using (var session = OpenSession())
+        {
+            var popup = session.OpenPopupManager<PopupEndLadder>();
+            // The popup's presenter with its views and their widgets, as the scene's prefab has them.
+            var presenter = SceneObjects.Create<EndLadderPresenter>(3);
+            typeof(PopupEndLadder).GetField("endLadderPresenter", Fields).SetValue(popup, presenter);
+            var view = Field<EndLadderView>(presenter, "endLadderView");
+            var icon = Field<UISprite>(view, "resultIcon");
+            icon.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            icon.atlas.spriteList.Add(new UISpriteData { name = "Ladder2p" });
+            typeof(EndLadderView).GetField("weapon", Fields).SetValue(view, new GameObject("weapon"));
+            typeof(RewardView).GetField("root", Fields).SetValue(Field<RewardView>(presenter, "rewardView"), new GameObject("root"));
+            EngineLoop.RunFrame();
+            var collected = 0;
+
+            PopupManager.ShowLadderResult(3, 1, new Dranera.PocketTroopers.Common.PlayerReward(), () => collected++);
+
+            Assert.True(popup.IsActive);
+            Assert.Equal(session.Player.Name.Value, Field<UILabel>(view, "armyNameLabel").text);
+            Assert.Equal(Loc.GetTranslation("MilitaryBase", "PopupEndLadderResultText") + " 3", Field<UILabel>(view, "resultLabel").text);
+            Assert.Equal("Ladder2p", icon.spriteName);
+
+            Click(Field<UIEventButton>(view, "collectButton"));
+
+            Assert.Equal(1, collected);
+            Assert.False(popup.IsActive);
         }
     }
 }
