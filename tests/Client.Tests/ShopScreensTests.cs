@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Dranera.Unity.Common.Core;
 using Start;
@@ -5,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Screens that open the shop and the ladder result (JOBS.md 8.4, 10.2, 16.4), from the program's start. The shop's sections and product views
+/// Screens that open the shop and the ladder result (JOBS.md 8.4, 9.2, 10.2, 16.4), from the program's start. The shop's sections and product views
 /// are prefab trees the source does not hold, so the shop is opened with none: these tests see it opened, not its
 /// products.
 /// </summary>
@@ -16,7 +17,31 @@ public class ShopScreensTests
 
     private static T Field<T>(object target, string name)
     {
-        return (T)target.GetType().GetField(name, Fields).GetValue(target);
+        var type = target.GetType();
+        while (type.GetField(name, Fields) == null)
+        {
+            type = type.BaseType;
+        }
+
+        return (T)type.GetField(name, Fields).GetValue(target);
+    }
+
+    /// <summary>Gives the behaviour's blank object references objects of their own, as the scene's prefab does.</summary>
+    private static T WithObjects<T>(T behaviour)
+        where T : MonoBehaviour
+    {
+        for (var type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly))
+            {
+                if (field.FieldType == typeof(GameObject) && field.GetValue(behaviour) == null)
+                {
+                    field.SetValue(behaviour, new GameObject(field.Name));
+                }
+            }
+        }
+
+        return behaviour;
     }
 
     private static void Click(UIEventButton button)
@@ -120,6 +145,31 @@ public class ShopScreensTests
 
             Assert.Equal(1, collected);
             Assert.False(popup.IsActive);
+        }
+    }
+
+    [Fact]
+    public void AChestsInfoButtonShowsItsDetails()
+    {
+        using (var session = OpenSession())
+        {
+            var details = WithObjects(session.OpenPopupManager<PopupShopProductInfo>());
+
+            // The pool of product views with the chest view as its one prefab.
+            var prefab = WithObjects(SceneObjects.Create<UnlimitedPaidChestProductView>(2));
+            prefab.gameObject.SetActive(false);
+            var pool = SceneObjects.Create<ShopProductViewsPool>();
+            typeof(ShopProductViewsPool).GetField("viewPrefabs", Fields).SetValue(pool, new ShopProductView[] { prefab });
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Chest).OfType<UnlimitedPaidChestProduct>().First();
+            var card = WithObjects(SceneObjects.Create<UnlimitedPaidChestProductView>(2));
+            card.Initialize(product);
+            EngineLoop.RunFrame();
+
+            Click(Field<UIEventButton>(card, "infoButton"));
+
+            Assert.True(details.IsActive);
+            Assert.Equal(product.Description, Field<UILabel>(details, "summaryLabel").text);
+            Assert.Equal(product, Field<ShopProductView>(details, "shopProductView").Product);
         }
     }
 }
