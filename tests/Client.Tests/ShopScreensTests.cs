@@ -6,9 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Screens that open the shop and the ladder result (JOBS.md 8.4, 9.2, 10.2, 16.4), from the program's start. The shop's sections and product views
-/// are prefab trees the source does not hold, so the shop is opened with none: these tests see it opened, not its
-/// products.
+/// Screens of the shop, VIP and the ladder result (JOBS.md 8.4, 9.2, 10.2, 16.4), from the program's start. The
+/// shop's sections are prefab trees the source does not hold, so the shop is opened with none: these tests see it
+/// opened, not its sections.
 /// </summary>
 [Collection("Game")]
 public class ShopScreensTests
