@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Screens of the shop, VIP and the ladder result (JOBS.md 8.4, 9.2, 10.2, 16.4), from the program's start. The
+/// Screens of the shop, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.2, 10.2, 16.4), from the program's start. The
 /// shop's sections are prefab trees the source does not hold, so the shop is opened with none: these tests see it
 /// opened, not its sections.
 /// </summary>
@@ -170,6 +170,48 @@ public class ShopScreensTests
             Assert.True(details.IsActive);
             Assert.Equal(product.Description, Field<UILabel>(details, "summaryLabel").text);
             Assert.Equal(product, Field<ShopProductView>(details, "shopProductView").Product);
+        }
+    }
+
+    [Fact]
+    public void AChestsCardsAreRevealedThenFlippedOneByOne()
+    {
+        using (var session = OpenSession())
+        {
+            var deck = SceneObjects.Create<CardsDeckAnimationController>();
+            var reward = new Dranera.PocketTroopers.Common.PlayerReward { Money = new Dranera.PocketTroopers.Common.Money(5, 0) };
+            var cards = new[] { SceneObjects.Create<CardAnimationController>(), SceneObjects.Create<CardAnimationController>() };
+            foreach (var card in cards)
+            {
+                card.Setup(new ChestCardVisualizationSettings(reward));
+            }
+
+            var revealed = false;
+            deck.CardsRevealed += () => revealed = true;
+            deck.SetupCards(cards);
+
+            // The engine stand-in's clips do not advance, so each clip is played to its end here.
+            deck.RevealCards();
+            EngineLoop.RunFrames(5);
+            foreach (var card in cards)
+            {
+                Field<Animation>(card, "animationComponent")["Reveal"].normalizedTime = 1f;
+            }
+
+            EngineLoop.RunFrame();
+            Assert.True(revealed);
+
+            deck.ShowNextCard();
+            Field<Animation>(cards[0], "animationComponent")["Show"].normalizedTime = 1f;
+            Assert.True(cards[0].IsBroughtIn);
+            Assert.False(cards[1].IsBroughtIn);
+
+            deck.HideCurrentCard();
+            deck.ShowNextCard();
+
+            Field<Animation>(cards[1], "animationComponent")["Show"].normalizedTime = 1f;
+            Assert.Equal(1, deck.CardsLeftToShow);
+            Assert.True(cards[1].IsBroughtIn);
         }
     }
 }
