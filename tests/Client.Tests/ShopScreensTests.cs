@@ -6,9 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Screens of the shop, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.2, 10.2, 16.4), from the program's start. The
-/// shop's sections are prefab trees the source does not hold, so the shop is opened with none: these tests see it
-/// opened, not its sections.
+/// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.1, 9.2, 10.2, 16.4), from the
+/// program's start. The screens' prefab trees are not in the source: each test builds the part of them its job uses
+/// (the shop is opened with no section where the job does not look at its sections).
 /// </summary>
 [Collection("Game")]
 public class ShopScreensTests
@@ -212,6 +212,64 @@ public class ShopScreensTests
             Field<Animation>(cards[1], "animationComponent")["Show"].normalizedTime = 1f;
             Assert.Equal(1, deck.CardsLeftToShow);
             Assert.True(cards[1].IsBroughtIn);
+        }
+    }
+
+    private static ShopSection MakeSection(ShopProductType type)
+    {
+        var sectionObject = new GameObject(type + "Section");
+        sectionObject.SetActive(false);
+        var section = WithObjects(sectionObject.AddComponent<ShopSection>());
+        var view = SceneObjects.Create<ShopView>(1);
+        typeof(ShopView).GetField("shopProductType", Fields).SetValue(view, type);
+        var button = new GameObject("selectButton");
+        button.AddComponent<UISprite>();
+        typeof(ShopSection).GetField("shopView", Fields).SetValue(section, view);
+        typeof(ShopSection).GetField("selectButton", Fields).SetValue(section, button.AddComponent<UIEventButton>());
+        sectionObject.SetActive(true);
+        return section;
+    }
+
+    [Fact]
+    public void TheShopOpensOnTheAskedSectionAndItsSectionButtonsSwitchIt()
+    {
+        using (var session = OpenSession())
+        {
+            var pool = SceneObjects.Create<ShopProductViewsPool>();
+            var prefabs = new ShopProductView[]
+            {
+                WithObjects(SceneObjects.Create<RoomImprovementProductView>(2)),
+                WithObjects(SceneObjects.Create<VipSubscriptionProductView>(2)),
+                WithObjects(SceneObjects.Create<UnlockArsenalExtraSlotsProductView>(2)),
+            };
+            foreach (var prefab in prefabs)
+            {
+                prefab.gameObject.SetActive(false);
+            }
+
+            typeof(ShopProductViewsPool).GetField("viewPrefabs", Fields).SetValue(pool, prefabs);
+            var shop = session.OpenPopupManager<PopupShop>();
+            var upgrades = MakeSection(ShopProductType.Upgrade);
+            var powerUps = MakeSection(ShopProductType.PowerUp);
+            var switcherObject = new GameObject("shopSections");
+            switcherObject.SetActive(false);
+            var switcher = switcherObject.AddComponent<ShopSectionsSwitcherView>();
+            typeof(ShopSectionsSwitcherView).GetField("shopSections", Fields).SetValue(switcher, new[] { upgrades, powerUps });
+            switcherObject.SetActive(true);
+            typeof(PopupShop).GetField("shopSections", Fields).SetValue(shop, switcher);
+            EngineLoop.RunFrame();
+
+            PopupManager.ShowShop(ShopProductType.Upgrade);
+
+            Assert.True(shop.IsActive);
+            Assert.True(upgrades.IsActive);
+            Assert.False(powerUps.IsActive);
+            Assert.Equal(session.Game.Shop.GetShopProducts(ShopProductType.Upgrade).Count, Field<System.Collections.ICollection>(upgrades.View, "shopProductViews").Count);
+
+            Click(Field<UIEventButton>(powerUps, "selectButton"));
+
+            Assert.True(powerUps.IsActive);
+            Assert.False(upgrades.IsActive);
         }
     }
 }
