@@ -8,13 +8,9 @@ namespace Dranera.Unity
     /// Waits the given number of frames and finishes; the wait runs as a coroutine of the given
     /// behaviour.
     /// </summary>
-    public sealed class WaitFramesAction : ExecutingAction
+    public sealed class WaitFramesAction : CoroutineWaitAction
     {
-        private readonly MonoBehaviour context;
-
         private readonly int frames;
-
-        private Coroutine coroutine;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="WaitFramesAction"/> class.
@@ -22,50 +18,17 @@ namespace Dranera.Unity
         /// <param name="context">Behaviour that runs the wait.</param>
         /// <param name="frames">Number of frames to wait.</param>
         public WaitFramesAction(MonoBehaviour context, int frames)
+            : base(context)
         {
-            this.context = context;
             this.frames = frames;
         }
 
-        /// <summary>
-        /// Starts waiting.
-        /// </summary>
-        public override void Execute()
-        {
-            if (IsInterrupted)
-            {
-                return;
-            }
-
-            coroutine = context.StartCoroutine(Wait());
-        }
-
-        /// <summary>
-        /// Stops waiting.
-        /// </summary>
-        public override bool TryInterrupt()
-        {
-            if (!base.TryInterrupt())
-            {
-                return false;
-            }
-
-            if (coroutine != null && context != null)
-            {
-                context.StopCoroutine(coroutine);
-            }
-
-            return true;
-        }
-
-        private IEnumerator Wait()
+        protected override IEnumerator Delay()
         {
             for (var i = 0; i < frames; i++)
             {
                 yield return null;
             }
-
-            InvokeNextActions();
         }
     }
 }
