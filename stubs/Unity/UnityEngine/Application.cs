@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, SystemInfo and their enums (a fixed editor platform).
+// Stand-in for the Unity engine: Application, SystemInfo and their enums (the editor's platform unless a test sets a device's).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +23,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The running application: it runs as in the editor (isEditor true, platform WindowsEditor), with the network reachable.
+    /// The running application: it runs as in the editor (isEditor true, platform WindowsEditor) unless a test sets a
+    /// device's platform, with the network reachable.
     /// </summary>
     public static class Application
     {
@@ -39,7 +40,8 @@ namespace UnityEngine
         /// <summary>WindowsEditor; a test may set another (stand-in only; EngineLoop.Reset sets it back).</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsEditor;
 
-        public static bool isEditor => true;
+        /// <summary>True on the editor's platform, false on a device's platform that a test set.</summary>
+        public static bool isEditor => platform == RuntimePlatform.WindowsEditor;
 
         public static bool isPlaying => true;
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs frames of the stand-in engine: each frame advances Time, runs FixedUpdate, Start, Update, coroutines,
-    /// Invoke calls, LateUpdate and end-of-frame coroutines, then destroys what Destroy asked for and loads a scene
+    /// Invoke calls, LateUpdate, OnGUI (once a frame) and end-of-frame coroutines, then destroys what Destroy asked for and loads a scene
     /// that LoadScene asked for.
     /// </summary>
     public static class EngineLoop
@@ -57,6 +57,7 @@ namespace UnityEngine
                 ResumeCoroutines(IsDueInUpdate);
                 RunInvokes();
                 Dispatch("LateUpdate");
+                Dispatch("OnGUI");
                 ResumeCoroutines(c => c.waitingOn is WaitForEndOfFrame);
 
                 foreach (Action action in endOfFrameActions.ToArray())
@@ -94,6 +95,20 @@ namespace UnityEngine
             finally
             {
                 Input.keyDown = KeyCode.None;
+            }
+        }
+
+        /// <summary>A click on an immediate-mode GUI button, as a test's own call: the button of that text is pressed in the next frame's OnGUI.</summary>
+        public static void ClickGUIButton(string text)
+        {
+            GUI.clickedButton = text;
+            try
+            {
+                RunFrame();
+            }
+            finally
+            {
+                GUI.clickedButton = null;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle); it draws nothing, and no button is ever pressed.
+// Stand-in for the Unity engine: the immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle); it draws nothing, and a button is pressed only by a test's own EngineLoop.ClickGUIButton.
 namespace UnityEngine
 {
     /// <summary>Anchors of text in a box.</summary>
@@ -45,10 +45,13 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>The immediate-mode GUI: draws nothing; buttons return false, toggles and sliders their value.</summary>
+    /// <summary>The immediate-mode GUI: draws nothing; a button returns true only in the frame a test clicks it, toggles and sliders their value.</summary>
     public static class GUI
     {
         public delegate void WindowFunction(int id);
+
+        /// <summary>The text of the button that a test's EngineLoop.ClickGUIButton holds pressed for one frame.</summary>
+        internal static string clickedButton;
 
         public static GUISkin skin { get; } = new GUISkin();
 
@@ -60,7 +63,7 @@ namespace UnityEngine
         {
         }
 
-        public static bool Button(Rect position, string text) => false;
+        public static bool Button(Rect position, string text) => IsClicked(text);
 
         public static bool Toggle(Rect position, bool value, string text) => value;
 
@@ -79,9 +82,11 @@ namespace UnityEngine
         public static void DragWindow(Rect position)
         {
         }
+
+        internal static bool IsClicked(string text) => enabled && text != null && text == clickedButton;
     }
 
-    /// <summary>The automatic-layout GUI: draws nothing; buttons return false, sliders their value.</summary>
+    /// <summary>The automatic-layout GUI: draws nothing; a button returns true only in the frame a test clicks it, sliders their value.</summary>
     public static class GUILayout
     {
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
@@ -98,7 +103,7 @@ namespace UnityEngine
         {
         }
 
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
+        public static bool Button(string text, params GUILayoutOption[] options) => GUI.IsClicked(text);
 
         public static float VerticalSlider(float value, float topValue, float bottomValue, params GUILayoutOption[] options) => value;
 
