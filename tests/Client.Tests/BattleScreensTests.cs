@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using Dranera.PocketTroopers.Common;
 using Start;
 using UnityEngine;
 using Xunit;
