@@ -47,6 +47,7 @@ public sealed class SocialNetworkAuthorizationController
         this.authorizationController = authorizationController;
 
         this.socialNetworkManager.LoginSucceed += this.SocialNetworkManager_LoginSucceed;
+        this.socialNetworkManager.FriendsReceived += this.SocialNetworkManager_FriendsReceived;
         this.socialNetworkManager.ErrorOccurred += this.SocialNetworkManager_ErrorOccurred;
     }
 
@@ -270,10 +271,23 @@ public sealed class SocialNetworkAuthorizationController
 
     #region Event handlers
 
+    /// <summary>
+    /// The connect and the login tell the server the player's friends who play the game, so they
+    /// are loaded first; the pending action goes on when they arrive. A cached list arrives at
+    /// once, possibly before another subscriber of the same manager has its access data.
+    /// </summary>
     private void SocialNetworkManager_LoginSucceed(SocialNetworkAccessData data)
     {
         this.accessData = data;
-        this.ContinuePendingAction();
+        this.socialNetworkManager.RequestFriendsInApp();
+    }
+
+    private void SocialNetworkManager_FriendsReceived(SocialNetworkFriendsReceivedEventArgs e)
+    {
+        if (e.ArePlayersInApp && this.accessData != null)
+        {
+            this.ContinuePendingAction();
+        }
     }
 
     private void SocialNetworkManager_ErrorOccurred(SocialNetworkErrorEventArgs e)

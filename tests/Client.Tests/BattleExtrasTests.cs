@@ -43,8 +43,6 @@ public class BattleExtrasTests
                 vk.Connect();
                 Assert.True(session.RunUntil(() => connected));
 
-                // The connect sent the friends the client knew before it (none yet): the server learns them as a later connect would send them.
-                SocialAccount.Of(session.Account).Friends.Add("7");
                 var battle = StartCampaignBattle(session);
                 var helpManager = battle.BattleSquadPreparation.FriendsBattleHelpManager;
                 FriendsSoldiersHelpReceivedEventArgs offers = null;
