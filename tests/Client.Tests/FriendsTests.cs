@@ -1,0 +1,158 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Start;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Friends' progress on the campaign map (JOBS.md 23.6) and the friends' leaderboard (21.1), for a player who
+/// connects VK from the game's start and whose VK friends Ann (VK id 7) and Bob (8) play armies on the server.
+/// </summary>
+[Collection("Game")]
+public class FriendsTests
+{
+    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    [Fact]
+    public void VkFriendsAppearOnTheMapViewsOfTheirMissionsAndThePlayerOnTheCurrentOne()
+    {
+        WithVkFriends(session =>
+        {
+            var current = session.Player.Campaign.CurrentMissionIndex;
+
+            var views = ShowCampaignMap(session);
+
+            // Bob is at the player's mission, Ann two missions further.
+            Assert.Equal(2, ShownUsers(views[current]));
+            Assert.Equal(1, ShownUsers(views[current + 2]));
+            Assert.False(views[current + 1].gameObject.activeSelf);
+            Assert.False(views[current + 3].gameObject.activeSelf);
+        });
+    }
+
+    [Fact]
+    public void TheFriendsLeaderboardListsTheVkFriendsAndThePlayerByRating()
+    {
+        WithVkFriends(session => Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session)));
+    }
+
+    [Fact]
+    public void AnArmyTheServerListsAsAFriendButNotAVkFriendIsLeftOffTheFriendsLeaderboard()
+    {
+        WithVkFriends(session =>
+        {
+            // The server's friends are those of the last connect: Cid has since left the player's VK friends.
+            AddArmy(session, "Cid", 9, 1, 0);
+            SocialAccount.Of(session.Account).Friends.Add("9");
+            var refreshed = false;
+            session.Player.SocialConnections.FriendsStatsRefreshed += () => refreshed = true;
+            session.Player.SocialConnections.RefreshFriendsStats();
+            Assert.True(session.RunUntil(() => refreshed));
+
+            Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session));
+        });
+    }
+
+    /// <summary>
+    /// Starts the game on a device in VK's countries with a rating of 10, adds Ann (rating 30, two missions past
+    /// the player's) and Bob (rating 5, at the player's mission), connects VK and waits for the friends' stats the
+    /// connect asks for. The VK manager and the plugin's login are static, as in a process: each test gets them anew.
+    /// </summary>
+    private static void WithVkFriends(Action<GameSession> test)
+    {
+        var ann = new VKBindingAndroid.StandInUser { Id = 7, FirstName = "Ann", LastName = "A", AvatarUrl = string.Empty };
+        var bob = new VKBindingAndroid.StandInUser { Id = 8, FirstName = "Bob", LastName = "B", AvatarUrl = string.Empty };
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        CultureInfo.CurrentCulture.ClearCachedData();
+        VKBindingAndroid.Logout();
+        ForgetVkManager();
+        VKBindingAndroid.StandInFriends.AddRange(new[] { ann, bob });
+        try
+        {
+            using (var session = new GameSession(account => account.Player.GameRating = 10))
+            {
+                var current = session.Player.Campaign.CurrentMissionIndex;
+                AddArmy(session, "Ann", ann.Id, 30, current + 2);
+                AddArmy(session, "Bob", bob.Id, 5, current);
+                var refreshed = false;
+                session.Player.SocialConnections.FriendsStatsRefreshed += () => refreshed = true;
+
+                session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk).Connect();
+
+                Assert.True(session.RunUntil(() => refreshed));
+                test(session);
+            }
+        }
+        finally
+        {
+            VKBindingAndroid.StandInFriends.Remove(ann);
+            VKBindingAndroid.StandInFriends.Remove(bob);
+            VKBindingAndroid.Logout();
+            ForgetVkManager();
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture.ClearCachedData();
+        }
+    }
+
+    private static void AddArmy(GameSession session, string name, int vkId, int rating, int missionIndex)
+    {
+        var army = NewAccount.Create(new RegisterRequestDTO { DeviceId = name, ArmyName = name }, session.Server.State.Configuration.Config);
+        army.Player.GameRating = rating;
+        army.Player.CampaignProgress.MissionId = session.Player.Campaign.GetMission(missionIndex).Id;
+        army.Player.SocialConnections = new SocialConnectionsDTO { Vk = new SocialConnectionDTO { InternalId = vkId.ToString(CultureInfo.InvariantCulture) } };
+        session.Server.State.AddAccount(army);
+    }
+
+    private static void ForgetVkManager()
+    {
+        typeof(SocialNetworkManager).GetField("vkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    /// <summary>
+    /// The campaign screen's view with a friends' view for each of its first missions (three stacked backgrounds
+    /// each), initialized as CampaignPresenter.ShowView does.
+    /// </summary>
+    private static FriendOnMapView[] ShowCampaignMap(GameSession session)
+    {
+        var views = Enumerable.Range(0, session.Player.Campaign.CurrentMissionIndex + 4).Select(i =>
+        {
+            var friends = SceneObjects.Create<FriendOnMapView>();
+            var backgrounds = Enumerable.Range(0, 3).Select(b => new GameObject("background").transform).ToArray();
+            Array.ForEach(backgrounds, b => b.SetParent(friends.transform));
+            typeof(FriendOnMapView).GetField("backgrounds", Fields).SetValue(friends, backgrounds);
+            return friends;
+        }).ToArray();
+        var campaignView = SceneObjects.Create<CampaignView>();
+        typeof(CampaignView).GetField("friendsViews", Fields).SetValue(campaignView, views);
+
+        campaignView.Initialize(session.Player.SocialConnections, session.Player.Campaign);
+
+        return views;
+    }
+
+    /// <summary>The users a friends' view marks: one shown background each (up to three).</summary>
+    private static int ShownUsers(FriendOnMapView view)
+    {
+        Assert.True(view.gameObject.activeSelf);
+        var backgrounds = (Transform[])typeof(FriendOnMapView).GetField("backgrounds", Fields).GetValue(view);
+        return backgrounds.Count(b => b.gameObject.activeSelf);
+    }
+
+    /// <summary>The leaderboards popup's presenter shown as PopupLeaderboards.Show does; the armies of its friends' rows in order.</summary>
+    private static string[] ShowFriendsLeaderboard(GameSession session)
+    {
+        var presenter = SceneObjects.Create<LeaderboardsPresenter>(2);
+        var view = (LeaderboardsView)typeof(LeaderboardsPresenter).GetField("leaderboardsView", Fields).GetValue(presenter);
+        var table = (UITable)typeof(LeaderboardsView).GetField("table", Fields).GetValue(view);
+
+        presenter.Show();
+
+        Assert.True(session.RunUntil(() => table.GetComponentsInChildren<SocialUserLeaderboardItemView>().Any()));
+        return table.GetComponentsInChildren<SocialUserLeaderboardItemView>().OrderBy(row => row.Position).Select(row => row.PlayerStats.PlayerName).ToArray();
+    }
+}
