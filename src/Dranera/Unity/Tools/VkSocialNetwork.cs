@@ -251,11 +251,16 @@ namespace Dranera.Unity.Tools
                 VK.GetUser(userId);
             }
 
-            // A restored session is reported only when the player asked to log in.
+            // A restored session is reported only when the player asked to log in; otherwise its
+            // friends are fetched straight away, as Facebook's restored session does.
             if (isLoginInProgress)
             {
                 isLoginInProgress = false;
                 OnLoginSucceed(token);
+            }
+            else
+            {
+                RequestFriendsInApp();
             }
         }
 
