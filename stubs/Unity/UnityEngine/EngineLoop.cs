@@ -83,6 +83,24 @@ namespace UnityEngine
             RunFrame();
         }
 
+        /// <summary>A tap on the screen at the point, as a test's own call (a Swipe that does not move).</summary>
+        public static void Tap(Vector2 at) => Swipe(at, at);
+
+        /// <summary>
+        /// A touch that moves, as a test's own call: the mouse button is held at the screen point from for one frame and
+        /// released at the point to in the next (where the two are the same, a tap there).
+        /// </summary>
+        public static void Swipe(Vector2 from, Vector2 to)
+        {
+            Input.mousePoint = from;
+            Input.mouseButtonHeld = true;
+            RunFrame();
+            Input.mousePoint = to;
+            Input.mouseButtonHeld = false;
+            RunFrame();
+            Input.mousePoint = Vector3.zero;
+        }
+
         /// <summary>A key press, as a test's own call: the key is down for one frame.</summary>
         public static void PressKey(KeyCode key)
         {

@@ -73,8 +73,12 @@ namespace UnityEngine
         public Vector3 max => center + extents;
 
         /// <summary>Whether the ray hits the box (slab test).</summary>
-        public bool IntersectRay(Ray ray)
+        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
+
+        /// <summary>Whether the ray hits the box, and how far along the ray it enters it (0 from inside).</summary>
+        public bool IntersectRay(Ray ray, out float distance)
         {
+            distance = 0f;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             Vector3 mn = min, mx = max;
             for (int i = 0; i < 3; i++)
@@ -99,6 +103,7 @@ namespace UnityEngine
                 }
             }
 
+            distance = Math.Max(tmin, 0f);
             return tmax >= 0f;
         }
 
@@ -121,7 +126,7 @@ namespace UnityEngine
         public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
-    /// <summary>What a raycast hit (never filled here: nothing is hit).</summary>
+    /// <summary>What a raycast hit: the point and the collider.</summary>
     public struct RaycastHit
     {
         public Vector3 point { get; set; }

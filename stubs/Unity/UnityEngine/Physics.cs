@@ -1,19 +1,36 @@
-// Stand-in for the Unity engine: Physics (nothing is hit), Collider, Rigidbody and ParticleSystem; they keep what is set on them.
+// Stand-in for the Unity engine: Physics (a ray hits the colliders' boxes), Collider, Rigidbody and ParticleSystem; they keep what is set on them.
 namespace UnityEngine
 {
-    /// <summary>Physics queries: no ray hits anything here.</summary>
+    /// <summary>Physics queries: a ray hits the nearest box (bounds) of an enabled collider of an active object.</summary>
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Miss(out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Miss(out hitInfo);
-
-        private static bool Miss(out RaycastHit hitInfo)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
+            var ray = new Ray(origin, direction);
             hitInfo = default;
-            return false;
+            float nearest = maxDistance;
+            foreach (GameObject go in EngineLoop.GameObjects)
+            {
+                if (go.isDestroyed || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+
+                foreach (Collider collider in go.GetComponents<Collider>())
+                {
+                    if (collider.enabled && collider.bounds.IntersectRay(ray, out float distance) && distance <= nearest)
+                    {
+                        nearest = distance;
+                        hitInfo = new RaycastHit { point = ray.GetPoint(distance), collider = collider };
+                    }
+                }
+            }
+
+            return hitInfo.collider != null;
         }
     }
 

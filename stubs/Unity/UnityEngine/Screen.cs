@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Screen (a fixed 1280x720 screen), SleepTimeout, Input (a key or the mouse button only while a test presses it), Gyroscope and TouchScreenKeyboard.
+// Stand-in for the Unity engine: Screen (a fixed 1280x720 screen), SleepTimeout, Input (a key or the mouse button only while a test presses it, where it puts it), Gyroscope and TouchScreenKeyboard.
 namespace UnityEngine
 {
     /// <summary>The screen: 1280x720 pixels at 160 dpi.</summary>
@@ -27,17 +27,20 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    /// <summary>Input: no touch; a key only during EngineLoop.PressKey, the mouse button only during EngineLoop.Tap; axes read 0.</summary>
+    /// <summary>Input: no touch; a key only during EngineLoop.PressKey, the mouse button only during EngineLoop.Tap or Swipe (at the point they give); axes read 0.</summary>
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition => mousePoint;
 
         public static Gyroscope gyro { get; } = new Gyroscope();
 
         public static bool GetMouseButton(int button) => button == 0 && mouseButtonHeld;
 
-        /// <summary>Held only between the frames of EngineLoop.Tap.</summary>
+        /// <summary>Held only between the frames of EngineLoop.Tap or Swipe.</summary>
         internal static bool mouseButtonHeld;
+
+        /// <summary>Where EngineLoop.Swipe puts the mouse; the screen's corner otherwise.</summary>
+        internal static Vector3 mousePoint;
 
         /// <summary>Down only in the frame of EngineLoop.PressKey.</summary>
         internal static KeyCode keyDown;
