@@ -45,12 +45,19 @@ public class TimerView : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the time left of the timer in the format.
+    /// Shows the time left of the timer in the format; with no timer (nothing counts down, such as
+    /// an empty storage's first expiring item) the view is hidden.
     /// </summary>
-    /// <param name="timer">The countdown.</param>
+    /// <param name="timer">The countdown, or null.</param>
     /// <param name="format">The way the time is written.</param>
     public void Show(ITimer timer, TimeSpanStringFormat format)
     {
+        if (timer == null)
+        {
+            this.Hide();
+            return;
+        }
+
         this.Show(new TimerDrawInfo(timer, format));
     }
 
