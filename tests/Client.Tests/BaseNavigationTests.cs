@@ -1,0 +1,303 @@
+using System.Linq;
+using System.Reflection;
+using Dranera.PocketTroopers.Communication.DataTransferObjects;
+using GameServer;
+using Start;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Moving the military base's camera (JOBS.md 6.1, 7.1, 11.1), from the program's start. The base scene's objects
+/// are not in the source: the camera manager with its anchors, the menu screens, the rooms switcher and the rooms'
+/// doors are made here as the scene holds them, each with its references set before it wakes.
+/// </summary>
+[Collection("Game")]
+public class BaseNavigationTests
+{
+    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    /// <summary>The middle of the screen, where the command center's door is seen from the headquarters overview.</summary>
+    private static readonly Vector2 ScreenCenter = new Vector2(Screen.width / 2f, Screen.height / 2f);
+
+    [Fact]
+    public void TheRecruitButtonTakesTheCameraToTheRecruitmentFieldAndShowsItsScreen()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var scene = new BaseScene(session);
+
+            scene.Press("recruitButton");
+
+            Assert.True(session.RunUntil(() => scene.Screens.CurrentScreen is RecruitmentFieldScreen));
+            Assert.True(scene.Screens.CurrentScreen.IsActive);
+            scene.AssertAt(MilitaryBaseCameraAnchorId.RecruitmentField);
+        }
+    }
+
+    [Fact]
+    public void AButtonPressedWhileTheCameraMovesIsIgnored()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var scene = new BaseScene(session);
+
+            scene.Press("recruitButton");
+            scene.Press("attackButton");
+
+            Assert.True(session.RunUntil(() => scene.Screens.CurrentScreen != null));
+            Assert.IsType<RecruitmentFieldScreen>(scene.Screens.CurrentScreen);
+            scene.AssertAt(MilitaryBaseCameraAnchorId.RecruitmentField);
+        }
+    }
+
+    [Fact]
+    public void ASwipeTakesTheCameraToTheNextRoom()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var scene = new BaseScene(session);
+
+            EngineLoop.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, -200f));
+
+            Assert.True(session.RunUntil(() => !scene.Camera.IsCameraInTransition));
+            scene.AssertAt(MilitaryBaseCameraAnchorId.Gym);
+        }
+    }
+
+    [Fact]
+    public void HomeShowsTheHeadquartersOverviewAndTappingARoomGoesBackIn()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account)))
+        {
+            var scene = new BaseScene(session);
+
+            scene.Press("homeButton");
+
+            Assert.True(session.RunUntil(() => !scene.Camera.IsCameraInTransition));
+            scene.AssertAt(MilitaryBaseCameraAnchorId.HeadquartersOverview);
+            Assert.Null(scene.Screens.CurrentScreen);
+
+            EngineLoop.Tap(ScreenCenter);
+
+            Assert.True(session.RunUntil(() => scene.Screens.CurrentScreen is RoomScreen));
+            scene.AssertAt(MilitaryBaseCameraAnchorId.CommandCenter);
+        }
+    }
+
+    [Fact]
+    public void TheAttackButtonShowsTheBattleMapWhichAsksTheServerForOpponents()
+    {
+        // The next opponents are an hour away, so the client does not ask for them of its own accord.
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account);
+            account.Player.RaidProgress.Timer.Start(System.TimeSpan.FromHours(1));
+        }))
+        {
+            var opponent = NewAccount.Create(new RegisterRequestDTO { DeviceId = "opponent", ArmyName = "Red Army" }, session.Server.State.Configuration.Config);
+            GameSession.AddSoldier(opponent, isFighter: true);
+            session.Server.State.AddAccount(opponent);
+            var scene = new BaseScene(session);
+            Assert.Empty(session.Player.Arena.ActiveOpponents);
+
+            scene.Press("attackButton");
+
+            Assert.True(session.RunUntil(() => scene.Screens.CurrentScreen is OpponentSelectionScreen));
+            scene.AssertAt(MilitaryBaseCameraAnchorId.Map);
+            Assert.True(session.RunUntil(() => session.Player.Arena.ActiveOpponents.Any()));
+            Assert.Equal("Red Army", session.Player.Arena.ActiveOpponents.Single().RaidOpponentData.Name);
+        }
+    }
+
+    private static T Field<T>(object target, string name)
+    {
+        var type = target.GetType();
+        while (type.GetField(name, Fields) == null)
+        {
+            type = type.BaseType;
+        }
+
+        return (T)type.GetField(name, Fields).GetValue(target);
+    }
+
+    private static void Click(UIEventButton button)
+    {
+        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>
+    /// Makes a scene object as the scene's data holds it: the references given are set, the other serialized ones
+    /// get blank objects (as SceneObjects gives them, its objects too), and only then it wakes (at once, or with its inactive parent).
+    /// </summary>
+    private static T Make<T>(GameObject gameObject, int depth, params (string Name, object Value)[] references)
+        where T : MonoBehaviour
+    {
+        var wasActive = gameObject.activeSelf;
+        gameObject.SetActive(false);
+        var behaviour = gameObject.AddComponent<T>();
+        foreach (var reference in references)
+        {
+            var type = typeof(T);
+            while (type.GetField(reference.Name, Fields | BindingFlags.Public) == null)
+            {
+                type = type.BaseType;
+            }
+
+            type.GetField(reference.Name, Fields | BindingFlags.Public).SetValue(behaviour, reference.Value);
+        }
+
+        typeof(SceneObjects).GetMethod("FillSerializedReferences", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { behaviour, depth });
+        foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            for (var type = part.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly).Where(field => field.FieldType == typeof(GameObject) && field.IsDefined(typeof(SerializeField)) && field.GetValue(part) == null))
+                {
+                    var blank = new GameObject(field.Name);
+                    blank.transform.SetParent(part.transform, false);
+                    field.SetValue(part, blank);
+                }
+            }
+        }
+
+        gameObject.SetActive(wasActive);
+        return behaviour;
+    }
+
+    private static T Make<T>(int depth, params (string Name, object Value)[] references)
+        where T : MonoBehaviour
+    {
+        return Make<T>((Transform)null, depth, references);
+    }
+
+    private static T Make<T>(Transform parent, int depth, params (string Name, object Value)[] references)
+        where T : MonoBehaviour
+    {
+        var gameObject = new GameObject(typeof(T).Name);
+        gameObject.transform.SetParent(parent, false);
+        return Make<T>(gameObject, depth, references);
+    }
+
+    /// <summary>
+    /// The base scene's navigation: the camera manager with an anchor at each place (the rooms one above the other),
+    /// the menu screens of the room, the recruitment field and the battle map, the rooms switcher whose graph
+    /// leads from the command center down to the gym, and the command center's door seen from the overview.
+    /// </summary>
+    private sealed class BaseScene
+    {
+        private readonly CameraAnchor[] anchors;
+
+        public BaseScene(GameSession session)
+        {
+            session.CommonPopups();
+            Make<MilitaryBaseSoundController>(0);
+            var topPanel = new GameObject("TopPanel");
+            topPanel.AddComponent<UIPanel>();
+            // As the panel's prefab has them, the resource labels hold a number and the sprites an atlas.
+            Make<TopPanelPresenter>(topPanel, 3);
+            foreach (var indicator in topPanel.GetComponentsInChildren<ResourceIndicator>(true))
+            {
+                Field<UILabel>(indicator, "resourceAmountLabel").text = "0";
+            }
+
+            var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            foreach (var sprite in topPanel.GetComponentsInChildren<UISprite>(true))
+            {
+                sprite.atlas = atlas;
+            }
+
+            Screens = Make<MenuScreensController>(0);
+            var room = Screen<RoomScreen, MilitaryBaseRoomPresenter>("roomPresenter", ("isGestureNavigationEnabled", true));
+            RoomView = Field<MilitaryBaseRoomView>(Field<MilitaryBaseRoomPresenter>(room, "roomPresenter"), "view");
+            Screen<RecruitmentFieldScreen, RecruitmentFieldPresenter>("presenter");
+            Screen<OpponentSelectionScreen, OpponentSelectionPresenter>("opponentSelectionViewPresenter");
+            Make<SoldierRecruitmentController>(1);
+            Make<MapScanner>(0);
+            Make<VipCampaignMap>(1, ("map", new GameObject("VipCampaignMap")));
+            // The VIP campaign map's pivots, which it finds by their tags.
+            foreach (var pivot in new[] { GameObjectTagName.VipCampaignBriefingMapPivot, GameObjectTagName.VipCampaignSoldierPreviewMapPivot })
+            {
+                Make<GameObjectTag>(Make<GameObjectAnchor>(0).gameObject, 0, ("tagName", pivot));
+            }
+
+            var camera = new GameObject("BaseCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+            CameraTransform = camera.transform;
+            var navigation = Make<CameraAnchorsNavigationController>(0, ("movingTransform", CameraTransform), ("cam", camera));
+            anchors = System.Enum.GetValues(typeof(MilitaryBaseCameraAnchorId)).Cast<MilitaryBaseCameraAnchorId>()
+                .Select(id => Anchor(id, id == MilitaryBaseCameraAnchorId.CommandCenter ? room : null)).ToArray();
+            Camera = Make<MilitaryBaseCameraManager>(1, ("cameraNavigationController", navigation), ("anchors", anchors), ("cameraControllers", new CameraController[0]));
+
+            Make<RoomsSwitcher>(0, ("navigationalGraph", Graph((MilitaryBaseCameraAnchorId.CommandCenter, MilitaryBaseCameraAnchorId.Gym))));
+            var door = new GameObject("CommandCenterDoor");
+            door.AddComponent<Collider>();
+            door.transform.position = Pivot(MilitaryBaseCameraAnchorId.HeadquartersOverview) + new Vector3(0f, 0f, 10f);
+            var doorAnchor = Make<AnchorInteractiveObject>(0, ("anchor", this[MilitaryBaseCameraAnchorId.CommandCenter]), ("interactiveObject", Make<TapInteractiveObject>(door, 0, ("interactionCamera", camera))));
+            Make<AnchorsInteractionNavigation>(0, ("interactiveAnchors", new[] { doorAnchor }), ("navigationGraph", Graph((MilitaryBaseCameraAnchorId.HeadquartersOverview, MilitaryBaseCameraAnchorId.CommandCenter))));
+
+            // The base opens at the command center with the room's screen; the camera's validation turns gestures on.
+            EngineLoop.RunFrames(2);
+            Assert.True(Screens.CurrentScreen is RoomScreen);
+            AssertAt(MilitaryBaseCameraAnchorId.CommandCenter);
+        }
+
+        public MilitaryBaseCameraManager Camera { get; }
+
+        public Transform CameraTransform { get; }
+
+        public MenuScreensController Screens { get; }
+
+        public MilitaryBaseRoomView RoomView { get; }
+
+        private CameraAnchor this[MilitaryBaseCameraAnchorId id] => anchors.Single(anchor => anchor.Id == id);
+
+        /// <summary>Presses the room view's button of that name (a plain one, or one with a marker).</summary>
+        public void Press(string button)
+        {
+            var pressed = Field<MonoBehaviour>(RoomView, button);
+            Click(pressed as UIEventButton ?? Field<UIEventButton>(pressed, "button"));
+        }
+
+        /// <summary>The camera rests at the anchor, at its pivot.</summary>
+        public void AssertAt(MilitaryBaseCameraAnchorId id)
+        {
+            Assert.False(Camera.IsCameraInTransition);
+            Assert.Equal(id, Camera.CurrentAnchor.Id);
+            Assert.Equal(Pivot(id), CameraTransform.position);
+        }
+
+        /// <summary>The places one above the other, ten apart; the overview behind the command center.</summary>
+        private static Vector3 Pivot(MilitaryBaseCameraAnchorId id)
+        {
+            return id == MilitaryBaseCameraAnchorId.HeadquartersOverview ? new Vector3(0f, 0f, -30f) : new Vector3(0f, -10f * (int)id, 0f);
+        }
+
+        /// <summary>A hidden screen of the menu screens controller, with its presenter (and the presenter's view) under its root.</summary>
+        private TScreen Screen<TScreen, TPresenter>(string presenterField, params (string Name, object Value)[] references)
+            where TScreen : MenuScreen
+            where TPresenter : MonoBehaviour
+        {
+            var screen = new GameObject(typeof(TScreen).Name);
+            screen.transform.SetParent(Screens.transform, false);
+            var root = new GameObject("root");
+            root.transform.SetParent(screen.transform, false);
+            root.SetActive(false);
+            var presenter = Make<TPresenter>(root.transform, 3);
+            return Make<TScreen>(screen, 0, references.Append(("root", root)).Append((presenterField, presenter)).ToArray());
+        }
+
+        private CameraAnchor Anchor(MilitaryBaseCameraAnchorId id, MenuScreen defaultScreen)
+        {
+            var pivot = new GameObject(id + "Pivot").transform;
+            pivot.position = Pivot(id);
+            var info = Make<CameraNavigationInfo>(0, ("initialPivot", pivot));
+            return Make<CameraAnchor>(0, ("id", id), ("cameraNavigationInfo", info), ("defaultScreen", defaultScreen));
+        }
+
+        private AnchorsConnectionGraph Graph(params (MilitaryBaseCameraAnchorId Start, MilitaryBaseCameraAnchorId End)[] edges)
+        {
+            var graph = new GameObject("Graph");
+            var made = edges.Select(edge => Make<AnchorsConnectionEdge>(graph.transform, 0, ("edgeStart", this[edge.Start]), ("edgeEnd", this[edge.End]))).ToArray();
+            return Make<AnchorsConnectionGraph>(graph, 0, ("edges", made));
+        }
+    }
+}
