@@ -51,7 +51,7 @@ public class BaseNavigationTests
     }
 
     [Fact]
-    public void ASwipeTakesTheCameraToTheNextRoom()
+    public void ASwipeTakesTheCameraToTheNextRoomAndAPinchOutToTheOverview()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account)))
         {
@@ -61,6 +61,12 @@ public class BaseNavigationTests
 
             Assert.True(session.RunUntil(() => !scene.Camera.IsCameraInTransition));
             scene.AssertAt(MilitaryBaseCameraAnchorId.Gym);
+
+            FingerGestures.StandInPinch(ScreenCenter - new Vector2(100f, 0f), ScreenCenter + new Vector2(100f, 0f), -50f);
+
+            Assert.True(session.RunUntil(() => !scene.Camera.IsCameraInTransition));
+            scene.AssertAt(MilitaryBaseCameraAnchorId.HeadquartersOverview);
+            Assert.Null(scene.Screens.CurrentScreen);
         }
     }
 
@@ -181,7 +187,8 @@ public class BaseNavigationTests
     /// <summary>
     /// The base scene's navigation: the camera manager with an anchor at each place (the rooms one above the other),
     /// the menu screens of the room, the recruitment field and the battle map, the rooms switcher whose graph
-    /// leads from the command center down to the gym, and the command center's door seen from the overview.
+    /// leads from the command center down to the gym, the pinch that leads out of the gym to the overview, and the
+    /// command center's door seen from the overview.
     /// </summary>
     private sealed class BaseScene
     {
@@ -227,12 +234,13 @@ public class BaseNavigationTests
                 .Select(id => Anchor(id, id == MilitaryBaseCameraAnchorId.CommandCenter ? room : null)).ToArray();
             Camera = Make<MilitaryBaseCameraManager>(1, ("cameraNavigationController", navigation), ("anchors", anchors), ("cameraControllers", new CameraController[0]));
 
-            Make<RoomsSwitcher>(0, ("navigationalGraph", Graph((MilitaryBaseCameraAnchorId.CommandCenter, MilitaryBaseCameraAnchorId.Gym))));
+            Make<RoomsSwitcher>(0, ("navigationalGraph", Graph(0f, (MilitaryBaseCameraAnchorId.CommandCenter, MilitaryBaseCameraAnchorId.Gym))));
+            Make<PinchNavigationController>(0, ("navigationGraph", Graph(-1f, (MilitaryBaseCameraAnchorId.Gym, MilitaryBaseCameraAnchorId.HeadquartersOverview))));
             var door = new GameObject("CommandCenterDoor");
             door.AddComponent<Collider>();
             door.transform.position = Pivot(MilitaryBaseCameraAnchorId.HeadquartersOverview) + new Vector3(0f, 0f, 10f);
             var doorAnchor = Make<AnchorInteractiveObject>(0, ("anchor", this[MilitaryBaseCameraAnchorId.CommandCenter]), ("interactiveObject", Make<TapInteractiveObject>(door, 0, ("interactionCamera", camera))));
-            Make<AnchorsInteractionNavigation>(0, ("interactiveAnchors", new[] { doorAnchor }), ("navigationGraph", Graph((MilitaryBaseCameraAnchorId.HeadquartersOverview, MilitaryBaseCameraAnchorId.CommandCenter))));
+            Make<AnchorsInteractionNavigation>(0, ("interactiveAnchors", new[] { doorAnchor }), ("navigationGraph", Graph(0f, (MilitaryBaseCameraAnchorId.HeadquartersOverview, MilitaryBaseCameraAnchorId.CommandCenter))));
 
             // The base opens at the command center with the room's screen; the camera's validation turns gestures on.
             EngineLoop.RunFrames(2);
@@ -293,10 +301,11 @@ public class BaseNavigationTests
             return Make<CameraAnchor>(0, ("id", id), ("cameraNavigationInfo", info), ("defaultScreen", defaultScreen));
         }
 
-        private AnchorsConnectionGraph Graph(params (MilitaryBaseCameraAnchorId Start, MilitaryBaseCameraAnchorId End)[] edges)
+        /// <summary>A graph of the anchors whose edges have the weight (its sign the way a pinch goes).</summary>
+        private AnchorsConnectionGraph Graph(float weight, params (MilitaryBaseCameraAnchorId Start, MilitaryBaseCameraAnchorId End)[] edges)
         {
             var graph = new GameObject("Graph");
-            var made = edges.Select(edge => Make<AnchorsConnectionEdge>(graph.transform, 0, ("edgeStart", this[edge.Start]), ("edgeEnd", this[edge.End]))).ToArray();
+            var made = edges.Select(edge => Make<AnchorsConnectionEdge>(graph.transform, 0, ("edgeStart", this[edge.Start]), ("edgeEnd", this[edge.End]), ("weight", weight))).ToArray();
             return Make<AnchorsConnectionGraph>(graph, 0, ("edges", made));
         }
     }
