@@ -214,6 +214,7 @@ public class BaseNavigationTests
             }
 
             Screens = Make<MenuScreensController>(0);
+            // On the room's screen gestures move the camera (the scene sets it; the other screens keep the default).
             var room = Screen<RoomScreen, MilitaryBaseRoomPresenter>("roomPresenter", ("isGestureNavigationEnabled", true));
             RoomView = Field<MilitaryBaseRoomView>(Field<MilitaryBaseRoomPresenter>(room, "roomPresenter"), "view");
             Screen<RecruitmentFieldScreen, RecruitmentFieldPresenter>("presenter");
