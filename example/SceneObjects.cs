@@ -27,7 +27,8 @@ namespace Start
             return behaviour;
         }
 
-        private static void FillSerializedReferences(MonoBehaviour behaviour, int depth)
+        /// <summary>Gives the behaviour's blank serialized references theirs, <paramref name="depth"/> levels down.</summary>
+        public static void FillSerializedReferences(MonoBehaviour behaviour, int depth)
         {
             for (var type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {

@@ -5,6 +5,7 @@ using GameServer;
 using Start;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Moving the military base's camera (JOBS.md 6.1, 7.1, 11.1), from the program's start. The base scene's objects
@@ -115,22 +116,6 @@ public class BaseNavigationTests
         }
     }
 
-    private static T Field<T>(object target, string name)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        return (T)type.GetField(name, Fields).GetValue(target);
-    }
-
-    private static void Click(UIEventButton button)
-    {
-        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-    }
-
     /// <summary>
     /// Makes a scene object as the scene's data holds it: the references given are set, the other serialized ones
     /// get blank objects (as SceneObjects gives them, its objects too), and only then it wakes (at once, or with its inactive parent).
@@ -152,20 +137,8 @@ public class BaseNavigationTests
             type.GetField(reference.Name, Fields | BindingFlags.Public).SetValue(behaviour, reference.Value);
         }
 
-        typeof(SceneObjects).GetMethod("FillSerializedReferences", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { behaviour, depth });
-        foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            for (var type = part.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly).Where(field => field.FieldType == typeof(GameObject) && field.IsDefined(typeof(SerializeField)) && field.GetValue(part) == null))
-                {
-                    var blank = new GameObject(field.Name);
-                    blank.transform.SetParent(part.transform, false);
-                    field.SetValue(part, blank);
-                }
-            }
-        }
-
+        SceneObjects.FillSerializedReferences(behaviour, depth);
+        GiveBlankObjects(gameObject);
         gameObject.SetActive(wasActive);
         return behaviour;
     }
@@ -200,17 +173,11 @@ public class BaseNavigationTests
             Make<MilitaryBaseSoundController>(0);
             var topPanel = new GameObject("TopPanel");
             topPanel.AddComponent<UIPanel>();
-            // As the panel's prefab has them, the resource labels hold a number and the sprites an atlas.
+            // As the panel's prefab has them, the resource labels hold a number.
             Make<TopPanelPresenter>(topPanel, 3);
             foreach (var indicator in topPanel.GetComponentsInChildren<ResourceIndicator>(true))
             {
                 Field<UILabel>(indicator, "resourceAmountLabel").text = "0";
-            }
-
-            var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
-            foreach (var sprite in topPanel.GetComponentsInChildren<UISprite>(true))
-            {
-                sprite.atlas = atlas;
             }
 
             Screens = Make<MenuScreensController>(0);

@@ -3,6 +3,7 @@ using System.Reflection;
 using Start;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// The battle's screens after the playback: the result with its reward, then the squad's results (JOBS.md 19.2), from
@@ -12,33 +13,6 @@ using Xunit;
 public class BattleScreensTests
 {
     private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
-
-    private static T Field<T>(object target, string name)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        return (T)type.GetField(name, Fields).GetValue(target);
-    }
-
-    private static void SetField(object target, string name, object value)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        type.GetField(name, Fields).SetValue(target, value);
-    }
-
-    private static void Click(Component button)
-    {
-        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-    }
 
     /// <summary>Wins the campaign's first mission, one wave, as the battle location's preparation hands it on.</summary>
     private static Battle WinCampaignBattle(GameSession session)
@@ -63,28 +37,8 @@ public class BattleScreensTests
         var gameObject = new GameObject(typeof(T).Name);
         gameObject.SetActive(false);
         var behaviour = gameObject.AddComponent<T>();
-        typeof(SceneObjects).GetMethod("FillSerializedReferences", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { behaviour, depth });
-        foreach (var child in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            for (var type = child.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly).Where(f => f.FieldType == typeof(GameObject) && f.IsDefined(typeof(SerializeField), false) && f.GetValue(child) == null))
-                {
-                    var blank = new GameObject(field.Name);
-                    blank.transform.SetParent(child.transform);
-                    blank.SetActive(!(child is MenuScreen));
-                    field.SetValue(child, blank);
-                }
-            }
-        }
-
-        // The sprites' atlas is asset data the source lacks: a blank one, with no sprites.
-        var atlas = new GameObject("atlas").AddComponent<UIAtlas>();
-        foreach (var sprite in gameObject.GetComponentsInChildren<UISprite>(true))
-        {
-            sprite.atlas = sprite.atlas ?? atlas;
-        }
-
+        SceneObjects.FillSerializedReferences(behaviour, depth);
+        GiveBlankObjects(gameObject);
         sceneData?.Invoke(behaviour);
         gameObject.SetActive(true);
         return behaviour;

@@ -177,9 +177,62 @@ public sealed class GameSession : IDisposable
         }
     }
 
-    private static void SetField(object target, string name, object value)
+    /// <summary>
+    /// Gives a tree's serialized object references that SceneObjects leaves blank (its prefab's objects, which the
+    /// source lacks) a blank object each, a menu screen's root hidden until the screen shows, and its sprites an
+    /// empty atlas.
+    /// </summary>
+    public static void GiveBlankObjects(GameObject root)
     {
-        target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+        const System.Reflection.BindingFlags Fields = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly;
+        foreach (var part in root.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            for (var type = part.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(Fields).Where(f => f.FieldType == typeof(GameObject) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(part) == null))
+                {
+                    var blank = new GameObject(field.Name);
+                    blank.transform.SetParent(part.transform, false);
+                    blank.SetActive(!(part is MenuScreen));
+                    field.SetValue(part, blank);
+                }
+            }
+        }
+
+        var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        foreach (var sprite in root.GetComponentsInChildren<UISprite>(true))
+        {
+            sprite.atlas = sprite.atlas ?? atlas;
+        }
+    }
+
+    /// <summary>A scene object's private field, declared by its type or a base type.</summary>
+    public static T Field<T>(object target, string name)
+    {
+        return (T)FieldInfo(target, name).GetValue(target);
+    }
+
+    public static void SetField(object target, string name, object value)
+    {
+        FieldInfo(target, name).SetValue(target, value);
+    }
+
+    /// <summary>A tap on an NGUI button: the click it sends to its object.</summary>
+    public static void Click(Component button)
+    {
+        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    private static System.Reflection.FieldInfo FieldInfo(object target, string name)
+    {
+        const System.Reflection.BindingFlags Fields = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var type = target.GetType();
+        while (type.GetField(name, Fields) == null)
+        {
+            type = type.BaseType;
+        }
+
+        return type.GetField(name, Fields);
     }
 
     /// <summary>Loads the start scene and creates its objects as the engine does (as example/ does).</summary>

@@ -77,33 +77,11 @@ public class ScreensTests
         }
     }
 
-    /// <summary>Gives the serialized object references (which SceneObjects leaves blank) of a presenter's tree a blank object each, and their sprites a blank atlas.</summary>
+    /// <summary>Gives a presenter's tree the prefab's objects, which SceneObjects leaves blank.</summary>
     private static T GiveObjects<T>(T root)
         where T : MonoBehaviour
     {
-        foreach (var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            for (var type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly))
-                {
-                    if (field.FieldType == typeof(GameObject) && field.IsDefined(typeof(SerializeField), false) && field.GetValue(behaviour) == null)
-                    {
-                        var blank = new GameObject(field.Name);
-                        blank.transform.SetParent(behaviour.transform);
-                        field.SetValue(behaviour, blank);
-                    }
-                }
-            }
-        }
-
-        // The sprites' atlas is asset data the source lacks: a blank one, with no sprites.
-        var atlas = new GameObject("atlas").AddComponent<UIAtlas>();
-        foreach (var sprite in root.GetComponentsInChildren<UISprite>(true))
-        {
-            sprite.atlas = sprite.atlas ?? atlas;
-        }
-
+        GameSession.GiveBlankObjects(root.gameObject);
         return root;
     }
 }

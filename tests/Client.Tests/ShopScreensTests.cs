@@ -4,6 +4,7 @@ using Dranera.Unity.Common.Core;
 using Start;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.1, 9.2, 10.2, 16.4), from the
@@ -14,17 +15,6 @@ using Xunit;
 public class ShopScreensTests
 {
     private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
-
-    private static T Field<T>(object target, string name)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        return (T)type.GetField(name, Fields).GetValue(target);
-    }
 
     /// <summary>Gives the behaviour's blank object references objects of their own, as the scene's prefab does.</summary>
     private static T WithObjects<T>(T behaviour)
@@ -42,11 +32,6 @@ public class ShopScreensTests
         }
 
         return behaviour;
-    }
-
-    private static void Click(UIEventButton button)
-    {
-        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>A session whose army has a soldier and whose workbench is unlocked, so no shop section is closed.</summary>

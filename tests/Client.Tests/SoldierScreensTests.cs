@@ -6,6 +6,7 @@ using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using Start;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// The soldiers' screens of the base: the troopers list, the soldier's card and its skills tabs, the arsenal popup and
@@ -21,31 +22,10 @@ public class SoldierScreensTests
     /// <summary>The popups the soldier's card asks the popup manager about.</summary>
     private static readonly Type[] CardPopups = { typeof(PopupSkillInfo), typeof(PopupRepairSkill) };
 
-    private static T Field<T>(object target, string name)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        return (T)type.GetField(name, Fields).GetValue(target);
-    }
-
-    private static void SetField(object target, string name, object value)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, Fields) == null)
-        {
-            type = type.BaseType;
-        }
-
-        type.GetField(name, Fields).SetValue(target, value);
-    }
-
+    /// <summary>A tap, and the frame it takes.</summary>
     private static void Click(Component button)
     {
-        button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        GameSession.Click(button);
         EngineLoop.RunFrame();
     }
 
@@ -61,31 +41,15 @@ public class SoldierScreensTests
         var gameObject = new GameObject(typeof(T).Name);
         gameObject.SetActive(false);
         var behaviour = gameObject.AddComponent<T>();
-        typeof(SceneObjects).GetMethod("FillSerializedReferences", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { behaviour, depth });
+        SceneObjects.FillSerializedReferences(behaviour, depth);
+        GiveBlankObjects(gameObject);
         foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
         {
-            for (var type = part.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (var field in part.GetType().GetFields(Fields).Where(f => f.FieldType == typeof(SkillSlotSettings) && f.GetValue(part) == null))
             {
-                foreach (var field in type.GetFields(Fields | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if (!(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || field.GetValue(part) != null)
-                    {
-                        continue;
-                    }
-
-                    if (field.FieldType == typeof(GameObject))
-                    {
-                        var blank = new GameObject(field.Name);
-                        blank.transform.SetParent(part.transform);
-                        field.SetValue(part, blank);
-                    }
-                    else if (field.FieldType == typeof(SkillSlotSettings))
-                    {
-                        var settings = ScriptableObject.CreateInstance<SkillSlotSettings>();
-                        SetField(settings, "skillTemplate", Make<SkillView>(3, active: false));
-                        field.SetValue(part, settings);
-                    }
-                }
+                var settings = ScriptableObject.CreateInstance<SkillSlotSettings>();
+                SetField(settings, "skillTemplate", Make<SkillView>(3, active: false));
+                field.SetValue(part, settings);
             }
         }
 
@@ -108,12 +72,6 @@ public class SoldierScreensTests
         foreach (var bar in gameObject.GetComponentsInChildren<UIProgressBar>(true))
         {
             bar.foregroundWidget = bar.foregroundWidget ?? bar.gameObject.AddComponent<UISprite>();
-        }
-
-        var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
-        foreach (var sprite in gameObject.GetComponentsInChildren<UISprite>(true))
-        {
-            sprite.atlas = sprite.atlas ?? atlas;
         }
 
         foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true).Where(p => p.name.EndsWith("Prefab")))
