@@ -103,13 +103,17 @@ public sealed class PopupNotification : Popup
     }
 
     /// <summary>
-    /// Called after use pressed acceptButton
+    /// Called after use pressed acceptButton; a pop-up that stays open runs its callback at each press.
     /// </summary>
     private void AcceptButton_Click()
     {
         if (closeAfterProcessing)
         {
             Hide();
+        }
+        else if (onClose != null)
+        {
+            onClose();
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Dranera.PocketTroopers.Communication;
 
 namespace GameServer
 {
@@ -41,6 +42,9 @@ namespace GameServer
 
         /// <summary>Test hook: this many next requests (after any unavailable ones) are answered 500 with an InternalServerError error, as by a failing server.</summary>
         public int FailingRequests { get; set; }
+
+        /// <summary>Client versions the server no longer serves: their API requests are answered NewClientAvailable. Empty unless a test retires one.</summary>
+        public ISet<string> RetiredClientVersions { get; } = new HashSet<string>();
 
         /// <summary>The address the client's settings point at, e.g. http://127.0.0.1:50123 (no trailing slash).</summary>
         public string BaseUrl => "http://127.0.0.1:" + Port;
@@ -126,6 +130,10 @@ namespace GameServer
                 {
                     response = ServerErrors.Internal("The stand-in fails this request.");
                     FailingRequests--;
+                }
+                else if (RetiredClientVersions.Contains(request.Header(RequestHeaders.ClientVersion) ?? string.Empty))
+                {
+                    response = ServerErrors.Api(ApiErrorCode.NewClientAvailable, "This client version is no longer served.");
                 }
                 else
                 {

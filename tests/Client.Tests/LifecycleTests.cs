@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Dranera.PocketTroopers;
 using Dranera.PocketTroopers.Common;
@@ -5,7 +6,7 @@ using Start;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs of the app's lifecycle and its error handling (JOBS.md §28), from the program's start.</summary>
+/// <summary>Jobs of the app's lifecycle and its error handling (JOBS.md 1.9, §28), from the program's start.</summary>
 [Collection("Game")]
 public class LifecycleTests
 {
@@ -49,6 +50,24 @@ public class LifecycleTests
             var button = (UIEventButton)typeof(PopupNotification).GetField("acceptButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popups.PopupCustomNotification);
             button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             Assert.True(session.RunUntil(() => logins == 1 && session.Game.CurrentLocation is MilitaryBaseLocation, GameSession.StartTimeoutSeconds));
+        }
+    }
+
+    [Fact]
+    public void AClientVersionTheServerNoLongerServesIsSentToTheStoreForTheUpdate()
+    {
+        using (var session = new GameSession())
+        {
+            var popups = session.CommonPopups();
+            var configuration = Dranera.Unity.Common.Core.ConfigurationManager<AppConfiguration>.Configuration;
+            configuration.Credentials.StoreLink = "market://details?id=stand.in";
+            session.Server.RetiredClientVersions.Add(configuration.Version);
+
+            session.Player.Name.Validate("Outdated");
+
+            Assert.True(session.RunUntil(() => popups.PopupCustomNotification.IsActive));
+            GameSession.Click(GameSession.Field<UIEventButton>(popups.PopupCustomNotification, "acceptButton"));
+            Assert.True(session.RunUntil(() => Application.openedURLs.Contains("market://details?id=stand.in")));
         }
     }
 
