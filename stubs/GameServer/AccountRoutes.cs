@@ -31,6 +31,12 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player is registered for device " + login.DeviceId + ".");
             }
 
+            return LoggedIn(state, account, login);
+        }
+
+        /// <summary>The answer to a login that found its account: the player, the configuration and the inbox's counts.</summary>
+        public static ServerResponse LoggedIn(ServerState state, Account account, LoginRequestDTO login)
+        {
             account.PushWooshHardwareId = login.PushWooshHardwareId;
             MissionRoutes.FillMissions(state, account.Player, login);
             return ServerResponse.Ok(new LoginResponseDTO

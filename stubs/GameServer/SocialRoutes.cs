@@ -9,7 +9,8 @@ namespace GameServer
 {
     /// <summary>
     /// Inbox (GET /api/notifications/inbox, PUT .../{id}/collect, PUT .../collectAll), leaderboards,
-    /// friends' stats and armies, connecting and relinking a VK account, joining a VK or Facebook group, validating and changing the army's name
+    /// friends' stats and armies, logging in with, connecting and relinking a social network's account (vk, facebook,
+    /// gamecenter, google), joining a VK or Facebook group, validating and changing the army's name
     /// (priced from the configuration's PlayerRenamePrices) and resetting the game's progress.
     /// Every path needs the token of a registered account in the Authentication header.
     /// </summary>
@@ -26,8 +27,9 @@ namespace GameServer
             host.Routes.Add("GET", "/api/leaderboards/get", r => Authorized(state, r, a => ServerResponse.Ok(Leaderboards(state, a))));
             host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a).Select(Stats).ToArray())));
             host.Routes.Add("GET", "/api/social/friends/{id}", r => Authorized(state, r, a => FriendArmy(state, r.RouteValues["id"])));
-            host.Routes.Add("POST", "/api/account/vk/connect", r => Authorized(state, r, a => ConnectVk(state, a, r, false)));
-            host.Routes.Add("POST", "/api/account/vk/relink", r => Authorized(state, r, a => ConnectVk(state, a, r, true)));
+            host.Routes.Add("POST", "/api/account/{network}/login", r => Login(state, r, r.RouteValues["network"]));
+            host.Routes.Add("POST", "/api/account/{network}/connect", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], false)));
+            host.Routes.Add("POST", "/api/account/{network}/relink", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], true)));
             host.Routes.Add("PUT", "/api/social/joinVkGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Vk, r.RouteValues["id"])));
             host.Routes.Add("PUT", "/api/social/joinFacebookGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Facebook, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, ReadName(r)))));
@@ -122,7 +124,7 @@ namespace GameServer
         /// bound to another account answers SocialDeviceAlreadyExistAndHasActiveSocialAccount, unless relinking,
         /// which takes it from that account.
         /// </summary>
-        private static ServerResponse ConnectVk(ServerState state, Account account, ServerRequest request, bool relink)
+        private static ServerResponse Connect(ServerState state, Account account, ServerRequest request, string network, bool relink)
         {
             SocialConnectRequestDTO connect;
             try
@@ -139,7 +141,7 @@ namespace GameServer
                 return ServerErrors.Api(ApiErrorCode.InvalidDtoForConnectToSocialNetworkOperationRequest, "The connect names no social id.");
             }
 
-            var owner = state.Accounts.FirstOrDefault(a => a != account && a.Player.SocialConnections?.Vk?.InternalId == connect.SocialId);
+            var owner = state.Accounts.FirstOrDefault(a => a != account && Connection(a.Player, network)?.InternalId == connect.SocialId);
             if (owner != null)
             {
                 if (!relink)
@@ -148,28 +150,85 @@ namespace GameServer
                         new SocialConnectResponseError
                         {
                             Code = ApiErrorCode.SocialDeviceAlreadyExistAndHasActiveSocialAccount,
-                            Message = "The VK account plays another army.",
+                            Message = "The " + network + " account plays another army.",
                             DeviceArmyName = account.Player.Name,
                             SocialAccountArmyName = owner.Player.Name,
                         },
                         ServerErrors.Conflict);
                 }
 
-                owner.Player.SocialConnections.Vk = null;
+                SetConnection(owner.Player, network, null);
             }
 
             var player = account.Player;
-            player.SocialConnections = player.SocialConnections ?? new SocialConnectionsDTO();
-            player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = connect.SocialId, Groups = player.SocialConnections.Vk?.Groups ?? new List<string>() };
+            SetConnection(player, network, new SocialConnectionDTO { InternalId = connect.SocialId, Groups = Connection(player, network)?.Groups ?? new List<string>() });
             var social = SocialAccount.Of(account);
             social.Friends.Clear();
             social.Friends.AddRange(connect.Friends ?? new List<string>());
-            if (social.RewardedNetworks.Add("vk") && state.Configuration.Config.SocialConfig != null)
+            if (social.RewardedNetworks.Add(network) && state.Configuration.Config.SocialConfig != null)
             {
                 player.Money = player.Money + state.Configuration.Config.SocialConfig.ConnectReward;
             }
 
-            return ServerResponse.Ok(new SocialConnectResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, SocialConnection = player.SocialConnections.Vk });
+            return ServerResponse.Ok(new SocialConnectResponseDTO { Balance = player.Money, SkillPoints = player.SkillPoints, SocialConnection = Connection(player, network) });
+        }
+
+        /// <summary>Logs in the army that the network's account is connected to, keeping the friends the login names.</summary>
+        private static ServerResponse Login(ServerState state, ServerRequest request, string network)
+        {
+            SocialLoginRequestDTO login;
+            try
+            {
+                login = ServerJson.Deserialize<SocialLoginRequestDTO>(request.Body);
+            }
+            catch (Exception)
+            {
+                login = null;
+            }
+
+            if (login == null || string.IsNullOrEmpty(login.SocialId))
+            {
+                return ServerErrors.Api(ApiErrorCode.InvalidDtoForLoginOperationRequest, "The login names no social id.");
+            }
+
+            var account = state.Accounts.FirstOrDefault(a => Connection(a.Player, network)?.InternalId == login.SocialId);
+            if (account == null)
+            {
+                return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No army is connected to " + network + " account " + login.SocialId + ".");
+            }
+
+            if (login.Friends != null)
+            {
+                SocialAccount.Of(account).Friends.Clear();
+                SocialAccount.Of(account).Friends.AddRange(login.Friends);
+            }
+
+            return AccountRoutes.LoggedIn(state, account, login);
+        }
+
+        private static SocialConnectionDTO Connection(PlayerDTO player, string network)
+        {
+            var connections = player.SocialConnections;
+            switch (network)
+            {
+                case "vk": return connections?.Vk;
+                case "facebook": return connections?.Facebook;
+                case "gamecenter": return connections?.GameCenter;
+                case "google": return connections?.Google;
+                default: return null;
+            }
+        }
+
+        private static void SetConnection(PlayerDTO player, string network, SocialConnectionDTO connection)
+        {
+            var connections = player.SocialConnections = player.SocialConnections ?? new SocialConnectionsDTO();
+            switch (network)
+            {
+                case "vk": connections.Vk = connection; break;
+                case "facebook": connections.Facebook = connection; break;
+                case "gamecenter": connections.GameCenter = connection; break;
+                case "google": connections.Google = connection; break;
+            }
         }
 
         /// <summary>Records a group the connected account joined and pays the configured reward once a group.</summary>

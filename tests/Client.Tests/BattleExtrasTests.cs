@@ -25,10 +25,6 @@ public class BattleExtrasTests
     {
         var friendUser = new VKBindingAndroid.StandInUser { Id = 7, FirstName = "Friendly", LastName = "Helper", AvatarUrl = string.Empty };
         VKBindingAndroid.StandInFriends.Add(friendUser);
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
-        System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
-        ForgetVkManager();
         try
         {
             using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
@@ -65,19 +61,7 @@ public class BattleExtrasTests
         finally
         {
             VKBindingAndroid.StandInFriends.Remove(friendUser);
-            System.Globalization.CultureInfo.CurrentCulture = culture;
-            System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
-            ForgetVkManager();
         }
-    }
-
-    /// <summary>
-    /// The VK manager is static and checks the device's country once: a new process would make it anew,
-    /// so this test's start in a VK country and the tests after it each get their own.
-    /// </summary>
-    private static void ForgetVkManager()
-    {
-        typeof(SocialNetworkManager).GetField("vkManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     [Fact]

@@ -66,11 +66,7 @@ public class FriendsTests
     {
         var ann = new VKBindingAndroid.StandInUser { Id = 7, FirstName = "Ann", LastName = "A", AvatarUrl = string.Empty };
         var bob = new VKBindingAndroid.StandInUser { Id = 8, FirstName = "Bob", LastName = "B", AvatarUrl = string.Empty };
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         VKBindingAndroid.Logout();
-        ForgetVkManager();
         VKBindingAndroid.StandInFriends.AddRange(new[] { ann, bob });
         try
         {
@@ -93,9 +89,6 @@ public class FriendsTests
             VKBindingAndroid.StandInFriends.Remove(ann);
             VKBindingAndroid.StandInFriends.Remove(bob);
             VKBindingAndroid.Logout();
-            ForgetVkManager();
-            CultureInfo.CurrentCulture = culture;
-            CultureInfo.CurrentCulture.ClearCachedData();
         }
     }
 
@@ -106,11 +99,6 @@ public class FriendsTests
         army.Player.CampaignProgress.MissionId = session.Player.Campaign.GetMission(missionIndex).Id;
         army.Player.SocialConnections = new SocialConnectionsDTO { Vk = new SocialConnectionDTO { InternalId = vkId.ToString(CultureInfo.InvariantCulture) } };
         session.Server.State.AddAccount(army);
-    }
-
-    private static void ForgetVkManager()
-    {
-        typeof(SocialNetworkManager).GetField("vkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>

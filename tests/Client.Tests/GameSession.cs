@@ -22,6 +22,17 @@ public sealed class GameSession : IDisposable
 
     public const string ArmyName = "Stand-in Army";
 
+    /// <summary>
+    /// The test device is in a country where VK is offered. A device's country is fixed, and the game's social network
+    /// managers are process-wide: they take it from the first game of the test process.
+    /// </summary>
+    static GameSession()
+    {
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
+    }
+
     public GameSession(Action<Account> seed = null)
     {
         Server = new GameServerHost();
@@ -235,9 +246,17 @@ public sealed class GameSession : IDisposable
         return type.GetField(name, Fields);
     }
 
-    /// <summary>Loads the start scene and creates its objects as the engine does (as example/ does).</summary>
+    /// <summary>
+    /// Loads the start scene and creates its objects as the engine does (as example/ does), in a new process: the
+    /// social network managers, which are static, are made anew.
+    /// </summary>
     private static void StartScene(bool withStartScreen)
     {
+        foreach (var manager in new[] { "vkManager", "facebookManager", "gameCenterManager", "googlePlayManager" })
+        {
+            typeof(SocialNetworkManager).GetField(manager, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+
         SceneManager.LoadScene(Scene.Start.ToString());
         EngineLoop.RunFrame();
         SceneObjects.Create<LoadingScreen>();

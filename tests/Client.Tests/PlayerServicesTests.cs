@@ -173,9 +173,6 @@ public class PlayerServicesTests
     private static void WithVk(System.Action<GameSession, SocialConnection> job)
     {
         VKBindingAndroid.Logout();
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         try
         {
             using (var session = new GameSession())
@@ -191,8 +188,6 @@ public class PlayerServicesTests
         finally
         {
             VKBindingAndroid.Logout();
-            CultureInfo.CurrentCulture = culture;
-            CultureInfo.CurrentCulture.ClearCachedData();
         }
     }
 }

@@ -6,7 +6,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs of the leaderboards and the social networks (JOBS.md §21, §23, 23.2), from the program's start.</summary>
+/// <summary>Jobs of the leaderboards and the social networks (JOBS.md 1.3, 1.4, §21, §23), from the program's start.</summary>
 [Collection("Game")]
 public class SocialTests
 {
@@ -51,10 +51,6 @@ public class SocialTests
     [Fact]
     public void ConnectingVkBindsTheTestUserAndPaysTheFirstConnectReward()
     {
-        // VK is offered only to devices in its countries.
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         using (var session = new GameSession())
         {
             var connections = session.Player.SocialConnections;
@@ -69,17 +65,55 @@ public class SocialTests
             Assert.Equal(money + vk.FirstConnectReward, session.Player.Resources.Money);
             Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
         }
+    }
 
-        CultureInfo.CurrentCulture = culture;
-        CultureInfo.CurrentCulture.ClearCachedData();
+    [Fact]
+    public void AnArmyConnectedToVkLogsInAgainWithVk()
+    {
+        using (var session = new GameSession())
+        {
+            session.CommonPopups();
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+            vk.Connect();
+            Assert.True(session.RunUntil(() => connected));
+            var vkLogins = 0;
+            session.Server.Logged += line => vkLogins += line.Contains("/api/account/vk/login -> 200") ? 1 : 0;
+
+            // As after an expired token (1.5): the re-login picks the connected network.
+            session.Game.RefreshState();
+
+            Assert.True(session.RunUntil(() => vkLogins == 1 && session.Game.CurrentLocation is MilitaryBaseLocation, GameSession.StartTimeoutSeconds));
+            vk.Disconnect();
+        }
+    }
+
+    [Fact]
+    public void ConnectingGooglePlayBindsItsUserAndTheReloginUsesIt()
+    {
+        using (var session = new GameSession())
+        {
+            session.CommonPopups();
+            var google = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.GooglePlay);
+            var connected = false;
+            google.ConnectSucceeded += () => connected = true;
+
+            google.Connect();
+
+            Assert.True(session.RunUntil(() => connected));
+            Assert.Equal(GooglePlayGames.PlayGamesPlatform.StandInUserId, session.Account.Player.SocialConnections.Google.InternalId);
+            var googleLogins = 0;
+            session.Server.Logged += line => googleLogins += line.Contains("/api/account/google/login -> 200") ? 1 : 0;
+            session.Game.RefreshState();
+            Assert.True(session.RunUntil(() => googleLogins == 1 && session.Game.CurrentLocation is MilitaryBaseLocation, GameSession.StartTimeoutSeconds));
+            google.Disconnect();
+        }
     }
 
     [Fact]
     public void AVkAccountOfAnotherArmyIsNotConnectedWithoutARelink()
     {
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         using (var session = new GameSession())
         {
             var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
@@ -97,20 +131,13 @@ public class SocialTests
             Assert.Null(session.Account.Player.SocialConnections.Vk);
             Assert.NotNull(other.Player.SocialConnections.Vk);
         }
-
-        CultureInfo.CurrentCulture = culture;
-        CultureInfo.CurrentCulture.ClearCachedData();
     }
 
     [Fact]
     public void AVkAccountOfAnotherArmyIsRelinkedToThisArmyWhenThePlayerChoosesRelink()
     {
-        // The device starts with no VK session and a new VK manager: an earlier test's would outlive its game in the process's statics.
+        // The device starts with no VK session: an earlier test's would outlive its game in the SDK's statics.
         VKBindingAndroid.Logout();
-        typeof(SocialNetworkManager).GetField("vkManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         using (var session = new GameSession())
         {
             var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
@@ -132,17 +159,11 @@ public class SocialTests
             Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
             Assert.Null(other.Player.SocialConnections.Vk);
         }
-
-        CultureInfo.CurrentCulture = culture;
-        CultureInfo.CurrentCulture.ClearCachedData();
     }
 
     [Fact]
     public void DisconnectingVkLogsOutOfIt()
     {
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-        CultureInfo.CurrentCulture.ClearCachedData();
         using (var session = new GameSession())
         {
             var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
@@ -159,8 +180,5 @@ public class SocialTests
             Assert.False(VKBindingAndroid.IsLoggedIn());
             Assert.False(vk.IsConnected);
         }
-
-        CultureInfo.CurrentCulture = culture;
-        CultureInfo.CurrentCulture.ClearCachedData();
     }
 }
