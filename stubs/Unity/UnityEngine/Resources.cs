@@ -10,7 +10,7 @@ namespace UnityEngine
     /// <summary>
     /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.asset is a
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
-    /// the serialized fields of that name. Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
+    /// the serialized fields of that name. A file Resources/&lt;path&gt;.prefab is a GameObject (see PrefabAsset). Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
     /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
     /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
     /// ScriptableObject, a component or any Object, null.
@@ -89,6 +89,10 @@ namespace UnityEngine
                     return asset;
                 }
             }
+            else if (file != null && file.EndsWith(".prefab", StringComparison.Ordinal) && type == typeof(GameObject))
+            {
+                return PrefabAsset.Read(file);
+            }
             else if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return ReadText(file);
@@ -153,7 +157,7 @@ namespace UnityEngine
     /// <summary>Reads a ScriptableObject from a .asset file of JSON (see Resources).</summary>
     internal static class ScriptableAsset
     {
-        private static readonly System.Text.Json.JsonSerializerOptions Options = new System.Text.Json.JsonSerializerOptions
+        internal static readonly System.Text.Json.JsonSerializerOptions Options = new System.Text.Json.JsonSerializerOptions
         {
             IncludeFields = true,
             PropertyNameCaseInsensitive = true,
