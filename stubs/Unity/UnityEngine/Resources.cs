@@ -11,7 +11,8 @@ namespace UnityEngine
     /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.asset is a
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
     /// the serialized fields of that name. A file Resources/&lt;path&gt;.prefab is a GameObject (see PrefabAsset). Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
-    /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
+    /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part (null in a
+    /// folder that holds .prefab files: the placeholders there are the prefabs the code reads, so one it lacks is missing); asked for
     /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
     /// ScriptableObject, a component or any Object, null.
     /// </summary>
@@ -102,6 +103,12 @@ namespace UnityEngine
             string assetName = path.Contains('/') ? path.Substring(path.LastIndexOf('/') + 1) : path;
             if (type == typeof(GameObject))
             {
+                string folder = Path.GetDirectoryName(Path.Combine(Folder, path));
+                if (Directory.Exists(folder) && Directory.GetFiles(folder, "*.prefab").Length > 0)
+                {
+                    return null;
+                }
+
                 var prefab = new GameObject(assetName, false) { isAsset = true };
                 return prefab;
             }

@@ -1,0 +1,97 @@
+using System.Linq;
+using Start;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static GameSession;
+
+/// <summary>
+/// The battle's playback on the field and the squad's results after it (JOBS.md 19.1, 19.3), from the program's start.
+/// The soldiers' models are the blank placeholder prefabs of src/Resources/Soldiers; the screens' prefab trees are not in
+/// the source: the test builds the part of them its job uses.
+/// </summary>
+[Collection("Game")]
+public class BattlePlaybackTests
+{
+    /// <summary>
+    /// Makes a scene's object as SceneObjects does, and gives it, before it wakes, blank objects for its tree's object
+    /// references (a screen's root hidden) and what <paramref name="sceneData"/> sets.
+    /// </summary>
+    private static T Create<T>(int depth, System.Action<T> sceneData = null)
+        where T : MonoBehaviour
+    {
+        var gameObject = new GameObject(typeof(T).Name);
+        gameObject.SetActive(false);
+        var behaviour = gameObject.AddComponent<T>();
+        SceneObjects.FillSerializedReferences(behaviour, depth);
+        GiveBlankObjects(gameObject);
+        sceneData?.Invoke(behaviour);
+        gameObject.SetActive(true);
+        return behaviour;
+    }
+
+    private static MenuScreensController OpenScreens(params MenuScreen[] screens)
+    {
+        var controller = SceneObjects.Create<MenuScreensController>();
+        foreach (var screen in screens)
+        {
+            screen.transform.SetParent(controller.transform);
+        }
+
+        EngineLoop.RunFrame();
+        return controller;
+    }
+
+    /// <summary>The reward view's numbers, one of each type, as the scene's prefab has them.</summary>
+    private static void GiveNumbers(BattleEndRewardScreen screen)
+    {
+        var rewardView = Field<RewardView>(Field<BattleEndRewardView>(Field<BattleEndRewardPresenter>(screen, "presenter"), "rewardView"), "rewardView");
+        SetField(rewardView, "numericRewardViews", ((NumericRewardItemViewType[])System.Enum.GetValues(typeof(NumericRewardItemViewType))).Select(type =>
+        {
+            var number = SceneObjects.Create<NumericRewardItemView>();
+            SetField(number, "type", type);
+            number.transform.SetParent(rewardView.transform);
+            return number;
+        }).ToArray());
+    }
+
+    /// <summary>Starts the campaign's first mission and waits for its battle scene, whose objects the test then makes.</summary>
+    private static Battle StartCampaignBattle(GameSession session)
+    {
+        session.Player.Campaign.InitiateBattle();
+        Assert.True(session.RunUntil(() => session.Game.CurrentLocation is BattleLocation
+            && SceneManager.GetActiveScene().name != Scene.MilitaryBase.ToString() && SceneManager.GetActiveScene().name != Scene.Empty.ToString()));
+        return ((BattleLocation)session.Game.CurrentLocation).Battle;
+    }
+
+    [Fact]
+    public void AfterAWavesSimulationTheVisualizerPlaysItOnTheFieldThenShowsTheReward()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true).Attack = 10000))
+        {
+            var battle = StartCampaignBattle(session);
+            SceneObjects.Create<SoldierSelector>();
+            SceneObjects.Create<BattlePreparationModesManager>();
+            SceneObjects.Create<HintController>();
+            var grid = Field<Grid>(SceneObjects.Create<BattleVisualizer>(), "grid");
+            var screens = OpenScreens(Create<BattleSetupScreen>(4), Create<BattleVisualizationScreen>(3), Create<BattleEndRewardScreen>(4, GiveNumbers));
+
+            // The visualizer puts both squads on their cells, then the wave's preparation shows.
+            Assert.True(session.RunUntil(() => screens.CurrentScreen is BattleSetupScreen));
+            var soldiers = battle.PlayerSquad.Soldiers.Concat(battle.OpponentSquad.Soldiers).ToList();
+            Assert.Equal(soldiers.Select(s => s.Identity), grid.Soldiers.Select(v => v.Identity));
+            Assert.All(soldiers, s => Assert.Equal(grid.GetCellPosition(s.InitialPosition), grid.GetSoldier(s.Identity).transform.position));
+
+            var enemy = grid.GetSoldier(battle.OpponentSquad.Soldiers.Single().Identity);
+            Assert.True(enemy.IsAlive);
+
+            // As BattleSetupPresenter.ContinueBattle does when the fight button is tapped.
+            battle.ContinueBattle();
+
+            Assert.True(session.RunUntil(() => screens.CurrentScreen is BattleVisualizationScreen));
+            Assert.True(session.RunUntil(() => screens.CurrentScreen is BattleEndRewardScreen));
+            Assert.False(enemy.IsAlive);
+            Assert.False(enemy.GetComponent<Collider>().enabled);
+        }
+    }
+}
