@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Start;
 using UnityEngine;
@@ -55,6 +56,11 @@ public class BattlePlaybackTests
         }).ToArray());
     }
 
+    private static BattleSoldierDetailsView DetailsView(BattleEndSoldierParametersScreen screen)
+    {
+        return Field<BattleSoldierDetailsView>(Field<BattleEndSoldierParametersPresenter>(screen, "presenter"), "battleSoldierDetailsView");
+    }
+
     /// <summary>Starts the campaign's first mission and waits for its battle scene, whose objects the test then makes.</summary>
     private static Battle StartCampaignBattle(GameSession session)
     {
@@ -92,6 +98,50 @@ public class BattlePlaybackTests
             Assert.True(session.RunUntil(() => screens.CurrentScreen is BattleEndRewardScreen));
             Assert.False(enemy.IsAlive);
             Assert.False(enemy.GetComponent<Collider>().enabled);
+        }
+    }
+
+    [Fact]
+    public void SelectingASoldierInTheSquadResultsShowsHisBattleDetailsAndBackReturns()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true).Attack = 10000))
+        {
+            var battle = StartCampaignBattle(session);
+            var simulated = false;
+            battle.SimulationInfoReceived += () => simulated = true;
+            battle.ContinueBattle();
+            Assert.True(session.RunUntil(() => simulated));
+            Create<TopPanelPresenter>(3, panel =>
+            {
+                panel.gameObject.AddComponent<UIPanel>();
+                foreach (var indicator in panel.GetComponentsInChildren<ResourceIndicator>(true))
+                {
+                    Field<UILabel>(indicator, "resourceAmountLabel").text = "0";
+                }
+            });
+            // The row prefab stays active, as the asset is, so that its copies wake.
+            var results = Create<BattleEndSoldiersResultScreen>(6);
+            var details = Create<BattleEndSoldierParametersScreen>(5, screen =>
+                Field<UISoldierStateControl>(DetailsView(screen), "stateControl").gameObject.SetActive(false));
+            var screens = OpenScreens(results, details);
+
+            // As the reward's skip does after the playback: the squad's rows are built once the buttons are in.
+            MenuScreensController.Battle.ShowBattleEndSoldiersResult();
+            var squadView = Field<SquadView>(Field<BattleSoldiersStatsView>(Field<BattleEndSoldiersResultPresenter>(results, "presenter"), "battleSoldierStatsView"), "squadView");
+            var rows = Field<Dictionary<int, SoldierBattleResultItem>>(squadView, "views");
+            Assert.True(session.RunUntil(() => rows.Count == 1));
+
+            Click(Field<UITransparentEventButton>(rows.Values.Single(), "itemButton"));
+
+            Assert.IsType<BattleEndSoldierParametersScreen>(screens.CurrentScreen);
+            var view = DetailsView(details);
+            var soldier = session.Player.Army.Soldiers.Single();
+            Assert.Equal(soldier.FullName.ToString(), Field<UILabel>(Field<SoldierIdentityInfoView>(view, "identityInfoView"), "soldierInfoLabel").text);
+            Assert.NotNull(Field<Transform>(view, "soldierParent").GetComponentInChildren<SoldierAvatar>());
+
+            Click(Field<UIEventButton>(view, "backButton"));
+
+            Assert.IsType<BattleEndSoldiersResultScreen>(screens.CurrentScreen);
         }
     }
 }
