@@ -66,17 +66,20 @@ namespace UnityEngine
                     Component component = gameObject.GetComponent(FindType(values.GetProperty("m_Script").GetString()));
                     foreach (JsonProperty property in values.EnumerateObject().Where(p => p.Name != "m_Script"))
                     {
-                        MemberInfo member = (MemberInfo)FindField(component.GetType(), property.Name) ?? FindProperty(component.GetType(), property.Name)
-                            ?? throw new InvalidDataException($"{component.GetType()} has no serialized field {property.Name}.");
-                        Type type = member is FieldInfo field ? field.FieldType : ((PropertyInfo)member).PropertyType;
-                        object value = Read(root, property.Value, type);
-                        if (member is FieldInfo f)
+                        FieldInfo field = FindField(component.GetType(), property.Name);
+                        PropertyInfo settable = field == null ? FindProperty(component.GetType(), property.Name) : null;
+                        if (field == null && settable == null)
                         {
-                            f.SetValue(component, value);
+                            throw new InvalidDataException($"{component.GetType()} has no serialized field {property.Name}.");
+                        }
+
+                        if (field != null)
+                        {
+                            field.SetValue(component, Read(root, property.Value, field.FieldType));
                         }
                         else
                         {
-                            ((PropertyInfo)member).SetValue(component, value);
+                            settable.SetValue(component, Read(root, property.Value, settable.PropertyType));
                         }
                     }
                 }

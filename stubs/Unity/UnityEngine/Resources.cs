@@ -10,11 +10,12 @@ namespace UnityEngine
     /// <summary>
     /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.asset is a
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
-    /// the serialized fields of that name. A file Resources/&lt;path&gt;.prefab is a GameObject (see PrefabAsset). Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
-    /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part (null in a
-    /// folder that holds .prefab files: the placeholders there are the prefabs the code reads, so one it lacks is missing); asked for
-    /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
-    /// ScriptableObject, a component or any Object, null.
+    /// the serialized fields of that name. A file Resources/&lt;path&gt;.prefab is a GameObject (see PrefabAsset). Any other
+    /// file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset. With no file: asked for a GameObject, it gives a
+    /// blank, inactive prefab named after the path's last part (null in a folder of .prefab files: its placeholders are the
+    /// prefabs the code reads, so one it lacks is missing, and the code's fallback loads); asked for a texture, material or
+    /// another plain asset type, a blank object of that type; asked for a TextAsset, a ScriptableObject, a component or
+    /// any Object, null.
     /// </summary>
     public static class Resources
     {
