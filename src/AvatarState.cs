@@ -13,8 +13,6 @@ public enum AvatarState
     /// </summary>
 	Wounded,
 
-	Dead,
-
 	Undefined,
 
 	Alive = Normal,
@@ -22,4 +20,9 @@ public enum AvatarState
 	Default = Normal,
 
 	Healing = Wounded,
+
+    /// <summary>
+    /// A soldier who fell in the battle comes out of it wounded.
+    /// </summary>
+	Dead = Wounded,
 }

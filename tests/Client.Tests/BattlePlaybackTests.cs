@@ -104,7 +104,12 @@ public class BattlePlaybackTests
     [Fact]
     public void SelectingASoldierInTheSquadResultsShowsHisBattleDetailsAndBackReturns()
     {
-        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true).Attack = 10000))
+        // The first fighter falls in the battle, the second wins it.
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account, isFighter: true).Attack = 1;
+            GameSession.AddSoldier(account, isFighter: true).Attack = 10000;
+        }))
         {
             var battle = StartCampaignBattle(session);
             var simulated = false;
@@ -129,14 +134,16 @@ public class BattlePlaybackTests
             MenuScreensController.Battle.ShowBattleEndSoldiersResult();
             var squadView = Field<SquadView>(Field<BattleSoldiersStatsView>(Field<BattleEndSoldiersResultPresenter>(results, "presenter"), "battleSoldierStatsView"), "squadView");
             var rows = Field<Dictionary<int, SoldierBattleResultItem>>(squadView, "views");
-            Assert.True(session.RunUntil(() => rows.Count == 1));
+            Assert.True(session.RunUntil(() => rows.Count == 2));
 
-            Click(Field<UITransparentEventButton>(rows.Values.Single(), "itemButton"));
+            var fallen = session.Player.Army.Soldiers.First();
+            Assert.True(battle.Result.PlayerSoldiersStateAfterBattle.Single(s => s.Id == fallen.Id).IsDead);
+
+            Click(Field<UITransparentEventButton>(rows[fallen.Id], "itemButton"));
 
             Assert.IsType<BattleEndSoldierParametersScreen>(screens.CurrentScreen);
             var view = DetailsView(details);
-            var soldier = session.Player.Army.Soldiers.Single();
-            Assert.Equal(soldier.FullName.ToString(), Field<UILabel>(Field<SoldierIdentityInfoView>(view, "identityInfoView"), "soldierInfoLabel").text);
+            Assert.Equal(fallen.FullName.ToString(), Field<UILabel>(Field<SoldierIdentityInfoView>(view, "identityInfoView"), "soldierInfoLabel").text);
             Assert.NotNull(Field<Transform>(view, "soldierParent").GetComponentInChildren<SoldierAvatar>());
 
             Click(Field<UIEventButton>(view, "backButton"));
