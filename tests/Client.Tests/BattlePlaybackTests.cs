@@ -126,6 +126,7 @@ public class BattlePlaybackTests
             });
             // The row prefab stays active, as the asset is, so that its copies wake.
             var results = Create<BattleEndSoldiersResultScreen>(6);
+            // The details' state control is hidden until a wounded soldier's heal shows on it.
             var details = Create<BattleEndSoldierParametersScreen>(5, screen =>
                 Field<UISoldierStateControl>(DetailsView(screen), "stateControl").gameObject.SetActive(false));
             var screens = OpenScreens(results, details);
