@@ -10,10 +10,12 @@ namespace UnityEngine
     /// <summary>
     /// Loads assets from the folder Resources beside the loaded assemblies. A file Resources/&lt;path&gt;.asset is a
     /// ScriptableObject: JSON whose "m_Script" names the class (else the type asked for) and whose other members set
-    /// the serialized fields of that name. Any other file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset.
-    /// With no file: asked for a GameObject, it gives a blank, inactive prefab named after the path's last part; asked for
-    /// a texture, material or another plain asset type, a blank object of that type; asked for a TextAsset, a
-    /// ScriptableObject, a component or any Object, null.
+    /// the serialized fields of that name. A file Resources/&lt;path&gt;.prefab is a GameObject (see PrefabAsset). Any other
+    /// file Resources/&lt;path&gt;.&lt;extension&gt; loads as a TextAsset. With no file: asked for a GameObject, it gives a
+    /// blank, inactive prefab named after the path's last part (null in a folder of .prefab files: its placeholders are the
+    /// prefabs the code reads, so one it lacks is missing, and the code's fallback loads); asked for a texture, material or
+    /// another plain asset type, a blank object of that type; asked for a TextAsset, a ScriptableObject, a component or
+    /// any Object, null.
     /// </summary>
     public static class Resources
     {
@@ -89,6 +91,10 @@ namespace UnityEngine
                     return asset;
                 }
             }
+            else if (file != null && file.EndsWith(".prefab", StringComparison.Ordinal) && type == typeof(GameObject))
+            {
+                return PrefabAsset.Read(file);
+            }
             else if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
             {
                 return ReadText(file);
@@ -98,6 +104,12 @@ namespace UnityEngine
             string assetName = path.Contains('/') ? path.Substring(path.LastIndexOf('/') + 1) : path;
             if (type == typeof(GameObject))
             {
+                string folder = Path.GetDirectoryName(Path.Combine(Folder, path));
+                if (Directory.Exists(folder) && Directory.GetFiles(folder, "*.prefab").Length > 0)
+                {
+                    return null;
+                }
+
                 var prefab = new GameObject(assetName, false) { isAsset = true };
                 return prefab;
             }
@@ -153,7 +165,7 @@ namespace UnityEngine
     /// <summary>Reads a ScriptableObject from a .asset file of JSON (see Resources).</summary>
     internal static class ScriptableAsset
     {
-        private static readonly System.Text.Json.JsonSerializerOptions Options = new System.Text.Json.JsonSerializerOptions
+        internal static readonly System.Text.Json.JsonSerializerOptions Options = new System.Text.Json.JsonSerializerOptions
         {
             IncludeFields = true,
             PropertyNameCaseInsensitive = true,
