@@ -78,6 +78,58 @@ public class SkillsTests
     }
 
     [Fact]
+    public void MergedSkillsOfOneKindAddTheirWeightsOnTheServerOnceTheCardCloses()
+    {
+        using (var session = new GameSession(account =>
+        {
+            // A commando takes Adrenaline from his third level on.
+            var soldier = GameSession.AddSoldier(account);
+            soldier.Experience = 250;
+            var slots = soldier.SkillSlots;
+            slots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 3 };
+            slots[1].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 4 };
+        }))
+        {
+            var skills = Facade(session, out var soldier);
+
+            Assert.Equal(SkillsMergeResultType.Full, skills.Merge(1, 0).Type);
+            skills.Dispose();
+
+            var slots = session.Account.Player.Army.Soldiers[0].SkillSlots;
+            Assert.True(session.RunUntil(() => slots[1].Entity == null));
+            Assert.Equal(7, slots[0].Entity.Value);
+            Assert.Equal(7, soldier.SkillsCollection[0].Skill.Weight);
+        }
+    }
+
+    [Fact]
+    public void AMergePastTheMaximumLeavesTheRestAndAnotherClasssSkillStaysInTheArsenal()
+    {
+        using (var session = new GameSession(account =>
+        {
+            var soldier = GameSession.AddSoldier(account);
+            soldier.Experience = 250;
+            var slots = soldier.SkillSlots;
+            slots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 20 };
+            slots[1].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 20 };
+            account.Player.Arsenal.OccupiedSlots.Add(new SkillSlotDTO { Index = Constants.ArsenalSlotsStartIndex, Entity = new SkillData { Name = SkillName.Invisibility, Value = 4 } });
+            account.Player.Arsenal.FreeSlotsCount--;
+        }))
+        {
+            var skills = Facade(session, out var soldier);
+
+            // Adrenaline's weight ends at 31 (its fifth level); the rest stays where it came from.
+            Assert.Equal(SkillsMergeResultType.Partial, skills.Merge(1, 0).Type);
+            Assert.Equal(31, soldier.SkillsCollection[0].Skill.Weight);
+            Assert.Equal(9, soldier.SkillsCollection[1].Skill.Weight);
+
+            // Invisibility is a scout's skill.
+            Assert.Equal(SkillMoveResult.Rejected, skills.TryMoveSkill(Constants.ArsenalSlotsStartIndex, 2));
+            Assert.True(skills.IsSlotEmpty(2));
+        }
+    }
+
+    [Fact]
     public void SellingAnArsenalSkillFreesItsSlot()
     {
         using (var session = new GameSession(account =>
