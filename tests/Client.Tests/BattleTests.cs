@@ -169,6 +169,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void ACancelledAirStrikeIsGivenBackAndNotFlown()
+    {
+        using (var session = new GameSession(account => AddFighter(account)))
+        {
+            var battle = StartCampaignBattle(session);
+            var preparation = battle.BattleSquadPreparation;
+            preparation.SetAirStrike(preparation.NextOpponentSquad.Soldiers.First().Identity);
+            Assert.True(session.RunUntil(() => preparation.PlayerSquad.AirStrikeTarget != null));
+
+            preparation.ResetAirStrike();
+
+            Assert.True(session.RunUntil(() => preparation.PlayerSquad.AirStrikeTarget == null));
+            Assert.Equal(1, preparation.PlayerSquad.AirStrikeConsumableAction.Count);
+            var simulated = false;
+            battle.SimulationInfoReceived += () => simulated = true;
+            battle.ContinueBattle();
+            Assert.True(session.RunUntil(() => simulated));
+            Assert.DoesNotContain(battle.CurrentSimulationInfo.ActionsLog, action => action.Name == ActionName.GrenadeHit);
+        }
+    }
+
+    [Fact]
     public void RefillingAnAirStrikeCostsGold()
     {
         using (var session = new GameSession(account => { AddFighter(account); account.Player.Money = new Money(50, 0); }))
