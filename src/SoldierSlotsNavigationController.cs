@@ -29,7 +29,7 @@ public sealed class SoldierSlotsNavigationController : Singleton<SoldierSlotsNav
     /// </summary>
     /// <param name="soldier">The soldier.</param>
     /// <param name="isInstant">True to put the camera there at once.</param>
-    /// <param name="isShowSoldierScreen">True to open the soldier's screen on arrival.</param>
+    /// <param name="isShowSoldierScreen">True to open the soldier's screen as the camera sets off.</param>
     public void FocusOnSoldier(Soldier soldier, bool isInstant = false, bool isShowSoldierScreen = true)
     {
         RoomName room;
@@ -69,6 +69,13 @@ public sealed class SoldierSlotsNavigationController : Singleton<SoldierSlotsNav
             cameraManager.SetAnchor(anchor, false);
         }
 
+        // The screen shows as the camera sets off (its actions wait for the camera): its callers set it up in the
+        // next frames, the arsenal popup's Equip picks its arsenal tab two frames later.
+        if (isShowSoldierScreen)
+        {
+            MenuScreensController.MilitaryBase.ShowSoldier(soldier);
+        }
+
         Transform cameraTransform = cameraManager.Camera.transform;
         if (isInstant || this.focusDuration <= 0f)
         {
@@ -82,10 +89,5 @@ public sealed class SoldierSlotsNavigationController : Singleton<SoldierSlotsNav
         }
 
         this.IsNavigationInProgress = false;
-
-        if (isShowSoldierScreen)
-        {
-            MenuScreensController.MilitaryBase.ShowSoldier(soldier);
-        }
     }
 }

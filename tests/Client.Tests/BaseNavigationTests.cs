@@ -161,13 +161,14 @@ public class BaseNavigationTests
     /// The base scene's navigation: the camera manager with an anchor at each place (the rooms one above the other),
     /// the menu screens of the room, the recruitment field and the battle map, the rooms switcher whose graph
     /// leads from the command center down to the gym, the pinch that leads out of the gym to the overview, and the
-    /// command center's door seen from the overview.
+    /// command center's door seen from the overview, and the command center's soldier slots (the soldiers' tests give
+    /// the screens they show too).
     /// </summary>
-    private sealed class BaseScene
+    internal sealed class BaseScene
     {
         private readonly CameraAnchor[] anchors;
 
-        public BaseScene(GameSession session)
+        public BaseScene(GameSession session, params MenuScreen[] screens)
         {
             session.CommonPopups();
             Make<MilitaryBaseSoundController>(0);
@@ -181,6 +182,11 @@ public class BaseNavigationTests
             }
 
             Screens = Make<MenuScreensController>(0);
+            foreach (var screen in screens)
+            {
+                screen.transform.SetParent(Screens.transform, false);
+            }
+
             // On the room's screen gestures move the camera (the scene sets it; the other screens keep the default).
             var room = Screen<RoomScreen, MilitaryBaseRoomPresenter>("roomPresenter", ("isGestureNavigationEnabled", true));
             RoomView = Field<MilitaryBaseRoomView>(Field<MilitaryBaseRoomPresenter>(room, "roomPresenter"), "view");
@@ -209,6 +215,9 @@ public class BaseNavigationTests
             door.transform.position = Pivot(MilitaryBaseCameraAnchorId.HeadquartersOverview) + new Vector3(0f, 0f, 10f);
             var doorAnchor = Make<AnchorInteractiveObject>(0, ("anchor", this[MilitaryBaseCameraAnchorId.CommandCenter]), ("interactiveObject", Make<TapInteractiveObject>(door, 0, ("interactionCamera", camera))));
             Make<AnchorsInteractionNavigation>(0, ("interactiveAnchors", new[] { doorAnchor }), ("navigationGraph", Graph(0f, (MilitaryBaseCameraAnchorId.HeadquartersOverview, MilitaryBaseCameraAnchorId.CommandCenter))));
+
+            SoldierSlots();
+            Make<SoldierSlotsNavigationController>(0);
 
             // The base opens at the command center with the room's screen; the camera's validation turns gestures on.
             EngineLoop.RunFrames(2);
@@ -245,6 +254,27 @@ public class BaseNavigationTests
         private static Vector3 Pivot(MilitaryBaseCameraAnchorId id)
         {
             return id == MilitaryBaseCameraAnchorId.HeadquartersOverview ? new Vector3(0f, 0f, -30f) : new Vector3(0f, -10f * (int)id, 0f);
+        }
+
+        /// <summary>
+        /// The command center's soldier slots, two side by side in front of its pivot, each with the camera's pivot
+        /// before it; the soldiers stand in them when the controller starts.
+        /// </summary>
+        private static void SoldierSlots()
+        {
+            var slots = Enumerable.Range(0, 2).Select(place =>
+            {
+                var slot = Make<SoldierSlot>(0);
+                slot.transform.position = Pivot(MilitaryBaseCameraAnchorId.CommandCenter) + new Vector3(2f * place, 0f, 10f);
+                slot.CameraPivot.position = slot.transform.position + new Vector3(0f, 1f, -3f);
+                return slot;
+            }).ToArray();
+            var roomSlotsType = typeof(PlayerSoldierSlotsController).GetNestedType("RoomSlots", BindingFlags.NonPublic);
+            var room = System.Activator.CreateInstance(roomSlotsType);
+            roomSlotsType.GetField("slots").SetValue(room, slots);
+            var rooms = System.Array.CreateInstance(roomSlotsType, 1);
+            rooms.SetValue(room, 0);
+            Make<PlayerSoldierSlotsController>(0, ("rooms", rooms));
         }
 
         /// <summary>A hidden screen of the menu screens controller, with its presenter (and the presenter's view) under its root.</summary>

@@ -12,7 +12,9 @@ using static GameSession;
 /// The soldiers' screens of the base: the troopers list, the soldier's card and its skills tabs, the arsenal popup and
 /// another army's soldier (JOBS.md 2.1, 2.3, 2.7, 5.9, 5.12), from the program's start. The screens' prefab trees are
 /// not in the source: each screen is made as SceneObjects makes it, and the test gives it the parts of its prefab that
-/// its job uses (grid cells, item templates, toggles, and the soldier model's two materials).
+/// its job uses (grid cells, item templates, toggles, and the soldier model's two materials). The card opens in the
+/// base scene BaseNavigationTests builds, its soldiers standing in their slots; another army's soldiers stand on the
+/// briefing table's slots, which the test makes as the scene holds them.
 /// </summary>
 [Collection("Game")]
 public class SoldierScreensTests
@@ -140,14 +142,11 @@ public class SoldierScreensTests
     }
 
     /// <summary>
-    /// The soldier's card, its parts under its hidden root, with the base's soldier navigation (no soldier stands in a
-    /// slot of the base: its rooms are scene data). The skills tabs switch the skills presenter's own grid and progress
-    /// views, as in the prefab.
+    /// The soldier's card, its parts under its hidden root. The skills tabs switch the skills presenter's own grid and
+    /// progress views, as in the prefab.
     /// </summary>
     private static SoldierParametersScreen Card()
     {
-        Make<PlayerSoldierSlotsController>(1);
-        Make<SoldierSlotsNavigationController>(1);
         return Screen<SoldierParametersScreen>(8, card =>
         {
             var root = Field<GameObject>(card, "root");
@@ -225,7 +224,7 @@ public class SoldierScreensTests
     }
 
     [Fact]
-    public void SelectingASoldierInTheListShowsHisCard()
+    public void SelectingASoldierInTheListShowsHisCardAndTakesTheCameraToHisSlot()
     {
         using (var session = new GameSession(account =>
         {
@@ -237,13 +236,21 @@ public class SoldierScreensTests
             session.OpenPopupManager(CardPopups);
             var list = Screen<TroopersListScreen>(4);
             var card = Card();
-            var view = ShowTroopersList(list, card);
+            var scene = new BaseNavigationTests.BaseScene(session, list, card);
+            var soldier = session.Player.Army.Soldiers.Last();
+            var slot = PlayerSoldierSlotsController.Instance.FindSlot(soldier, out _);
+            Assert.NotNull(slot.AnimatedSoldier);
+            scene.Press("troopersListButton");
+            EngineLoop.RunFrame();
+            var view = Field<TroopersListView>(Field<TroopersListPresenter>(list, "presenter"), "view");
 
-            Click(Field<UITransparentEventButton>(view.SoldierSlots.Last(), "slotButton"));
+            Click(Field<UITransparentEventButton>(view.SoldierSlots.Single(s => s.SoldierId == soldier.Id), "slotButton"));
 
+            Assert.Same(card, scene.Screens.CurrentScreen);
             Assert.True(card.IsActive);
-            Assert.False(list.IsActive);
-            Assert.Equal(session.Player.Army.Soldiers.Last().FullName.ToString(), ShownName(card));
+            Assert.True(session.RunUntil(() => !SoldierSlotsNavigationController.Instance.IsNavigationInProgress));
+            Assert.Equal(slot.CameraPivot.position, scene.CameraTransform.position);
+            Assert.Equal(soldier.FullName.ToString(), ShownName(card));
             var skills = Field<SkillsGridPresenter>(card, "skillsPresenter").SkillsGridView.SkillViews;
             Assert.Equal(SkillName.Adrenaline, skills.Single().Skill.Name);
         }
@@ -278,7 +285,7 @@ public class SoldierScreensTests
     }
 
     [Fact]
-    public void TheArsenalPopupListsTheArsenalsSkillsAndEquipOpensTheFirstFightersArsenalTab()
+    public void TheArsenalPopupListsTheArsenalsSkillsAndEquipTakesTheCameraToTheFirstFighterAndOpensHisArsenalTab()
     {
         using (var session = new GameSession(account =>
         {
@@ -290,20 +297,21 @@ public class SoldierScreensTests
         {
             var popup = ArsenalPopup(session);
             var card = Card();
-            Screens(card);
+            var scene = new BaseNavigationTests.BaseScene(session, card);
+            var fighter = session.Player.Army.ReadyFighters.Single();
 
-            // As MilitaryBaseRoomView.ArsenalButton_Click does.
-            PopupManager.ShowArsenal();
+            scene.Press("arsenalButton");
 
             var presenter = Field<ArsenalGridPopupPresenter>(popup, "presenter");
             Assert.Equal(SkillName.Adrenaline, Field<ArsenalGridView>(presenter, "view").SkillViews.Single().Skill.Name);
 
             Click(Field<UIEventButton>(presenter, "equipButton"));
-            EngineLoop.RunFrame();
 
+            Assert.True(session.RunUntil(() => !SoldierSlotsNavigationController.Instance.IsNavigationInProgress));
+            Assert.Equal(PlayerSoldierSlotsController.Instance.FindSlot(fighter, out _).CameraPivot.position, scene.CameraTransform.position);
             Assert.False(popup.IsActive);
             Assert.True(card.IsActive);
-            Assert.Equal(session.Player.Army.ReadyFighters.Single().FullName.ToString(), ShownName(card));
+            Assert.Equal(fighter.FullName.ToString(), ShownName(card));
             Assert.Equal(StatsTabsView.Tab.Arsenal, Field<StatsTabsView.Tab>(Field<StatsTabsView>(card, "statsTabsView"), "currentTab"));
         }
     }
@@ -329,23 +337,59 @@ public class SoldierScreensTests
     }
 
     [Fact]
-    public void AnOpponentsSoldierPreviewShowsThatSoldier()
+    public void TappingAnOpponentOnTheBriefingTableTakesTheCameraToHimAndShowsHisPreview()
     {
         using (var session = new GameSession())
         {
-            Make<AnotherArmySoldierSlotsController>(2);
+            var camera = new GameObject("TableCamera").AddComponent<Camera>();
+            var slot = BriefingTable(camera);
+            // The briefing's reward view has a number of each type, as in the prefab.
+            var briefing = Screen<MissionBriefingScreen>(4, screen =>
+            {
+                var reward = Field<RewardView>(Field<MissionBriefingView>(Field<MissionBriefingPresenter>(screen, "briefingPresenter"), "view"), "rewardView");
+                SetField(reward, "numericRewardViews", Enum.GetValues(typeof(NumericRewardItemViewType)).Cast<NumericRewardItemViewType>()
+                    .Select(type => Make<NumericRewardItemView>(1, number => SetField(number, "type", type))).ToArray());
+            });
             var preview = Screen<AnotherArmySoldierPreviewScreen>(4);
-            Screens(preview);
+            Screens(briefing, preview);
             var campaign = session.Player.Campaign;
             var mission = campaign.GetMission(campaign.CurrentMissionIndex);
-            var squad = mission.Enemies.Select(e => e.Soldier).ToList();
 
-            // As MissionBriefingPresenter.SlotsController_SoldierSelected does with the soldier picked on the table.
-            MenuScreensController.MilitaryBase.ShowOpponentSoldier(campaign, MissionType.Campaign, squad.Last(), squad, mission.Reward, true);
+            // As CampaignPresenter does with the mission picked on the campaign's map.
+            MenuScreensController.MilitaryBase.ShowCampaignBriefing(mission);
+            Assert.Same(mission.Enemies.First().Soldier, slot.Soldier);
 
-            Assert.True(preview.IsActive);
+            EngineLoop.Tap(camera.WorldToScreenPoint(slot.transform.position));
+
+            Assert.True(session.RunUntil(() => preview.IsActive));
             var presenter = Field<AnotherArmySoldierPreviewPresenter>(preview, "soldierInfoPresenter");
-            Assert.Equal(squad.Last().FullName.ToString(), Field<UILabel>(Field<SoldierIdentityInfoView>(presenter, "identityInfoView"), "soldierInfoLabel").text);
+            Assert.Equal(slot.Soldier.FullName.ToString(), Field<UILabel>(Field<SoldierIdentityInfoView>(presenter, "identityInfoView"), "soldierInfoLabel").text);
+            Assert.True(session.RunUntil(() => camera.transform.position == slot.CameraPivot.position));
         }
+    }
+
+    /// <summary>
+    /// The briefing table's line of slots as the scene holds it: its one slot ten ahead of the table's camera pivot,
+    /// with the soldiers' count over it, its tap object seen by the table's camera, and the camera's pivot before it.
+    /// </summary>
+    private static SoldierSlot BriefingTable(Camera camera)
+    {
+        var slot = Make<SoldierSlot>(1, s =>
+        {
+            Make<SoldierSlotSoldierCountBillboard>(1).transform.SetParent(s.transform);
+            var tap = Field<TapInteractiveObject>(s, "interactiveObject");
+            tap.gameObject.AddComponent<Collider>();
+            tap.SetInteractionCamera(camera);
+        });
+        slot.transform.position = new Vector3(0f, 0f, 10f);
+        slot.CameraPivot.position = new Vector3(0f, 1f, 7f);
+        Make<AnotherArmySoldierSlotsController>(2, table =>
+        {
+            var creator = Field<SoldierSlotsCreator>(table, "slotsCreator");
+            SetField(creator, "slots", new System.Collections.Generic.List<SoldierSlot> { slot });
+            SetField(creator, "interactionCamera", camera);
+            SetField(Field<SlotsLineNavigation>(table, "slotsNavigation"), "cam", camera);
+        });
+        return slot;
     }
 }
