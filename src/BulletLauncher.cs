@@ -39,7 +39,8 @@ public sealed class BulletLauncher : MonoBehaviour
         IList<ShotDamage> shots = shootingParameters.AttackDamage != null ? shootingParameters.AttackDamage.ShotDamages : null;
         if (shots == null || shots.Count == 0)
         {
-            // A log with no shot detail is one shot of the whole amount.
+            // A log with no shot detail is one shot of the whole amount, fatal for a mortal item as
+            // in BattleAction.ApplyDamage.
             shots = new List<ShotDamage>();
             if (shootingParameters.AttackDamage != null)
             {
@@ -47,7 +48,7 @@ public sealed class BulletLauncher : MonoBehaviour
                 {
                     Amount = shootingParameters.AttackDamage.Amount,
                     IsCritical = shootingParameters.AttackDamage.IsCritical,
-                    IsFatal = shootingParameters.AttackDamage.IsFatal
+                    IsFatal = shootingParameters.AttackDamage.IsFatal || shootingParameters.AttackDamage.IsMortal
                 });
             }
         }

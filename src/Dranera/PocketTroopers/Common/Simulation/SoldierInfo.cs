@@ -11,6 +11,7 @@ namespace Dranera.PocketTroopers.Common.Simulation
         public SoldierInfo(SoldierIdentity identity)
         {
             this.Identity = identity;
+            this.Genome = new Genome();
             this.MoneyBonus = Money.Zero;
             this.Skills = new List<SkillInfo>();
             this.BrokenSkills = new List<SkillData>();
