@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIToggle (a checkbox: keeps its value and raises onChange when it changes).
+// Stand-in for NGUI's UIToggle (a checkbox: keeps its value and raises onChange when it changes; a group's toggles are exclusive).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +22,16 @@ public class UIToggle : UIWidgetContainer
     /// </summary>
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    /// <summary>
+    /// Toggles of one group (not 0) are exclusive: checking one unchecks the others, and a click does not uncheck it.
+    /// </summary>
+    public int group;
+
+    /// <summary>
+    /// Whether the toggle checks itself when it starts (raising onChange).
+    /// </summary>
+    public bool startsActive;
+
     [SerializeField]
 
     private bool isChecked;
@@ -40,6 +50,17 @@ public class UIToggle : UIWidgetContainer
             }
 
             this.isChecked = value;
+            if (value && this.group != 0)
+            {
+                foreach (UIToggle other in FindObjectsOfType<UIToggle>())
+                {
+                    if (other != this && other.group == this.group)
+                    {
+                        other.value = false;
+                    }
+                }
+            }
+
             if (this.activeSprite != null)
             {
                 this.activeSprite.alpha = value ? 1f : 0f;
@@ -52,12 +73,20 @@ public class UIToggle : UIWidgetContainer
         }
     }
 
+    private void Start()
+    {
+        if (this.startsActive)
+        {
+            this.value = true;
+        }
+    }
+
     /// <summary>
     /// A click flips the value (NGUI sends OnClick to the clicked object).
     /// </summary>
     private void OnClick()
     {
-        if (this.enabled)
+        if (this.enabled && (this.group == 0 || !this.value))
         {
             this.value = !this.value;
         }
