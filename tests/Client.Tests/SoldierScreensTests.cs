@@ -37,7 +37,7 @@ public class SoldierScreensTests
     /// panel and table, drag areas their collider, toggles and bars their sprites, sprites an (empty) atlas. Prefabs
     /// stay inactive, as assets are not live objects of the scene.
     /// </summary>
-    private static T Make<T>(int depth, Action<T> prepare = null, bool active = true)
+    internal static T Make<T>(int depth, Action<T> prepare = null, bool active = true)
         where T : MonoBehaviour
     {
         var gameObject = new GameObject(typeof(T).Name);
@@ -104,7 +104,7 @@ public class SoldierScreensTests
     }
 
     /// <summary>A hidden screen.</summary>
-    private static T Screen<T>(int depth, Action<T> prepare = null)
+    internal static T Screen<T>(int depth, Action<T> prepare = null)
         where T : MenuScreen
     {
         return Make<T>(depth, screen =>
@@ -115,7 +115,7 @@ public class SoldierScreensTests
     }
 
     /// <summary>The base scene's screens controller with the screens as its children.</summary>
-    private static MenuScreensController Screens(params MenuScreen[] screens)
+    internal static MenuScreensController Screens(params MenuScreen[] screens)
     {
         var controller = Make<MenuScreensController>(1);
         foreach (var screen in screens)
@@ -372,7 +372,7 @@ public class SoldierScreensTests
     /// The briefing table's line of slots as the scene holds it: its one slot ten ahead of the table's camera pivot,
     /// with the soldiers' count over it, its tap object seen by the table's camera, and the camera's pivot before it.
     /// </summary>
-    private static SoldierSlot BriefingTable(Camera camera)
+    internal static SoldierSlot BriefingTable(Camera camera)
     {
         var slot = Make<SoldierSlot>(1, s =>
         {
