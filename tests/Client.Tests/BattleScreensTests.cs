@@ -31,27 +31,10 @@ public class BattleScreensTests
         return battle;
     }
 
-    /// <summary>
-    /// Makes a scene's object as SceneObjects does, and gives it, before it wakes, the scene's data that the job reads:
-    /// blank objects for its tree's object references (a screen's root hidden) and what <paramref name="sceneData"/> sets.
-    /// </summary>
-    private static T Create<T>(int depth, System.Action<T> sceneData = null)
-        where T : MonoBehaviour
-    {
-        var gameObject = new GameObject(typeof(T).Name);
-        gameObject.SetActive(false);
-        var behaviour = gameObject.AddComponent<T>();
-        SceneObjects.FillSerializedReferences(behaviour, depth);
-        GiveBlankObjects(gameObject);
-        sceneData?.Invoke(behaviour);
-        gameObject.SetActive(true);
-        return behaviour;
-    }
-
     /// <summary>The battle scene's top panel (on its panel, its numbers starting at 0), which the screens find when they wake.</summary>
     private static void OpenTopPanel()
     {
-        Create<TopPanelPresenter>(3, panel =>
+        Make<TopPanelPresenter>(3, panel =>
         {
             panel.gameObject.AddComponent<UIPanel>();
             foreach (var indicator in panel.GetComponentsInChildren<ResourceIndicator>(true))
@@ -116,7 +99,7 @@ public class BattleScreensTests
         {
             var battle = WinCampaignBattle(session);
             OpenTopPanel();
-            var screens = OpenScreens(Create<BattleEndRewardScreen>(4, GiveNumbers), Create<BattleEndSoldiersResultScreen>(4, KeepRowAsPrefab));
+            var screens = OpenScreens(Make<BattleEndRewardScreen>(4, GiveNumbers), Make<BattleEndSoldiersResultScreen>(4, KeepRowAsPrefab));
 
             // The speed that the visualization's speed-up button set.
             PersistentGenericSingleton<TimeScaleController>.Instance.SetSpeedUpMultiplier(2f);
@@ -155,7 +138,7 @@ public class BattleScreensTests
             SceneObjects.Create<BattlePreparationModesManager>();
             SceneObjects.Create<HintController>();
             var grid = Field<Grid>(SceneObjects.Create<BattleVisualizer>(), "grid");
-            var screens = OpenScreens(Create<BattleSetupScreen>(4), Create<BattleVisualizationScreen>(3), Create<BattleEndRewardScreen>(4, GiveNumbers));
+            var screens = OpenScreens(Make<BattleSetupScreen>(4), Make<BattleVisualizationScreen>(3), Make<BattleEndRewardScreen>(4, GiveNumbers));
 
             // The visualizer puts both squads on their cells, then the wave's preparation shows.
             Assert.True(session.RunUntil(() => screens.CurrentScreen is BattleSetupScreen));
@@ -193,9 +176,9 @@ public class BattleScreensTests
             Assert.True(session.RunUntil(() => simulated));
             OpenTopPanel();
             // The row prefab stays active, as the asset is, so that its copies wake.
-            var results = Create<BattleEndSoldiersResultScreen>(6);
+            var results = Make<BattleEndSoldiersResultScreen>(6);
             // The details' state control is hidden until a wounded soldier's heal shows on it.
-            var details = Create<BattleEndSoldierParametersScreen>(5, screen =>
+            var details = Make<BattleEndSoldierParametersScreen>(5, screen =>
                 Field<UISoldierStateControl>(DetailsView(screen), "stateControl").gameObject.SetActive(false));
             var screens = OpenScreens(results, details);
 

@@ -189,6 +189,24 @@ public sealed class GameSession : IDisposable
     }
 
     /// <summary>
+    /// Makes a scene's object as SceneObjects does, and gives it, before it wakes, its prefab's objects (see
+    /// <see cref="GiveBlankObjects"/>) and the scene data that <paramref name="sceneData"/> sets; an asset (a prefab)
+    /// stays inactive.
+    /// </summary>
+    public static T Make<T>(int depth, Action<T> sceneData = null, bool active = true)
+        where T : MonoBehaviour
+    {
+        var gameObject = new GameObject(typeof(T).Name);
+        gameObject.SetActive(false);
+        var behaviour = gameObject.AddComponent<T>();
+        SceneObjects.FillSerializedReferences(behaviour, depth);
+        GiveBlankObjects(gameObject);
+        sceneData?.Invoke(behaviour);
+        gameObject.SetActive(active);
+        return behaviour;
+    }
+
+    /// <summary>
     /// Gives a tree's serialized object references that SceneObjects leaves blank (its prefab's objects, which the
     /// source lacks) a blank object each, a menu screen's root hidden until the screen shows, and its sprites an
     /// empty atlas.

@@ -40,50 +40,47 @@ public class SoldierScreensTests
     internal static T Make<T>(int depth, Action<T> prepare = null, bool active = true)
         where T : MonoBehaviour
     {
-        var gameObject = new GameObject(typeof(T).Name);
-        gameObject.SetActive(false);
-        var behaviour = gameObject.AddComponent<T>();
-        SceneObjects.FillSerializedReferences(behaviour, depth);
-        GiveBlankObjects(gameObject);
-        foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+        return GameSession.Make<T>(depth, behaviour =>
         {
-            foreach (var field in part.GetType().GetFields(Fields).Where(f => f.FieldType == typeof(SkillSlotSettings) && f.GetValue(part) == null))
+            var gameObject = behaviour.gameObject;
+            foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                var settings = ScriptableObject.CreateInstance<SkillSlotSettings>();
-                SetField(settings, "skillTemplate", Make<SkillView>(3, active: false));
-                field.SetValue(part, settings);
+                foreach (var field in part.GetType().GetFields(Fields).Where(f => f.FieldType == typeof(SkillSlotSettings) && f.GetValue(part) == null))
+                {
+                    var settings = ScriptableObject.CreateInstance<SkillSlotSettings>();
+                    SetField(settings, "skillTemplate", Make<SkillView>(3, active: false));
+                    field.SetValue(part, settings);
+                }
             }
-        }
 
-        foreach (var scroll in gameObject.GetComponentsInChildren<UIScrollView>(true))
-        {
-            scroll.gameObject.AddComponent<UIPanel>();
-            new GameObject("Table").AddComponent<UITable>().transform.SetParent(scroll.transform);
-        }
+            foreach (var scroll in gameObject.GetComponentsInChildren<UIScrollView>(true))
+            {
+                scroll.gameObject.AddComponent<UIPanel>();
+                new GameObject("Table").AddComponent<UITable>().transform.SetParent(scroll.transform);
+            }
 
-        foreach (var drag in gameObject.GetComponentsInChildren<UIDragScrollView>(true))
-        {
-            drag.gameObject.AddComponent<Collider>();
-        }
+            foreach (var drag in gameObject.GetComponentsInChildren<UIDragScrollView>(true))
+            {
+                drag.gameObject.AddComponent<Collider>();
+            }
 
-        foreach (var toggle in gameObject.GetComponentsInChildren<UIToggle>(true))
-        {
-            toggle.activeSprite = toggle.gameObject.AddComponent<UISprite>();
-        }
+            foreach (var toggle in gameObject.GetComponentsInChildren<UIToggle>(true))
+            {
+                toggle.activeSprite = toggle.gameObject.AddComponent<UISprite>();
+            }
 
-        foreach (var bar in gameObject.GetComponentsInChildren<UIProgressBar>(true))
-        {
-            bar.foregroundWidget = bar.foregroundWidget ?? bar.gameObject.AddComponent<UISprite>();
-        }
+            foreach (var bar in gameObject.GetComponentsInChildren<UIProgressBar>(true))
+            {
+                bar.foregroundWidget = bar.foregroundWidget ?? bar.gameObject.AddComponent<UISprite>();
+            }
 
-        foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true).Where(p => p.name.EndsWith("Prefab")))
-        {
-            part.gameObject.SetActive(false);
-        }
+            foreach (var part in gameObject.GetComponentsInChildren<MonoBehaviour>(true).Where(p => p.name.EndsWith("Prefab")))
+            {
+                part.gameObject.SetActive(false);
+            }
 
-        prepare?.Invoke(behaviour);
-        gameObject.SetActive(active);
-        return behaviour;
+            prepare?.Invoke(behaviour);
+        }, active);
     }
 
     /// <summary>A grid's cell (with the collider its taps reach).</summary>

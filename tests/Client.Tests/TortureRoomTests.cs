@@ -15,23 +15,6 @@ using static GameSession;
 [Collection("Game")]
 public class TortureRoomTests
 {
-    /// <summary>
-    /// Makes a scene object as SceneObjects does, and before it wakes gives its tree a blank object for each object
-    /// reference and what <paramref name="sceneData"/> sets.
-    /// </summary>
-    private static T Make<T>(int depth, Action<T> sceneData = null)
-        where T : MonoBehaviour
-    {
-        var gameObject = new GameObject(typeof(T).Name);
-        gameObject.SetActive(false);
-        var behaviour = gameObject.AddComponent<T>();
-        SceneObjects.FillSerializedReferences(behaviour, depth);
-        GiveBlankObjects(gameObject);
-        sceneData?.Invoke(behaviour);
-        gameObject.SetActive(true);
-        return behaviour;
-    }
-
     /// <summary>The room: its controller with the assembler's lists and their entry templates, the clock's view.</summary>
     private static TortureExecutionController Room()
     {
