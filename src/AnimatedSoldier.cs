@@ -53,7 +53,10 @@ public abstract class AnimatedSoldier : MonoBehaviour
         get { return Avatar != null ? Avatar.Weapon : WeaponName.None; }
     }
 
-    protected IAnimLibrary AnimLibrary
+    /// <summary>
+    /// Gets the animations of the soldier's avatar, or null without an avatar.
+    /// </summary>
+    public IAnimLibrary AnimLibrary
     {
         get { return Avatar != null ? Avatar.AnimLibrary : null; }
     }

@@ -24,7 +24,7 @@ public sealed class ApplyParameterBonusAction : BattleAction
     protected override IEnumerator ExecuteCoroutine()
     {
         BattleSoldierView executor = Executor;
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             animLibrary.LevelUp();

@@ -66,6 +66,15 @@ public abstract class BattleAction : IExecutable
     protected abstract IEnumerator ExecuteCoroutine();
 
     /// <summary>
+    /// Turns the soldier to the point, upright: the point is taken at the soldier's own height.
+    /// </summary>
+    protected static void Face(BattleSoldierView soldier, Vector3 point)
+    {
+        point.y = soldier.transform.position.y;
+        soldier.transform.LookAt(point, Vector3.up);
+    }
+
+    /// <summary>
     /// Shows on the victims the damage of the log: each takes its damage, reacts to it, and dies of
     /// it when the log says the damage was fatal.
     /// </summary>
@@ -103,7 +112,7 @@ public abstract class BattleAction : IExecutable
     /// </summary>
     protected IEnumerator WaitForAnimation(BattleSoldierView soldier)
     {
-        IAnimLibrary animLibrary = soldier != null && soldier.Avatar != null ? soldier.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = soldier != null ? soldier.AnimLibrary : null;
         if (animLibrary == null)
         {
             yield break;

@@ -17,8 +17,6 @@ public sealed class Bosses : MissionBattleLauncher, IHasRunnables
 
     private readonly HashSet<BossOpponent> expiredBosses = new HashSet<BossOpponent>();
 
-    private string selectedMissionId;
-
     public Bosses(Game game, BossesSummaryStorage storage, IBossComponent bossComponent)
         : base(game, bossComponent)
     {
@@ -78,17 +76,12 @@ public sealed class Bosses : MissionBattleLauncher, IHasRunnables
 
     public void SelectOpponent(string missionId)
     {
-        this.selectedMissionId = missionId;
+        this.SelectedMissionId = missionId;
     }
 
     public override void InitiateBattle()
     {
-        if (string.IsNullOrEmpty(this.selectedMissionId))
-        {
-            throw new InvalidOperationException("Boss is not selected. Can't start battle.");
-        }
-
-        var operation = this.bossComponent.InitiateMission(this.selectedMissionId);
+        var operation = this.bossComponent.InitiateMission(this.GetSelectedMissionId("Boss"));
         operation.Succeeded += this.InitiateOperation_Succeeded;
         operation.InitiateMissionError += this.OnInitiateBattleError;
         operation.Send();

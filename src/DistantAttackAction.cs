@@ -34,12 +34,10 @@ public sealed class DistantAttackAction : BattleAction
         BattleSoldierView executor = Executor;
         if (victim != null)
         {
-            Vector3 target = victim.transform.position;
-            target.y = executor.transform.position.y;
-            executor.transform.LookAt(target, Vector3.up);
+            Face(executor, victim.transform.position);
         }
 
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             if (weaponAttackInfo.IsPrimaryAttack)

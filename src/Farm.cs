@@ -17,8 +17,6 @@ public sealed class Farm : MissionBattleLauncher, IHasRunnables
 
     private CountdownTimer upcomingMissionTimer;
 
-    private string selectedMissionId;
-
     public Farm(Game game, FarmSummaryStorage storage, IFarmComponent farmComponent)
         : base(game, farmComponent)
     {
@@ -65,17 +63,12 @@ public sealed class Farm : MissionBattleLauncher, IHasRunnables
 
     public void SelectMission(string missionId)
     {
-        this.selectedMissionId = missionId;
+        this.SelectedMissionId = missionId;
     }
 
     public override void InitiateBattle()
     {
-        if (string.IsNullOrEmpty(this.selectedMissionId))
-        {
-            throw new InvalidOperationException("Farm mission is not selected. Can't start battle.");
-        }
-
-        var operation = this.farmComponent.InitiateMission(this.selectedMissionId);
+        var operation = this.farmComponent.InitiateMission(this.GetSelectedMissionId("Farm mission"));
         operation.Succeeded += this.InitiateOperation_Succeeded;
         operation.InitiateMissionError += this.OnInitiateBattleError;
         operation.FarmNotFoundError += this.SynchronizeFarmStorage;

@@ -42,12 +42,10 @@ public sealed class GrenadeAttackCompositeAction : BattleAction
         BattleSoldierView victim = Grid.GetSoldier(victimIdentity);
         if (victim != null)
         {
-            Vector3 target = victim.transform.position;
-            target.y = executor.transform.position.y;
-            executor.transform.LookAt(target, Vector3.up);
+            Face(executor, victim.transform.position);
         }
 
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             // A grenade launched from the soldier's own weapon is its secondary attack.

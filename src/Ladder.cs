@@ -15,8 +15,6 @@ public sealed class Ladder : MissionBattleLauncher, IHasRunnables
 
     private readonly ILadderComponent ladderComponent;
 
-    private string selectedLadderId;
-
     public Ladder(Game game, LadderSummaryStorage storage, ILadderComponent ladderComponent)
         : base(game, ladderComponent)
     {
@@ -65,17 +63,12 @@ public sealed class Ladder : MissionBattleLauncher, IHasRunnables
 
     public void SelectMission(string ladderId)
     {
-        this.selectedLadderId = ladderId;
+        this.SelectedMissionId = ladderId;
     }
 
     public override void InitiateBattle()
     {
-        if (string.IsNullOrEmpty(this.selectedLadderId))
-        {
-            throw new InvalidOperationException("Ladder is not selected. Can't start battle.");
-        }
-
-        var operation = this.ladderComponent.InitiateMission(this.selectedLadderId);
+        var operation = this.ladderComponent.InitiateMission(this.GetSelectedMissionId("Ladder"));
         operation.Succeeded += this.InitiateOperation_Succeeded;
         operation.InitiateBattleError += this.OnInitiateBattleError;
         operation.Send();

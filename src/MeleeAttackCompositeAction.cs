@@ -58,12 +58,10 @@ public sealed class MeleeAttackCompositeAction : BattleAction
         BattleSoldierView victim = Grid.GetSoldier(victimIdentity);
         if (victim != null)
         {
-            Vector3 target = victim.transform.position;
-            target.y = executor.transform.position.y;
-            executor.transform.LookAt(target, Vector3.up);
+            Face(executor, victim.transform.position);
         }
 
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             animLibrary.Attack();
@@ -76,9 +74,7 @@ public sealed class MeleeAttackCompositeAction : BattleAction
         {
             executor.Run(new[] { executor.transform.position, home }, false, RUN_DURATION);
             yield return new WaitForSeconds(RUN_DURATION);
-            Vector3 forward = victimPlace;
-            forward.y = executor.transform.position.y;
-            executor.transform.LookAt(forward, Vector3.up);
+            Face(executor, victimPlace);
         }
 
         Finish();

@@ -25,6 +25,12 @@ public abstract class MissionBattleLauncher : BattleLauncher, IBattleInitiator
     protected abstract BattleType BattleType { get; }
 
     /// <summary>
+    /// Gets or sets the id of the mission (a farm mission, boss, ladder or VIP campaign mission)
+    /// the player selected to attack.
+    /// </summary>
+    protected string SelectedMissionId { get; set; }
+
+    /// <summary>
     /// Asks the server to start the battle of the selected mission.
     /// </summary>
     public abstract void InitiateBattle();
@@ -61,6 +67,20 @@ public abstract class MissionBattleLauncher : BattleLauncher, IBattleInitiator
     {
         Player.BattlePreparingStateData = e.BattlePreparingStateData;
         this.GoToBattleLocation(e.BattlePreparingStateData);
+    }
+
+    /// <summary>
+    /// Gets the selected mission's id; throws when the player selected none.
+    /// </summary>
+    /// <param name="missionKind">The kind of mission, for the message.</param>
+    protected string GetSelectedMissionId(string missionKind)
+    {
+        if (string.IsNullOrEmpty(this.SelectedMissionId))
+        {
+            throw new InvalidOperationException(missionKind + " is not selected. Can't start battle.");
+        }
+
+        return this.SelectedMissionId;
     }
 
     protected void OnInitiateBattleError()

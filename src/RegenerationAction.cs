@@ -18,7 +18,7 @@ public sealed class RegenerationAction : BattleAction
     protected override IEnumerator ExecuteCoroutine()
     {
         BattleSoldierView executor = Executor;
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             animLibrary.DrinkPotion();

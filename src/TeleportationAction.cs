@@ -37,7 +37,7 @@ public sealed class TeleportationAction : BattleAction
     protected override IEnumerator ExecuteCoroutine()
     {
         BattleSoldierView executor = Executor;
-        IAnimLibrary animLibrary = executor.Avatar != null ? executor.Avatar.AnimLibrary : null;
+        IAnimLibrary animLibrary = executor.AnimLibrary;
         if (animLibrary != null)
         {
             animLibrary.TeleportationOut();
@@ -51,9 +51,7 @@ public sealed class TeleportationAction : BattleAction
 
         executor.PositionOnGrid = targetPosition;
         executor.transform.position = Grid.GetCellPosition(targetPosition) + positionOffset;
-        Vector3 lookAt = lookAtPoint;
-        lookAt.y = executor.transform.position.y;
-        executor.transform.LookAt(lookAt, Vector3.up);
+        Face(executor, lookAtPoint);
 
         if (executor.Avatar != null)
         {

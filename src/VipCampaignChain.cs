@@ -14,8 +14,6 @@ public sealed class VipCampaignChain : MissionBattleLauncher
 
     private readonly IVipCampaignComponent vipCampaignComponent;
 
-    private string selectedMissionId;
-
     public VipCampaignChain(Game game, VipCampaignSummaryStorage storage, IVipCampaignComponent vipCampaignComponent)
         : base(game, vipCampaignComponent)
     {
@@ -92,17 +90,12 @@ public sealed class VipCampaignChain : MissionBattleLauncher
 
     public void SelectMission(string missionId)
     {
-        this.selectedMissionId = missionId;
+        this.SelectedMissionId = missionId;
     }
 
     public override void InitiateBattle()
     {
-        if (string.IsNullOrEmpty(this.selectedMissionId))
-        {
-            throw new InvalidOperationException("VIP campaign mission is not selected. Can't start battle.");
-        }
-
-        var operation = this.vipCampaignComponent.InitiateMission(this.selectedMissionId);
+        var operation = this.vipCampaignComponent.InitiateMission(this.GetSelectedMissionId("VIP campaign mission"));
         operation.Succeeded += this.InitiateOperation_Succeeded;
         operation.InitiateBattleError += this.OnInitiateBattleError;
         operation.Send();

@@ -51,28 +51,7 @@ public class UITable : UIWidgetContainer
     public void Reposition()
     {
         this.repositionNow = false;
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < this.transform.childCount; i++)
-        {
-            Transform child = this.transform.GetChild(i);
-            if (!this.hideInactive || child.gameObject.activeSelf)
-            {
-                children.Add(child);
-            }
-        }
-
-        if (this.sorting == Sorting.Alphabetic)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        else if (this.sorting == Sorting.Horizontal)
-        {
-            children.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        }
-        else if (this.sorting == Sorting.Vertical)
-        {
-            children.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        }
+        List<Transform> children = this.GetLayoutChildren(this.hideInactive, (int)this.sorting);
 
         float x = 0f;
         float y = 0f;
