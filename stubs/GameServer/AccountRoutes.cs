@@ -20,7 +20,7 @@ namespace GameServer
 
         private static ServerResponse Login(ServerState state, ServerRequest request)
         {
-            var login = ReadBody<LoginRequestDTO>(request);
+            var login = request.ReadBody<LoginRequestDTO>();
             if (login == null || string.IsNullOrEmpty(login.DeviceId))
             {
                 return ServerErrors.Api(ApiErrorCode.InvalidDtoForLoginOperationRequest, "The login names no device.");
@@ -51,7 +51,7 @@ namespace GameServer
 
         private static ServerResponse Registration(ServerState state, ServerRequest request)
         {
-            var registration = ReadBody<RegisterRequestDTO>(request);
+            var registration = request.ReadBody<RegisterRequestDTO>();
             if (registration == null || string.IsNullOrEmpty(registration.DeviceId) || string.IsNullOrEmpty(registration.ArmyName))
             {
                 return ServerErrors.Api(ApiErrorCode.InvalidDtoForRegistrationOperationRequest, "The registration needs a device and an army name.");
@@ -71,19 +71,6 @@ namespace GameServer
                 Player = account.Player,
                 Config = state.Configuration.Config,
             });
-        }
-
-        private static T ReadBody<T>(ServerRequest request)
-            where T : class
-        {
-            try
-            {
-                return string.IsNullOrEmpty(request.Body) ? null : ServerJson.Deserialize<T>(request.Body);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
         }
     }
 }

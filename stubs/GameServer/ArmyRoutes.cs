@@ -161,15 +161,8 @@ namespace GameServer
 
         private static Dictionary<BaseParameter, int> ReadDistribution(ServerRequest request)
         {
-            try
-            {
-                var distribution = ServerJson.Deserialize<Dictionary<BaseParameter, int>>(request.Body);
-                return distribution != null && distribution.Values.All(points => points >= 0) ? distribution : null;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            var distribution = request.ReadBody<Dictionary<BaseParameter, int>>();
+            return distribution != null && distribution.Values.All(points => points >= 0) ? distribution : null;
         }
 
         /// <summary>

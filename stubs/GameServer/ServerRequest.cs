@@ -24,6 +24,20 @@ namespace GameServer
             return Headers != null && Headers.TryGetValue(name, out var value) ? value : null;
         }
 
+        /// <summary>The body read as JSON, or null when it is empty or not of that shape.</summary>
+        public T ReadBody<T>()
+            where T : class
+        {
+            try
+            {
+                return string.IsNullOrEmpty(Body) ? null : ServerJson.Deserialize<T>(Body);
+            }
+            catch (System.Exception)
+            {
+                return null;
+            }
+        }
+
         public string QueryValue(string name)
         {
             return Query != null && Query.TryGetValue(name, out var value) ? value : null;

@@ -32,8 +32,8 @@ namespace GameServer
             host.Routes.Add("POST", "/api/account/{network}/relink", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], true)));
             host.Routes.Add("PUT", "/api/social/joinVkGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Vk, r.RouteValues["id"])));
             host.Routes.Add("PUT", "/api/social/joinFacebookGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Facebook, r.RouteValues["id"])));
-            host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, ReadName(r)))));
-            host.Routes.Add("PUT", "/api/players/rename", r => Authorized(state, r, a => Rename(state, a, ReadName(r))));
+            host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, r.ReadBody<string>()))));
+            host.Routes.Add("PUT", "/api/players/rename", r => Authorized(state, r, a => Rename(state, a, r.ReadBody<string>())));
             host.Routes.Add("POST", "/api/players/reset", r => Authorized(state, r, a => Reset(state, a)));
         }
 
@@ -126,15 +126,7 @@ namespace GameServer
         /// </summary>
         private static ServerResponse Connect(ServerState state, Account account, ServerRequest request, string network, bool relink)
         {
-            SocialConnectRequestDTO connect;
-            try
-            {
-                connect = ServerJson.Deserialize<SocialConnectRequestDTO>(request.Body);
-            }
-            catch (Exception)
-            {
-                connect = null;
-            }
+            var connect = request.ReadBody<SocialConnectRequestDTO>();
 
             if (connect == null || string.IsNullOrEmpty(connect.SocialId))
             {
@@ -176,15 +168,7 @@ namespace GameServer
         /// <summary>Logs in the army that the network's account is connected to, keeping the friends the login names.</summary>
         private static ServerResponse Login(ServerState state, ServerRequest request, string network)
         {
-            SocialLoginRequestDTO login;
-            try
-            {
-                login = ServerJson.Deserialize<SocialLoginRequestDTO>(request.Body);
-            }
-            catch (Exception)
-            {
-                login = null;
-            }
+            var login = request.ReadBody<SocialLoginRequestDTO>();
 
             if (login == null || string.IsNullOrEmpty(login.SocialId))
             {
@@ -249,17 +233,6 @@ namespace GameServer
             return ServerResponse.Ok(new PlayerResourcesDTO { Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
         }
 
-        private static string ReadName(ServerRequest request)
-        {
-            try
-            {
-                return string.IsNullOrEmpty(request.Body) ? null : ServerJson.Deserialize<string>(request.Body);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
 
         /// <summary>A name is valid when, trimmed, it is not empty and no other army has it.</summary>
         private static Dranera.PocketTroopers.Common.ValidateNameResult ValidateName(ServerState state, Account account, string name)

@@ -12,7 +12,6 @@ namespace Dranera.PocketTroopers
     using Dranera.Unity.Common.Networking.Rest;
 
     using UnityEngine;
-    using ClientScript.Shop;
     using Logger = global::Logger;
 
     /// <summary>

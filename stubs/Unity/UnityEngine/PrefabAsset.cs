@@ -18,8 +18,6 @@ namespace UnityEngine
     /// </summary>
     internal static class PrefabAsset
     {
-        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
         public static GameObject Read(string file)
         {
             using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file)))
@@ -66,7 +64,7 @@ namespace UnityEngine
                     Component component = gameObject.GetComponent(FindType(values.GetProperty("m_Script").GetString()));
                     foreach (JsonProperty property in values.EnumerateObject().Where(p => p.Name != "m_Script"))
                     {
-                        FieldInfo field = FindField(component.GetType(), property.Name);
+                        FieldInfo field = ScriptableAsset.FindField(component.GetType(), property.Name);
                         PropertyInfo settable = field == null ? FindProperty(component.GetType(), property.Name) : null;
                         if (field == null && settable == null)
                         {
@@ -96,8 +94,7 @@ namespace UnityEngine
         }
 
         private static Type FindType(string className) =>
-            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(t => t != null)
-            ?? throw new InvalidDataException($"The prefab's component {className} names no class.");
+            ScriptableAsset.FindType(className) ?? throw new InvalidDataException($"The prefab's component {className} names no class.");
 
         private static object Read(GameObject root, JsonElement value, Type type)
         {
@@ -133,20 +130,6 @@ namespace UnityEngine
             }
 
             return found.GetComponent(type) ?? throw new InvalidDataException($"The prefab's object {path} has no {type}.");
-        }
-
-        private static FieldInfo FindField(Type type, string name)
-        {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(name, Flags);
-                if (field != null && !field.IsInitOnly && (field.IsPublic || field.GetCustomAttribute<SerializeField>() != null || t.Assembly == typeof(Object).Assembly))
-                {
-                    return field;
-                }
-            }
-
-            return null;
         }
 
         private static PropertyInfo FindProperty(Type type, string name)

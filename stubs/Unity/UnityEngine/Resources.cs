@@ -180,10 +180,7 @@ namespace UnityEngine
                 Type type = asked;
                 if (root.TryGetProperty("m_Script", out System.Text.Json.JsonElement script))
                 {
-                    string className = script.GetString();
-                    type = AppDomain.CurrentDomain.GetAssemblies()
-                        .Select(a => a.GetType(className, false))
-                        .FirstOrDefault(t => t != null) ?? asked;
+                    type = FindType(script.GetString()) ?? asked;
                 }
 
                 if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
@@ -207,14 +204,23 @@ namespace UnityEngine
             }
         }
 
-        private static System.Reflection.FieldInfo FindField(Type type, string name)
+        /// <summary>The class of that name in the loaded assemblies, or null.</summary>
+        internal static Type FindType(string className) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(t => t != null);
+
+        /// <summary>
+        /// The serialized field of that name of an asset's or a component's class: public or [SerializeField] (any field
+        /// of an engine stand-in's class), not read-only; null when there is none.
+        /// </summary>
+        internal static System.Reflection.FieldInfo FindField(Type type, string name)
         {
             const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
                 | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
-            for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(ScriptableObject) && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             {
                 System.Reflection.FieldInfo field = t.GetField(name, flags);
-                if (field != null && (field.IsPublic || field.GetCustomAttributes(typeof(SerializeField), false).Length > 0) && !field.IsInitOnly)
+                if (field != null && !field.IsInitOnly
+                    && (field.IsPublic || field.GetCustomAttributes(typeof(SerializeField), false).Length > 0 || t.Assembly == typeof(Object).Assembly))
                 {
                     return field;
                 }
