@@ -43,27 +43,18 @@ namespace GameServer
         /// <summary>Finds the request's account by its token, then runs the handler.</summary>
         internal static ServerResponse OnAccount(GameServerHost host, ServerRequest request, Func<ServerState, Account, ServerRequest, ServerResponse> handler)
         {
-            return host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account)
-                ? handler(host.State, account, request)
-                : ServerErrors.Internal("The request carries no known token.");
+            return host.State.Authorized(request, account => handler(host.State, account, request));
         }
 
         /// <summary>Finds the request's account by its token and the soldier by the path's id, then runs the handler.</summary>
         internal static ServerResponse OnSoldier(GameServerHost host, ServerRequest request, Func<ServerState, Account, SoldierDTO, ServerRequest, ServerResponse> handler)
         {
-            if (!host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
+            return OnAccount(host, request, (state, account, _) =>
             {
-                return ServerErrors.Internal("The request carries no known token.");
-            }
-
-            int.TryParse(request.RouteValues["soldierId"], out var soldierId);
-            var soldier = account.Player.Army.Soldiers.FirstOrDefault(s => s.Id == soldierId);
-            if (soldier == null)
-            {
-                return ServerErrors.Internal("No soldier " + soldierId + ".");
-            }
-
-            return handler(host.State, account, soldier, request);
+                int.TryParse(request.RouteValues["soldierId"], out var soldierId);
+                var soldier = account.Player.Army.Soldiers.FirstOrDefault(s => s.Id == soldierId);
+                return soldier != null ? handler(state, account, soldier, request) : ServerErrors.Internal("No soldier " + soldierId + ".");
+            });
         }
 
         private static ServerResponse ChangeFighterStatus(ServerState state, Account account, SoldierDTO soldier, ServerRequest request)

@@ -34,12 +34,7 @@ namespace GameServer
         /// <summary>Runs the handler for the account whose token the request carries; an unknown token is refused.</summary>
         public static ServerResponse Authorized(GameServerHost host, ServerRequest request, Func<ClientConfig, Account, ServerRequest, ServerResponse> handler)
         {
-            if (!host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
-            {
-                return new ServerResponse(401, ServerJson.Serialize("Unknown auth token."));
-            }
-
-            return handler(host.State.Configuration.Config, account, request);
+            return host.State.Authorized(request, account => handler(host.State.Configuration.Config, account, request));
         }
 
         /// <summary>Takes the price from the account's money, or answers why it can't.</summary>

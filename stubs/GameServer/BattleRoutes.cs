@@ -66,12 +66,7 @@ namespace GameServer
 
         internal static ServerResponse OnAccount(GameServerHost host, ServerRequest request, System.Func<Account, ServerRequest, ServerResponse> handler)
         {
-            if (!host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
-            {
-                return ServerErrors.Internal("The request carries no known token.");
-            }
-
-            return handler(account, request);
+            return host.State.Authorized(request, account => handler(account, request));
         }
 
         private static ServerResponse CollectDefenseReward(Account account, ServerRequest request)

@@ -33,28 +33,19 @@ namespace GameServer
 
         public static void Register(GameServerHost host)
         {
-            host.Routes.Add("POST", "/api/battles/campaign/initiate", r => OnAccount(host, r, InitiateCampaign));
-            host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
-            host.Routes.Add("PATCH", "/api/battles/farm/synchronize", r => OnAccount(host, r, SynchronizeFarm));
-            host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
-            host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
-            host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => OnAccount(host, r, InitiateVipCampaign));
-            host.Routes.Add("GET", "/api/leaderboards/ladder/{ladderId}", r => OnAccount(host, r, GetLadderLeaderboard));
-            host.Routes.Add("PUT", "/api/battles/vipcampaign/{vipCampaignId}/collect/{stageId}", r => OnAccount(host, r, CollectVipStageReward));
-            host.Routes.Add("GET", "/api/battles/raid/opponents", r => OnAccount(host, r, GetRaidOpponents));
-            host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => OnAccount(host, r, RerollRaidOpponent));
-            host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => OnAccount(host, r, InitiateRaid));
+            host.Routes.Add("POST", "/api/battles/campaign/initiate", r => ArmyRoutes.OnAccount(host, r, InitiateCampaign));
+            host.Routes.Add("POST", "/api/battles/farm/initiate/{missionId}", r => ArmyRoutes.OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Farm, Find(Config.Farm, q))));
+            host.Routes.Add("PATCH", "/api/battles/farm/synchronize", r => ArmyRoutes.OnAccount(host, r, SynchronizeFarm));
+            host.Routes.Add("POST", "/api/battles/boss/initiate/{missionId}", r => ArmyRoutes.OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Bosses, Find(Config.Bosses.Select(b => b.Mission), q))));
+            host.Routes.Add("POST", "/api/battles/ladder/initiate/{missionId}", r => ArmyRoutes.OnAccount(host, r, (s, a, q) => Initiate(s, a, BattleType.Ladder, Config.Ladders.FirstOrDefault(l => l.LadderId == q.RouteValues["missionId"])?.Mission)));
+            host.Routes.Add("POST", "/api/battles/vipcampaign/initiate/{missionId}", r => ArmyRoutes.OnAccount(host, r, InitiateVipCampaign));
+            host.Routes.Add("GET", "/api/leaderboards/ladder/{ladderId}", r => ArmyRoutes.OnAccount(host, r, GetLadderLeaderboard));
+            host.Routes.Add("PUT", "/api/battles/vipcampaign/{vipCampaignId}/collect/{stageId}", r => ArmyRoutes.OnAccount(host, r, CollectVipStageReward));
+            host.Routes.Add("GET", "/api/battles/raid/opponents", r => ArmyRoutes.OnAccount(host, r, GetRaidOpponents));
+            host.Routes.Add("PUT", "/api/battles/raid/opponents/{opponentId}/reroll", r => ArmyRoutes.OnAccount(host, r, RerollRaidOpponent));
+            host.Routes.Add("POST", "/api/battles/raid/initiate/{opponentId}/{location}", r => ArmyRoutes.OnAccount(host, r, InitiateRaid));
         }
 
-        private static ServerResponse OnAccount(GameServerHost host, ServerRequest request, Func<ServerState, Account, ServerRequest, ServerResponse> handler)
-        {
-            if (!host.State.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
-            {
-                return ServerErrors.Internal("The request carries no known token.");
-            }
-
-            return handler(host.State, account, request);
-        }
 
         private static MissionSummaryDTO Find(IEnumerable<MissionSummaryDTO> missions, ServerRequest request)
         {

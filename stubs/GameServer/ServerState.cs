@@ -1,6 +1,7 @@
 // Stand-in for the game server: the in-memory state, one account per registered device.
 using System;
 using System.Collections.Generic;
+using Dranera.PocketTroopers.Communication;
 
 namespace GameServer
 {
@@ -34,6 +35,17 @@ namespace GameServer
         public bool TryGetAccountByToken(string authToken, out Account account)
         {
             return accountsByToken.TryGetValue(authToken ?? string.Empty, out account);
+        }
+
+        /// <summary>
+        /// Runs the handler for the account whose token the request carries; a token the server does not know is
+        /// answered 401 Unauthorized, on which the client logs in again.
+        /// </summary>
+        public ServerResponse Authorized(ServerRequest request, Func<Account, ServerResponse> handler)
+        {
+            return TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account)
+                ? handler(account)
+                : new ServerResponse(401, ServerJson.Serialize("Unknown auth token."));
         }
 
         public void AddAccount(Account account)

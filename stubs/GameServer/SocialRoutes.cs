@@ -39,12 +39,7 @@ namespace GameServer
 
         private static ServerResponse Authorized(ServerState state, ServerRequest request, Func<Account, ServerResponse> handler)
         {
-            if (!state.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
-            {
-                return ServerErrors.Api(ApiErrorCode.LoginOperationPlayerNotFound, "No player has this token.");
-            }
-
-            return handler(account);
+            return state.Authorized(request, handler);
         }
 
         /// <summary>Removes the notifications and credits the rewards they carry (a ladder result's).</summary>

@@ -18,19 +18,17 @@ namespace GameServer
 
         private static ServerResponse UpdateProgress(ServerState state, ServerRequest request)
         {
-            if (!state.TryGetAccountByToken(request.Header(RequestHeaders.Authentication), out var account))
+            return state.Authorized(request, account =>
             {
-                return ServerErrors.Internal("The request carries no known token.");
-            }
+                var progress = account.Player.TutorialProgress ?? (account.Player.TutorialProgress = new List<string>());
+                var partName = Uri.UnescapeDataString(request.RouteValues["partName"]);
+                if (!progress.Contains(partName))
+                {
+                    progress.Add(partName);
+                }
 
-            var progress = account.Player.TutorialProgress ?? (account.Player.TutorialProgress = new List<string>());
-            var partName = Uri.UnescapeDataString(request.RouteValues["partName"]);
-            if (!progress.Contains(partName))
-            {
-                progress.Add(partName);
-            }
-
-            return ServerResponse.Ok<object>(null);
+                return ServerResponse.Ok<object>(null);
+            });
         }
     }
 }
