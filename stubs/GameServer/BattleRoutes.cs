@@ -18,13 +18,15 @@ namespace GameServer
     {
         private static readonly ConditionalWeakTable<Account, List<BattleReport>> reports = new ConditionalWeakTable<Account, List<BattleReport>>();
 
+        private static readonly ConditionalWeakTable<BattleReport, SimulationInfo> battles = new ConditionalWeakTable<BattleReport, SimulationInfo>();
+
         public static void Register(GameServerHost host)
         {
             host.Routes.Add("GET", "/api/notifications/battleReports", r => OnAccount(host, r, (a, q) => ServerResponse.Ok(Reports(a).ToArray())));
             host.Routes.Add("PATCH", "/api/battles/defensereward/collect/{battleId}", r => OnAccount(host, r, CollectDefenseReward));
             host.Routes.Add("GET", "/api/players/opponent/{opponentId}", r => OnAccount(host, r, (a, q) => GetOpponent(host.State, q)));
             host.Routes.Add("POST", "/api/battles/leave", r => OnAccount(host, r, Leave));
-            host.Routes.Add("GET", "/api/battles/replay/{battleId}", r => OnAccount(host, r, (a, q) => Replay(host.State, a, q)));
+            host.Routes.Add("GET", "/api/battles/replay/{battleId}", r => OnAccount(host, r, Replay));
             host.Routes.Add("POST", "/api/battles/revenge/initiate/{battleId}", r => OnAccount(host, r, (a, q) => InitiateRevenge(host.State, a, q)));
             host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/heal", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Healing, Heal)));
             host.Routes.Add("PUT", "/api/battles/soldier/{soldierId}/resurrect", r => OnAccount(host, r, (a, q) => Prepare(a, q, s => s.Resurrection, Reanimate)));
@@ -47,13 +49,14 @@ namespace GameServer
 
         /// <summary>
         /// The configuration names no battle consumables: the stand-in gives the player's squad one aid kit, one
-        /// reanimation and one air strike a battle, each refilled for <see cref="RefillGold"/> gold.
+        /// reanimation and one air strike a battle, each refilled for <see cref="RefillGold"/> gold, and one friend's help.
         /// </summary>
         public static void GiveConsumables(SquadInfo squad)
         {
             squad.Healing = Consumable();
             squad.Resurrection = Consumable();
             squad.AirStrike = Consumable();
+            squad.FriendHelp = Consumable();
         }
 
         /// <summary>The gold a refill of one consumable costs.</summary>
@@ -82,7 +85,7 @@ namespace GameServer
             return ServerResponse.Ok(new PlayerResourcesDTO { Balance = account.Player.Money, SkillPoints = account.Player.SkillPoints });
         }
 
-        /// <summary>Another account's army as a raid opponent; a shielded one answers RaidOpponentHasShield.</summary>
+        /// <summary>Another account's army as a raid opponent.</summary>
         private static ServerResponse GetOpponent(ServerState state, ServerRequest request)
         {
             var opponent = state.Accounts.FirstOrDefault(a => a.Player.Id == request.RouteValues["opponentId"]);
@@ -91,14 +94,7 @@ namespace GameServer
                 return ServerErrors.Internal("No player " + request.RouteValues["opponentId"] + ".");
             }
 
-            return ServerResponse.Ok(new RaidOpponentDTO
-            {
-                Id = opponent.Player.Id,
-                Name = opponent.Player.Name,
-                GameRating = opponent.Player.GameRating,
-                PossibleReward = new PlayerReward(),
-                Soldiers = opponent.Player.Army.Soldiers.Where(s => s.IsFighter).ToList(),
-            });
+            return ServerResponse.Ok(MissionRoutes.RaidOpponent(state, opponent));
         }
 
         private delegate bool Preparation(SquadInfo squad, BattleConsumableAction consumable, int soldierId);
@@ -192,7 +188,8 @@ namespace GameServer
         /// <summary>
         /// Fights the wave being prepared. The plainest log: in turn, the first living soldier of each camp fires its rifle
         /// at the other camp's first living soldier, for the shooter's attack in damage, until one camp has fallen.
-        /// The attacker's wounded soldiers keep their wounds; the reward (a VIP subscription too) is paid when the last wave is won.
+        /// The attacker's wounded soldiers keep their wounds; the reward (its rating and a VIP subscription too) is paid,
+        /// the mission's progress moved on and the win counted for the boss when the last wave is won.
         /// </summary>
         private static ServerResponse Continue(ServerState state, Account account, ServerRequest request)
         {
@@ -210,7 +207,14 @@ namespace GameServer
             var reward = won && lastWave ? battle.CurrentReward ?? new PlayerReward() : new PlayerReward();
             account.Player.Money += reward.Money ?? Money.Zero;
             account.Player.SkillPoints += reward.SkillPoints;
+            account.Player.GameRating += reward.GameRating;
             account.Player.BattlesWon += won && lastWave ? 1 : 0;
+            account.Player.BossProgress.AttacksWonCounter += won && lastWave ? 1 : 0;
+            if (won && lastWave)
+            {
+                Advance(state, account.Player, battle);
+            }
+
             if (!string.IsNullOrEmpty(reward.VipSubscriptionId))
             {
                 // A VIP reward runs for its configured time, after any time left of a running subscription.
@@ -251,6 +255,30 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A won campaign mission moves the campaign to the next mission of its list, completed after the last;
+        /// a won VIP mission is completed, and its stage with its last mission.
+        /// </summary>
+        private static void Advance(ServerState state, PlayerDTO player, BattlePreparingStateDTO battle)
+        {
+            var campaign = player.CampaignProgress;
+            var missions = state.Configuration.Config.CampaignsConfig?.FirstOrDefault(c => c.Id == campaign.Name)?.Missions ?? new List<string>();
+            var next = missions.IndexOf(battle.MissionId) + 1;
+            if (battle.BattleType == BattleType.Campaign)
+            {
+                campaign.IsCompleted = next == missions.Count;
+                campaign.MissionId = campaign.IsCompleted ? campaign.MissionId : missions[next];
+            }
+
+            var stage = (player.VipCampaignProgress?.VipCampaigns ?? new List<VipCampaignDTO>()).SelectMany(c => c.Stages)
+                .FirstOrDefault(s => s.Missions.Any(m => m.Id == battle.MissionId));
+            if (battle.BattleType == BattleType.VipCampaign && stage != null)
+            {
+                stage.Missions.First(m => m.Id == battle.MissionId).IsCompleted = true;
+                stage.CompletedAt = stage.Missions.All(m => m.IsCompleted) ? System.DateTime.UtcNow : stage.CompletedAt;
+            }
+        }
+
+        /// <summary>
         /// The plainest log: an air strike first kills its target; then in turn the first living soldier of each camp,
         /// the attacker first, fires its rifle at the other camp's first living soldier, for the shooter's attack in damage,
         /// until one camp has fallen. The squads are left as the fight leaves them.
@@ -287,18 +315,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A reported battle played again: the attacker's squad against the account's squad as they are now,
-        /// the account being the defender.
+        /// An attack on the account's base by the attacker's squad, fought now against the account's squad; its info
+        /// and log are kept with its report for replays.
         /// </summary>
-        private static ServerResponse Replay(ServerState state, Account account, ServerRequest request)
+        public static BattleReport Attack(ServerState state, Account attacker, Account account)
         {
-            var report = Reports(account).FirstOrDefault(r => r.BattleId == request.RouteValues["battleId"]);
-            var attacker = report == null ? null : state.Accounts.FirstOrDefault(a => a.Player.Id == report.OpponentId);
-            if (attacker == null)
-            {
-                return ServerErrors.Internal("No battle " + request.RouteValues["battleId"] + ".");
-            }
-
             var config = state.Configuration.Config;
             var info = new BattleInfo
             {
@@ -306,11 +327,27 @@ namespace GameServer
                 DefenderSquad = MissionRoutes.Squad(config, Camp.Enemy, account.Player.Name, Fighters(account)),
             };
             var log = Fight(info);
+            var won = info.DefenderSquad.Soldiers.Any(s => !s.IsDead);
+            var report = new BattleReport { BattleId = System.Guid.NewGuid().ToString("N"), OpponentId = attacker.Player.Id, OpponentName = attacker.Player.Name, Result = won ? BattleResult.Win : BattleResult.Lose, BattleDate = System.DateTime.UtcNow };
+            Reports(account).Add(report);
+            battles.Add(report, new SimulationInfo { BattleInfo = info, ActionsLog = log });
+            return report;
+        }
+
+        /// <summary>A reported battle played again, as it was fought, the account being the defender.</summary>
+        private static ServerResponse Replay(Account account, ServerRequest request)
+        {
+            var report = Reports(account).FirstOrDefault(r => r.BattleId == request.RouteValues["battleId"]);
+            if (report == null || !battles.TryGetValue(report, out var battle))
+            {
+                return ServerErrors.Internal("No battle " + request.RouteValues["battleId"] + ".");
+            }
+
             return ServerResponse.Ok(new PlayerBattleDTO
             {
                 Id = report.BattleId,
                 Camp = Camp.Enemy,
-                SimulationInfo = new SimulationInfo { BattleInfo = info, ActionsLog = log },
+                SimulationInfo = battle,
                 LocationBack = new BattleLocationBack(BattleLocationName.NewYork),
                 Player = account.Player,
                 Result = report.Result,

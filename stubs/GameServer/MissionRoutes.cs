@@ -339,7 +339,7 @@ namespace GameServer
         /// <summary>How many opponents the battle map shows at once.</summary>
         public const int RaidOpponentsCount = 3;
 
-        private static RaidOpponentDTO RaidOpponent(ServerState state, Account opponent)
+        internal static RaidOpponentDTO RaidOpponent(ServerState state, Account opponent)
         {
             return new RaidOpponentDTO
             {

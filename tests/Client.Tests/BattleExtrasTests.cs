@@ -40,6 +40,7 @@ public class BattleExtrasTests
                 Assert.True(session.RunUntil(() => connected));
 
                 var battle = StartCampaignBattle(session);
+                Assert.True(battle.PlayerSquad.FriendHelpConsumableAction.MaxCount > 0); // BattleSetupView shows its button by it
                 var helpManager = battle.BattleSquadPreparation.FriendsBattleHelpManager;
                 FriendsSoldiersHelpReceivedEventArgs offers = null;
                 FriendReinforcementArrivedEventArgs arrived = null;

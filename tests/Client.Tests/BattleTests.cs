@@ -90,6 +90,7 @@ public class BattleTests
             Assert.True(session.RunUntil(() => opponent != null));
             Assert.Equal("Raiders", opponent.RaidOpponentData.Name);
             Assert.Single(opponent.RaidOpponentData.Soldiers);
+            Assert.Equal(session.Server.State.Configuration.Config.RanksConfig[0].MoneyRewardBase, opponent.RaidOpponentData.PossibleReward.Money);
         }
     }
 
@@ -237,22 +238,23 @@ public class BattleTests
     }
 
     [Fact]
-    public void AReportedBattleIsReplayed()
+    public void AReportedBattleIsReplayedAsItWasFought()
     {
-        using (var session = new GameSession(account => AddFighter(account)))
+        using (var session = new GameSession(account => AddFighter(account).Attack = 10000))
         {
-            var attacker = AddAttacker(session, session.Account);
-            AddReport(session.Account, attacker.Player.Id);
+            var report = BattleRoutes.Attack(session.Server.State, AddAttacker(session, session.Account), session.Account);
+            session.Account.Player.Army.Soldiers.Single().Attack = 1; // the squad is no longer the one that won
             var history = session.Game.BattleHistory;
             var loaded = false;
             history.BattleReplayLoadedSuccessfully += () => loaded = true;
 
-            history.ReplayBattle("battle1");
+            history.ReplayBattle(report.BattleId);
 
             Assert.True(session.RunUntil(() => loaded && (session.Game.CurrentLocation as BattleLocation)?.Battle != null));
             var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
             Assert.Equal(Camp.Enemy, battle.PlayerSquad.Camp);
-            Assert.NotEmpty(battle.CurrentSimulationInfo.ActionsLog);
+            Assert.Equal(BattleResult.Win, report.Result);
+            Assert.Equal(Camp.Enemy, battle.CurrentSimulationInfo.ActionsLog.Last().Actor.Camp);
         }
     }
 }

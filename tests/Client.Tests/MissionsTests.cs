@@ -35,6 +35,23 @@ public class MissionsTests
     }
 
     [Fact]
+    public void WinningTheCampaignMissionShowsTheNextAddsItsRatingAndCountsForTheBoss()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true).Attack = 10000))
+        {
+            var campaign = session.Player.Campaign;
+            var rating = session.Player.GameRating;
+
+            campaign.InitiateBattle();
+            FightWave(session);
+
+            Assert.True(session.RunUntil(() => campaign.CurrentMissionIndex == 1));
+            Assert.Equal(rating + MissionRoutes.Config.Campaign[0].Reward.GameRating, session.Player.GameRating);
+            Assert.Equal(1, session.Player.Bosses.WinsCountAfterBoss);
+        }
+    }
+
+    [Fact]
     public void StartingAFarmMissionLoadsItsBattle()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))
@@ -197,12 +214,18 @@ public class MissionsTests
     {
         using (var session = new GameSession(account =>
         {
+            GameSession.AddSoldier(account, isFighter: true).Attack = 10000;
             account.Player.CampaignProgress.MissionId = "CampaignMission_Campaign1A_Mission11_21";
             MissionRoutes.OpenVipCampaigns(account.Player.VipCampaignProgress);
-            account.Player.VipCampaignProgress.VipCampaigns[0].Stages[0].Missions.ForEach(m => m.IsCompleted = true);
+            account.Player.VipCampaignProgress.VipCampaigns[0].Stages[0].Missions[0].IsCompleted = true;
         }))
         {
-            var stage = session.Player.VipCampaignChain.Campaigns.Single().Stages[0];
+            var chain = session.Player.VipCampaignChain;
+            chain.SelectMission(chain.CurrentStage.Missions.Last().Id);
+            chain.InitiateBattle();
+            FightWave(session);
+            Assert.True(session.RunUntil(() => chain.Campaigns.Single().Stages[0].CompletedAt.HasValue));
+            var stage = chain.Campaigns.Single().Stages[0];
             var cash = session.Player.Resources.Money.Virtual;
 
             stage.CollectReward();
@@ -271,6 +294,17 @@ public class MissionsTests
         var opponent = NewAccount.Create(new RegisterRequestDTO { DeviceId = System.Guid.NewGuid().ToString("N"), ArmyName = name }, session.Server.State.Configuration.Config);
         GameSession.AddSoldier(opponent, isFighter: true);
         session.Server.State.AddAccount(opponent);
+    }
+
+    /// <summary>Fights the started battle's wave as the battle location's preparation hands it on.</summary>
+    private static void FightWave(GameSession session)
+    {
+        Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.BattleSquadPreparation != null));
+        var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
+        var simulated = false;
+        battle.SimulationInfoReceived += () => simulated = true;
+        battle.ContinueBattle();
+        Assert.True(session.RunUntil(() => simulated));
     }
 
     /// <summary>The client has the server's battle, and its first wave is ready in the battle's location.</summary>
