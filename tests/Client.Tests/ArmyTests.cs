@@ -195,13 +195,18 @@ public class ArmyTests
             trainee.Status = SoldierStatus.Training;
             trainee.Training.ParametersDistribution = Distribution(attack: 1);
             trainee.Training.Timer.Start(TimeSpan.FromSeconds(2));
+            GameSession.AddSoldier(account);
         }))
         {
-            var soldier = session.Player.Army.Soldiers.Single();
+            var soldier = session.Player.Army.Soldiers[0];
             var attackBefore = soldier.Attack;
             Assert.Equal(SoldierState.Training, soldier.State);
+            var synchronizations = 0;
+            session.Server.Logged += line => synchronizations += line.Contains("training/synchronize") ? 1 : 0;
 
             Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy, 10f));
+            session.RunUntil(() => false, 2f);
+            Assert.Equal(1, synchronizations);
             Assert.Equal(attackBefore + 1, soldier.Attack);
             Assert.Equal(SoldierStatus.Normal, session.Account.Player.Army.Soldiers[0].Status);
         }

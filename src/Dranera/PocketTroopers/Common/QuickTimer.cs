@@ -53,6 +53,15 @@ namespace Dranera.PocketTroopers.Common
         }
 
         /// <summary>
+        /// Tells JSON to write the remaining time of a started timer only, so that a timer never started is read
+        /// back not started.
+        /// </summary>
+        public bool ShouldSerializeRemainingTime()
+        {
+            return this.IsStarted;
+        }
+
+        /// <summary>
         /// Starts a countdown of the given time.
         /// </summary>
         public void Start(TimeSpan remainingTime)
