@@ -68,7 +68,8 @@ public class SkillsTests
             var skills = Facade(session, out var soldier);
             var arsenal = session.Account.Player.Arsenal;
 
-            skills.TryMoveSkill(1, Constants.ArsenalSlotsStartIndex);
+            // The skills grid shows the skill in the slot it was dropped on only for Moved.
+            Assert.Equal(SkillMoveResult.Moved, skills.TryMoveSkill(1, Constants.ArsenalSlotsStartIndex));
             skills.Dispose();
 
             Assert.True(session.RunUntil(() => arsenal.OccupiedSlots.Count == 1));

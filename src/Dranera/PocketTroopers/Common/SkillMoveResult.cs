@@ -6,7 +6,11 @@ namespace Dranera.PocketTroopers.Common
     public enum SkillMoveResult
     {
         Moved,
-        Swap,
-        Rejected
+        Rejected,
+
+        /// <summary>
+        /// The successful move under its other name.
+        /// </summary>
+        Swap = Moved
     }
 }
