@@ -102,6 +102,9 @@ public sealed class UICellProgressBar : MonoBehaviour
 
     private void EnsureCells(int count)
     {
+        // Cells taken off the bar (the training points view moves them away as weights) or destroyed are no longer
+        // its cells.
+        this.cells.RemoveAll(cell => cell == null || cell.transform.parent != this.transform);
         if (this.cellPrefab == null)
         {
             return;

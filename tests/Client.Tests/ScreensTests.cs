@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Popups of the soldier's card shown through the base scene's PopupManager and filled from the model (JOBS.md 2.6, 4.1, 5.2).
+/// Popups of the soldier's card shown through the base scene's PopupManager and filled from the model (JOBS.md 2.6, 4.1, 4.2, 5.2).
 /// </summary>
 [Collection("Game")]
 public class ScreensTests
@@ -63,9 +63,34 @@ public class ScreensTests
         {
             var training = GiveObjects(session.OpenPopupManager<PopupTraining>());
             var soldier = session.Player.Army.Soldiers.First();
+            // The points view as the popup's prefab has it: attack's and defense's views, and the points-left bar's cells.
+            var plus = new[] { BaseParameter.Attack, BaseParameter.Defense }.Select(p => GameSession.Field<UIEventButton>(GameSession.Make<UISoldierParameterTrainView>(1, v => GameSession.SetField(v, "parameter", p)), "increaseButton")).ToArray();
+            var points = GameSession.Make<TrainingParametersDistributionView>(0, v =>
+            {
+                GameSession.SetField(v, "parameterTrainViews", plus.Select(b => b.GetComponentInParent<UISoldierParameterTrainView>()).ToArray());
+                var bar = GameSession.Field<UICellProgress>(v, "trainingPointsLeftProgress").gameObject.AddComponent<UICellProgressBar>();
+                GameSession.SetField(bar, "cellPrefab", new GameObject("Cell").AddComponent<UISprite>());
+            });
+            GameSession.SetField(training, "trainingParametersDistributionView", points);
+            var start = GameSession.Field<UIEventButton>(points, "startTrainingButton");
 
             PopupManager.ShowTrainingPopup(soldier);
             EngineLoop.RunFrame();
+
+            // The first training's 3 points: defense +1, reset, then attack +1 +1 spends them all; so does attack
+            // +1 +1 when the popup opens again.
+            foreach (var button in new[] { plus[1], GameSession.Field<UIEventButton>(points, "resetTrainingOptionsButton"), plus[0], plus[0] })
+            {
+                GameSession.Click(button);
+            }
+
+            Assert.True(start.isEnabled);
+            training.Hide();
+            PopupManager.ShowTrainingPopup(soldier);
+            EngineLoop.RunFrame();
+            GameSession.Click(plus[0]);
+            GameSession.Click(plus[0]);
+            Assert.True(start.isEnabled);
 
             Assert.True(training.IsActive);
             var info = (NextSoldierTrainingInfoView)typeof(PopupTraining).GetField("nextTrainingInfoView", Fields).GetValue(training);
