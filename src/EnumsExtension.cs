@@ -382,8 +382,9 @@ public static class EnumsExtension
     }
 
     /// <summary>
-    /// These mappings, together with ToBattleLocationName from Scene, pair values one-to-one by
-    /// name. A new location needs a case in each of them, or it will throw at runtime.
+    /// These mappings, together with ToBattleLocationName from Scene, pair values by name, but
+    /// CampaignTrainingArea maps to the MultiwaveDesert scene, which maps back to MultiwaveDesert.
+    /// A new location needs a case in each of them, or it will throw at runtime.
     /// </summary>
     public static Scene ToScene(this BattleLocationName battleLocationName)
     {

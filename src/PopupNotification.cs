@@ -29,7 +29,7 @@ public sealed class PopupNotification : Popup
     private Action onClose;
 
     /// <summary>
-    /// When false, the accept button does nothing and the pop-up must be closed another way.
+    /// When false, the pop-up stays open and the accept button runs the callback at each press.
     /// </summary>
     private bool closeAfterProcessing;
 
