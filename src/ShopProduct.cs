@@ -71,11 +71,12 @@ public abstract class ShopProduct : IProductAcquiring
     }
 
     /// <summary>
-    /// Tells whether the product can be acquired now; not while it is being acquired.
+    /// Tells whether the product can be acquired now; not while it is being acquired, nor when the
+    /// player's resources can't cover its price.
     /// </summary>
     public virtual bool CanAcquire()
     {
-        return this.acquiringFlow == null;
+        return this.acquiringFlow == null && this.Resources.CanCoverPrice(this.Price);
     }
 
     /// <summary>

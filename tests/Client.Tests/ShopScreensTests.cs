@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using Start;
 using UnityEngine;
@@ -155,6 +156,25 @@ public class ShopScreensTests
             Assert.True(details.IsActive);
             Assert.Equal(product.Description, Field<UILabel>(details, "summaryLabel").text);
             Assert.Equal(product, Field<ShopProductView>(details, "shopProductView").Product);
+        }
+    }
+
+    [Fact]
+    public void AnUpgradeCardTheCashCannotCoverOffersTheMissingCash()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(0, 100)))
+        {
+            var offer = WithObjects(session.OpenPopupManager<PopupBuyResource>());
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Upgrade).OfType<RoomImprovementProduct>()
+                .Single(p => p.ImprovementName == RoomImprovementName.TrainingSpace);
+            var card = WithObjects(SceneObjects.Create<RoomImprovementProductView>(2));
+            card.Initialize(product);
+            EngineLoop.RunFrame();
+
+            Click(card);
+
+            Assert.True(offer.IsActive);
+            Assert.Equal(((int)product.Price.Amount - 100).ToString(), Field<UILabel>(offer, "resourceAmountLabel").text);
         }
     }
 
