@@ -2,10 +2,10 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Base of the rows of the leaderboards: the place, the army's name and its rating; rows of
-/// particular leaderboards add their own parts.
+/// Row of the leaderboards: the place, the army's name and its rating; rows of particular
+/// leaderboards add their own parts.
 /// </summary>
-public abstract class LeaderboardItemView : UIAlternantBackItemView
+public class LeaderboardItemView : UIAlternantBackItemView
 {
     [SerializeField]
     [Tooltip("Label with the place in the leaderboard.")]

@@ -3,13 +3,30 @@ using Dranera.PocketTroopers;
 using UnityEngine;
 
 /// <summary>
-/// The friends' leaderboard: a row for each friend (and the player) in the order of the board,
+/// The leaderboards, each in its own table: the global, rank and local boards a row for each
+/// player in the order of the board; the friends' board a row for each friend (and the player),
 /// and a last row that invites to connect a social network or to invite friends.
 /// </summary>
 public sealed class LeaderboardsView : MonoBehaviour
 {
     [SerializeField]
-    [Tooltip("Table the rows are laid out in.")]
+    [Tooltip("Table of the global leaderboard.")]
+    private UITable globalTable;
+
+    [SerializeField]
+    [Tooltip("Table of the rank leaderboard.")]
+    private UITable rankTable;
+
+    [SerializeField]
+    [Tooltip("Table of the local leaderboard.")]
+    private UITable localTable;
+
+    [SerializeField]
+    [Tooltip("Row of a player of the global, rank and local leaderboards.")]
+    private LeaderboardItemView boardItemPrefab;
+
+    [SerializeField]
+    [Tooltip("Table of the friends' leaderboard.")]
     private UITable table;
 
     [SerializeField]
@@ -23,7 +40,7 @@ public sealed class LeaderboardsView : MonoBehaviour
     private readonly List<GameObject> rows = new List<GameObject>();
 
     /// <summary>
-    /// Shows the friends' leaderboard of the data.
+    /// Shows the leaderboards of the data.
     /// </summary>
     /// <param name="data">The leaderboards.</param>
     public void UpdateContent(LeaderboardsData data)
@@ -31,19 +48,17 @@ public sealed class LeaderboardsView : MonoBehaviour
         this.Clear();
 
         int position = 1;
-        if (data != null && data.FriendsLeaderboard != null)
+        if (data != null)
         {
-            foreach (PlayerStats playerStats in data.FriendsLeaderboard)
-            {
-                var row = this.AddRow(this.itemPrefab.gameObject).GetComponent<SocialUserLeaderboardItemView>();
-                row.Initialize(playerStats, position);
-                position++;
-            }
+            this.ShowBoard(this.globalTable, data.GlobalLeaderboard, this.boardItemPrefab);
+            this.ShowBoard(this.rankTable, data.RankLeaderboard, this.boardItemPrefab);
+            this.ShowBoard(this.localTable, data.LocalLeaderboard, this.boardItemPrefab);
+            position = this.ShowBoard(this.table, data.FriendsLeaderboard, this.itemPrefab);
         }
 
         if (this.socialNetworkItemPrefab != null)
         {
-            var invitation = this.AddRow(this.socialNetworkItemPrefab.gameObject).GetComponent<SocialNetworkLeaderboardItemView>();
+            var invitation = this.AddRow(this.table, this.socialNetworkItemPrefab.gameObject).GetComponent<SocialNetworkLeaderboardItemView>();
             invitation.IsEven = position % 2 == 0;
             invitation.Initialize(GameContext.Game.Player.SocialConnections);
         }
@@ -51,9 +66,28 @@ public sealed class LeaderboardsView : MonoBehaviour
         this.table.Reposition();
     }
 
-    private GameObject AddRow(GameObject prefab)
+    /// <summary>
+    /// Shows a row for each player of the board in the table; returns the place after the last row.
+    /// </summary>
+    private int ShowBoard(UITable boardTable, IEnumerable<PlayerStats> board, LeaderboardItemView prefab)
     {
-        GameObject row = NGUITools.AddChild(this.table.gameObject, prefab);
+        int position = 1;
+        if (board != null)
+        {
+            foreach (PlayerStats playerStats in board)
+            {
+                this.AddRow(boardTable, prefab.gameObject).GetComponent<LeaderboardItemView>().Initialize(playerStats, position);
+                position++;
+            }
+        }
+
+        boardTable.Reposition();
+        return position;
+    }
+
+    private GameObject AddRow(UITable rowTable, GameObject prefab)
+    {
+        GameObject row = NGUITools.AddChild(rowTable.gameObject, prefab);
         // Three-digit names keep the rows in order when the table sorts by name.
         row.name = string.Format("{0:000} {1}", this.rows.Count, prefab.name);
         this.rows.Add(row);

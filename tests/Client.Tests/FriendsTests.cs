@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Friends' progress on the campaign map (JOBS.md 23.6) and the friends' leaderboard (21.1), for a player who
+/// Friends' progress on the campaign map (JOBS.md 23.6) and the leaderboards (21.1), for a player who
 /// connects VK from the game's start and whose VK friends Ann (VK id 7) and Bob (8) play armies on the server.
 /// </summary>
 [Collection("Game")]
@@ -35,9 +35,17 @@ public class FriendsTests
     }
 
     [Fact]
-    public void TheFriendsLeaderboardListsTheVkFriendsAndThePlayerByRating()
+    public void TheLeaderboardsListTheVkFriendsAndThePlayerByRatingAndTheOtherBoardsTheirArmies()
     {
-        WithVkFriends(session => Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session)));
+        WithVkFriends(session =>
+        {
+            var view = ShowLeaderboards(session);
+
+            Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, Armies(view, "table"));
+            Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, Armies(view, "globalTable"));
+            Assert.Contains(GameSession.ArmyName, Armies(view, "rankTable"));
+            Assert.Contains(GameSession.ArmyName, Armies(view, "localTable"));
+        });
     }
 
     [Fact]
@@ -53,7 +61,7 @@ public class FriendsTests
             session.Player.SocialConnections.RefreshFriendsStats();
             Assert.True(session.RunUntil(() => refreshed));
 
-            Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session));
+            Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, Armies(ShowLeaderboards(session), "table"));
         });
     }
 
@@ -131,16 +139,22 @@ public class FriendsTests
         return backgrounds.Count(b => b.gameObject.activeSelf);
     }
 
-    /// <summary>The leaderboards popup's presenter shown as PopupLeaderboards.Show does; the armies of its friends' rows in order.</summary>
-    private static string[] ShowFriendsLeaderboard(GameSession session)
+    /// <summary>The leaderboards popup's presenter shown as PopupLeaderboards.Show does, once its friends' rows are in.</summary>
+    private static LeaderboardsView ShowLeaderboards(GameSession session)
     {
         var presenter = SceneObjects.Create<LeaderboardsPresenter>(2);
         var view = (LeaderboardsView)typeof(LeaderboardsPresenter).GetField("leaderboardsView", Fields).GetValue(presenter);
-        var table = (UITable)typeof(LeaderboardsView).GetField("table", Fields).GetValue(view);
 
         presenter.Show();
 
-        Assert.True(session.RunUntil(() => table.GetComponentsInChildren<SocialUserLeaderboardItemView>().Any()));
-        return table.GetComponentsInChildren<SocialUserLeaderboardItemView>().OrderBy(row => row.Position).Select(row => row.PlayerStats.PlayerName).ToArray();
+        Assert.True(session.RunUntil(() => Armies(view, "table").Any()));
+        return view;
+    }
+
+    /// <summary>The armies of the rows of one of the view's tables, in order.</summary>
+    private static string[] Armies(LeaderboardsView view, string table)
+    {
+        var rows = ((UITable)typeof(LeaderboardsView).GetField(table, Fields).GetValue(view)).GetComponentsInChildren<LeaderboardItemView>();
+        return rows.OrderBy(row => row.Position).Select(row => row.PlayerStats.PlayerName).ToArray();
     }
 }
