@@ -83,7 +83,7 @@ public sealed class BattleReportItemView : UIAlternantBackItemView
         this.rewardLabel.gameObject.SetActive(hasReward);
         if (hasReward)
         {
-            this.rewardLabel.text = battleReport.DefenseReward.Virtual.ToString(CultureInfo.InvariantCulture);
+            this.rewardLabel.text = battleReport.DefenseReward.Real.ToString(CultureInfo.InvariantCulture);
         }
 
         this.collectButton.gameObject.SetActive(hasReward && !battleReport.IsRewardCollected);

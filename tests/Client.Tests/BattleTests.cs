@@ -54,6 +54,12 @@ public class BattleTests
             var report = history.BattleReports.Single();
             Assert.Equal("Raiders", report.OpponentName);
             Assert.Equal(0, history.NewAttacksCount);
+
+            // The reports popup's presenter, as PopupBattleReports.Show sets it up: the row shows the 25 gold.
+            var presenter = Start.SceneObjects.Create<BattleReportsPresenter>(3);
+            presenter.SetupReports();
+            var rewards = GameSession.Field<UITable>(GameSession.Field<BattleReportsView>(presenter, "view"), "rewardsTable");
+            Assert.Equal("25", GameSession.Field<UILabel>(rewards.GetComponentInChildren<BattleReportItemView>(), "rewardLabel").text);
         }
     }
 
