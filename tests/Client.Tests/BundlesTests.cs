@@ -23,7 +23,8 @@ public class BundlesTests
         {
             server.Start();
             var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
-            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+            // The storage can't be reached at first: the no-connection popup shows and its button retries.
+            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/nowhere";
             EngineLoop.Reset();
 
             // The bootstrap scene's manager is set to download every bundle on its start.
@@ -32,6 +33,9 @@ public class BundlesTests
             EngineLoop.RunFrame();
             var manager = SceneObjects.Create<AssetBundlesManager>();
             typeof(AssetBundlesManager).GetField("loadAllAssetBundlesOnAwake", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, true);
+            Assert.True(EngineLoop.RunUntil(() => NotificationPopup.Instance.IsActive, TimeLimitSeconds));
+            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+            EngineLoop.ClickGUIButton(Loc.GetTranslation("ErrorMessages", "NoConnectionButton"));
 
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == Scene.Initialization.ToString(), TimeLimitSeconds),
                 "The scene is " + SceneManager.GetActiveScene().name);

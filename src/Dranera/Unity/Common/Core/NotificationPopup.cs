@@ -2,9 +2,12 @@ namespace Dranera.Unity.Common.Core
 {
     using System;
 
+    using UnityEngine;
+
     /// <summary>
-    /// Popup with a title, a message and one button, shown above every scene. Pressing the button
-    /// hides the popup and raises <see cref="Close"/>.
+    /// Popup with a title, a message and one button, shown above every scene; it is drawn with the
+    /// engine's immediate-mode GUI, which needs no scene. Pressing the button hides the popup and
+    /// raises <see cref="Close"/>.
     /// </summary>
     public sealed class NotificationPopup : PersistentGenericSingleton<NotificationPopup>
     {
@@ -66,6 +69,31 @@ namespace Dranera.Unity.Common.Core
             {
                 handler();
             }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Draws the shown popup in the middle of the screen: its title, its message and its button.
+        /// </summary>
+        private void OnGUI()
+        {
+            if (!IsActive)
+            {
+                return;
+            }
+
+            GUILayout.BeginArea(new Rect(Screen.width / 4f, Screen.height / 4f, Screen.width / 2f, Screen.height / 2f));
+            GUILayout.Box(Title);
+            GUILayout.Label(Message);
+            if (GUILayout.Button(ButtonText))
+            {
+                OnButtonClick();
+            }
+
+            GUILayout.EndArea();
         }
 
         #endregion
