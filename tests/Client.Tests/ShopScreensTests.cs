@@ -8,7 +8,7 @@ using Xunit;
 using static GameSession;
 
 /// <summary>
-/// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.1, 9.2, 10.2, 16.4), from the
+/// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 7.2, 8.3, 8.4, 9.1, 9.2, 9.4, 10.2, 16.4), from the
 /// program's start. The screens' prefab trees are not in the source: each test builds the part of them its job uses
 /// (the shop is opened with no section where the job does not look at its sections).
 /// </summary>
