@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Dranera.PocketTroopers.Common;
 using Dranera.Unity.Common.Core;
 using Start;
 using UnityEngine;
@@ -7,7 +8,7 @@ using Xunit;
 using static GameSession;
 
 /// <summary>
-/// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 8.3, 8.4, 9.1, 9.2, 10.2, 16.4), from the
+/// Screens of the shop, the workbench, VIP and the ladder result (JOBS.md 7.2, 8.3, 8.4, 9.1, 9.2, 9.4, 10.2, 16.4), from the
 /// program's start. The screens' prefab trees are not in the source: each test builds the part of them its job uses
 /// (the shop is opened with no section where the job does not look at its sections).
 /// </summary>
@@ -155,6 +156,25 @@ public class ShopScreensTests
             Assert.True(details.IsActive);
             Assert.Equal(product.Description, Field<UILabel>(details, "summaryLabel").text);
             Assert.Equal(product, Field<ShopProductView>(details, "shopProductView").Product);
+        }
+    }
+
+    [Fact]
+    public void AnUpgradeCardTheCashCannotCoverOffersTheMissingCash()
+    {
+        using (var session = new GameSession(account => account.Player.Money = new Money(0, 100)))
+        {
+            var offer = WithObjects(session.OpenPopupManager<PopupBuyResource>());
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Upgrade).OfType<RoomImprovementProduct>()
+                .Single(p => p.ImprovementName == RoomImprovementName.TrainingSpace);
+            var card = WithObjects(SceneObjects.Create<RoomImprovementProductView>(2));
+            card.Initialize(product);
+            EngineLoop.RunFrame();
+
+            Click(card);
+
+            Assert.True(offer.IsActive);
+            Assert.Equal(((int)product.Price.Amount - 100).ToString(), Field<UILabel>(offer, "resourceAmountLabel").text);
         }
     }
 
