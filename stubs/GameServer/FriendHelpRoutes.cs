@@ -1,14 +1,13 @@
 // Stand-in for the game server: the friends' soldiers offered as reinforcement in a battle.
 using System.Linq;
-using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Common.Simulation;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 
 namespace GameServer
 {
     /// <summary>
-    /// GET /api/battles/friends/soldiershelp?requiredConnections={codes} answers, when VK (code 1) is among the codes,
-    /// the first soldier of each account whose VK id is among the player's friends; PUT /api/battles/friends/soldierhelp/{friendId}/{soldierId}
+    /// GET /api/battles/friends/soldiershelp?requiredConnections={codes} answers the first soldier of each account
+    /// that is the player's friend on one of the networks of the codes (SocialConnectionName); PUT /api/battles/friends/soldierhelp/{friendId}/{soldierId}
     /// adds that soldier to the squad of the battle being prepared and answers him as the battle knows him.
     /// </summary>
     public static class FriendHelpRoutes
@@ -22,11 +21,18 @@ namespace GameServer
         private static FriendSoldierHelpDTO[] Offers(ServerState state, Account account, ServerRequest request)
         {
             var codes = (request.QueryValue("requiredConnections") ?? string.Empty).Split(',');
-            var friends = SocialAccount.Of(account).Friends;
-            return state.Accounts
-                .Where(a => codes.Contains(((int)SocialConnectionName.Vk).ToString()) && a.Player.SocialConnections?.Vk != null && friends.Contains(a.Player.SocialConnections.Vk.InternalId))
-                .Where(a => a.Player.Army.Soldiers.Count > 0)
-                .Select(a => new FriendSoldierHelpDTO { FriendId = a.Player.Id, FriendVkId = a.Player.SocialConnections.Vk.InternalId, FriendSoldier = a.Player.Army.Soldiers[0] })
+            var networks = SocialRoutes.Networks.Where((network, i) => codes.Contains((i + 1).ToString()));
+            return SocialRoutes.Friends(state, account, networks)
+                .Where(p => p.Army.Soldiers.Count > 0)
+                .Select(p => new FriendSoldierHelpDTO
+                {
+                    FriendId = p.Id,
+                    FriendVkId = p.SocialConnections.Vk?.InternalId,
+                    FriendFacebookId = p.SocialConnections.Facebook?.InternalId,
+                    FriendGameCenterId = p.SocialConnections.GameCenter?.InternalId,
+                    FriendGoogleId = p.SocialConnections.Google?.InternalId,
+                    FriendSoldier = p.Army.Soldiers[0],
+                })
                 .ToArray();
         }
 

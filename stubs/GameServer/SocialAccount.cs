@@ -16,8 +16,8 @@ namespace GameServer
         /// <summary>The invitations to connect a social network waiting in the account's inbox.</summary>
         public int SocialNotifications { get; set; }
 
-        /// <summary>The social ids of the account's friends, as its last connect sent them.</summary>
-        public List<string> Friends { get; } = new List<string>();
+        /// <summary>The social ids of the account's friends on each network (vk, facebook, gamecenter, google), as its last connect or login there sent them.</summary>
+        public Dictionary<string, IList<string>> Friends { get; } = new Dictionary<string, IList<string>>();
 
         /// <summary>The networks whose first-connect reward the account was given.</summary>
         public HashSet<string> RewardedNetworks { get; } = new HashSet<string>();

@@ -25,7 +25,7 @@ namespace GameServer
             host.Routes.Add("PUT", "/api/notifications/collectAll", r => Authorized(state, r, a => Collect(a, n => true)));
             host.Routes.Add("PUT", "/api/notifications/{id}/collect", r => Authorized(state, r, a => Collect(a, n => n.Id == r.RouteValues["id"])));
             host.Routes.Add("GET", "/api/leaderboards/get", r => Authorized(state, r, a => ServerResponse.Ok(Leaderboards(state, a))));
-            host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a).Select(Stats).ToArray())));
+            host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a, Networks).Select(Stats).ToArray())));
             host.Routes.Add("GET", "/api/social/friends/{id}", r => Authorized(state, r, a => FriendArmy(state, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/account/{network}/login", r => Login(state, r, r.RouteValues["network"]));
             host.Routes.Add("POST", "/api/account/{network}/connect", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], false)));
@@ -77,11 +77,14 @@ namespace GameServer
             };
         }
 
-        /// <summary>The accounts whose VK id is among the friends the player's last connect sent.</summary>
-        private static IEnumerable<PlayerDTO> Friends(ServerState state, Account account)
+        /// <summary>The networks of the connect and login paths, in the order of their SocialConnectionName codes (from 1).</summary>
+        public static readonly string[] Networks = { "vk", "facebook", "gamecenter", "google" };
+
+        /// <summary>The players whose id on one of the networks is among the friends the account's last connect or login there sent.</summary>
+        public static IEnumerable<PlayerDTO> Friends(ServerState state, Account account, IEnumerable<string> networks)
         {
             var friends = SocialAccount.Of(account).Friends;
-            return state.Accounts.Select(a => a.Player).Where(p => p.SocialConnections?.Vk != null && friends.Contains(p.SocialConnections.Vk.InternalId));
+            return state.Accounts.Select(a => a.Player).Where(p => friends.Any(f => networks.Contains(f.Key) && f.Value.Contains(Connection(p, f.Key)?.InternalId)));
         }
 
         /// <summary>The army of the player with this game id, as a friend sees it from the leaderboard.</summary>
@@ -115,7 +118,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Binds the VK id to the account and pays the configuration's ConnectReward the first time. An id
+        /// Binds the network's id to the account, keeps the friends the connect names there, and pays the configuration's ConnectReward the first time. An id
         /// bound to another account answers SocialDeviceAlreadyExistAndHasActiveSocialAccount, unless relinking,
         /// which takes it from that account.
         /// </summary>
@@ -150,8 +153,7 @@ namespace GameServer
             var player = account.Player;
             SetConnection(player, network, new SocialConnectionDTO { InternalId = connect.SocialId, Groups = Connection(player, network)?.Groups ?? new List<string>() });
             var social = SocialAccount.Of(account);
-            social.Friends.Clear();
-            social.Friends.AddRange(connect.Friends ?? new List<string>());
+            social.Friends[network] = connect.Friends ?? new List<string>();
             if (social.RewardedNetworks.Add(network) && state.Configuration.Config.SocialConfig != null)
             {
                 player.Money = player.Money + state.Configuration.Config.SocialConfig.ConnectReward;
@@ -178,8 +180,7 @@ namespace GameServer
 
             if (login.Friends != null)
             {
-                SocialAccount.Of(account).Friends.Clear();
-                SocialAccount.Of(account).Friends.AddRange(login.Friends);
+                SocialAccount.Of(account).Friends[network] = login.Friends;
             }
 
             return AccountRoutes.LoggedIn(state, account, login);

@@ -47,7 +47,7 @@ public class FriendsTests
         {
             // The server's friends are those of the last connect: Cid has since left the player's VK friends.
             AddArmy(session, "Cid", 9, 1, 0);
-            SocialAccount.Of(session.Account).Friends.Add("9");
+            SocialAccount.Of(session.Account).Friends["vk"].Add("9");
             var refreshed = false;
             session.Player.SocialConnections.FriendsStatsRefreshed += () => refreshed = true;
             session.Player.SocialConnections.RefreshFriendsStats();
@@ -55,6 +55,38 @@ public class FriendsTests
 
             Assert.Equal(new[] { "Ann", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session));
         });
+    }
+
+    [Fact]
+    public void AFacebookFriendJoinsTheVkFriendsOnTheFriendsLeaderboardWhenFacebookConnectsToo()
+    {
+        var dan = new Facebook.Unity.FB.StandInUser { Id = "20", FirstName = "Dan", LastName = "D", PictureUrl = string.Empty };
+        Facebook.Unity.FB.StandInFriends.Add(dan);
+        try
+        {
+            WithVkFriends(session =>
+            {
+                AddArmy(session, "Dan", 0, 20, 0).SocialConnections = new SocialConnectionsDTO { Facebook = new SocialConnectionDTO { InternalId = dan.Id } };
+                var facebook = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Facebook);
+                var refreshed = false;
+                session.Player.SocialConnections.FriendsStatsRefreshed += () => refreshed = true;
+                // Facebook's SDK logs in on a device only; the device's country (VK's) is the editor's.
+                Application.platform = RuntimePlatform.Android;
+
+                facebook.Connect();
+
+                Assert.True(session.RunUntil(() => facebook.IsConnected));
+                Application.platform = RuntimePlatform.WindowsEditor;
+                session.Player.SocialConnections.RefreshFriendsStats();
+                Assert.True(session.RunUntil(() => refreshed));
+                Assert.Equal(new[] { "Ann", "Dan", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session));
+            });
+        }
+        finally
+        {
+            Facebook.Unity.FB.StandInFriends.Remove(dan);
+            Facebook.Unity.FB.LogOut();
+        }
     }
 
     /// <summary>
@@ -92,13 +124,14 @@ public class FriendsTests
         }
     }
 
-    private static void AddArmy(GameSession session, string name, int vkId, int rating, int missionIndex)
+    private static PlayerDTO AddArmy(GameSession session, string name, int vkId, int rating, int missionIndex)
     {
         var army = NewAccount.Create(new RegisterRequestDTO { DeviceId = name, ArmyName = name }, session.Server.State.Configuration.Config);
         army.Player.GameRating = rating;
         army.Player.CampaignProgress.MissionId = session.Player.Campaign.GetMission(missionIndex).Id;
         army.Player.SocialConnections = new SocialConnectionsDTO { Vk = new SocialConnectionDTO { InternalId = vkId.ToString(CultureInfo.InvariantCulture) } };
         session.Server.State.AddAccount(army);
+        return army.Player;
     }
 
     /// <summary>
