@@ -164,11 +164,13 @@ namespace GameServer
             }));
         }
 
-        /// <summary>The server chooses the skill: one of the configured skills, at its first level's weight.</summary>
+        /// <summary>The server chooses the skill: one of the soldier's class's skills that his level allows, by their drop weights, at its first level's weight.</summary>
         private static string BuySkill(ServerState state, Account account, SkillSlotDTO slot)
         {
             var config = state.Configuration.Config;
-            var skills = config.SkillsConfig.Where(s => s.LevelsConfig != null && s.LevelsConfig.Count > 0).ToList();
+            var soldier = account.Player.Army.Soldiers.First(s => s.SkillSlots.Contains(slot));
+            var level = new SoldierConfigurationBase(config).GetLevel(soldier.Experience);
+            var skills = config.SoldierClassesConfig.First(c => c.SoldierClass == soldier.Class).AvailableSkills.Where(s => s.SoldierLevelRequired <= level).ToList();
             if (slot.Entity != null || skills.Count == 0)
             {
                 return "The slot is not empty.";
@@ -179,8 +181,9 @@ namespace GameServer
                 return "Not enough skill points for a new skill.";
             }
 
-            var skill = skills[Random.Next(skills.Count)];
-            slot.Entity = new SkillData { Name = skill.Skill, Value = skill.LevelsConfig.Min(l => l.ValueRequired) };
+            var roll = Random.Next(skills.Sum(s => s.DropWeight));
+            var skill = skills.First(s => (roll -= s.DropWeight) < 0).Skill;
+            slot.Entity = new SkillData { Name = skill, Value = config.SkillsConfig.First(s => s.Skill == skill).LevelsConfig.Min(l => l.ValueRequired) };
             return null;
         }
 

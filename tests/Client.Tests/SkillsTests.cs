@@ -20,7 +20,8 @@ public class SkillsTests
             Assert.True(skills.TrySendBySkillRequest(0));
 
             Assert.True(session.RunUntil(() => bought != null));
-            Assert.NotNull(soldier.SkillsCollection[0].Skill);
+            // The only skill a first-level commando's class gives.
+            Assert.Equal(SkillName.PrimaryAssaultRifle, soldier.SkillsCollection[0].Skill.Name);
             var price = session.Server.State.Configuration.Config.BasicPricesConfig.NewSkillPrice;
             Assert.Equal(100 - price, session.Player.Resources.SkillPoints);
             Assert.Equal(soldier.SkillsCollection[0].Skill.Name, session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity.Name);
