@@ -230,12 +230,20 @@ namespace GameServer
         }
 
 
-        /// <summary>A name is valid when, trimmed, it is not empty and no other army has it.</summary>
+        /// <summary>
+        /// A name is valid when, trimmed, it is not empty and no other army has it; a taken name answers a free one
+        /// made from it (the name and the first free number from 2), which the client offers instead.
+        /// </summary>
         private static Dranera.PocketTroopers.Common.ValidateNameResult ValidateName(ServerState state, Account account, string name)
         {
             var trimmed = (name ?? string.Empty).Trim();
-            var taken = state.Accounts.Any(a => a != account && string.Equals(a.Player.Name, trimmed, StringComparison.OrdinalIgnoreCase));
-            return new Dranera.PocketTroopers.Common.ValidateNameResult { IsValid = trimmed.Length > 0 && !taken, ResultName = trimmed };
+            var result = trimmed;
+            for (var number = 2; state.Accounts.Any(a => a != account && string.Equals(a.Player.Name, result, StringComparison.OrdinalIgnoreCase)); number++)
+            {
+                result = trimmed + " " + number;
+            }
+
+            return new Dranera.PocketTroopers.Common.ValidateNameResult { IsValid = trimmed.Length > 0 && result == trimmed, ResultName = result };
         }
 
         /// <summary>Renames the army for the configured price of its next renaming.</summary>

@@ -29,18 +29,22 @@ public class SettingsTests
     }
 
     [Fact]
-    public void ANameAnotherArmyHasIsNotValid()
+    public void ANameAnotherArmyHasIsNotValidAndAFreeNameOfferedInsteadIsTaken()
     {
         using (var session = new GameSession())
         {
             session.Server.State.AddAccount(NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Taken" }, session.Server.State.Configuration.Config));
+            var name = session.Player.Name;
             NameValidatedEventArgs validated = null;
-            session.Player.Name.Validated += e => validated = e;
+            name.Validated += e => validated = e;
 
-            session.Player.Name.Validate("taken");
+            name.Validate("taken");
 
             Assert.True(session.RunUntil(() => validated != null));
             Assert.False(validated.IsValid);
+            Assert.Equal("taken 2", validated.ResultName);
+            name.Change(validated.ResultName);
+            Assert.True(session.RunUntil(() => name.Value == "taken 2"));
         }
     }
 
