@@ -196,7 +196,7 @@ namespace GameServer
             }
 
             improvement.Level = level;
-            if (name == RoomImprovementName.Capacity)
+            if (name == RoomImprovementName.ArsenalLevel)
             {
                 var added = improvementConfig.GetParameter(level, RoomImprovementParameterName.Capacity) - improvementConfig.GetParameter(level - 1, RoomImprovementParameterName.Capacity);
                 account.Player.Arsenal.FreeSlotsCount += (int)added;

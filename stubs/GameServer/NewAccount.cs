@@ -40,7 +40,7 @@ namespace GameServer
                 Army = new ArmyDTO { Soldiers = new List<SoldierDTO>() },
                 Arsenal = new ArsenalDTO
                 {
-                    FreeSlotsCount = GetCapacity(config, RoomName.Warehouse, rooms),
+                    FreeSlotsCount = GetCapacity(config, RoomName.Headquarters, RoomImprovementName.ArsenalLevel, rooms),
                     OccupiedSlots = new List<SkillSlotDTO>(),
                     TemporarySkills = new List<TemporaryItemDTO<SkillData>>(),
                 },
@@ -90,14 +90,14 @@ namespace GameServer
             }).ToList();
         }
 
-        /// <summary>A room's capacity as the client reads it: its capacity improvement's first parameter at the improvement's level.</summary>
-        private static int GetCapacity(ClientConfig config, RoomName roomName, List<RoomDTO> rooms)
+        /// <summary>A room improvement's capacity as the client reads it: its first parameter at its level (the arsenal's slots: ArsenalLevel's).</summary>
+        private static int GetCapacity(ClientConfig config, RoomName roomName, RoomImprovementName improvementName, List<RoomDTO> rooms)
         {
             var room = rooms.FirstOrDefault(r => r.Name == roomName);
-            var level = room?.Improvements.FirstOrDefault(i => i.Name == RoomImprovementName.Capacity)?.Level;
+            var level = room?.Improvements.FirstOrDefault(i => i.Name == improvementName)?.Level;
             var improvementConfig = config.MilitaryBaseConfig?.Rooms?
                 .FirstOrDefault(r => r.Name == roomName)?.ImprovementsConfig?
-                .FirstOrDefault(i => i.Name == RoomImprovementName.Capacity);
+                .FirstOrDefault(i => i.Name == improvementName);
             var parameter = improvementConfig?.Parameters?.FirstOrDefault();
             return level.HasValue && parameter != null ? (int)parameter.GetValue(level.Value) : 0;
         }

@@ -109,18 +109,22 @@ public class BaseTests
         }
     }
     [Fact]
-    public void TheRadarWaitsForTheArsenalsSecondLevel()
+    public void TheArsenalsSecondLevelAddsItsConfiguredSlotsAndOpensTheRadar()
     {
         using (var session = new GameSession(account => account.Player.Money = new Money(0, 100000)))
         {
             RoomImprovementProduct Product(RoomImprovementName name) => session.Game.Shop.GetShopProducts(ShopProductType.Upgrade)
                 .OfType<RoomImprovementProduct>().Single(p => p.ImprovementName == name);
+            var arsenal = session.Player.Army.Arsenal;
             Assert.False(Product(RoomImprovementName.Radar).CanAcquire());
+            // ArsenalLevel's Capacity: 4 slots at level 1, 6 at level 2.
+            Assert.Equal(4, arsenal.UnlockedSlotsCount);
 
             Product(RoomImprovementName.ArsenalLevel).Acquire();
 
             Assert.True(session.RunUntil(() => Product(RoomImprovementName.ArsenalLevel).ImprovementLevel == 2));
             Assert.True(Product(RoomImprovementName.Radar).CanAcquire());
+            Assert.Equal(6, arsenal.UnlockedSlotsCount);
         }
     }
     [Fact]
