@@ -213,7 +213,7 @@ namespace GameServer
             var strongBoxConfig = config.MilitaryBaseConfig.Rooms.SelectMany(r => r.ImprovementsConfig).First(i => i.Name == RoomImprovementName.StrongBox);
             var now = DateTime.UtcNow;
             var days = (now - player.StrongBox.LastCollect).TotalDays;
-            var cash = Math.Min(days * strongBoxConfig.Parameters[1].GetValue(level), strongBoxConfig.Parameters[0].GetValue(level));
+            var cash = Math.Min(days * strongBoxConfig.GetParameter(level, RoomImprovementParameterName.DayIncome), strongBoxConfig.GetParameter(level, RoomImprovementParameterName.Capacity));
             player.Money = player.Money + new Money(0, (int)cash);
             player.StrongBox.LastCollect = now;
             return ServerResponse.Ok(new StrongBoxOperationDTO { StrongBox = player.StrongBox, Balance = player.Money, SkillPoints = player.SkillPoints });

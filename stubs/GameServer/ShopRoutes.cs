@@ -38,7 +38,7 @@ namespace GameServer
         {
             var level = player.MilitaryBase.Rooms.SelectMany(r => r.Improvements).First(i => i.Name == RoomImprovementName.StrongBox).Level;
             var strongBox = config.MilitaryBaseConfig.Rooms.SelectMany(r => r.ImprovementsConfig).First(i => i.Name == RoomImprovementName.StrongBox);
-            return (int)Math.Round(strongBox.Parameters[1].GetValue(level));
+            return (int)Math.Round(strongBox.GetParameter(level, RoomImprovementParameterName.DayIncome));
         }
 
         private static ServerResponse Resources(PlayerDTO player)
