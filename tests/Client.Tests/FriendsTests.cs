@@ -87,7 +87,7 @@ public class FriendsTests
                 Application.platform = RuntimePlatform.WindowsEditor;
                 session.Player.SocialConnections.RefreshFriendsStats();
                 Assert.True(session.RunUntil(() => refreshed));
-                Assert.Equal(new[] { "Ann", "Dan", GameSession.ArmyName, "Bob" }, ShowFriendsLeaderboard(session));
+                Assert.Equal(new[] { "Ann", "Dan", GameSession.ArmyName, "Bob" }, Armies(ShowLeaderboards(session), "table"));
             });
         }
         finally
