@@ -94,7 +94,7 @@ public sealed class SocialNetworkAuthorizationController
     /// </summary>
     public bool CanLogin
     {
-        get { return this.socialNetworkManager.IsLoggedIn && this.accessData != null; }
+        get { return this.socialNetworkManager.IsLoggedIn; }
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public sealed class SocialNetworkAuthorizationController
     private void Start(PendingAction action)
     {
         this.pendingAction = action;
-        if (this.CanLogin)
+        if (this.CanLogin && this.accessData != null)
         {
             this.ContinuePendingAction();
         }

@@ -42,6 +42,11 @@ public sealed class GameSession : IDisposable
         connections.ActiveConnectionName = "GameServerStandIn";
         EngineLoop.Reset();
 
+        // A new device: no sign-in SDK holds a session yet (an earlier test's would outlive its game in the SDKs' statics).
+        VKBindingAndroid.Logout();
+        GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+        Facebook.Unity.FB.LogOut();
+
         // The registration screen's path: the game is built, talks to the server, and registers
         // the device with an army name.
         StartScene(withStartScreen: false);
@@ -57,12 +62,7 @@ public sealed class GameSession : IDisposable
         Require(RunUntil(() => registered, StartTimeoutSeconds), "The device was not registered.");
         Account = Server.State.Accounts.Single();
         seed?.Invoke(Account);
-
-        // A new start on the same device: its objects are gone, its player prefs stay.
-        CloseApplication();
-        StartScene(withStartScreen: true);
-        Require(RunUntil(() => Game.CurrentLocation is MilitaryBaseLocation && SceneManager.GetActiveScene().name == Scene.MilitaryBase.ToString(), StartTimeoutSeconds),
-            "The game is at " + Game.CurrentLocation + " in scene " + SceneManager.GetActiveScene().name);
+        Restart();
     }
 
     public GameServerHost Server { get; }
@@ -92,6 +92,18 @@ public sealed class GameSession : IDisposable
         }
 
         return true;
+    }
+
+    /// <summary>
+    /// A new start on the same device: its objects are gone, its player prefs and its sign-in SDKs' sessions stay; the
+    /// login reaches the military base.
+    /// </summary>
+    public void Restart()
+    {
+        CloseApplication();
+        StartScene(withStartScreen: true);
+        Require(RunUntil(() => Game.CurrentLocation is MilitaryBaseLocation && SceneManager.GetActiveScene().name == Scene.MilitaryBase.ToString(), StartTimeoutSeconds),
+            "The game is at " + Game.CurrentLocation + " in scene " + SceneManager.GetActiveScene().name);
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using GameServer;
 using UnityEngine;
@@ -116,9 +116,7 @@ public class SocialTests
     {
         using (var session = new GameSession())
         {
-            var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
-            other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString() };
-            session.Server.State.AddAccount(other);
+            var other = AddVkArmy(session);
             var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
             var money = session.Player.Resources.Money;
             var connected = false;
@@ -136,28 +134,35 @@ public class SocialTests
     [Fact]
     public void AVkAccountOfAnotherArmyIsRelinkedToThisArmyWhenThePlayerChoosesRelink()
     {
-        // The device starts with no VK session: an earlier test's would outlive its game in the SDK's statics.
-        VKBindingAndroid.Logout();
         using (var session = new GameSession())
         {
-            var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
-            other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString() };
-            session.Server.State.AddAccount(other);
-            var popup = session.OpenPopupManager<PopupOptionSelection>();
+            var other = AddVkArmy(session);
             var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
             var connected = false;
             vk.ConnectSucceeded += () => connected = true;
 
-            vk.Connect();
+            ConnectAndChoose(session, vk, "option2View");
 
-            Assert.True(session.RunUntil(() => popup.IsActive));
-            var relink = (PopupOptionView)typeof(PopupOptionSelection).GetField("option2View", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
-            var button = (Component)typeof(PopupOptionView).GetField("button", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(relink);
-            button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             Assert.True(session.RunUntil(() => connected));
             Assert.True(vk.IsConnected);
             Assert.Equal(VKBindingAndroid.StandInTestUser.Id.ToString(), session.Account.Player.SocialConnections.Vk.InternalId);
             Assert.Null(other.Player.SocialConnections.Vk);
+        }
+    }
+
+    [Fact]
+    public void AfterSwitchingToTheVkArmyANewStartWithTheVkSessionOpenPlaysThatArmy()
+    {
+        using (var session = new GameSession())
+        {
+            AddVkArmy(session);
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            ConnectAndChoose(session, vk, "option1View");
+            Assert.True(session.RunUntil(() => session.Player.Name.Value == "Other"));
+
+            session.Restart();
+
+            Assert.Equal("Other", session.Player.Name.Value);
         }
     }
 
@@ -180,5 +185,23 @@ public class SocialTests
             Assert.False(VKBindingAndroid.IsLoggedIn());
             Assert.False(vk.IsConnected);
         }
+    }
+
+    /// <summary>Adds an army named Other, connected to the VK test user.</summary>
+    private static Account AddVkArmy(GameSession session)
+    {
+        var other = NewAccount.Create(new RegisterRequestDTO { DeviceId = "other", ArmyName = "Other" }, session.Server.State.Configuration.Config);
+        other.Player.SocialConnections.Vk = new SocialConnectionDTO { InternalId = VKBindingAndroid.StandInTestUser.Id.ToString(), Groups = new List<string>() };
+        session.Server.State.AddAccount(other);
+        return other;
+    }
+
+    /// <summary>Connects VK, which another army owns, and picks an option of the popup that asks what to do (1 Switch or Skip, 2 Relink).</summary>
+    private static void ConnectAndChoose(GameSession session, SocialConnection vk, string optionView)
+    {
+        var popup = session.OpenPopupManager<PopupOptionSelection>();
+        vk.Connect();
+        Assert.True(session.RunUntil(() => popup.IsActive));
+        GameSession.Click(GameSession.Field<Component>(GameSession.Field<PopupOptionView>(popup, optionView), "button"));
     }
 }
