@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Row of the social network selection pop-up: the network's name and icon, and a button that
-/// connects the player to it.
+/// connects the player to it or, for a network open for invites (the pop-up's invite mode lists
+/// only those), opens its invite list.
 /// </summary>
 public sealed class SocialNetworkSelectItemView : MonoBehaviour
 {
@@ -38,6 +39,13 @@ public sealed class SocialNetworkSelectItemView : MonoBehaviour
 
     private void SelectButton_Click()
     {
-        this.socialConnection.Connect();
+        if (this.socialConnection.IsAvailableForInvites)
+        {
+            PopupManager.ShowInviteFriendsPopup(this.socialConnection);
+        }
+        else
+        {
+            this.socialConnection.Connect();
+        }
     }
 }

@@ -153,12 +153,18 @@ public sealed class GameSession : IDisposable
     /// </summary>
     public PopupManager OpenPopupManager(params Type[] popupTypes)
     {
+        return OpenPopupManager(1, popupTypes);
+    }
+
+    /// <summary>The popup manager as above, the popups' serialized references filled <paramref name="depth"/> levels down.</summary>
+    public PopupManager OpenPopupManager(int depth, params Type[] popupTypes)
+    {
         var managerObject = new GameObject("PopupManager");
         managerObject.SetActive(false);
         foreach (var type in popupTypes)
         {
             var create = typeof(SceneObjects).GetMethod(nameof(SceneObjects.Create)).MakeGenericMethod(type);
-            var popup = (Popup)create.Invoke(null, new object[] { 1 });
+            var popup = (Popup)create.Invoke(null, new object[] { depth });
             popup.transform.SetParent(managerObject.transform);
             GiveView(popup);
         }

@@ -42,6 +42,19 @@ public class PlayerServicesTests
     {
         WithVk((session, vk) =>
         {
+            // Facebook, which signs in on a device, is connected too: the invite dialog asks for the network first.
+            Application.platform = RuntimePlatform.Android;
+            var facebook = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Facebook);
+            var connected = false;
+            facebook.ConnectSucceeded += () => connected = true;
+            facebook.Connect();
+            Assert.True(session.RunUntil(() => connected));
+            Application.platform = RuntimePlatform.WindowsEditor;
+            var popups = session.OpenPopupManager(2, typeof(PopupSocialNetworkSelect), typeof(PopupInviteFriends));
+            PopupManager.ShowInviteFriendsDialog();
+            var item = popups.GetComponentsInChildren<SocialNetworkSelectItemView>().Single(i => GameSession.Field<SocialConnection>(i, "socialConnection") == vk);
+            GameSession.Click(GameSession.Field<UIEventButton>(item, "selectButton"));
+            Assert.True(popups.GetComponentInChildren<PopupInviteFriends>(true).IsActive);
             VKBindingAndroid.StandInSentRequests.Clear();
 
             vk.Invite("7", "Join my army");
