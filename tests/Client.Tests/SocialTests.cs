@@ -99,6 +99,12 @@ public class SocialTests
             var connected = false;
             google.ConnectSucceeded += () => connected = true;
 
+            // On a device, as Play Games runs: the sign-in asks for the accounts permission; logged out (23.3), it signs in again.
+            Application.platform = RuntimePlatform.Android;
+            google.Connect();
+            Assert.True(session.RunUntil(() => connected));
+            google.Disconnect();
+            connected = false;
             google.Connect();
 
             Assert.True(session.RunUntil(() => connected));

@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values (a Java object answers as a blank one; Pushwoosh's hardware id is the device's id).
+// Stand-in for the Unity engine: the Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNIHelper); there is no Java side, so calls do nothing and return default values (a Java object answers as a blank one; Pushwoosh's hardware id is the device's id; the app holds every permission it asks about).
 using System;
 
 namespace UnityEngine
 {
     /// <summary>
     /// A Java object on the device (none here): calls do nothing and return default values; a call that returns a Java
-    /// object returns a blank one, so calls on it do nothing too.
+    /// object returns a blank one, so calls on it do nothing too. A permission check answers granted.
     /// </summary>
     public class AndroidJavaObject : IDisposable
     {
@@ -39,7 +39,8 @@ namespace UnityEngine
         {
         }
 
-        public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();
+        public T CallStatic<T>(string methodName, params object[] args) =>
+            methodName == "hasPermission" && typeof(T) == typeof(bool) ? (T)(object)true : Blank<T>();
 
         public T GetStatic<T>(string fieldName) => Blank<T>();
 
