@@ -16,7 +16,7 @@ public sealed class SocialNetworkSelectItemView : MonoBehaviour
     private UISprite icon;
 
     [SerializeField]
-    [Tooltip("Button that connects to the social network.")]
+    [Tooltip("Button that connects to the social network, or opens its invite list.")]
     private UIEventButton selectButton;
 
     private SocialConnection socialConnection;
