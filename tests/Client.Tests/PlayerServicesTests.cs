@@ -42,7 +42,8 @@ public class PlayerServicesTests
     {
         WithVk((session, vk) =>
         {
-            // Facebook, which signs in on a device, is connected too: the invite dialog asks for the network first.
+            // Facebook (whose stand-in signs in on a device only, where the Java side names no country for VK) is connected
+            // too: the invite dialog asks for the network first.
             Application.platform = RuntimePlatform.Android;
             var facebook = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Facebook);
             var connected = false;
