@@ -22,13 +22,7 @@ public class BattleScreensTests
     private static Battle WinCampaignBattle(GameSession session)
     {
         session.Player.Campaign.InitiateBattle();
-        Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.BattleSquadPreparation != null));
-        var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
-        var simulated = false;
-        battle.SimulationInfoReceived += () => simulated = true;
-        battle.ContinueBattle();
-        Assert.True(session.RunUntil(() => simulated));
-        return battle;
+        return MissionsTests.FightWave(session);
     }
 
     /// <summary>The battle scene's top panel (on its panel, its numbers starting at 0), which the screens find when they wake.</summary>

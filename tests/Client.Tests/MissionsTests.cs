@@ -296,8 +296,8 @@ public class MissionsTests
         session.Server.State.AddAccount(opponent);
     }
 
-    /// <summary>Fights the started battle's wave as the battle location's preparation hands it on.</summary>
-    private static void FightWave(GameSession session)
+    /// <summary>Fights the started battle's wave as the battle location's preparation hands it on; returns the battle.</summary>
+    internal static Battle FightWave(GameSession session)
     {
         Assert.True(session.RunUntil(() => (session.Game.CurrentLocation as BattleLocation)?.Battle?.BattleSquadPreparation != null));
         var battle = ((BattleLocation)session.Game.CurrentLocation).Battle;
@@ -305,6 +305,7 @@ public class MissionsTests
         battle.SimulationInfoReceived += () => simulated = true;
         battle.ContinueBattle();
         Assert.True(session.RunUntil(() => simulated));
+        return battle;
     }
 
     /// <summary>The client has the server's battle, and its first wave is ready in the battle's location.</summary>
