@@ -21,25 +21,20 @@ namespace GameServer
         public static void Register(GameServerHost host)
         {
             var state = host.State;
-            host.Routes.Add("GET", "/api/notifications/inbox", r => Authorized(state, r, a => ServerResponse.Ok(SocialAccount.Of(a).Notifications.ToArray())));
-            host.Routes.Add("PUT", "/api/notifications/collectAll", r => Authorized(state, r, a => Collect(a, n => true)));
-            host.Routes.Add("PUT", "/api/notifications/{id}/collect", r => Authorized(state, r, a => Collect(a, n => n.Id == r.RouteValues["id"])));
-            host.Routes.Add("GET", "/api/leaderboards/get", r => Authorized(state, r, a => ServerResponse.Ok(Leaderboards(state, a))));
-            host.Routes.Add("GET", "/api/social/friends/stats", r => Authorized(state, r, a => ServerResponse.Ok(Friends(state, a, Networks).Select(Stats).ToArray())));
-            host.Routes.Add("GET", "/api/social/friends/{id}", r => Authorized(state, r, a => FriendArmy(state, r.RouteValues["id"])));
+            host.Routes.Add("GET", "/api/notifications/inbox", r => state.Authorized(r, a => ServerResponse.Ok(SocialAccount.Of(a).Notifications.ToArray())));
+            host.Routes.Add("PUT", "/api/notifications/collectAll", r => state.Authorized(r, a => Collect(a, n => true)));
+            host.Routes.Add("PUT", "/api/notifications/{id}/collect", r => state.Authorized(r, a => Collect(a, n => n.Id == r.RouteValues["id"])));
+            host.Routes.Add("GET", "/api/leaderboards/get", r => state.Authorized(r, a => ServerResponse.Ok(Leaderboards(state, a))));
+            host.Routes.Add("GET", "/api/social/friends/stats", r => state.Authorized(r, a => ServerResponse.Ok(Friends(state, a, Networks).Select(Stats).ToArray())));
+            host.Routes.Add("GET", "/api/social/friends/{id}", r => state.Authorized(r, a => FriendArmy(state, r.RouteValues["id"])));
             host.Routes.Add("POST", "/api/account/{network}/login", r => Login(state, r, r.RouteValues["network"]));
-            host.Routes.Add("POST", "/api/account/{network}/connect", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], false)));
-            host.Routes.Add("POST", "/api/account/{network}/relink", r => Authorized(state, r, a => Connect(state, a, r, r.RouteValues["network"], true)));
-            host.Routes.Add("PUT", "/api/social/joinVkGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Vk, r.RouteValues["id"])));
-            host.Routes.Add("PUT", "/api/social/joinFacebookGroup/{id}", r => Authorized(state, r, a => JoinGroup(state, a, a.Player.SocialConnections?.Facebook, r.RouteValues["id"])));
-            host.Routes.Add("POST", "/api/players/validatename", r => Authorized(state, r, a => ServerResponse.Ok(ValidateName(state, a, r.ReadBody<string>()))));
-            host.Routes.Add("PUT", "/api/players/rename", r => Authorized(state, r, a => Rename(state, a, r.ReadBody<string>())));
-            host.Routes.Add("POST", "/api/players/reset", r => Authorized(state, r, a => Reset(state, a)));
-        }
-
-        private static ServerResponse Authorized(ServerState state, ServerRequest request, Func<Account, ServerResponse> handler)
-        {
-            return state.Authorized(request, handler);
+            host.Routes.Add("POST", "/api/account/{network}/connect", r => state.Authorized(r, a => Connect(state, a, r, r.RouteValues["network"], false)));
+            host.Routes.Add("POST", "/api/account/{network}/relink", r => state.Authorized(r, a => Connect(state, a, r, r.RouteValues["network"], true)));
+            host.Routes.Add("PUT", "/api/social/joinVkGroup/{id}", r => state.Authorized(r, a => JoinGroup(state, a, a.Player.SocialConnections?.Vk, r.RouteValues["id"])));
+            host.Routes.Add("PUT", "/api/social/joinFacebookGroup/{id}", r => state.Authorized(r, a => JoinGroup(state, a, a.Player.SocialConnections?.Facebook, r.RouteValues["id"])));
+            host.Routes.Add("POST", "/api/players/validatename", r => state.Authorized(r, a => ServerResponse.Ok(ValidateName(state, a, r.ReadBody<string>()))));
+            host.Routes.Add("PUT", "/api/players/rename", r => state.Authorized(r, a => Rename(state, a, r.ReadBody<string>())));
+            host.Routes.Add("POST", "/api/players/reset", r => state.Authorized(r, a => Reset(state, a)));
         }
 
         /// <summary>Removes the notifications and credits the rewards they carry (a ladder result's).</summary>

@@ -93,20 +93,18 @@ public class FriendsTests
         finally
         {
             Facebook.Unity.FB.StandInFriends.Remove(dan);
-            Facebook.Unity.FB.LogOut();
         }
     }
 
     /// <summary>
     /// Starts the game on a device in VK's countries with a rating of 10, adds Ann (rating 30, two missions past
     /// the player's) and Bob (rating 5, at the player's mission), connects VK and waits for the friends' stats the
-    /// connect asks for. The VK manager and the plugin's login are static, as in a process: each test gets them anew.
+    /// connect asks for. The VK manager is static, as in a process: each test gets it anew.
     /// </summary>
     private static void WithVkFriends(Action<GameSession> test)
     {
         var ann = new VKBindingAndroid.StandInUser { Id = 7, FirstName = "Ann", LastName = "A", AvatarUrl = string.Empty };
         var bob = new VKBindingAndroid.StandInUser { Id = 8, FirstName = "Bob", LastName = "B", AvatarUrl = string.Empty };
-        VKBindingAndroid.Logout();
         VKBindingAndroid.StandInFriends.AddRange(new[] { ann, bob });
         try
         {
@@ -128,7 +126,6 @@ public class FriendsTests
         {
             VKBindingAndroid.StandInFriends.Remove(ann);
             VKBindingAndroid.StandInFriends.Remove(bob);
-            VKBindingAndroid.Logout();
         }
     }
 

@@ -182,26 +182,17 @@ public class PlayerServicesTests
 
     /// <summary>
     /// Connects VK (offered to devices in its countries) with the stand-in's test user, then runs the job.
-    /// The device starts with no VK session: an earlier test's session would outlive its game in the process's statics.
     /// </summary>
     private static void WithVk(System.Action<GameSession, SocialConnection> job)
     {
-        VKBindingAndroid.Logout();
-        try
+        using (var session = new GameSession())
         {
-            using (var session = new GameSession())
-            {
-                var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
-                var connected = false;
-                vk.ConnectSucceeded += () => connected = true;
-                vk.Connect();
-                Assert.True(session.RunUntil(() => connected));
-                job(session, vk);
-            }
-        }
-        finally
-        {
-            VKBindingAndroid.Logout();
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            var connected = false;
+            vk.ConnectSucceeded += () => connected = true;
+            vk.Connect();
+            Assert.True(session.RunUntil(() => connected));
+            job(session, vk);
         }
     }
 }
