@@ -179,6 +179,27 @@ public class ShopScreensTests
     }
 
     [Fact]
+    public void AFullyUpgradedCardShowsItsIndicator()
+    {
+        using (var session = new GameSession(account =>
+        {
+            var gym = account.Player.MilitaryBase.Rooms.SelectMany(r => r.Improvements).Single(i => i.Name == RoomImprovementName.TrainingSpace);
+            gym.Level = new GameConfigProvider().GetImprovementMaxLevel(RoomImprovementName.TrainingSpace);
+        }))
+        {
+            var product = session.Game.Shop.GetShopProducts(ShopProductType.Upgrade).OfType<RoomImprovementProduct>()
+                .Single(p => p.ImprovementName == RoomImprovementName.TrainingSpace);
+            var card = WithObjects(SceneObjects.Create<RoomImprovementProductView>(2));
+
+            card.Initialize(product);
+            EngineLoop.RunFrame();
+
+            Assert.True(Field<GameObject>(card, "fullyUpgradedIndicator").activeSelf);
+            Assert.False(product.CanAcquire());
+        }
+    }
+
+    [Fact]
     public void AChestsCardsAreRevealedThenFlippedOneByOne()
     {
         using (var session = OpenSession())

@@ -42,11 +42,13 @@ namespace Dranera.PocketTroopers.Common.Configuration
         }
 
         /// <summary>
-        /// What upgrading to the level costs.
+        /// What upgrading to the level costs; nothing past the last level, which a fully upgraded
+        /// improvement's shop card still asks for.
         /// </summary>
         public Money GetUpgradeCost(int level)
         {
-            return this.GetLevelConfiguration(level).UpgradeCost;
+            RoomImprovementLevelConfig levelConfig = this.Levels.FirstOrDefault(item => item.Level == level);
+            return levelConfig == null ? Money.Zero : levelConfig.UpgradeCost;
         }
 
         /// <summary>
