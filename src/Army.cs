@@ -556,6 +556,7 @@ public sealed class Army : IAvatarImagesData, ISkillsSynchronizer, IHasRunnables
         // Arsenal repairs belong to no soldier, so -1 stands in as the soldier id.
         var brokenSkill = new BrokenSkill(-1, e.SkillSlot.Skill);
         this.LogSkillRepair(e.SkillSlot, e.SkillPoints);
+        this.Resources.SetResources(e.Money, e.SkillPoints);
         this.OnSkillsRepaired(new[] { brokenSkill });
     }
 

@@ -216,6 +216,25 @@ public class SkillsTests
     }
 
     [Fact]
+    public void MasterRepairOfAnArsenalSkillTakesItsPriceOffTheBalance()
+    {
+        using (var session = new GameSession(account =>
+        {
+            account.Player.Arsenal.OccupiedSlots.Add(new SkillSlotDTO { Index = Constants.ArsenalSlotsStartIndex, Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true } });
+            account.Player.Arsenal.FreeSlotsCount--;
+            account.Player.SkillPoints = 1000;
+        }))
+        {
+            var arsenal = session.Player.Army.Arsenal;
+            arsenal.MasterRepairRequest(Constants.ArsenalSlotsStartIndex);
+
+            Assert.True(session.RunUntil(() => !arsenal.SkillsCollection[Constants.ArsenalSlotsStartIndex].Skill.IsBroken));
+            Assert.True(session.Account.Player.SkillPoints < 1000);
+            Assert.Equal(session.Account.Player.SkillPoints, session.Player.Resources.SkillPoints);
+        }
+    }
+
+    [Fact]
     public void ASkillTakenFromTheReserveGoesIntoTheArsenal()
     {
         using (var session = new GameSession(account => account.Player.Arsenal.TemporarySkills.Add(new TemporaryItemDTO<SkillData>
