@@ -170,6 +170,11 @@ public sealed class AnotherArmySoldierPreviewPresenter : MonoBehaviour
 
     private void Player_VipSubscriptionChanged(VipSubscriptionChangedEventArgs vipSubscriptionChangedEventArgs)
     {
+        if (this.battleInitiator == null)
+        {
+            return;
+        }
+
         this.ShowBattleInitiationView();
     }
 
