@@ -51,6 +51,7 @@ public sealed class ArcBulletFlight : BulletFlight
         {
             StopCoroutine(flightRoutine);
             flightRoutine = null;
+            isFlying = false;
         }
     }
 
@@ -131,8 +132,8 @@ public sealed class ArcBulletFlight : BulletFlight
     private VectorProjections GetStartVelocityProjections(float deltaX, float deltaY, float startSpeed)
     {
         float a = 1 / (GRAVITY_ACCELERATION * deltaX) * Mathf.Sqrt(Mathf.Pow(startSpeed, 4) -
-                                                                   2 * (GRAVITY_ACCELERATION * deltaY) -
-                                                                   Mathf.Pow(GRAVITY_ACCELERATION, 2) * deltaX);
+                                                                   2 * (GRAVITY_ACCELERATION * deltaY) * Mathf.Pow(startSpeed, 2) -
+                                                                   Mathf.Pow(GRAVITY_ACCELERATION, 2) * deltaX * deltaX);
         float b = Mathf.Pow(startSpeed, 2) / (GRAVITY_ACCELERATION * deltaX) - a;
 
         float angle = Mathf.Atan(b);
