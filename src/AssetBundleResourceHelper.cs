@@ -134,7 +134,7 @@ public class AssetBundleResourceHelper : IResourceHelper
     /// <param name="path">Path to check.</param>
     private static void CheckLoadRequests<T>(string path) where T : UnityEngine.Object 
     {
-        foreach (KeyValuePair<string, object> request in loadRequests)
+        foreach (KeyValuePair<string, object> request in loadRequests.ToArray())
         {
             // Throws a NullReferenceException if a queued callback for this path was registered
             // with a different T.
@@ -142,8 +142,8 @@ public class AssetBundleResourceHelper : IResourceHelper
                 (request.Value as Action<T>)(resourceCache[path] as T);
         }
 
-        // Removes only after every callback has run; a callback that adds a request for this same
-        // path would break the foreach.
+        // Removes only after every callback has run; the foreach walks a copy, so callbacks may
+        // queue new requests.
         loadRequests.RemoveAll(r => r.Key == path);
     }
 }
