@@ -111,6 +111,11 @@ public sealed class AvatarView : MonoBehaviour
         WWW www = new WWW(avatarUrl);
         yield return www;
 
+        if (avatarUrl != cachedAvatarUrl)
+        {
+            yield break;
+        }
+
         if (string.IsNullOrEmpty(www.error) && www.texture != null)
         {
             cachedTexture = www.texture;
