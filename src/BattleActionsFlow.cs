@@ -68,6 +68,11 @@ public sealed class BattleActionsFlow : MonoBehaviour
             // Subscribe before Execute, because an action that finishes at once would otherwise
             // raise Finished with nobody listening.
             currentAction.Finished += Action_Finished;
+            if (DebugConfig.BattleDebugMode)
+            {
+                readyForNextAction = false;
+            }
+
             currentAction.Execute();
 
             Logger.Log(string.Format("Current action number {0}", currentActionIndex), "BATTLE", 2);
@@ -75,7 +80,6 @@ public sealed class BattleActionsFlow : MonoBehaviour
 
             if (DebugConfig.BattleDebugMode)
             {
-                readyForNextAction = false;
                 currentActionInfo = string.Format("Action {0}/{1}\n{2}", currentActionIndex, totalActionsCount, currentAction.DebugInfo);
                 nextActionInfo = actions.Count > 0 ? string.Format("Next Action {0}/{1}\n{2}", currentActionIndex + 1, totalActionsCount, actions.Peek().DebugInfo) : string.Empty;
             }
