@@ -167,7 +167,7 @@ public sealed class BattleCameraTweenTransform : Singleton<BattleCameraTweenTran
         // inside this call.
         if (!needToTweenPosition && !needToTweenRotation)
         {
-            camTransform.parent = camParent;
+            MakeCameraAsChild();
             OnTweenFinished();
         }
     }
@@ -217,6 +217,7 @@ public sealed class BattleCameraTweenTransform : Singleton<BattleCameraTweenTran
         if (isInvokeOnComplete)
         {
             retVal.Add("oncomplete", "TweenTransformComplete");
+            retVal.Add("oncompleteparams", camTransform.position);
             retVal.Add("oncompletetarget", gameObject);
         }
 
