@@ -128,7 +128,7 @@ public sealed class CameraAutoFocusController : Singleton<CameraAutoFocusControl
         // Also refreshes aliveSoldiers, so it must run before the length check below.
         int cameraZoomState = GetCameraZoomState();
 
-        if (aliveSoldiers.Length <= 0)
+        if (aliveSoldiers == null || aliveSoldiers.Length <= 0)
         {
             return;
         }
@@ -251,6 +251,11 @@ public sealed class CameraAutoFocusController : Singleton<CameraAutoFocusControl
     private int GetCameraZoomState()
     {
         CacheAliveSoldiers();
+
+        if (aliveSoldiers == null)
+        {
+            return 0;
+        }
 
         int minXScreenPos = GetMinSoldierOffsetFromScreenXEdge();
 
