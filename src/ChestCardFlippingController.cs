@@ -28,7 +28,7 @@ public sealed class ChestCardFlippingController : MonoBehaviour
 		{
 			if (NavigationCamera)
 			{
-				var toCameraDirection = transform.position - NavigationCamera.transform.position;
+				var toCameraDirection = NavigationCamera.transform.position - transform.position;
 				return Vector3.Dot(toCameraDirection, GetCurrentSideForward()) < 0f;
 			}
 
