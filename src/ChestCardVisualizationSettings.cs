@@ -97,9 +97,9 @@ public sealed class ChestCardVisualizationSettings
                     return reward.SkillPoints >= 500 ? VFXType.Ordinary : VFXType.None;
 
                 case PlayerRewardComponent.VipSubscripton:
-                    // A VIP duration strictly above the threshold gives Ordinary, while one equal
-                    // to or below it gives Epic, the reverse of the flash and bleach checks.
-                    return cfg.GetVipSudscriptionDuration(reward.VipSubscriptionId) > Constants.Workbench.VIP_REWARD_DURATION_FOR_DISAPOINTNESS ? VFXType.Ordinary : VFXType.Epic;
+                    // A VIP duration strictly above the threshold gives Epic, while one equal
+                    // to or below it gives Ordinary, in line with the flash and bleach checks.
+                    return cfg.GetVipSudscriptionDuration(reward.VipSubscriptionId) > Constants.Workbench.VIP_REWARD_DURATION_FOR_DISAPOINTNESS ? VFXType.Epic : VFXType.Ordinary;
 
                 case PlayerRewardComponent.Skills:
                     var skillData = GetSkill();
