@@ -104,11 +104,15 @@ public sealed class CompositeVipEnvironmentObject : VipEnvironmentObject
 		prevEnvironmentObject.VipAppearanceSwitchedOn -= NextEnvironmentObject_VipAppearanceSwitchedOn;
 		objectsToSwitchOnLeft--;
 
-		// Sequential mode advances to the next child only; OnVipAppearanceSwitchedOn is not raised
-		// here.
+		// Sequential mode advances to the next child; OnVipAppearanceSwitchedOn is raised
+		// after the last one.
 		if (objectsToSwitchOnLeft > 0)
 		{
 			SwitchOnNextObject(prevObjectIndex + 1, false);
+		}
+		else
+		{
+			OnVipAppearanceSwitchedOn();
 		}
 	}
 }
