@@ -108,7 +108,10 @@ public class CradleController : PersistentGenericSingleton<CradleController>
 			timeScaleController.StopSlowMotion ();
 		}
 		
-		TimeScaleController.Instance.ResetSpeedUpMultiplier();
+		if (timeScaleController)
+		{
+			timeScaleController.ResetSpeedUpMultiplier();
+		}
 	}
 	
 	#endregion
