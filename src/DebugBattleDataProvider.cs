@@ -62,6 +62,7 @@ public sealed class DebugBattleDataProvider : IMultiwaveBattleDataProvider
             profile = new PlayerProfileData();
             profile.CampaignProgressData = new CampaignProgressData { IsCompleted = false };
             profile.BattlePreparingStateData = CreateBattlePreparingStateData(simulationInfo);
+            profile.BattlePreparingStateData.CurrentWaveIndex = currentBattleIndex + 1;
         }
 
         RiseBattleLogReceivedEvent(profile);
