@@ -151,6 +151,31 @@ public class MissionsTests
     }
 
     [Fact]
+    public void RerollingAnOpponentOtherThanTheSelectedOneKeepsTheSelection()
+    {
+        using (var session = new GameSession())
+        {
+            for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
+            {
+                AddOpponent(session, "Army " + i);
+            }
+
+            var arena = session.Player.Arena;
+            arena.GetBattleOpponents();
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            var selected = arena.ActiveOpponents[0].RaidOpponentData.Id;
+            var rerolled = arena.ActiveOpponents[1].RaidOpponentData.Id;
+
+            arena.SelectOpponent(selected);
+            arena.RerollRaidOpponent(rerolled);
+
+            Assert.True(session.RunUntil(() => arena.ActiveOpponents.All(o => o.RaidOpponentData.Id != rerolled)));
+            Assert.Equal(selected, arena.SelectedOpponent.RaidOpponentData.Id);
+            Assert.Contains(arena.ActiveOpponents, o => o.RaidOpponentData.Id == selected);
+        }
+    }
+
+    [Fact]
     public void AttackingAPvpOpponentLoadsTheRaid()
     {
         using (var session = new GameSession(account => GameSession.AddSoldier(account, isFighter: true)))

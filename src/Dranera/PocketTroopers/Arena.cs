@@ -88,7 +88,7 @@ namespace Dranera.PocketTroopers
         public void RerollRaidOpponent(string opponentId)
         {
             var rerollOperation = arenaComponent.RerollRaidOpponent(opponentId);
-            rerollOperation.Succeeded += RerollRaidOpponentOperation_Succeeded;
+            rerollOperation.Succeeded += raidOpponentData => RerollRaidOpponentOperation_Succeeded(opponentId, raidOpponentData);
             rerollOperation.OpponentNotFoundError += RerollRaidOpponentOperation_OpponentNotFoundError;
 
             rerollOperation.Send();
@@ -210,10 +210,10 @@ namespace Dranera.PocketTroopers
 
         #region Operation handlers
 
-        private void RerollRaidOpponentOperation_Succeeded(RaidOpponentData raidOpponentData)
+        private void RerollRaidOpponentOperation_Succeeded(string opponentId, RaidOpponentData raidOpponentData)
         {
             var opponentReplaceWith = new OpponentData(raidOpponentData);
-            ReplaceSelectedOpponent(opponentReplaceWith);
+            ReplaceOpponent(opponentId, opponentReplaceWith);
             OnRaidOpponentRerolled(opponentReplaceWith);
         }
 
@@ -236,16 +236,20 @@ namespace Dranera.PocketTroopers
 
         #region Services
 
-        private void ReplaceSelectedOpponent(OpponentData opponentReplaceWith)
+        private void ReplaceOpponent(string replacedOpponentId, OpponentData opponentReplaceWith)
         {
-            // This requires SelectedOpponent to still be in the list; otherwise the index is -1
-            // and the assignment throws.
-            var oldSelectedOpponentIndex = receivedOpponents.IndexOf(SelectedOpponent);
-            // The replacement keeps the battle location of the opponent it replaces.
-            opponentReplaceWith.BattleLocation = SelectedOpponent.BattleLocation;
-            receivedOpponents[oldSelectedOpponentIndex] = opponentReplaceWith;
-            // This reselects by id so SelectedOpponent points at the new object.
-            SelectOpponent(opponentReplaceWith.RaidOpponentData.Id);
+            var oldOpponentIndex = receivedOpponents.FindIndex(item => item != null && item.RaidOpponentData.Id == replacedOpponentId);
+            if (oldOpponentIndex >= 0)
+            {
+                // The replacement keeps the battle location of the opponent it replaces.
+                opponentReplaceWith.BattleLocation = receivedOpponents[oldOpponentIndex].BattleLocation;
+                receivedOpponents[oldOpponentIndex] = opponentReplaceWith;
+            }
+
+            if (SelectedOpponent != null && SelectedOpponent.RaidOpponentData.Id == replacedOpponentId)
+            {
+                SelectedOpponent = opponentReplaceWith;
+            }
         }
 
         private bool TryGetOpponent(string id, out OpponentData selectedOpponent)
