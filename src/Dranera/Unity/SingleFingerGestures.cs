@@ -87,9 +87,9 @@ namespace Dranera.Unity
             else if (IsSwipe(touchPosition))
             {
                 var delta = touchPosition - gestureStartPosition;
-                // The first argument is the release position, even though the parameter is named
+                // The first argument is the press position, matching the parameter named
                 // startPosition.
-                var swipeEventArgs = new SwipeEventArgs(touchPosition, delta);
+                var swipeEventArgs = new SwipeEventArgs(gestureStartPosition, delta);
                 OnSwiped(swipeEventArgs);
             }
         }
