@@ -10,7 +10,7 @@ public sealed class GetBattlesReportsOperation : AuthorizedOperation<BattlesRepo
     public GetBattlesReportsOperation(IRestClient webClient, IPocketTroopsOperationsFailureHandler operationsFailureHandler, string url)
         : base(webClient, operationsFailureHandler, url)
     {
-        RestRequestType = RequestType.GET;
+        RestRequestType = RequestType.Get;
     }
 
     protected override System.Type GetResponseOkObjectType()
