@@ -17,7 +17,7 @@ public sealed class GetOpponentOperation : AuthorizedOperation<OpponentData>
     public GetOpponentOperation(IRestClient webClient, IPocketTroopsOperationsFailureHandler operationsFailureHandler, string url)
         : base(webClient, operationsFailureHandler, url)
     {
-        RestRequestType = RequestType.GET;
+        RestRequestType = RequestType.Get;
     }
 
     protected override System.Type GetResponseOkObjectType()

@@ -15,7 +15,7 @@ public sealed class ReplayBattleOperation : AuthorizedOperation<BattleData>
         // read.
         var jsonSerializer = (JSONSerializer)Serializer;
         jsonSerializer.Settings.Converters.Add(new ActionLogParametersConverter());
-        RestRequestType = RequestType.GET;
+        RestRequestType = RequestType.Get;
     }
 
     protected override Type GetResponseOkObjectType()

@@ -1,13 +1,12 @@
 namespace Dranera.Unity.Common.Networking.Rest
 {
     /// <summary>
-    /// HTTP method of a REST request. The upper-case and the mixed-case names are two spellings of
-    /// the same methods.
+    /// HTTP method of a REST request. The upper-case names are second spellings of the same
+    /// methods.
     /// </summary>
     public enum RequestType
     {
         Get = 0,
-        GET = Get,
         Post = 1,
         POST = Post,
         Put = 2,
