@@ -18,6 +18,13 @@ public sealed class GooglePlaySocialNetwork : ISocialNetwork
     private const int TOKEN_FETCHING_DELAY = 10;
 
     /// <summary>
+    /// Concrete behaviour hosting waits on the hidden context object.
+    /// </summary>
+    private sealed class ContextHolder : MonoBehaviour
+    {
+    }
+
+    /// <summary>
     /// Game object required for waiting to token fetching etc.
     /// </summary>
     private MonoBehaviour contextBehaviour;
@@ -131,7 +138,7 @@ public sealed class GooglePlaySocialNetwork : ISocialNetwork
             {
                 GameObject contextObject = new GameObject("GooglePlayContext");
                 GameObject.DontDestroyOnLoad(contextObject);
-                contextBehaviour = contextObject.AddComponent<MonoBehaviour>();
+                contextBehaviour = contextObject.AddComponent<ContextHolder>();
             }
 
             return contextBehaviour;
