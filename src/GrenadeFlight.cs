@@ -15,6 +15,8 @@ public sealed class GrenadeFlight : BulletFlight
 
     private bool isFlying;
 
+    private Vector3 launchVelocity;
+
     public override bool IsFlying
     {
         get
@@ -42,6 +44,8 @@ public sealed class GrenadeFlight : BulletFlight
         {
             StopCoroutine(flightRoutine);
             flightRoutine = null;
+            isFlying = false;
+            OnFlightFinished(new BulletFlightFinishedEventArgs(launchVelocity));
         }
     }
 
@@ -88,6 +92,7 @@ public sealed class GrenadeFlight : BulletFlight
 
         // Velocity at time zero, which is the launch velocity used to set the spin axis.
         Vector3 momentaryVelocity = GetMomentaryVelocity(0f, velocityProjections, xzNormalizedProjection);
+        launchVelocity = momentaryVelocity;
         OnFlightStarted(new BulletFlightStartedEventArgs(momentaryVelocity));
 
         float flightStartTime = Time.time;
