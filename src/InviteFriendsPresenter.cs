@@ -68,9 +68,9 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 		{
 			// Copied into a local so the lambda below captures this iteration's user.
 			SocialNetworkUser user = user2;
-			// Find returns the first match, so only the earliest saved invite for a friend is
+			// FindLast returns the last match, so the latest saved invite for a friend is
 			// checked.
-			FriendInvitationData friendInvitationData = sentInvitationsData.Find((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
+			FriendInvitationData friendInvitationData = sentInvitationsData.FindLast((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
 			if (friendInvitationData != null)
 			{
 				// Ticks were stored from server UTC time, so they are rebuilt as UTC to compare
@@ -98,7 +98,8 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 	private void UpdateUsers(SocialNetworkUser user)
 	{
 		DateTime utcNow = ServerTime.UtcNow;
-		// Each invite appends a new entry rather than replacing an older one for the same friend.
+		// Each invite replaces any older entry for the same friend.
+		sentInvitationsData.RemoveAll((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
 		sentInvitationsData.Add(new FriendInvitationData(user.Id, utcNow.Ticks));
 		JSONSerializer jSONSerializer = new JSONSerializer();
 		string value = jSONSerializer.Serialize(sentInvitationsData);
