@@ -89,9 +89,14 @@ public sealed class LadderListView : MonoBehaviour
     /// <param name="opponent"> Ladder opponent. </param>
     public void Initialize(LadderLeaderboardsData leaderboardsData, LadderOpponent opponent)
     {
+        // OnEnable may have subscribed the previous opponent, so it is removed before the new one
+        // is subscribed.
+        if (ladderOpponent != null)
+        {
+            ladderOpponent.Expire -= Opponent_Expire;
+        }
+
         ladderOpponent = opponent;
-        // Subscribed on each Initialize and only removed in OnDisable, so initializing twice while
-        // enabled subscribes twice.
         ladderOpponent.Expire += Opponent_Expire;
         timeRemaining = opponent.TimeRemaining;
         SetTimerText(timeRemaining);
@@ -173,6 +178,21 @@ public sealed class LadderListView : MonoBehaviour
 
             timeRemaining = timeRemaining.Subtract(TimeSpan.FromSeconds(1));
             SetTimerText(timeRemaining);
+        }
+    }
+
+    /// <summary>
+    /// OnEnable callback.
+    /// </summary>
+    private void OnEnable()
+    {
+        if (ladderOpponent != null)
+        {
+            ladderOpponent.Expire -= Opponent_Expire;
+            ladderOpponent.Expire += Opponent_Expire;
+            timeRemaining = ladderOpponent.TimeRemaining;
+            SetTimerText(timeRemaining);
+            SetLadderDescriptionText(ladderOpponent);
         }
     }
 
