@@ -131,10 +131,9 @@ public sealed class AssetBundleLoader : LazyPersistentSingleton<AssetBundleLoade
         }
         else
         {
-            // A callback is registered only when at least one bundle is not already downloading.
-            // If every bundle is already in flight, this request's completeCallback is never
-            // stored and never called.
-            var needCompleteCallback = assetBundles.Any(a => !a.BundleIsBeingDownloaded);
+            // A callback is registered whenever at least one bundle is not yet downloaded,
+            // including when every bundle is already in flight for an earlier request.
+            var needCompleteCallback = assetBundles.Any(a => !a.IsDownloaded);
             if (needCompleteCallback)
             {
                 this.assetBundleLoadingCallbacks.Add(new AssetBundleLoadingCallback(assetBundles, completeCallback));
@@ -213,7 +212,7 @@ public sealed class AssetBundleLoader : LazyPersistentSingleton<AssetBundleLoade
 
     /// <summary>
     /// Samples the progress once per second and resets the timer whenever the value changes. The
-    /// loop ends only by setting isTimeout or by being stopped by name.
+    /// loop ends only by setting isTimeout or by being stopped by its download.
     /// </summary>
     private IEnumerator CheckForTimeout()
     {
@@ -267,9 +266,9 @@ public sealed class AssetBundleLoader : LazyPersistentSingleton<AssetBundleLoade
         // under this version is loaded without any network traffic.
         using (var www = WWW.LoadFromCacheOrDownload(url, this.configuration.Version, bandleCRC))
         {
-            // The watchdog is started by name so that StopCoroutine(string) can stop it. Every
-            // concurrent download starts and stops the same named coroutine.
-            StartCoroutine("CheckForTimeout");
+            // Each download keeps a handle to its own watchdog so that stopping it leaves the
+            // watchdogs of other concurrent downloads running.
+            Coroutine timeoutCheck = StartCoroutine(CheckForTimeout());
 
             this.activeWWWCalls.Add(www);
             // When isTimeout is set, this loop and all other waiting downloads leave their loops
@@ -280,7 +279,7 @@ public sealed class AssetBundleLoader : LazyPersistentSingleton<AssetBundleLoade
             }
 
             this.activeWWWCalls.Remove(www);
-            StopCoroutine("CheckForTimeout");
+            StopCoroutine(timeoutCheck);
             
             if (this.isTimeout)
             {
@@ -342,9 +341,10 @@ public sealed class AssetBundleLoader : LazyPersistentSingleton<AssetBundleLoade
                     // Unity didn't crash, but the bundle failed to load.                    
                     Logger.LogError(string.Format("Failure! Finished downloading asset bundle [{0}] from url [{1}], but there was no asset bundle!", bundleName, url), "ASSET_BUNDLES");
                     AnalyticLogger.LogErrorLoadingAssetBundles(string.Format("Failure! Finished downloading asset bundle [{0}] from url [{1}], but there was no asset bundle!", bundleName, url), IsCarrierDataNetworkType, url);
-                    // BundleIsBeingDownloaded stays true on this path and no completion check
-                    // runs, so callbacks waiting on this bundle are not re-evaluated here.
+                    // BundleIsBeingDownloaded stays true on this path; the completion check below
+                    // re-evaluates callbacks waiting on this bundle.
                     assetBundleWrapperDetails.BundleDownloadedWithError = true;
+                    CheckForAssetBundleCallbackCompletion();
                 }
             }
         }

@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Dranera.Unity.Common.Core;
 using GameServer;
 using Start;
@@ -69,6 +71,33 @@ public class BundlesTests
             manager.PrepareAssetBundlesForScene(Scene.MilitaryBase.ToString(), bundles => prepared = true);
             Assert.True(EngineLoop.RunUntil(() => prepared, TimeLimitSeconds));
             Assert.Empty(manager.LoadedResourceBundles);
+        }
+    }
+
+    [Fact]
+    public void ASecondRequestForABundleBeingDownloadedIsAnsweredToo()
+    {
+        using (var server = new GameServerHost())
+        {
+            server.Start();
+            var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
+            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+            EngineLoop.Reset();
+            SceneManager.LoadScene("Loader");
+            EngineLoop.RunFrame();
+            var manager = SceneObjects.Create<AssetBundlesManager>();
+            Assert.True(EngineLoop.RunUntil(() => manager.IsConfigurationLoaded, TimeLimitSeconds));
+
+            // The storage holds the bundle's answer until both requests are made, so the second finds it in flight.
+            var answer = new ManualResetEventSlim();
+            server.Logged += line => { if (line.Contains(".unity3d")) answer.Wait(TimeSpan.FromSeconds(TimeLimitSeconds)); };
+            AssetBundleWrapper first = null;
+            AssetBundleWrapper second = null;
+            manager.LoadAssetBundleForResource("LoadingScreen", wrapper => first = wrapper);
+            manager.LoadAssetBundleForResource("LoadingScreen", wrapper => second = wrapper);
+            answer.Set();
+            Assert.True(EngineLoop.RunUntil(() => first != null && second != null, TimeLimitSeconds));
+            Assert.Same(first, second);
         }
     }
 }
