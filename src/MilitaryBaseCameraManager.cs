@@ -265,9 +265,9 @@ public sealed class MilitaryBaseCameraManager : Singleton<MilitaryBaseCameraMana
             return locationSettings.InitialMenuScreenType;
         }
         
-        // Throws if the anchor has no DefaultScreen and the settings name no type, because the
-        // null check below cannot catch that.
-        return anchor.DefaultScreen.GetType();
+        // Null if the anchor has no DefaultScreen and the settings name no type, so the
+        // caller skips showing a screen.
+        return anchor.DefaultScreen != null ? anchor.DefaultScreen.GetType() : null;
     }
 
     private void TryShowInitialScreen(CameraAnchor anchor)
