@@ -158,6 +158,7 @@ public sealed class OpponentSelectionPresenter : MonoBehaviour
         this.Arena.OpponentNotFoundError += Arena_OpponentsRequestHandled;
         this.Farm.Updated += Farm_Updated;
         this.Bosses.BossMissionsChanged += Bosses_BossMissionsChanged;
+        this.Ladder.LadderMissionsChanged += Ladder_LadderMissionsChanged;
         this.MapScanner.ScanFinished += MapScanner_ScanFinished;
     }
 
