@@ -38,6 +38,7 @@ public sealed class PopupSocialNetworkSelect : Popup
     {
         this.isInvite = isInvite;
         this.onCloseHandler = onClose;
+        this.connectedSuccessfully = false;
     }
 
     public override void Show()

@@ -38,6 +38,26 @@ public class PlayerServicesTests
     }
 
     [Fact]
+    public void ClosingTheNetworkSelectionAfterAnEarlierConnectReportsNoConnect()
+    {
+        using (var session = new GameSession())
+        {
+            var selection = session.OpenPopupManager<PopupSocialNetworkSelect>();
+            var vk = session.Player.SocialConnections.First(c => c.SocialNetworkInfo.Name == SocialNetworkName.Vk);
+            bool? firstClose = null;
+            PopupManager.ShowNotConnectedSocialNetworksSelection(connected => firstClose = connected);
+            vk.Connect();
+            Assert.True(session.RunUntil(() => firstClose == true));
+
+            bool? secondClose = null;
+            PopupManager.ShowNotConnectedSocialNetworksSelection(connected => secondClose = connected);
+            GameSession.Click(GameSession.Field<UIEventButton>(selection, "closeButton"));
+
+            Assert.False(secondClose);
+        }
+    }
+
+    [Fact]
     public void InvitingAVkFriendSendsHimTheInvitation()
     {
         WithVk((session, vk) =>
