@@ -59,8 +59,7 @@ public sealed class PushNotificationsRegistrator : PersistentGenericSingleton<Pu
         {
             Logger.Log("Application gone to cradle. Schedule notifications.", "PUSH_NOTIFICATIONS", LogLevel.Debug);
             ScheduleLocalNotifications();
-            // Initialize must have run before the first focus loss, since this reads game without
-            // a null check.
+            // Before Initialize there is no game, and no receiver state is sent.
             UpdatePushReceiverState();
         }
         else
@@ -147,7 +146,7 @@ public sealed class PushNotificationsRegistrator : PersistentGenericSingleton<Pu
 
     private void UpdatePushReceiverState()
     {
-        if (this.game.Player.IsLoggedIn)
+        if (this.game != null && this.game.Player.IsLoggedIn)
         {
             // Each tag is sent at most once per instance. The ladder tag is only ever sent as
             // true, and only once the ladder is enabled for the player.
