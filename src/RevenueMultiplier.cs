@@ -44,7 +44,7 @@ public class RevenueMultiplier
     public static int MultiplyGold(int goldValue, double multipler)
     {
         // Rounded up: 15 gold at 1.5 gives 22.5, stored as 23.
-        return (int)Math.Ceiling(goldValue * multipler);
+        return (int)Math.Ceiling((decimal)goldValue * (decimal)multipler);
     }
 
     public int DemultiplyGold(int goldValue)
