@@ -211,6 +211,11 @@ public sealed class RewardView : MonoBehaviour
             // ShowingFinished fires.
             AnimateNextRewardValue();
         }
+        else
+        {
+            IsShowAnimationFinished = true;
+            OnFinishShowing();
+        }
     }
 
     private void SetNumericRewardValue(NumericRewardItemViewType rewardItemType, int value)
