@@ -217,9 +217,12 @@ public sealed class RewardedVideoController : LazyPersistentSingleton<RewardedVi
                 // Only gold and repair rewards are supported; any other reward name throws here.
                 throw new System.ArgumentOutOfRangeException("video", video.RewardName, "Can't handle rewarded video complete event. Rewarded name is not supported.");
         }
-        // Starts the new action only when it is the head; otherwise ApplyFirstAction reruns the
-        // current head.
-        this.ApplyFirstAction();
+        // Starts the new action only when it is the head; otherwise it waits for the running
+        // head to finish.
+        if (this.rewardedActions.Count == 1)
+        {
+            this.ApplyFirstAction();
+        }
     }
 
     private void RewardedVideos_VideoStarted(ResponseEventArgs video)

@@ -127,6 +127,27 @@ public class ShopTests
         }
     }
     [Fact]
+    public void TwoVideosWatchedOneAfterTheOtherPayGoldTwice()
+    {
+        Fyber.StandInClearVideos();
+        using (var session = new GameSession())
+        {
+            var gold = session.Player.Resources.Money.Real;
+            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
+            Start.SceneObjects.Create<UIHintController>();
+            Fyber.StandInMakeVideoAvailable();
+            Fyber.StandInMakeVideoAvailable();
+
+            videos.ShowCoinsVideo();
+            videos.ShowCoinsVideo();
+
+            Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 10));
+            session.RunUntil(() => false, 2f);
+            Assert.Equal(gold + 10, session.Account.Player.Money.Real);
+            Assert.Equal(gold + 10, session.Player.Resources.Money.Real);
+        }
+    }
+    [Fact]
     public void AnExpiredVipSubscriptionIsSynchronizedOnceAndEnds()
     {
         var timer = new QuickTimer();
