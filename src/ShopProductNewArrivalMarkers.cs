@@ -54,8 +54,13 @@ public sealed class ChestNewArrivalIdentity : ShopNewArrivalIdentity
 
 	public override bool Equals(object other)
 	{
-		// Equality here rests only on matching hash codes.
-		return other.GetHashCode().Equals(GetHashCode());
+		// Equality compares the provider id and the collection time.
+		ChestNewArrivalIdentity chestNewArrivalIdentity = other as ChestNewArrivalIdentity;
+		if (chestNewArrivalIdentity == null)
+		{
+			return false;
+		}
+		return string.Equals(ChestProviderId, chestNewArrivalIdentity.ChestProviderId) && LastCollectedAt.Equals(chestNewArrivalIdentity.LastCollectedAt);
 	}
 
 	public override int GetHashCode()
