@@ -72,11 +72,17 @@ public class ShopView : MonoBehaviour
     protected virtual void OnEnable()
     {
         AddEventHandlers();
+        if (isVisible)
+        {
+            FingerGestures.OnFingerDown -= FingerGestures_OnFingerDown;
+            FingerGestures.OnFingerDown += FingerGestures_OnFingerDown;
+        }
     }
 
     protected virtual void OnDisable()
     {
         RemoveEventHandlers();
+        FingerGestures.OnFingerDown -= FingerGestures_OnFingerDown;
     }
 
     public void UpdateView()
