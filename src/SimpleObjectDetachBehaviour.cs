@@ -47,10 +47,9 @@ public class SimpleObjectDetachBehaviour : EquipmentDetachBehaviour
     private Vector3 GetDetachSpeed()
     {
         float randomAngle = Random.Range(0f, 360f);
-        float angleInRadians = Mathf.Deg2Rad * randomAngle;
-        // The spread direction is found by rotating the orthogonal vector toward the main
+        // The spread direction is found by rotating the orthogonal vector around the main
         // direction by a random angle.
-        Vector3 detachDirection = Vector3.RotateTowards(orthogonalVectorToMainDirection, mainDirectionVector, angleInRadians, 1f);
+        Vector3 detachDirection = Quaternion.AngleAxis(randomAngle, mainDirectionVector) * orthogonalVectorToMainDirection;
         detachDirection.Normalize();
         detachDirection *= Random.Range(0f, detachDispersionRadius);
         float detachSpeedNorma = Random.Range(minDetachSpeed, maxDetachSpeed);
