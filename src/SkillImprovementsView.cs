@@ -49,7 +49,7 @@ public sealed class SkillImprovementsView : MonoBehaviour
     public void UpdateLevel(int skillLevel, bool isShowProgressInfo)
     {
         // Requires an earlier Show, which sets improvementsConfigs and fills the cache.
-        var count = this.improvementsConfigs.Count(); 
+        var count = Mathf.Min(this.improvementsConfigs.Count(), this.skillImprovementsCache.Count);
         for (int i = 0; i < count; i++)
         {
             this.skillImprovementsCache[i].Setup(this.improvementsConfigs[i], skillLevel, isShowProgressInfo);
