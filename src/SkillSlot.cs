@@ -30,6 +30,11 @@ public class SkillSlot : ICloneable
             throw new InvalidOperationException("Can't set skill to the new slot. The skill is assigned to another slot.");
         }
 
+        if (Skill != null)
+        {
+            Skill.SetSlot(null);
+        }
+
         Skill = skill;
         if (skill != null)
         {
