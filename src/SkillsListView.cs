@@ -172,7 +172,12 @@ public class SkillsListView : MonoBehaviour
             }
 
             sv.Tapped -= this.SkillView_Tapped;
+            Transform grid = sv.transform.parent;
             sv.transform.parent = poolPivot;
+            if (grid != null && grid.childCount == 0 && grid.parent != null)
+            {
+                Destroy(grid.parent.gameObject);
+            }
         }
 
         currentlyVisibleSkillViews.Clear();

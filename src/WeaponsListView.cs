@@ -171,7 +171,12 @@ public class WeaponsListView : MonoBehaviour
 				skillViewsPool.Add(currentlyVisibleSkillView.Skill.Name, currentlyVisibleSkillView);
 			}
 			currentlyVisibleSkillView.Tapped -= SkillView_Tapped;
+			Transform grid = currentlyVisibleSkillView.transform.parent;
 			currentlyVisibleSkillView.transform.parent = poolPivot;
+			if (grid != null && grid.childCount == 0 && grid.parent != null)
+			{
+				Destroy(grid.parent.gameObject);
+			}
 		}
 		currentlyVisibleSkillViews.Clear();
 		lastUsedGroupingGrid = null;

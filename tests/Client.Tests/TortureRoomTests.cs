@@ -81,4 +81,26 @@ public class TortureRoomTests
             Assert.False(execution.gameObject.activeSelf);
         }
     }
+
+    [Fact]
+    public void ChoosingAnotherVictimClassLeavesNoEmptyRowsInTheVictimsLists()
+    {
+        using (var session = new GameSession())
+        {
+            var room = Room();
+            EngineLoop.RunFrame(); // The class lists build their entries in Start and select the first class.
+            var assembler = Field<TortureAssemblerView>(room, "tortureAssemblerView");
+            var victimClasses = Field<SoldierClassesListView>(assembler, "victimClassesList");
+
+            Click(Field<GameObject>(victimClasses, "classesScrollList").GetComponentsInChildren<SoldierClassView>().First(v => v.SoldierClass == SoldierClass.Scout));
+            EngineLoop.RunFrame();
+
+            foreach (var list in new MonoBehaviour[] { Field<SkillsListView>(assembler, "victimSkillsList"), Field<WeaponsListView>(assembler, "victimWeaponsList") })
+            {
+                var rows = Field<GameObject>(list, "scrollList").transform.Cast<Transform>().Where(row => row.name == "Group").ToArray();
+                Assert.NotEmpty(rows);
+                Assert.All(rows, row => Assert.NotEmpty(row.GetComponentsInChildren<SkillView>(true)));
+            }
+        }
+    }
 }
