@@ -108,8 +108,8 @@ public sealed class SlotsLineNavigation : MonoBehaviour
     public void LookAt(Vector3 lookAtPoint)
     {
         // With no slots, the camera is not movable and is released to the look-at pivot.
-        this.SetupNavigation(new SoldierSlot[0]);
         this.SetInitialCameraPivot(lookAtPoint);
+        this.SetupNavigation(new SoldierSlot[0]);
     }
 
     /// <summary>
@@ -233,7 +233,7 @@ public sealed class SlotsLineNavigation : MonoBehaviour
         // Rotates the pivot's forward axis onto the look point, applied on top of its current
         // rotation.
         Quaternion rotation = Quaternion.FromToRotation(this.initialCameraPivot.forward, lookDir);
-        this.initialCameraPivot.rotation *= rotation;
+        this.initialCameraPivot.rotation = rotation * this.initialCameraPivot.rotation;
     }
 
     /// <summary>
