@@ -97,7 +97,7 @@ public sealed class SmothFOVCameraEffect : CameraEffect
         onCompleteParams = new Hashtable();
         var haveOnCompleteTarget = parameters.Contains("oncomplete") && parameters.Contains("oncompletetarget");
         // A callback is forwarded only when both the method name and the target are present; a
-        // lone oncomplete key stays in the hashtable.
+        // lone oncomplete key is overwritten below.
         if (haveOnCompleteTarget)
         {
             onCompleteParams.Add("oncomplete", parameters["oncomplete"]);
@@ -113,9 +113,9 @@ public sealed class SmothFOVCameraEffect : CameraEffect
             }
         }
 
-        parameters.Add("oncomplete", "HandleFOVComplete");
-        parameters.Add("oncompletetarget", target.gameObject);
-        parameters.Add("oncompleteparams", onCompleteParams);
+        parameters["oncomplete"] = "HandleFOVComplete";
+        parameters["oncompletetarget"] = target.gameObject;
+        parameters["oncompleteparams"] = onCompleteParams;
 
         // add target for calling 'HandleFOVUpdate'
         if (parameters.Contains("onupdate"))
