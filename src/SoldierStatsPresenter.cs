@@ -45,6 +45,7 @@ public sealed class SoldierStatsPresenter : MonoBehaviour
     {
         stateControl.ActionClick -= StateControl_ActionClick;
         this.Army.SoldierTrainingsReseted -= Army_SoldierTrainingsReseted;
+        ResetSoldier();
     }
 
     /// <summary>
