@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +20,8 @@ public sealed class SoldierVfxManager : Singleton<SoldierVfxManager>
     private PoolItem[] objectsPrefabs;
 
     private CacheObjectsPool cache;
+
+    private readonly Dictionary<CachedVisualEffect, Action> finishCallbacks = new Dictionary<CachedVisualEffect, Action>();
 
     /// <summary>
     /// The pool exists only after Start, so calls before then have no pool to draw from.
@@ -85,6 +88,7 @@ public sealed class SoldierVfxManager : Singleton<SoldierVfxManager>
         
         // The handler removes itself on finish, so each show adds exactly one subscription and a
         // reused pooled object does not stack handlers.
+        finishCallbacks[cachedFx] = onFinish;
         cachedFx.FxFinished += CachedVfx_FxFinished;
         cachedFx.PlayFx();
     }
@@ -119,6 +123,15 @@ public sealed class SoldierVfxManager : Singleton<SoldierVfxManager>
     private void CachedVfx_FxFinished(CachedVisualEffect cachedVfx)
     {
         cachedVfx.FxFinished -= CachedVfx_FxFinished;
+        Action onFinish;
+        if (finishCallbacks.TryGetValue(cachedVfx, out onFinish))
+        {
+            finishCallbacks.Remove(cachedVfx);
+        }
         cache.PutObject(cachedVfx);
+        if (onFinish != null)
+        {
+            onFinish();
+        }
     }
 }
