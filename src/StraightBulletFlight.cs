@@ -38,6 +38,7 @@ public sealed class StraightBulletFlight : BulletFlight
         {
             StopCoroutine(flightRoutine);
             flightRoutine = null;
+            isFlying = false;
         }
     }
 
