@@ -54,7 +54,10 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            airStrikeMode.Completed -= AirStrikeMode_Completed;
+            if (airStrikeMode != null)
+            {
+                airStrikeMode.Completed -= AirStrikeMode_Completed;
+            }
             ModesManager.ModeSwitched -= ModesManager_ModeSwitched;
             hand.Hide();
         }
