@@ -37,8 +37,12 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            // Controller may be null after an interrupt, so this line can throw in that case.
-            controller.Completed -= Controller_Completed;
+            // Controller may be null after an interrupt.
+            if (controller != null)
+            {
+                controller.Completed -= Controller_Completed;
+            }
+
             hand.Hide();
         }
 
