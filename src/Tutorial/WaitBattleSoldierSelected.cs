@@ -55,12 +55,15 @@ namespace Tutorial
 
         /// <summary>
         /// Soldiers is null if StartWait interrupted before it was set, so RemoveEventHandlers
-        /// would throw on that path.
+        /// is skipped on that path.
         /// </summary>
         protected override void OnFinish()
         {
             hand.Hide();
-            RemoveEventHandlers(soldiers);
+            if (soldiers != null)
+            {
+                RemoveEventHandlers(soldiers);
+            }
         }
 
         private void AddEventHandlers(IEnumerable<BattleSoldierView> battleSoldiers)
