@@ -22,6 +22,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             mode = GetModeController();
             if (mode != null)

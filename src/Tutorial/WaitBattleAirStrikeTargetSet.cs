@@ -22,6 +22,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             // Interrupts when no mode component is found. GetObject is assumed to return an
             // existing object, otherwise GetComponent would throw.

@@ -36,6 +36,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             // Completes immediately if the mode is already chosen, so no hand is shown.
             if (IsModeAlreadyActive())

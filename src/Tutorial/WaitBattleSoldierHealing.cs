@@ -19,6 +19,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             controller = GetModeController();
             // Interrupts unless heal mode exists and is currently active.

@@ -30,6 +30,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             controller = GetModeController();
             if (controller == null || !controller.IsActive)

@@ -26,6 +26,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             var buttonObject = GameObjectTag.GetObject(ButtonTag);
             if (buttonObject)

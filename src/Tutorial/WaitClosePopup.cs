@@ -17,6 +17,11 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
+
             // Requires at least one open popup.
             if (PopupManager.IsActiveAtLeastOne)
             {

@@ -23,6 +23,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
             
             SoldierSlot slot = GetSlotToPointOn();
 

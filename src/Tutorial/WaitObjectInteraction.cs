@@ -25,6 +25,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             var objectToHighlight = GameObjectTag.GetObject(interactiveObjectTag);
             interactiveObject = objectToHighlight.GetComponent<TapInteractiveObject>();
@@ -34,7 +38,11 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            interactiveObject.Tap -= InteractiveObject_Tap;
+            if (interactiveObject != null)
+            {
+                interactiveObject.Tap -= InteractiveObject_Tap;
+            }
+
             hand.Hide();
         }
 

@@ -20,6 +20,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
             
             soldierCreationController = GetSoldierCreationController();
             SoldierCreationSlotView slot = GetRookieSlot(soldierCreationController);
@@ -41,7 +45,11 @@ namespace Tutorial
         {
             // The handlers are removed from the occupied slots as they are now; a slot that left
             // the list since StartWait keeps its handler.
-            RemoveSlotsEventHandlers(soldierCreationController.OccupiedSlots);
+            if (soldierCreationController != null)
+            {
+                RemoveSlotsEventHandlers(soldierCreationController.OccupiedSlots);
+            }
+
             hand.Hide();
         }
         

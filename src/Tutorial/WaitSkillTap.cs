@@ -18,11 +18,18 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             // The popup poll starts before the hand is shown; if ShowHand interrupts, the poll
             // sees IsAwaiting false and stops.
             ContextBehaviour.StartCoroutine(WaitPopup());
-            ShowHand();
+            if (IsAwaiting)
+            {
+                ShowHand();
+            }
         }
 
         /// <summary>

@@ -25,6 +25,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             slots = GetSlots();
             // Random on an empty list yields null here, which the check below treats as nothing to
@@ -45,11 +49,15 @@ namespace Tutorial
         }
 
         /// <summary>
-        /// slots is set before any interrupt in StartWait, so it is never null here.
+        /// slots is null if the base location check interrupted before it was set.
         /// </summary>
         protected override void OnFinish()
         {
-            RemoveSlotsEventHandlers();
+            if (slots != null)
+            {
+                RemoveSlotsEventHandlers();
+            }
+
             if (army != null)
             {
                 army.SoldierStatusChanged -= Army_SoldierStatusChanged;
