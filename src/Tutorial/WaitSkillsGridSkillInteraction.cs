@@ -28,7 +28,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
-            Initialize();
+            if (IsAwaiting)
+            {
+                Initialize();
+            }
         }
 
         protected override void OnFinish()
