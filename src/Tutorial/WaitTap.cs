@@ -15,6 +15,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             // Blocks other input until the first screen click.
             tutorialScreen.IsInputBlocked = true;
@@ -23,13 +27,14 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            // do nothing
+            tutorialScreen.ScreenClick -= TutorialScreen_ScreenClick;
+            tutorialScreen.IsInputBlocked = false;
         }
 
         private void TutorialScreen_ScreenClick()
         {
-            // Unsubscribes itself, so only one click counts; OnFinish cleans up nothing, so an
-            // interrupt leaves input blocked.
+            // Unsubscribes itself, so only one click counts; OnFinish does the same cleanup when
+            // the step ends another way.
             tutorialScreen.ScreenClick -= TutorialScreen_ScreenClick;
             tutorialScreen.IsInputBlocked = false;
             Complete();

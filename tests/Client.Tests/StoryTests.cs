@@ -94,6 +94,34 @@ public class StoryTests
         }
     }
 
+    [Fact]
+    public void LeavingTheLocationOfATapStepUnblocksTheScreen()
+    {
+        using (var server = StartServer())
+        {
+            RegisterDevice(server);
+            var baseIntro = server.State.Configuration.Config.TutorialConfig.First(p => p.Name == "BaseIntro");
+            baseIntro.StartCondition = new TutorialActionCondition { Name = TutorialConditionName.DynamyticLocationIs };
+            baseIntro.StartCondition.Parameters[TutorialParameterName.LocationName] = "MilitaryBase";
+            baseIntro.Steps[0].WaitUserAction.RequiredLocations = new[] { "MilitaryBase" };
+
+            var tutorialManager = StartScene(withTutorial: true);
+            var screen = (TutorialScreen)typeof(TutorialManager).GetField("tutorialScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorialManager);
+            var messageView = (TutorialMessageView)typeof(TutorialScreen).GetField("messageView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            messageView.TypeWriter = SceneObjects.Create<UILabelTypewriter>();
+            messageView.TypeWriter.transform.SetParent(messageView.transform);
+            Assert.True(EngineLoop.RunUntil(() => screen.gameObject.activeSelf, TimeLimitSeconds));
+            Assert.True(screen.IsInputBlocked);
+
+            // While the progress HUD blocks the input no tutorial location holds, so the tap step is interrupted.
+            PersistentGenericSingleton<ProgressHUD>.Instance.Show();
+            EngineLoop.RunFrame();
+
+            Assert.False(screen.IsInputBlocked);
+            PersistentGenericSingleton<ProgressHUD>.Instance.Hide();
+        }
+    }
+
     private static GameServerHost StartServer()
     {
         var server = new GameServerHost();
