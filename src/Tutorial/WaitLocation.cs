@@ -39,13 +39,16 @@ namespace Tutorial
 
         private IEnumerator WaitCurrentLocation()
         {
-            // Polled every frame until the location matches.
-            while (!TutorialLocation.Check(locationName))
+            // Polled every frame until the location matches or the step ends.
+            while (IsAwaiting && !TutorialLocation.Check(locationName))
             {
                 yield return null;
             }
 
-            Complete();
+            if (IsAwaiting)
+            {
+                Complete();
+            }
         }
     }
 }

@@ -36,12 +36,15 @@ namespace Tutorial
         private IEnumerator WaitCoroutine()
         {
             // Player army must exist throughout the wait; it is read every frame.
-            while (GameContext.Game.Player.Army.Soldiers.Length < soldiersCount)
+            while (IsAwaiting && GameContext.Game.Player.Army.Soldiers.Length < soldiersCount)
             {
                 yield return null;
             }
 
-            Complete();
+            if (IsAwaiting)
+            {
+                Complete();
+            }
         }
     }
 }
