@@ -103,13 +103,13 @@ namespace Tutorial
         }
         
         /// <summary>
-        /// Re-queries on each soldier status change; only a null result interrupts, so an empty
-        /// list keeps waiting.
+        /// Re-queries on each soldier status change; a null or empty result interrupts, as no
+        /// occupied slot remains to select.
         /// </summary>
         private void Army_SoldierStatusChanged(SoldierStateChangedEventArgs e)
         {
             var newSlots = GetSlots();
-            if (newSlots == null)
+            if (newSlots == null || newSlots.Count == 0)
             {
                 Interrupt();
             }
