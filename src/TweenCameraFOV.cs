@@ -63,9 +63,9 @@ public sealed class TweenCameraFOV : MonoBehaviour
 
             if (tweenHash.Contains("oncompleteparams"))
             {
-                // The parameter is cast to a Unity Object, so a forwarded value of any other type
-                // throws here.
-                var methodParams = (Object)tweenHash["oncompleteparams"];
+                // The parameter is forwarded as a plain object, so a value of any type
+                // is passed through.
+                var methodParams = tweenHash["oncompleteparams"];
                 target.SendMessage(method, methodParams, SendMessageOptions.DontRequireReceiver);
             }
             else
