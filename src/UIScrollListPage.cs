@@ -19,7 +19,7 @@ public class UIScrollListPage : UITabPage
     {
         base.Setup(name, iconName);
 
-        UIPanel contentPanel = NGUITools.FindInParents<UIPanel>(contentClipPanel.gameObject);
+        UIPanel contentPanel = NGUITools.FindInParents<UIPanel>(contentClipPanel.transform.parent.gameObject);
         // Draws the clipped content panel one depth above its parent panel so the list is not
         // hidden behind it.
         contentClipPanel.depth = contentPanel.depth + 1;
