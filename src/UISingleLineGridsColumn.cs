@@ -107,7 +107,7 @@ public sealed class UISingleLineGridsColumn : UILayout
         float maxOffset = containingRowLength % 2 == 0 ? (containingRowLength / 2f - 0.5f) : (containingRowLength / 2f);
         float initialOffset = -maxOffset * cellWidth;
 
-        int cellIndexInRow = cellIndex % this.maxRowLength;
+        int cellIndexInRow = this.maxRowLength == 0 ? cellIndex : cellIndex % this.maxRowLength;
         // Odd rows add half a cell back. For 3 cells of width 100 this gives -100, 0 and 100, and
         // for 4 cells it gives -150, -50, 50 and 150, centred on 0.
         return initialOffset + (cellWidth * cellIndexInRow) + ((cellWidth / 2) * (containingRowLength % 2));
@@ -121,6 +121,10 @@ public sealed class UISingleLineGridsColumn : UILayout
 
     private int GetContainingRowLength(int cellIndex, int rowsCount, int cellsCount)
     {
+        if (this.maxRowLength == 0) {
+            return cellsCount;
+        }
+
         int cellRowIndex = cellIndex / maxRowLength;
         // Only the last row can be short; a remainder of 0 means it is full. For example 7 cells
         // in rows of 3 gives a last row of 1.
