@@ -32,8 +32,8 @@ public sealed class UISkillImprovementBriefView : UISkillImprovementView
 
     private bool IsImprovementUnlocked(SkillImprovementConfig improvement, int skillLevel)
     {
-        // This uses a strict less-than, so at exactly the unlock level the toggle stays off. The
+        // At exactly the unlock level the toggle is on. The
         // complete view counts that same level as unlocked.
-        return improvement.GetUnlockLevel() < skillLevel;
+        return improvement.GetUnlockLevel() <= skillLevel;
     }
 }
