@@ -334,9 +334,9 @@ public sealed class UISoldierStateControl : MonoBehaviour
 
     private void BuyButton_Click()
     {
-        // Reads progressTimer directly. The buy button is only active in healing and training
-        // states.
-        Price priceToBuy = progressTimer.PriceToComplete;
+        // A missing timer gives a zero price. The buy button is only active in healing and
+        // training states.
+        Price priceToBuy = GetPriceToComplete();
 
         if (Resources.CanCoverPrice(priceToBuy))
         {

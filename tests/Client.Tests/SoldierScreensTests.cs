@@ -221,6 +221,22 @@ public class SoldierScreensTests
     }
 
     [Fact]
+    public void TheTroopersListsBuyButtonFinishesAHealingWhoseWoundHasNoName()
+    {
+        using (var session = new GameSession(account => GameSession.AddSoldier(account, woundedFor: TimeSpan.FromHours(1)).Wound.Name = WoundName.None))
+        {
+            Avatars();
+            var view = ShowTroopersList(Screen<TroopersListScreen>(4));
+            var soldier = session.Player.Army.Soldiers.Single();
+            Assert.Equal(SoldierState.Healing, soldier.State);
+
+            Click(Field<UIEventButton>(Field<UISoldierStateControl>(view.SoldierSlots.Single(), "stateControl"), "buyButton"));
+
+            Assert.True(session.RunUntil(() => soldier.State == SoldierState.NotBusy));
+        }
+    }
+
+    [Fact]
     public void SelectingASoldierInTheListShowsHisCardAndTakesTheCameraToHisSlot()
     {
         using (var session = new GameSession(account =>
