@@ -73,7 +73,12 @@ public sealed class UITimerControl : MonoBehaviour
         set
         {
             timeLeft = value;
+            if (timeLeft > totalTime)
+            {
+                totalTime = timeLeft;
+            }
             UpdateProgress();
+            UpdateLabelText();
         }
     }
 
@@ -121,16 +126,17 @@ public sealed class UITimerControl : MonoBehaviour
 
     private void UpdateLabelText()
     {
-        // TimeLeft is read when the label text is set, so the label does not change later when
-        // TimeLeft changes.
+        // TimeLeft is read when the label text or TimeLeft is set.
         textLabel.text = string.Format("{0}{1}", labelText, TimeLeft.ToShortCoupleTimeComonentString());
     }
 
     private void UpdateProgress()
     {
-        // Computed as 1 minus total divided by left. For example, 10 minutes total with 5 left
-        // gives -1. If TimeLeft is zero, the division yields infinity or NaN.
-        var progress = 1d - TotalTime.TotalMilliseconds/TimeLeft.TotalMilliseconds;
+        // Computed as 1 minus left divided by total, where total is the largest TimeLeft set.
+        // For example, 10 minutes total with 5 left gives 0.5. A zero total gives 0.
+        var progress = TotalTime.TotalMilliseconds > 0
+            ? 1d - TimeLeft.TotalMilliseconds/TotalTime.TotalMilliseconds
+            : 0d;
         
         this.progress.value = (float) progress;
     }
