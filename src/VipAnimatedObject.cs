@@ -96,7 +96,7 @@ public sealed class VipAnimatedObject : VipEnvironmentObject
 		var animState = objectAnimation[showUpAnimationName];
 		animState.normalizedSpeed = showUpAnimationSpeed;
 
-		objectAnimation.Play();
+		objectAnimation.Play(showUpAnimationName);
 		// Polls each frame until the animation stops, then enters the idle state, which raises
 		// completion.
 		while (objectAnimation.isPlaying)
