@@ -402,7 +402,13 @@ public sealed class WorkbenchController : Singleton<WorkbenchController>
     /// </summary>
     public void Deactivate()
     {
+        DiscardDelayedActions();
         DestroyCards();
+
+        if (setupAwaitingCoroutine != null)
+        {
+            StopCoroutine(setupAwaitingCoroutine);
+        }
 
         if (!skipResetOnDeactivate)
         {
