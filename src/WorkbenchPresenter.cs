@@ -175,6 +175,7 @@ public sealed class WorkbenchPresenter : MonoBehaviour
     /// </summary>
     private void Workbench_ChestOpenFailed()
     {
+        PersistentGenericSingleton<ProgressHUD>.Instance.Hide();
         ResetWorkbenchPreview();
     }
 
