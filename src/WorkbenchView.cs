@@ -71,7 +71,14 @@ public sealed class WorkbenchView : MonoBehaviour
             throw new InvalidOperationException("Workbench items count more than views count.");
         }
 
-        chestItemsCount = workbenchItems.Count;
+        chestItemsCount = 0;
+        foreach (var item in workbenchItems)
+        {
+            if (item.Count > 0)
+            {
+                chestItemsCount++;
+            }
+        }
         ShowWorkbenchItems(workbenchItems);
         SetupGetMoreButton();
         animatedTransition.Show(false);
