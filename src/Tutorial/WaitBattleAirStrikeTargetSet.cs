@@ -22,6 +22,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             // Interrupts when no mode component is found. GetObject is assumed to return an
             // existing object, otherwise GetComponent would throw.
@@ -54,7 +58,10 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            airStrikeMode.Completed -= AirStrikeMode_Completed;
+            if (airStrikeMode != null)
+            {
+                airStrikeMode.Completed -= AirStrikeMode_Completed;
+            }
             ModesManager.ModeSwitched -= ModesManager_ModeSwitched;
             hand.Hide();
         }

@@ -19,6 +19,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             controller = GetModeController();
             // Interrupts unless heal mode exists and is currently active.
@@ -37,8 +41,12 @@ namespace Tutorial
 
         protected override void OnFinish()
         {
-            // Controller may be null after an interrupt, so this line can throw in that case.
-            controller.Completed -= Controller_Completed;
+            // Controller may be null after an interrupt.
+            if (controller != null)
+            {
+                controller.Completed -= Controller_Completed;
+            }
+
             hand.Hide();
         }
 

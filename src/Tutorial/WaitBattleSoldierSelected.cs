@@ -30,6 +30,10 @@ namespace Tutorial
         public override void StartWait()
         {
             base.StartWait();
+            if (!IsAwaiting)
+            {
+                return;
+            }
 
             controller = GetModeController();
             if (controller == null || !controller.IsActive)
@@ -55,12 +59,15 @@ namespace Tutorial
 
         /// <summary>
         /// Soldiers is null if StartWait interrupted before it was set, so RemoveEventHandlers
-        /// would throw on that path.
+        /// is skipped on that path.
         /// </summary>
         protected override void OnFinish()
         {
             hand.Hide();
-            RemoveEventHandlers(soldiers);
+            if (soldiers != null)
+            {
+                RemoveEventHandlers(soldiers);
+            }
         }
 
         private void AddEventHandlers(IEnumerable<BattleSoldierView> battleSoldiers)
