@@ -244,9 +244,8 @@ public static class ProductIdToProductIconNameMapper
 	{
 		string[] array = productId.Split('.');
 		string text = array[array.Length - 1];
-		string text2 = text;
 		string text3;
-		switch (text2)
+		switch (text)
 		{
 		case "somecoins":
 			text3 = "SomeCoins";

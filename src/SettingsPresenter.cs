@@ -31,8 +31,7 @@ public sealed class SettingsPresenter : MonoBehaviour
 	/// </summary>
 	public void Activate()
 	{
-		SettingsTab[] array = tabsViews;
-		foreach (SettingsTab settingsTab in array)
+		foreach (SettingsTab settingsTab in tabsViews)
 		{
 			settingsTab.InitializeView();
 		}
@@ -45,8 +44,7 @@ public sealed class SettingsPresenter : MonoBehaviour
 
 	private void AddEventHandlers()
 	{
-		SettingsTab[] array = tabsViews;
-		foreach (SettingsTab settingsTab in array)
+		foreach (SettingsTab settingsTab in tabsViews)
 		{
 			settingsTab.PopupCloseRequested += TabsView_PopupCloseRequested;
 		}
