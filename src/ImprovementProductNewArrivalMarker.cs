@@ -16,8 +16,8 @@ public sealed class ImprovementProductNewArrivalMarker : DeviceCachedNewArrivalM
 	{
 		get
 		{
-			bool flag = improvement.Level == improvement.MaxLevel;
-			return !flag && improvement.UpgradeRequirement.IsConditionSatisfied;
+			bool isMaxLevel = improvement.Level == improvement.MaxLevel;
+			return !isMaxLevel && improvement.UpgradeRequirement.IsConditionSatisfied;
 		}
 	}
 
@@ -32,8 +32,8 @@ public sealed class ImprovementProductNewArrivalMarker : DeviceCachedNewArrivalM
 			ImprovementUpgadeRequirement upgradeRequirement = improvement.UpgradeRequirement;
 			if (upgradeRequirement.RequiredImprovement.HasValue)
 			{
-				RoomImprovementName value = upgradeRequirement.RequiredImprovement.Value;
-				int improvementLevel = GetImprovementLevel(value);
+				RoomImprovementName requiredImprovement = upgradeRequirement.RequiredImprovement.Value;
+				int improvementLevel = GetImprovementLevel(requiredImprovement);
 				int requiredImprovementLevel = upgradeRequirement.RequiredImprovementLevel;
 				return requiredImprovementLevel > 0 && improvementLevel >= requiredImprovementLevel;
 			}

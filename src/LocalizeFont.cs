@@ -67,9 +67,9 @@ public sealed class LocalizeFont : MonoBehaviour
             return null;
         }
 
-        var uIFont = GetTranslatedObject<T>(resultTranslation);
+        var translatedObject = GetTranslatedObject<T>(resultTranslation);
 
-        if (uIFont == null)
+        if (translatedObject == null)
         {
             // When the full path finds nothing, only the part after the last '/' or '\' is tried,
             // so "Fonts/Main" falls back to "Main".
@@ -79,11 +79,11 @@ public sealed class LocalizeFont : MonoBehaviour
             {
                 resultTranslation = resultTranslation.Substring(lastSlashPos + 1);
 
-                uIFont = GetTranslatedObject<T>(resultTranslation);
+                translatedObject = GetTranslatedObject<T>(resultTranslation);
             }
         }
 
-        return uIFont;
+        return translatedObject;
     }
 
     private T GetTranslatedObject<T>(string translation) where T : UnityEngine.Object

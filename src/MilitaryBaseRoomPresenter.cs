@@ -212,10 +212,10 @@ public sealed class MilitaryBaseRoomPresenter : MonoBehaviour
 	private void TryShowInboxPopup()
 	{
 		// The inbox popup opens only with new messages, on the room screen, and not over the shop.
-		bool flag = ScreensController.CurrentScreen is RoomScreen;
-		bool flag2 = PopupManager.IsPopupActive<PopupShop>();
-		bool flag3 = inbox.NewMessagesCount > 0;
-		if (flag3 && flag && !flag2)
+		bool isRoomScreenShown = ScreensController.CurrentScreen is RoomScreen;
+		bool isShopShown = PopupManager.IsPopupActive<PopupShop>();
+		bool hasNewMessages = inbox.NewMessagesCount > 0;
+		if (hasNewMessages && isRoomScreenShown && !isShopShown)
 		{
 			PopupManager.ShowInbox();
 		}

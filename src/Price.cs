@@ -78,7 +78,7 @@ public struct Price : IComparable<Price>
 	/// </summary>
 	public int CompareTo(Price other)
 	{
-		int num = Type.CompareTo(other.Type);
-		return (num == 0) ? Amount.CompareTo(other.Amount) : num;
+		int typeComparison = Type.CompareTo(other.Type);
+		return (typeComparison == 0) ? Amount.CompareTo(other.Amount) : typeComparison;
 	}
 }

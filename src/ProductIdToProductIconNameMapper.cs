@@ -133,9 +133,9 @@ public static class ProductIdToProductIconNameMapper
 	/// </summary>
 	public static string GetMultiplierIconName(string productId)
 	{
-		string[] array = productId.Split('.');
-		string text = array[array.Length - 1];
-		switch (text)
+		string[] idParts = productId.Split('.');
+		string lastIdPart = idParts[idParts.Length - 1];
+		switch (lastIdPart)
 		{
 		case "goldcoin1":
 			return "GoldMultiplier1";
@@ -145,9 +145,9 @@ public static class ProductIdToProductIconNameMapper
 			return "GoldMultiplier2";
 		// Unknown ids fall back to GoldMultiplier2 and log a warning instead of throwing.
 		default:
-			string text3 = "GoldMultiplier2";
-			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", text3, productId), "UI");
-			return text3;
+			string spriteName = "GoldMultiplier2";
+			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", spriteName, productId), "UI");
+			return spriteName;
 		}
 	}
 
@@ -182,30 +182,30 @@ public static class ProductIdToProductIconNameMapper
 	/// </summary>
 	private static string GetSkillPointsIcon(string productId)
 	{
-		string text;
+		string spriteName;
 		switch (productId)
 		{
 		default:
-			text = "StarsPacket";
-			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", text, productId), "UI");
+			spriteName = "StarsPacket";
+			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", spriteName, productId), "UI");
 			break;
 		case "StarsPacket":
-			text = "StarsPacket";
+			spriteName = "StarsPacket";
 			break;
 		case "StarsBag":
-			text = "StarsBag";
+			spriteName = "StarsBag";
 			break;
 		case "StarsBox":
-			text = "StarsBox";
+			spriteName = "StarsBox";
 			break;
 		case "StarsChest":
-			text = "StarsChest";
+			spriteName = "StarsChest";
 			break;
 		case "TonsOfStars":
-			text = "TonsOfStars";
+			spriteName = "TonsOfStars";
 			break;
 		}
-		return text;
+		return spriteName;
 	}
 
 	/// <summary>
@@ -214,27 +214,27 @@ public static class ProductIdToProductIconNameMapper
 	/// </summary>
 	private static string GetCashIcon(string productId)
 	{
-		string text;
+		string spriteName;
 		switch (productId)
 		{
 		default:
-			text = "Allowance";
-			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", text, productId), "UI");
+			spriteName = "Allowance";
+			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", spriteName, productId), "UI");
 			break;
 		case "Allowance":
-			text = "Allowance";
+			spriteName = "Allowance";
 			break;
 		case "Salary":
-			text = "Salary";
+			spriteName = "Salary";
 			break;
 		case "SafeDeposit":
-			text = "SafeDeposit";
+			spriteName = "SafeDeposit";
 			break;
 		case "BankLoan":
-			text = "BankLoan";
+			spriteName = "BankLoan";
 			break;
 		}
-		return text;
+		return spriteName;
 	}
 
 	/// <summary>
@@ -242,35 +242,35 @@ public static class ProductIdToProductIconNameMapper
 	/// </summary>
 	private static string GetGoldPurchaseIcon(string productId)
 	{
-		string[] array = productId.Split('.');
-		string text = array[array.Length - 1];
-		string text3;
-		switch (text)
+		string[] idParts = productId.Split('.');
+		string lastIdPart = idParts[idParts.Length - 1];
+		string spriteName;
+		switch (lastIdPart)
 		{
 		case "somecoins":
-			text3 = "SomeCoins";
+			spriteName = "SomeCoins";
 			break;
 		case "bunchofcoins":
-			text3 = "BunchOfCoins";
+			spriteName = "BunchOfCoins";
 			break;
 		case "boxofcoins":
-			text3 = "BoxOfCoins";
+			spriteName = "BoxOfCoins";
 			break;
 		case "pileofcoins":
-			text3 = "PileOfCoins";
+			spriteName = "PileOfCoins";
 			break;
 		case "chestofcoins":
-			text3 = "ChestOfCoins";
+			spriteName = "ChestOfCoins";
 			break;
 		case "tonsofcoins":
-			text3 = "TonsOfCoins";
+			spriteName = "TonsOfCoins";
 			break;
 		// Unknown gold ids fall back to the smallest pack's sprite, SomeCoins, and log a warning.
 		default:
-			text3 = "SomeCoins";
-			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", text3, productId), "UI");
+			spriteName = "SomeCoins";
+			Logger.LogWarning(string.Format("Sprite name {0} corresponds to the product id {1}", spriteName, productId), "UI");
 			break;
 		}
-		return text3;
+		return spriteName;
 	}
 }

@@ -87,14 +87,14 @@ public sealed class SocialNetworkGroup
 	{
 		// The reward is derived from the balance change before it is overwritten, e.g. server 150
 		// minus local 100 gives 50 coins to log.
-		int num = e.Money.Real - resources.Money.Real;
+		int coinsIncome = e.Money.Real - resources.Money.Real;
 		resources.SetMoney(e.Money);
 		socialConnection.AddJoinedGroup(e.GroupId);
 		OnJoined(e.GroupId);
 		// Zero or negative differences log nothing.
-		if (num > 0)
+		if (coinsIncome > 0)
 		{
-			AnalyticLogger.LogCoinsIncome(AnalyticLogger.CoinsIncomeType.JoinCommunity, num);
+			AnalyticLogger.LogCoinsIncome(AnalyticLogger.CoinsIncomeType.JoinCommunity, coinsIncome);
 		}
 	}
 

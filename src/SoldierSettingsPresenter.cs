@@ -65,10 +65,10 @@ public sealed class SoldierSettingsPresenter : MonoBehaviour
 	{
 		// True until a reset is first confirmed on this device, which selects the first-reset
 		// text.
-		bool flag = string.IsNullOrEmpty(PlayerPrefs.GetString("FirstTrainReset", string.Empty));
-		string translation = Loc.GetTranslation("MilitaryBase", "ResetTrainingPopupTitle");
-		string key = ((!flag) ? "ResetTrainingPopupText" : "FirstResetTrainingPopupText");
-		string translation2 = Loc.GetTranslation("MilitaryBase", key);
+		bool isFirstReset = string.IsNullOrEmpty(PlayerPrefs.GetString("FirstTrainReset", string.Empty));
+		string title = Loc.GetTranslation("MilitaryBase", "ResetTrainingPopupTitle");
+		string key = ((!isFirstReset) ? "ResetTrainingPopupText" : "FirstResetTrainingPopupText");
+		string text = Loc.GetTranslation("MilitaryBase", key);
 		Action<DialogResult> confirmDialogResultDelegate = delegate(DialogResult result)
 		{
 			if (result == DialogResult.Ok)
@@ -82,12 +82,12 @@ public sealed class SoldierSettingsPresenter : MonoBehaviour
 		// A free reset uses a plain Yes confirmation; a priced one shows the price dialog.
 		if (trainingsResetPrice.IsZero)
 		{
-			string translation3 = Loc.GetTranslation("PopupConfirm", "YesButton");
-			PopupManager.ShowActionConfirmationDialog(translation, translation2, translation3, confirmDialogResultDelegate, ConfirmPopupIcon.Alert, false);
+			string buttonText = Loc.GetTranslation("PopupConfirm", "YesButton");
+			PopupManager.ShowActionConfirmationDialog(title, text, buttonText, confirmDialogResultDelegate, ConfirmPopupIcon.Alert, false);
 		}
 		else
 		{
-			PopupManager.ShowPriceConfirmationDialog(translation, translation2, trainingsResetPrice, confirmDialogResultDelegate, ConfirmPopupIcon.Alert, false);
+			PopupManager.ShowPriceConfirmationDialog(title, text, trainingsResetPrice, confirmDialogResultDelegate, ConfirmPopupIcon.Alert, false);
 		}
 	}
 
@@ -125,18 +125,18 @@ public sealed class SoldierSettingsPresenter : MonoBehaviour
 		// reset.
 		if (soldier.NextTrainingNumber == 1)
 		{
-			string translation = Loc.GetTranslation("Hints", "NoTrainingsToReset");
-			Singleton<UIHintController>.Instance.ShowHint(translation, Color.white);
+			string hintText = Loc.GetTranslation("Hints", "NoTrainingsToReset");
+			Singleton<UIHintController>.Instance.ShowHint(hintText, Color.white);
 		}
 		else if (soldier.State == SoldierState.Training)
 		{
-			string translation2 = Loc.GetTranslation("Hints", "TrainigInProgressCannotReset");
-			Singleton<UIHintController>.Instance.ShowHint(translation2, Color.white);
+			string hintText = Loc.GetTranslation("Hints", "TrainigInProgressCannotReset");
+			Singleton<UIHintController>.Instance.ShowHint(hintText, Color.white);
 		}
 		else if (soldier.State == SoldierState.Healing)
 		{
-			string translation3 = Loc.GetTranslation("Hints", "HealingInProgressCannotReset");
-			Singleton<UIHintController>.Instance.ShowHint(translation3, Color.white);
+			string hintText = Loc.GetTranslation("Hints", "HealingInProgressCannotReset");
+			Singleton<UIHintController>.Instance.ShowHint(hintText, Color.white);
 		}
 		else
 		{

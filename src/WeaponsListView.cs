@@ -90,32 +90,32 @@ public class WeaponsListView : MonoBehaviour
 	{
 		// A pooled view stays in the pool dictionary while visible, so it is reused next time
 		// without being re-added.
-		if (!skillViewsPool.TryGetValue(skillName, out var value))
+		if (!skillViewsPool.TryGetValue(skillName, out var skillView))
 		{
 			Skill skill = new Skill(skillName, skillWeight, false);
-			value = CreateSkillView(skill);
-			value.IsDraggable = false;
-			value.gameObject.AddComponent<UIDragScrollView>();
+			skillView = CreateSkillView(skill);
+			skillView.IsDraggable = false;
+			skillView.gameObject.AddComponent<UIDragScrollView>();
 		}
-		SetupSkillViewTransformAndParent(value);
-		currentlyVisibleSkillViews.Add(value);
+		SetupSkillViewTransformAndParent(skillView);
+		currentlyVisibleSkillViews.Add(skillView);
 		// Unsubscribed again in ClearViewsList, so each visible view holds exactly one handler.
-		value.Tapped += SkillView_Tapped;
+		skillView.Tapped += SkillView_Tapped;
 	}
 
 	private SkillView CreateSkillView(Skill skill)
 	{
-		GameObject gameObject = NGUITools.AddChild(scrollList.gameObject, skillTemplate);
-		SkillView component = gameObject.GetComponent<SkillView>();
-		component.Initialize(skill);
-		return component;
+		GameObject skillViewObject = NGUITools.AddChild(scrollList.gameObject, skillTemplate);
+		SkillView skillView = skillViewObject.GetComponent<SkillView>();
+		skillView.Initialize(skill);
+		return skillView;
 	}
 
-	private void SkillView_Tapped(Skill obj)
+	private void SkillView_Tapped(Skill tappedSkill)
 	{
 		foreach (SkillView currentlyVisibleSkillView in currentlyVisibleSkillViews)
 		{
-			if (currentlyVisibleSkillView.Skill.Name == obj.Name)
+			if (currentlyVisibleSkillView.Skill.Name == tappedSkill.Name)
 			{
 				SetSelectedSkillView(currentlyVisibleSkillView);
 				break;
@@ -199,24 +199,24 @@ public class WeaponsListView : MonoBehaviour
 		{
 			return lastUsedGroupingGrid;
 		}
-		GameObject obj = new GameObject("Group");
-		Transform transform = obj.transform;
-		transform.parent = scrollList.transform;
-		transform.localPosition = Vector3.zero;
-		transform.localScale = Vector3.one;
-		transform.localRotation = Quaternion.identity;
+		GameObject groupObject = new GameObject("Group");
+		Transform groupTransform = groupObject.transform;
+		groupTransform.parent = scrollList.transform;
+		groupTransform.localPosition = Vector3.zero;
+		groupTransform.localScale = Vector3.one;
+		groupTransform.localRotation = Quaternion.identity;
 		int layer = LayerMask.NameToLayer("NGUI_UI");
-		obj.layer = layer;
-		GameObject gameObject = new GameObject("Grid");
-		UIGrid uIGrid = gameObject.AddComponent<UIGrid>();
-		Transform transform2 = gameObject.transform;
-		transform2.parent = obj.transform;
-		transform2.localScale = Vector3.one;
-		transform2.localPosition = new Vector3(0f, 0f, 0f);
-		uIGrid.cellHeight = 160f;
-		uIGrid.cellWidth = 160f;
-		lastUsedGroupingGrid = uIGrid;
-		return uIGrid;
+		groupObject.layer = layer;
+		GameObject gridObject = new GameObject("Grid");
+		UIGrid grid = gridObject.AddComponent<UIGrid>();
+		Transform gridTransform = gridObject.transform;
+		gridTransform.parent = groupObject.transform;
+		gridTransform.localScale = Vector3.one;
+		gridTransform.localPosition = new Vector3(0f, 0f, 0f);
+		grid.cellHeight = 160f;
+		grid.cellWidth = 160f;
+		lastUsedGroupingGrid = grid;
+		return grid;
 	}
 
 	private void OnSkillSelected(WeaponName weaponName)

@@ -55,13 +55,13 @@ namespace Tutorial
 		/// </summary>
 		protected override void Initialize(TutorialActionCondition actionCondition)
 		{
-			List<TutorialCondition> list = new List<TutorialCondition>(actionCondition.InnerConditions.Count);
+			List<TutorialCondition> conditions = new List<TutorialCondition>(actionCondition.InnerConditions.Count);
 			foreach (TutorialActionCondition innerCondition in actionCondition.InnerConditions)
 			{
-				TutorialCondition item = CreateCondition(innerCondition);
-				list.Add(item);
+				TutorialCondition condition = CreateCondition(innerCondition);
+				conditions.Add(condition);
 			}
-			Conditions = list;
+			Conditions = conditions;
 		}
 	}
 }
