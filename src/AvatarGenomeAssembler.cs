@@ -109,7 +109,7 @@ public static class AvatarGenomeAssembler
         var sharedMaterials = renderer.sharedMaterials;
         // Slot 1 of the renderer holds the face material; the array is copied, changed and
         // assigned back, because editing the returned array alone has no effect.
-        sharedMaterials[1] = newFaceMaterial;
+        sharedMaterials[SoldierAvatar.FACE_MATERIAL_INDEX] = newFaceMaterial;
         renderer.sharedMaterials = sharedMaterials;
     }
 
@@ -177,7 +177,7 @@ public static class AvatarGenomeAssembler
             Material[] materials = renderer.sharedMaterials;
             // Keeps the current face texture as the base under the scar decal, so it must run
             // after the face material is set.
-            Texture mainTexture = materials[1].mainTexture;
+            Texture mainTexture = materials[SoldierAvatar.FACE_MATERIAL_INDEX].mainTexture;
             string decalTexturePath = string.Format("Soldiers/SoldierGenom/Scars/{0}Scars.tga", avatar.SoldierClass);
 
             IResourceHelper helper = new ResourcesHelper();
@@ -186,7 +186,7 @@ public static class AvatarGenomeAssembler
             decalMaterial.SetTexture("_MainTex", mainTexture);
             decalMaterial.SetTexture("_DecalTex", decalTexture);
 
-            materials[1] = decalMaterial;
+            materials[SoldierAvatar.FACE_MATERIAL_INDEX] = decalMaterial;
             renderer.sharedMaterials = materials;
         }
     }

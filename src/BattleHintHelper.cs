@@ -24,7 +24,7 @@ public class BattleHintHelper
         var damageValue = string.Format("-{0}", damageLogItem.Amount);
         if (damageLogItem.IsFatal || damageLogItem.IsCritical)
         {
-            Singleton<HintController>.Instance.ShowHint(transform, damageValue, Color.red, DefaultShowingTime, scaleDuration: 3);
+            Singleton<HintController>.Instance.ShowHint(transform, damageValue, Color.red, DefaultShowingTime, scaleDuration: CRITICAL_HINT_SCALE);
         }
         else
         {
@@ -37,7 +37,7 @@ public class BattleHintHelper
         var damageValue = string.Format("-{0}", damage.Amount);
         if (damage.IsFatal || damage.IsCritical)
         {
-            Singleton<HintController>.Instance.ShowHint(transform, damageValue, Color.red, DefaultShowingTime, scaleDuration: 3);
+            Singleton<HintController>.Instance.ShowHint(transform, damageValue, Color.red, DefaultShowingTime, scaleDuration: CRITICAL_HINT_SCALE);
         }
         else
         {

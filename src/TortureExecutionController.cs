@@ -218,7 +218,7 @@ public class TortureExecutionController : MonoBehaviour
 	{
 		actions = tortureAssembler.CreateTorture(executor, victim, isLastTortureMortal, isLastTortureCritical);
 		// The coroutine runs on this component, so disabling it cancels the pending start.
-		StartCoroutine(ExecuteProcedureAfterDelay(ExecuteTorture, 1f));
+		StartCoroutine(ExecuteProcedureAfterDelay(ExecuteTorture, DELAY));
 	}
 
 	/// <summary>

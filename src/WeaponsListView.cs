@@ -195,7 +195,7 @@ public class WeaponsListView : MonoBehaviour
 	private UIGrid GetGrouppingParent()
 	{
 		// Any integer modulo one is zero, so every added view gets its own new Group and Grid.
-		if (currentlyVisibleSkillViews.Count % 1 != 0)
+		if (currentlyVisibleSkillViews.Count % NUMBER_OF_VIEWS_IN_A_ROW != 0)
 		{
 			return lastUsedGroupingGrid;
 		}
@@ -213,8 +213,8 @@ public class WeaponsListView : MonoBehaviour
 		gridTransform.parent = groupObject.transform;
 		gridTransform.localScale = Vector3.one;
 		gridTransform.localPosition = new Vector3(0f, 0f, 0f);
-		grid.cellHeight = 160f;
-		grid.cellWidth = 160f;
+		grid.cellHeight = CELL_HEIGHT;
+		grid.cellWidth = CELL_WIDTH;
 		lastUsedGroupingGrid = grid;
 		return grid;
 	}
