@@ -101,7 +101,7 @@ public class TortureExecutionView : MonoBehaviour
 		float delta = timePassed - elapsedBefore;
 		breakpoints.Add(delta);
 		int seconds = Mathf.FloorToInt(delta);
-		int hundredth = Mathf.FloorToInt((delta - (float)seconds) * 100f);
+		int hundredth = Mathf.FloorToInt((delta - seconds) * 100f);
 		// The clamp keeps float error from producing a three-digit hundredths value.
 		hundredth = Mathf.Clamp(hundredth, 0, 99);
 		string hundredthString = ((hundredth <= 9) ? ("0" + hundredth) : hundredth.ToString());
@@ -136,7 +136,7 @@ public class TortureExecutionView : MonoBehaviour
 		{
 			timePassed += Time.deltaTime;
 			int seconds = Mathf.FloorToInt(timePassed);
-			int hundredth = Mathf.FloorToInt((timePassed - (float)seconds) * 100f);
+			int hundredth = Mathf.FloorToInt((timePassed - seconds) * 100f);
 			hundredth = Mathf.Clamp(hundredth, 0, 99);
 			string hundredthString = ((hundredth <= 9) ? ("0" + hundredth) : hundredth.ToString());
 			timeLabel.text = $"0{seconds}:{hundredthString}";
