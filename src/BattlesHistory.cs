@@ -263,7 +263,7 @@ public sealed class BattlesHistory : BattleLauncher, IBattleHistory, IBattleInit
         NewAttacksCount = e.NewReportsCount;
     }
 
-    private void AuthorizationController_RegistrationSucceeded(RegistrationSucceededEventArgs obj)
+    private void AuthorizationController_RegistrationSucceeded(RegistrationSucceededEventArgs e)
     {
         IsHistoryUpToDate = false;
         NewAttacksCount = 0;

@@ -80,7 +80,7 @@ public sealed class ChestCardView : MonoBehaviour
 		RewardCollectVisualization.Instance.VisualizeCollect(reward.Value, rewardView.CollectVisualizationSettings);
 	}
 
-	private void Instance_Tap(Vector2 obj)
+	private void Instance_Tap(Vector2 tapPosition)
 	{
 		if (CanApplyReward)
 		{

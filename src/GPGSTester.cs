@@ -17,16 +17,16 @@ public class GPGSTester : MonoBehaviour
         this.network.ErrorOccurred += Network_ErrorOccurred;
     }
 
-    private void Network_LoginSucceed(SocialNetworkAccessData obj)
+    private void Network_LoginSucceed(SocialNetworkAccessData accessData)
     {
-        Debug.Log(string.Format("##### Login succeeded. UserId: {0}", obj.UserId));
+        Debug.Log(string.Format("##### Login succeeded. UserId: {0}", accessData.UserId));
     }
 
-    private void Network_FriendsReceived(SocialNetworkFriendsReceivedEventArgs obj)
+    private void Network_FriendsReceived(SocialNetworkFriendsReceivedEventArgs e)
     {
         string message = "##### Friends List:";
         // Builds one log entry with a line per friend.
-        foreach (var user in obj.Friends)
+        foreach (var user in e.Friends)
         {
             message += string.Format("\n # ID: {0} FirstName: {1} LastName: {2}", user.Id, user.FirstName, user.LastName);
         }
@@ -34,9 +34,9 @@ public class GPGSTester : MonoBehaviour
         Debug.Log(message);
     }
 
-    private void Network_ErrorOccurred(SocialNetworkErrorEventArgs obj)
+    private void Network_ErrorOccurred(SocialNetworkErrorEventArgs e)
     {
-        Debug.Log(string.Format("##### Error Occurred\nType: {0}\n Message: {1}", obj.ErrorType, obj.ErrorMessage));
+        Debug.Log(string.Format("##### Error Occurred\nType: {0}\n Message: {1}", e.ErrorType, e.ErrorMessage));
     }
 
     /// <summary>

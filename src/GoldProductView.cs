@@ -128,7 +128,7 @@ public sealed class GoldProductView : InAppPurchaseProductView
         }
     }
 
-    private void GoldProductView_AcquireSucceeded(IProductAcquiring obj)
+    private void GoldProductView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
         this.Product.AcquireSucceeded -= this.GoldProductView_AcquireSucceeded;
 

@@ -88,7 +88,7 @@ public sealed class Hook : MonoBehaviour
         transform.localPosition = Vector3.zero;
     }
 
-    private void Hook_FlightStarted(BulletFlightStartedEventArgs obj)
+    private void Hook_FlightStarted(BulletFlightStartedEventArgs e)
     {
         isFlightStarted = true;
     }
@@ -117,7 +117,7 @@ public sealed class Hook : MonoBehaviour
         }
     }
 
-    private void BulletFlight_FlightFinished(BulletFlightFinishedEventArgs obj)
+    private void BulletFlight_FlightFinished(BulletFlightFinishedEventArgs e)
     {
         bulletFlight.FlightFinished -= BulletFlight_FlightFinished;
 

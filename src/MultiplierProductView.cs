@@ -91,7 +91,7 @@ public sealed class MultiplierProductView : InAppPurchaseProductView
         throw new InvalidOperationException();
     }
 
-    private void MultiplierProductView_AcquireSucceeded(IProductAcquiring obj)
+    private void MultiplierProductView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
         this.Product.AcquireSucceeded -= this.MultiplierProductView_AcquireSucceeded;
 

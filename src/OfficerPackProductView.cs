@@ -96,7 +96,7 @@ public class OfficerPackProductView : InAppPurchaseProductView, IChestFXCollecta
         throw new InvalidOperationException();
     }
 
-    private void StarterPackView_AcquireSucceeded(IProductAcquiring obj)
+    private void StarterPackView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
         this.Product.AcquireSucceeded -= this.StarterPackView_AcquireSucceeded;
 

@@ -160,7 +160,7 @@ public sealed class SoldierSettingsPresenter : MonoBehaviour
 		PersistentGenericSingleton<ProgressHUD>.Instance.Hide();
 	}
 
-	private void Army_SoldierTrainingsReseted(Soldier obj)
+	private void Army_SoldierTrainingsReseted(Soldier resetSoldier)
 	{
 		PersistentGenericSingleton<ProgressHUD>.Instance.Hide();
 		// Reopens training for the soldier currently set; if ResetSoldier ran first, this passes

@@ -89,7 +89,7 @@ public sealed class StarterPackProductView : InAppPurchaseProductView, IChestFXC
         throw new InvalidOperationException();
     }
 
-    private void StarterPackView_AcquireSucceeded(IProductAcquiring obj)
+    private void StarterPackView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
         this.Product.AcquireSucceeded -= this.StarterPackView_AcquireSucceeded;
 

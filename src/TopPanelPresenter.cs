@@ -236,7 +236,7 @@ public sealed class TopPanelPresenter : Singleton<TopPanelPresenter>
         this.topPanelView.SetEnableInput(true);
     }
 
-    private void AuthorizationController_LoginSucceeded(LoginSucceededEventArgs obj)
+    private void AuthorizationController_LoginSucceeded(LoginSucceededEventArgs e)
     {
         this.UpdateView();
     }

@@ -95,7 +95,7 @@ public sealed class XmasPackProductView : InAppPurchaseProductView, IChestFXColl
         throw new InvalidOperationException();
     }
 
-    private void StarterPackView_AcquireSucceeded(IProductAcquiring obj)
+    private void StarterPackView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
         this.Product.AcquireSucceeded -= this.StarterPackView_AcquireSucceeded;
 
