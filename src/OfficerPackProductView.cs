@@ -87,7 +87,7 @@ public class OfficerPackProductView : InAppPurchaseProductView, IChestFXCollecta
     /// </summary>
     protected override void OnAcquiringAvailable()
     {
-        this.Product.AcquireSucceeded += this.StarterPackView_AcquireSucceeded;
+        this.Product.AcquireSucceeded += this.OfficerPackProductView_AcquireSucceeded;
         this.Acquire();
     }
 
@@ -96,9 +96,9 @@ public class OfficerPackProductView : InAppPurchaseProductView, IChestFXCollecta
         throw new InvalidOperationException();
     }
 
-    private void StarterPackView_AcquireSucceeded(IProductAcquiring acquiredProduct)
+    private void OfficerPackProductView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
-        this.Product.AcquireSucceeded -= this.StarterPackView_AcquireSucceeded;
+        this.Product.AcquireSucceeded -= this.OfficerPackProductView_AcquireSucceeded;
 
         // Plays a single collect effect at the card's position using the pack's picture.
         this.collectFXSystem.PlayCollectFX(this.transform.position, 1, ((OfficerPackProduct)Product).PictureName);

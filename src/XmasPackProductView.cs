@@ -86,7 +86,7 @@ public sealed class XmasPackProductView : InAppPurchaseProductView, IChestFXColl
     {
         // Handler detaches itself after the first success, so repeated purchases do not stack
         // effects.
-        this.Product.AcquireSucceeded += this.StarterPackView_AcquireSucceeded;
+        this.Product.AcquireSucceeded += this.XmasPackProductView_AcquireSucceeded;
         this.Acquire();
     }
 
@@ -95,9 +95,9 @@ public sealed class XmasPackProductView : InAppPurchaseProductView, IChestFXColl
         throw new InvalidOperationException();
     }
 
-    private void StarterPackView_AcquireSucceeded(IProductAcquiring acquiredProduct)
+    private void XmasPackProductView_AcquireSucceeded(IProductAcquiring acquiredProduct)
     {
-        this.Product.AcquireSucceeded -= this.StarterPackView_AcquireSucceeded;
+        this.Product.AcquireSucceeded -= this.XmasPackProductView_AcquireSucceeded;
 
         // One collect effect at the card's position using the Xmas pack picture.
         this.collectFXSystem.PlayCollectFX(this.transform.position, 1, ((XmasPackProduct)Product).PictureName);
