@@ -187,10 +187,10 @@ public sealed class MilitaryBaseRoomPresenter : MonoBehaviour
 
 	private void UpdateAdvertisementButton()
 	{
-		TimeSpan value = ServerTime.UtcNow - player.RegistrationDate;
+		TimeSpan timeSinceRegistration = ServerTime.UtcNow - player.RegistrationDate;
 		// The ad button shows only for players registered over a day ago who have made no
 		// purchase.
-		bool isVisible = value > TimeSpan.FromDays(1.0) && !player.HasPurchases;
+		bool isVisible = timeSinceRegistration > TimeSpan.FromDays(1.0) && !player.HasPurchases;
 		view.UpdateAdvertisementButton(isVisible);
 	}
 

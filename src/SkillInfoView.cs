@@ -72,8 +72,8 @@ public sealed class SkillInfoView : MonoBehaviour
 
     public void ShowLevelUpEffect()
     {
-        GameObject fXObject = Instantiate(skillMergeFX);
-        fXObject.transform.position = captionSkillView.transform.position;
+        GameObject fxObject = Instantiate(skillMergeFX);
+        fxObject.transform.position = captionSkillView.transform.position;
     }
 
     public void TryEnableLevelUp(Skill skill)

@@ -67,14 +67,14 @@ public sealed class SkillsCollection : ISkillsCollection
     /// </summary>
     public void SwapSkills(SkillSlot slot1, SkillSlot slot2)
     {
-        var tmp = slot1.Skill;
+        var skill1 = slot1.Skill;
         slot1.RemoveSkill();
 
-        var tmp2 = slot2.Skill;
+        var skill2 = slot2.Skill;
         slot2.RemoveSkill();
 
-        slot1.SetSkill(tmp2);
-        slot2.SetSkill(tmp);
+        slot1.SetSkill(skill2);
+        slot2.SetSkill(skill1);
 
         CheckSkillEquipment(slot1);
         CheckSkillEquipment(slot2);
@@ -85,11 +85,11 @@ public sealed class SkillsCollection : ISkillsCollection
     {
         Logger.Log("TryMerge skills", "SKILLS");
         // Snapshots are taken before merging because Merge changes both skills' weights in place.
-        var d1 = (SkillSlot)sourceSkillSlot.Clone();
-        var d2 = (SkillSlot)destinationSkillSlot.Clone();
+        var sourceSlotPreviousState = (SkillSlot)sourceSkillSlot.Clone();
+        var destinationSlotPreviousState = (SkillSlot)destinationSkillSlot.Clone();
 
         var mergeResultType = destinationSkillSlot.Skill.Merge(sourceSkillSlot.Skill);
-        var result = new SkillsMergeResult(mergeResultType, d1, d2, sourceSkillSlot, destinationSkillSlot);
+        var result = new SkillsMergeResult(mergeResultType, sourceSlotPreviousState, destinationSlotPreviousState, sourceSkillSlot, destinationSkillSlot);
         // Only a full merge empties the source; a partial merge leaves the remaining weight there.
         if (mergeResultType == SkillsMergeResultType.Full)
         {

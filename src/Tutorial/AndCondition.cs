@@ -35,10 +35,10 @@ namespace Tutorial
 			bool hasNext = enumerator.MoveNext();
 			while (hasNext)
 			{
-				TutorialCondition current = enumerator.Current;
-				if (current != null)
+				TutorialCondition condition = enumerator.Current;
+				if (condition != null)
 				{
-					string conditionText = current.ToString();
+					string conditionText = condition.ToString();
 					hasNext = enumerator.MoveNext();
 					string separator = (hasNext ? "," : string.Empty);
 					stringBuilder.Append($"{conditionText}{separator}");
