@@ -238,7 +238,7 @@ public sealed class TrainingParametersDistributionView : MonoBehaviour
         if (isAnimated)
         {
             var parameterIncreaseValue = trainPointsDistribution.GetParameterIncreaseValue(parameter);
-            // Weights animated are the total points for the new value, trimmed later to the
+            // Weights animated are the points of the step to the new value, trimmed later to the
             // weights actually present on the points bar.
             var trainPointsForIncreseToValue = trainPointsDistribution.GetTrainPointsForIncreseToValue(parameterIncreaseValue);
             AnimateWeights(parameter, trainPointsForIncreseToValue, trainPointsUsedForParameterBefore);
