@@ -49,8 +49,8 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 		if (PlayerPrefs.HasKey(InviteFriendsPrefsKey))
 		{
 			string data = PlayerPrefs.GetString(InviteFriendsPrefsKey);
-			JSONSerializer jSONSerializer = new JSONSerializer();
-			return jSONSerializer.Deserialize<List<FriendInvitationData>>(data);
+			JSONSerializer serializer = new JSONSerializer();
+			return serializer.Deserialize<List<FriendInvitationData>>(data);
 		}
 		// With nothing saved yet, every friend counts as never invited.
 		return new List<FriendInvitationData>();
@@ -63,11 +63,9 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 	private IEnumerable<SocialNetworkUser> CheckUsers(IEnumerable<SocialNetworkUser> users)
 	{
 		DateTime utcNow = ServerTime.UtcNow;
-		List<SocialNetworkUser> list = new List<SocialNetworkUser>();
-		foreach (SocialNetworkUser user2 in users)
+		List<SocialNetworkUser> usersToShow = new List<SocialNetworkUser>();
+		foreach (SocialNetworkUser user in users)
 		{
-			// Copied into a local so the lambda below captures this iteration's user.
-			SocialNetworkUser user = user2;
 			// FindLast returns the last match, so the latest saved invite for a friend is
 			// checked.
 			FriendInvitationData friendInvitationData = sentInvitationsData.FindLast((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
@@ -75,18 +73,18 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 			{
 				// Ticks were stored from server UTC time, so they are rebuilt as UTC to compare
 				// with ServerTime.
-				TimeSpan value = utcNow - new DateTime(friendInvitationData.InviteDateTicks, DateTimeKind.Utc);
-				if (value > MinIntervalBetweenInvites)
+				TimeSpan timeSinceInvite = utcNow - new DateTime(friendInvitationData.InviteDateTicks, DateTimeKind.Utc);
+				if (timeSinceInvite > MinIntervalBetweenInvites)
 				{
-					list.Add(user);
+					usersToShow.Add(user);
 				}
 			}
 			else
 			{
-				list.Add(user);
+				usersToShow.Add(user);
 			}
 		}
-		return list;
+		return usersToShow;
 	}
 
 	private void SendInvite(SocialNetworkUser user)
@@ -101,9 +99,9 @@ public sealed class InviteFriendsPresenter : MonoBehaviour
 		// Each invite replaces any older entry for the same friend.
 		sentInvitationsData.RemoveAll((FriendInvitationData invite) => invite.FriendSocialId == user.Id);
 		sentInvitationsData.Add(new FriendInvitationData(user.Id, utcNow.Ticks));
-		JSONSerializer jSONSerializer = new JSONSerializer();
-		string value = jSONSerializer.Serialize(sentInvitationsData);
-		PlayerPrefs.SetString(InviteFriendsPrefsKey, value);
+		JSONSerializer serializer = new JSONSerializer();
+		string data = serializer.Serialize(sentInvitationsData);
+		PlayerPrefs.SetString(InviteFriendsPrefsKey, data);
 	}
 
 	private void View_InviteButtonClicked(SocialNetworkUser user)

@@ -148,9 +148,9 @@ public sealed class RoomImprovementNewArrivalIdentity : ShopNewArrivalIdentity
 		RoomImprovementNewArrivalIdentity roomImprovementNewArrivalIdentity = identity as RoomImprovementNewArrivalIdentity;
 		if (roomImprovementNewArrivalIdentity != null)
 		{
-			bool flag = ImprovementName == roomImprovementNewArrivalIdentity.ImprovementName;
-			bool flag2 = ImprovementLevel > roomImprovementNewArrivalIdentity.ImprovementLevel;
-			return flag && flag2;
+			bool isSameImprovement = ImprovementName == roomImprovementNewArrivalIdentity.ImprovementName;
+			bool isHigherLevel = ImprovementLevel > roomImprovementNewArrivalIdentity.ImprovementLevel;
+			return isSameImprovement && isHigherLevel;
 		}
 		return false;
 	}
