@@ -66,9 +66,7 @@ namespace Tutorial
             {
                 foreach (SkillSlot passiveSlot in SelectedSoldier.SkillsCollection.SkillSlots)
                 {
-                    // The cast to object keeps the type test a plain runtime check on the slot
-                    // instance.
-                    if ((object)passiveSlot is ActiveSkillSlot)
+                    if (passiveSlot is ActiveSkillSlot)
                     {
                         continue;
                     }
@@ -104,9 +102,9 @@ namespace Tutorial
                 {
                     // When slot1 is active it becomes the destination so the swipe ends on the
                     // equipped slot.
-                    SkillSlot skill = (object)slot1 is ActiveSkillSlot ? slot2 : slot1;
-                    SkillSlot slot = (object)slot1 is ActiveSkillSlot ? slot1 : slot2;
-                    skillsForMerge = new[] { skill, slot };
+                    SkillSlot sourceSlot = slot1 is ActiveSkillSlot ? slot2 : slot1;
+                    SkillSlot destinationSlot = slot1 is ActiveSkillSlot ? slot1 : slot2;
+                    skillsForMerge = new[] { sourceSlot, destinationSlot };
                     
                     return true;
                 }
