@@ -125,11 +125,11 @@ public class SkillsListView : MonoBehaviour
     /// Matches by name against the visible views only. A tap from a view outside the current list
     /// selects nothing.
     /// </summary>
-    void SkillView_Tapped(Skill obj)
+    void SkillView_Tapped(Skill tappedSkill)
     {
         foreach (SkillView skillView in this.currentlyVisibleSkillViews)
         {
-            if (skillView.Skill.Name == obj.Name)
+            if (skillView.Skill.Name == tappedSkill.Name)
             {
                 SetSelectedSkillView(skillView);
                 return;
@@ -235,12 +235,12 @@ public class SkillsListView : MonoBehaviour
         return gridComponent;
     }
 
-    private void OnSkillSelected(SkillName obj)
+    private void OnSkillSelected(SkillName skillName)
     {
         var handler = SkillSelected;
         if (handler != null)
         {
-            handler(obj);
+            handler(skillName);
         }
     }
 }
