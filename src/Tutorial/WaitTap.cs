@@ -33,10 +33,7 @@ namespace Tutorial
 
         private void TutorialScreen_ScreenClick()
         {
-            // Unsubscribes itself, so only one click counts; OnFinish does the same cleanup when
-            // the step ends another way.
-            tutorialScreen.ScreenClick -= TutorialScreen_ScreenClick;
-            tutorialScreen.IsInputBlocked = false;
+            // Complete runs OnFinish, which unsubscribes, so only one click counts.
             Complete();
         }
     }
