@@ -52,14 +52,7 @@ public class BundlesTests
     {
         using (var server = new GameServerHost())
         {
-            server.Start();
-            var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
-            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
-            EngineLoop.Reset();
-            SceneManager.LoadScene("Loader");
-            EngineLoop.RunFrame();
-            var manager = SceneObjects.Create<AssetBundlesManager>();
-            Assert.True(EngineLoop.RunUntil(() => manager.IsConfigurationLoaded, TimeLimitSeconds));
+            var manager = StartLoader(server);
 
             AssetBundleWrapper loaded = null;
             manager.LoadAssetBundleForResource("LoadingScreen", wrapper => loaded = wrapper);
@@ -79,14 +72,7 @@ public class BundlesTests
     {
         using (var server = new GameServerHost())
         {
-            server.Start();
-            var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
-            storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
-            EngineLoop.Reset();
-            SceneManager.LoadScene("Loader");
-            EngineLoop.RunFrame();
-            var manager = SceneObjects.Create<AssetBundlesManager>();
-            Assert.True(EngineLoop.RunUntil(() => manager.IsConfigurationLoaded, TimeLimitSeconds));
+            var manager = StartLoader(server);
 
             // The storage holds the bundle's answer until both requests are made, so the second finds it in flight.
             var answer = new ManualResetEventSlim();
@@ -99,5 +85,21 @@ public class BundlesTests
             Assert.True(EngineLoop.RunUntil(() => first != null && second != null, TimeLimitSeconds));
             Assert.Same(first, second);
         }
+    }
+
+    /// <summary>
+    /// Starts the storage's stand-in and the bootstrap scene's manager, and waits for the bundles' configuration.
+    /// </summary>
+    private static AssetBundlesManager StartLoader(GameServerHost server)
+    {
+        server.Start();
+        var storage = ConfigurationManager<AppConfiguration>.Configuration.AssetBundlesStorageConnections;
+        storage.Connections[storage.ActiveConnectionName] = server.BaseUrl + "/bundles";
+        EngineLoop.Reset();
+        SceneManager.LoadScene("Loader");
+        EngineLoop.RunFrame();
+        var manager = SceneObjects.Create<AssetBundlesManager>();
+        Assert.True(EngineLoop.RunUntil(() => manager.IsConfigurationLoaded, TimeLimitSeconds));
+        return manager;
     }
 }

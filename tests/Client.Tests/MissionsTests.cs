@@ -132,14 +132,7 @@ public class MissionsTests
     {
         using (var session = new GameSession())
         {
-            for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
-            {
-                AddOpponent(session, "Army " + i);
-            }
-
-            var arena = session.Player.Arena;
-            arena.GetBattleOpponents();
-            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            var arena = ReceiveOpponentsWithOneToSpare(session);
             var first = arena.ActiveOpponents.First().RaidOpponentData.Id;
 
             arena.SelectOpponent(first);
@@ -155,14 +148,7 @@ public class MissionsTests
     {
         using (var session = new GameSession())
         {
-            for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
-            {
-                AddOpponent(session, "Army " + i);
-            }
-
-            var arena = session.Player.Arena;
-            arena.GetBattleOpponents();
-            Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+            var arena = ReceiveOpponentsWithOneToSpare(session);
             var selected = arena.ActiveOpponents[0].RaidOpponentData.Id;
             var rerolled = arena.ActiveOpponents[1].RaidOpponentData.Id;
 
@@ -311,6 +297,20 @@ public class MissionsTests
             Assert.Null(selected.GetFirstStageLateToComplete());
             Assert.True(selected.IsBonusRewardAvailable);
         }
+    }
+
+    /// <summary>One more opponent on the server than the arena offers at once, so a reroll has one to bring.</summary>
+    private static Arena ReceiveOpponentsWithOneToSpare(GameSession session)
+    {
+        for (var i = 0; i < MissionRoutes.RaidOpponentsCount + 1; i++)
+        {
+            AddOpponent(session, "Army " + i);
+        }
+
+        var arena = session.Player.Arena;
+        arena.GetBattleOpponents();
+        Assert.True(session.RunUntil(() => arena.ActiveOpponents.Any()));
+        return arena;
     }
 
     /// <summary>Another player on the server, with one soldier in the squad.</summary>
