@@ -176,8 +176,11 @@ public class FyberRewardedVideo : IRewardedVideo
 			if (result.Status == AdStatus.OK && showingAdvertRewardName.HasValue && IsVideoFinished(result.Message))
 			{
 				OnRewardedVideoComplete(showingAdvertRewardName.Value);
-				// After any completed video the preloaded ad is dropped and a fresh one requested,
-				// keeping one repair video ready.
+			}
+			// After any video shown here ends, finished or not, the preloaded ad is dropped and a
+			// fresh one requested, keeping one repair video ready.
+			if (showingAdvertRewardName.HasValue)
+			{
 				preLoadRequestRewardVideoAd = null;
 				RequestPreLoadVideo();
 			}

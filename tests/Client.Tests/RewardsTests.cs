@@ -35,6 +35,28 @@ public class RewardsTests
     }
 
     [Fact]
+    public void ARepairVideoClosedEarlyIsFollowedByAFreshOne()
+    {
+        Fyber.StandInClearVideos();
+        using (var session = new GameSession(account =>
+        {
+            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
+            Fyber.StandInMakeVideoAvailable(watchedToEnd: false);
+            Fyber.StandInMakeVideoAvailable();
+        }))
+        {
+            var soldier = session.Player.Army.Soldiers.Single();
+            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
+            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
+
+            videos.ShowRepairVideo(new[] { new BrokenSkill(soldier.Id, soldier.SkillsCollection[0].Skill) });
+
+            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
+            Assert.True(soldier.SkillsCollection[0].Skill.IsBroken);
+        }
+    }
+
+    [Fact]
     public void APurchasePaidBeforeTheLoginIsConfirmedAfterIt()
     {
         GoogleIAB.StandInReset();

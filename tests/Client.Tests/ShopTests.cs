@@ -4,7 +4,9 @@ using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
 using FyberPlugin;
 using GameServer;
+using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>Jobs of the shop, the workbench and VIP (JOBS.md §8, §9, §10), from the program's start.</summary>
 [Collection("Game")]
@@ -135,11 +137,19 @@ public class ShopTests
             var gold = session.Player.Resources.Money.Real;
             var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
             Start.SceneObjects.Create<UIHintController>();
+            var popups = session.CommonPopups();
             Fyber.StandInMakeVideoAvailable();
             Fyber.StandInMakeVideoAvailable();
+            Fyber.StandInMakeVideoAvailable();
+            session.Server.UnavailableRequests = 1;
 
+            // The first video's gold waits on a server that could not serve it while the second video is watched. The
+            // first video's end preloads a repair video, so the second gold video is the third one.
             videos.ShowCoinsVideo();
+            Assert.True(session.RunUntil(() => popups.PopupCustomNotification.IsActive));
             videos.ShowCoinsVideo();
+            EngineLoop.RunFrame();
+            Click(Field<UIEventButton>(popups.PopupCustomNotification, "acceptButton"));
 
             Assert.True(session.RunUntil(() => session.Player.Resources.Money.Real == gold + 10));
             session.RunUntil(() => false, 2f);

@@ -260,7 +260,7 @@ namespace FyberPlugin
         public AdFormat AdFormat { get; private set; }
 
         /// <summary>
-        /// Shows the ad (once); AdFinished tells how it ended.
+        /// Shows the ad (once); AdFinished tells how it ended, once the video has closed at the frame's end.
         /// </summary>
         public void Start()
         {
@@ -271,7 +271,7 @@ namespace FyberPlugin
             }
 
             this.started = true;
-            FyberCallback.OnAdFinished(new AdResult(AdStatus.OK, this.watchedToEnd ? "CLOSE_FINISHED" : "CLOSE_ABORTED", this.AdFormat));
+            UnityEngine.EngineLoop.AtEndOfFrame(() => FyberCallback.OnAdFinished(new AdResult(AdStatus.OK, this.watchedToEnd ? "CLOSE_FINISHED" : "CLOSE_ABORTED", this.AdFormat)));
         }
 
         public override string ToString()
