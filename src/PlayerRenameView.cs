@@ -188,7 +188,14 @@ public sealed class PlayerRenameView : MonoBehaviour
     private void PlayerName_Validated(NameValidatedEventArgs e)
     {
         PersistentGenericSingleton<ProgressHUD>.Instance.Hide();
-        ShowRenameConfirmationPopup(e.ResultName);
+        if (e.IsValid)
+        {
+            ShowRenameConfirmationPopup(e.ResultName);
+        }
+        else
+        {
+            ShowWrongNameSpecifiedHint();
+        }
     }
 
     private void PlayerName_Changed()

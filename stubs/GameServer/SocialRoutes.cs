@@ -226,8 +226,8 @@ namespace GameServer
 
 
         /// <summary>
-        /// A name is valid when, trimmed, it is not empty and no other army has it; a taken name answers a free one
-        /// made from it (the name and the first free number from 2), which the client offers instead.
+        /// A name is valid when, trimmed, it is not empty; a taken name answers a free one made from it (the name and
+        /// the first free number from 2), which the client offers instead.
         /// </summary>
         private static Dranera.PocketTroopers.Common.ValidateNameResult ValidateName(ServerState state, Account account, string name)
         {
@@ -238,7 +238,7 @@ namespace GameServer
                 result = trimmed + " " + number;
             }
 
-            return new Dranera.PocketTroopers.Common.ValidateNameResult { IsValid = trimmed.Length > 0 && result == trimmed, ResultName = result };
+            return new Dranera.PocketTroopers.Common.ValidateNameResult { IsValid = trimmed.Length > 0, ResultName = result };
         }
 
         /// <summary>Renames the army for the configured price of its next renaming.</summary>

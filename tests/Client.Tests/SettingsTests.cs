@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Dranera.PocketTroopers.Common;
 using Dranera.PocketTroopers.Communication.DataTransferObjects;
@@ -29,7 +30,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void ANameAnotherArmyHasIsNotValidAndAFreeNameOfferedInsteadIsTaken()
+    public void ANameAnotherArmyHasIsAnsweredWithAFreeNameWhichIsTaken()
     {
         using (var session = new GameSession())
         {
@@ -41,10 +42,28 @@ public class SettingsTests
             name.Validate("taken");
 
             Assert.True(session.RunUntil(() => validated != null));
-            Assert.False(validated.IsValid);
+            Assert.True(validated.IsValid);
             Assert.Equal("taken 2", validated.ResultName);
             name.Change(validated.ResultName);
             Assert.True(session.RunUntil(() => name.Value == "taken 2"));
+        }
+    }
+
+    [Fact]
+    public void AnEmptyNameTheServerFindsNotValidGetsTheWrongNameHintAndNoConfirmation()
+    {
+        using (var session = new GameSession())
+        {
+            var popups = session.OpenPopupManager(typeof(PopupInput), typeof(PopupConfirm));
+            var hints = Start.SceneObjects.Create<UIHintController>();
+            var view = GameSession.Make<PlayerRenameView>(2);
+            view.SetPlayerName(session.Player.Name);
+
+            GameSession.Click(GameSession.Field<UIEventButton>(view, "startRenameButton"));
+            GameSession.Click(GameSession.Field<UIEventButton>(popups.GetComponentInChildren<PopupInput>(true), "submitButton"));
+
+            Assert.True(session.RunUntil(() => hints.GetComponentsInChildren<UILabel>().Any(label => label.text == Loc.GetTranslation("Hints", "WrongNameSpecified"))));
+            Assert.False(popups.GetComponentInChildren<PopupConfirm>(true).IsActive);
         }
     }
 
