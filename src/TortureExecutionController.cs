@@ -186,6 +186,13 @@ public class TortureExecutionController : MonoBehaviour
 	private void Reset()
 	{
 		lastExecutedAction = 0;
+		if (executor != null)
+		{
+			battleGrid.RemoveSoldier(executor.BattleSoldier);
+			Destroy(executor.BattleSoldier.gameObject);
+			battleGrid.RemoveSoldier(victim.BattleSoldier);
+			Destroy(victim.BattleSoldier.gameObject);
+		}
 	}
 
 	private void AddEventHandlers()

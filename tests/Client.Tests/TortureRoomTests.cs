@@ -74,6 +74,7 @@ public class TortureRoomTests
             Assert.Equal(string.Empty, log.text);
             Assert.True(session.RunUntil(() => finish.isEnabled));
             Assert.Equal(2, log.text.Split('\n').Length - 1);
+            Assert.Equal(2, grid.Soldiers.Count);
 
             Click(finish);
 
