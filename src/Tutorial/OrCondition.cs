@@ -52,14 +52,17 @@ namespace Tutorial
             while (hasNext)
             {
                 var condition = enumerator.Current;
-                // The enumerator only moves on inside this branch, so a null entry is never passed
-                // and the loop keeps returning to it.
+                // A null entry ends the description, as in AndCondition.
                 if (condition != null)
                 {
                     var conditionStr = condition.ToString();
                     hasNext = enumerator.MoveNext();
                     var postfix = hasNext ? "," : string.Empty;
                     stringBuilder.Append(conditionStr + postfix);
+                }
+                else
+                {
+                    break;
                 }
             }
 
