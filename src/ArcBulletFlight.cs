@@ -100,8 +100,7 @@ public sealed class ArcBulletFlight : BulletFlight
         // horizontal distance makes this zero or NaN.
         float flightTime = projections.XZProjectionMagnitude / grenadeVelocityProjections.XZProjectionMagnitude;
         Vector3 xzNormalizedProjection = GetXZNormalizedProjection(targetDelta);
-        // This is the velocity at the landing time, even though it is passed to the start event.
-        Vector3 momentaryVelocity = GetMomentaryVelocity(flightTime, grenadeVelocityProjections, xzNormalizedProjection);
+        Vector3 momentaryVelocity = GetMomentaryVelocity(0f, grenadeVelocityProjections, xzNormalizedProjection);
 
         isFlying = true;
         OnFlightStarted(new BulletFlightStartedEventArgs(momentaryVelocity));
