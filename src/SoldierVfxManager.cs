@@ -38,14 +38,16 @@ public sealed class SoldierVfxManager : Singleton<SoldierVfxManager>
     }
 
     /// <summary>
-    /// Only localPivot is used here; parent is not applied, and the effect stays under
-    /// activeObjectsDefaultRoot with localPivot applied as a global pivot.
+    /// The effect is put under parent at localPivot, which is passed on as the global pivot it
+    /// gives there.
     /// </summary>
     public void ShowFx(EffectType effectType, Transform parent, PivotInfo localPivot, Action onFinish = null)
     {
         CachedVisualEffect cachedFx = GetCachedFx(effectType);
+        cachedFx.transform.SetParent(parent);
+        cachedFx.transform.SetPivot(localPivot, false);
 
-        ShowFx(cachedFx, localPivot, onFinish);
+        ShowFx(cachedFx, new PivotInfo(cachedFx.transform, false), onFinish);
     }
 
     /// <summary>
