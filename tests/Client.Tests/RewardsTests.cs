@@ -11,22 +11,37 @@ using Xunit;
 [Collection("Game")]
 public class RewardsTests
 {
+    /// <summary>The program's start with one soldier, whose skill is broken, and rewarded videos made available, each watched to its end or not.</summary>
+    private static GameSession StartWithABrokenSkill(params bool[] videosWatchedToEnd)
+    {
+        Fyber.StandInClearVideos();
+        return new GameSession(account =>
+        {
+            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
+            foreach (var watchedToEnd in videosWatchedToEnd)
+            {
+                Fyber.StandInMakeVideoAvailable(watchedToEnd);
+            }
+        });
+    }
+
+    /// <summary>Shows the preloaded repair video for the soldier's broken skill, once it is available.</summary>
+    private static void ShowRepairVideo(GameSession session, Soldier soldier)
+    {
+        var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
+        Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
+        videos.ShowRepairVideo(new[] { new BrokenSkill(soldier.Id, soldier.SkillsCollection[0].Skill) });
+    }
+
     [Fact]
     public void AWatchedVideoRepairsABrokenSkillForFree()
     {
-        Fyber.StandInClearVideos();
-        using (var session = new GameSession(account =>
-        {
-            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
-            Fyber.StandInMakeVideoAvailable();
-        }))
+        using (var session = StartWithABrokenSkill(true))
         {
             var soldier = session.Player.Army.Soldiers.Single();
-            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
-            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
             var skillPoints = session.Player.Resources.SkillPoints;
 
-            videos.ShowRepairVideo(new[] { new BrokenSkill(soldier.Id, soldier.SkillsCollection[0].Skill) });
+            ShowRepairVideo(session, soldier);
 
             Assert.True(session.RunUntil(() => !session.Account.Player.Army.Soldiers[0].SkillSlots[0].Entity.IsBroken));
             Assert.True(session.RunUntil(() => !soldier.SkillsCollection[0].Skill.IsBroken));
@@ -37,21 +52,13 @@ public class RewardsTests
     [Fact]
     public void ARepairVideoClosedEarlyIsFollowedByAFreshOne()
     {
-        Fyber.StandInClearVideos();
-        using (var session = new GameSession(account =>
-        {
-            GameSession.AddSoldier(account).SkillSlots[0].Entity = new SkillData { Name = SkillName.Adrenaline, Value = 1, IsBroken = true };
-            Fyber.StandInMakeVideoAvailable(watchedToEnd: false);
-            Fyber.StandInMakeVideoAvailable();
-        }))
+        using (var session = StartWithABrokenSkill(false, true))
         {
             var soldier = session.Player.Army.Soldiers.Single();
-            var videos = LazyPersistentSingleton<RewardedVideoController>.Instance;
-            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
 
-            videos.ShowRepairVideo(new[] { new BrokenSkill(soldier.Id, soldier.SkillsCollection[0].Skill) });
+            ShowRepairVideo(session, soldier);
 
-            Assert.True(session.RunUntil(() => videos.IsAdRepairAvailable));
+            Assert.True(session.RunUntil(() => LazyPersistentSingleton<RewardedVideoController>.Instance.IsAdRepairAvailable));
             Assert.True(soldier.SkillsCollection[0].Skill.IsBroken);
         }
     }
